@@ -1,0 +1,22 @@
+/// <summary>
+/// Values mirror RecipeTaskType one for one, including the gap at 7; change both together.
+/// </summary>
+public enum RecipeTaskTypeJs
+{
+    CoinCapacity = 1,//金币上限
+    SailorNums = 2,//船员数量
+    SkillLvMax = 3,//技能等级
+    LikeCount = 4,//点赞数
+    EquipStrongerLvMax = 5,//装备强化等级
+    CabinLvMax = 6,//船舱等级
+    GoldBoxNum = 8,//黄金宝箱数量
+    PlayFish = 9,//累计钓鱼
+    StoreBuy = 10,//商城购买
+    FishCoinMax = 11,//钓鱼资金
+    SlotExchangeCountMax = 12,//次元兑换
+    RobCount = 13,//累计掠夺
+    EliteCount = 14,//累计精英副本
+    PetTotalStars = 15,//宠物星级累计
+    PetLvMax = 16,//宠物最高等级
+    WarShipLvMax = 17,//战船最高等级
+}

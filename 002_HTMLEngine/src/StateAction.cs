@@ -1,0 +1,26 @@
+public class StateAction {
+    protected bool isUpdate_ = true;
+    public StateAction() {
+
+    }
+
+    public virtual void OnEnter() {
+    }
+
+    public void Update() {
+        if (isUpdate_) {
+            OnUpdate();    
+        }
+    }
+
+    public void OnUpdate() {
+
+    }
+
+    public void OnExit() {
+    }
+
+    public void StopUpdate() {
+        isUpdate_ = false;
+    }
+}

@@ -1,0 +1,16 @@
+public enum StoreItemBuyState
+{
+    /// <summary>
+    /// Implicit values: buy 0, bought 1, boughtByOthers 2.
+    /// </summary>
+    buy,//可购买
+    bought,//已购买
+    boughtByOthers,//被其他人抢先购买
+}
+
+public enum State
+{
+    Start,
+    Timing,
+    Refresh,
+}
