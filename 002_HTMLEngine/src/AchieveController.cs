@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ClubFunction;
 using MiniJson;
 using UnityEngine;
 

@@ -1,9 +1,7 @@
 using System;
 using SystemDelegate;
 using MiniJson;
-using BehaviorDesigner.Runtime;
 using UnityEngine;
-using BehaviorDesigner.Runtime.Tasks;
 using Holoville.HOTween;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
-using GalroTra.SDK;
 using MiniJson;
 
 public class BaseUIPanelController : UIComponent

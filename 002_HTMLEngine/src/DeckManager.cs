@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using EVTEDEXGameCore;
 using MiniJson;
 using Holoville.HOTween;
 using System.Collections.Generic;

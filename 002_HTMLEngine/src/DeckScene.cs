@@ -1,5 +1,4 @@
 using UnityEngine;
-using EVTEDEXGameCore;
 
 
 public class DeckScene : HTScene {

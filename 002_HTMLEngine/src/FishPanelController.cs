@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using SystemDelegate;
-using SystemDefine;
-using FaceBook;
 
 public class FishPanelController : UIComponent {
 	public GameObject cannon_;

@@ -1,7 +1,5 @@
 using UnityEngine;
-using MiniJSON;
 using SystemDelegate;
-using CoinSource;
 
 public class FishRankData : ArenaRankData {
 

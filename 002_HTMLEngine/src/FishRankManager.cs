@@ -1,10 +1,5 @@
 using UnityEngine;
-using MiniJSON;
-using BestHTTP;
-using SystemDefine;
 using SystemDelegate;
-using CoinSource;
-using TCProtocol;
 
 public class FishRankManager : RootManager {
 	private static string FISH_SCENE_CONFIG_PATH = "GameConfigFishScene";

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.IO;
-using Flash;
 
 /// <summary>
 /// One row of the match log list: both sides, result, cup round, stage and group, reward slots, and

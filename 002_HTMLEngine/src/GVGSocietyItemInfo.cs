@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Flash;
 
 /// <summary>
 /// One side of a logged match. Match-level fields come from LoadBase and the side's own name and

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// Guild-versus-guild result panel: one row per round from the "log" array, plus member and kill

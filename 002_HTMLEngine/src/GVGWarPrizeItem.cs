@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// One round row of a guild war: both fighters and any win streak that continues from the previous

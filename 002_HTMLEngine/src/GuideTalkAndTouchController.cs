@@ -1,6 +1,4 @@
 using UnityEngine;
-using Constant;
-using Message;
 
 /// <summary>
 /// Tutorial step that shows talk text plus a pulsing hand pointing at a target; built from a prefab

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Message;
-using Constant;
 
 /// <summary>
 /// Tutorial step that shows only talk text and a portrait, with no pointing hand.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Constant;
-using Message;
 
 /// <summary>
 /// Tutorial step that shows only the pulsing hand over a target, with no talk text.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using MiniJson;
-using BestHTTP;
 using System;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Message;
-using Constant;
 
 // Refresh Image文本切换，依据语言
 [System.Serializable]

@@ -84,4 +84,11 @@ public enum LanguageTitlesKey
 	basic_panel_eng_title = 505,//体力界面标题
 	basic_panel_food_title = 506,//食物界面标题
 	dialog_title_label_click_clock = 507,
+	dialog_friend_not_build_store,
+	dialog_friend_peep_ship,
+	dialog_label_has_bought,
+	dialog_label_has_bought_by_other,
+	dialog_refresh_friendship_store,
+	dialog_store_refresh_time_notify,
+	dialog_title_friendship_store,
 };

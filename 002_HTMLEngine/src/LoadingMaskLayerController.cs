@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Constant;
 /// <summary>
 /// Loading mask layer controller.定义场景加在等待的操作遮罩效果
 /// </summary>

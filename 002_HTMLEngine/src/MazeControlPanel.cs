@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using MiniJson;
-using ZyGames;
 
 /// <summary>
 /// HUD for one maze run. It forwards button input as broadcast events, runs the countdown and the

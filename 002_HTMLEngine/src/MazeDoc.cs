@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ZyGames;
 using MiniJson;
 /// <summary>
 /// Save state of an unfinished run. Every setter writes its value into resultJson at once, so Save

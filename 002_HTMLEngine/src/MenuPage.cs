@@ -1,10 +1,5 @@
 using UnityEngine;
-using Assets;
 using System;
-using Assets.Scripts.Common.SData;
-using Assets.Scripts.Model;
-using Assets.Scripts.Utils;
-using Assets.Scripts.Common.Resource;
 
 
 public enum AbilityInfoType

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using Holoville.HOTween;
-using LuaInterface;
 
 [RequireComponent (typeof(TabItemController))]
 public class MetallCompPanel : MonoBehaviour {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Flash;
 using UnityEngine;
 
 public class MySocietyOccupyController : UIComponent

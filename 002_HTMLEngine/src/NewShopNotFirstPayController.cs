@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using MiniJson;
-using MiniJSON;
-using BestHTTP;
 
 /// <summary>
 /// Shop panel for players who have already paid once: shows coins, VIP level and progress, lists

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using Flash;
 
 /// <summary>
 /// 占领活动发送邮件描述

@@ -1,4 +1,3 @@
-using Flash;
 using UnityEngine;
 using System.Collections.Generic;
 

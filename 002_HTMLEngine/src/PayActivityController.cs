@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 
 using MiniJson;
-using MiniJSON;
-using MsgCommonCmdCode;
 
 /// <summary>
 /// Pay-event tab page: lists pay events and link events, discount notices and the guild-battle

@@ -1,7 +1,5 @@
 using System;
-using BestHTTP;
 using UnityEngine;
-using MiniJSON;
 using MiniJson;
 
 /// <summary>

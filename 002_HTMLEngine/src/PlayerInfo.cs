@@ -5,7 +5,6 @@ using UnityEngine;
 
 using MiniJson;
 
-using BJDebug;
 
 /// <summary>
 /// Process-wide holder of the signed-in player's profile. Always reach it through GetInstance,

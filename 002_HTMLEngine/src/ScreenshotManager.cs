@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MiniJSON;
 
 /// <summary>
 /// Persistent singleton that produces share textures, either from a full-screen grab or from a

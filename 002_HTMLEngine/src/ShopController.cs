@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SystemDelegate;
 using MiniJson;
-using ShineGameFrameworkUi;
 
 /// <summary>
 /// Store screen: VIP progress, upcoming VIP gifts or a top-VIP tip, and the goods list loaded from

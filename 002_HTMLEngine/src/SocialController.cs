@@ -1,6 +1,4 @@
 using UnityEngine;
-using MiniJSON;
-using Facebook;
 /// <summary>
 /// HUD entry point for sharing. It is hidden on the game-view platform and otherwise shown only
 /// when the session has social features open.

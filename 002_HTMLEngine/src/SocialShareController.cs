@@ -1,6 +1,4 @@
 using UnityEngine;
-using Facebook;
-using MiniJSON;
 
 /// <summary>
 /// Share dialog showing the captured image and an editable message. Callers must call SetCallBack

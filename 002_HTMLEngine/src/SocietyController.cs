@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Holoville.HOTween;
-using LibNet;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LibNet;
 using MiniJson;
 using System;
 

@@ -1,5 +1,4 @@
 using MiniJson;
-using LibNet;
 using UnityEngine;
 
 // @简介: 公会贡献排行面板

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SK;
-using MiniJSON;
 using System;
 
 /// <summary>

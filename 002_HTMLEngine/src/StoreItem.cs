@@ -1,4 +1,3 @@
-using MiniJSON;
 
 /// <summary>
 /// One store entry built from server JSON. The same JSON object also fills the KnapsackItem.

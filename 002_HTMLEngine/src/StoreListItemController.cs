@@ -1,6 +1,4 @@
 using UnityEngine;
-using SK;
-using MiniJSON;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 
 /// <summary>
 /// One line of the trade list. The verb text is chosen by verbInfoKey, which is set on the

@@ -12,6 +12,7 @@ public enum TBEventType
     buffUnmount, //buff删除事件
     postDefend, //受到攻击后 buff发动事件
     die,
+    skillCast,
 }
 
 /// <summary>

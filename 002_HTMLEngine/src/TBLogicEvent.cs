@@ -1,12 +1,5 @@
 using UnityEngine;
 
-public enum TBEventType {
-	skill = 0,
-	die ,
-	buffMount,
-	buffUnmount,
-	guard,
-}
 /// <summary>
 /// Base event with the id of the casting agent and the event kind.
 /// </summary>

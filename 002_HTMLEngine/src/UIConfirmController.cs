@@ -1,5 +1,4 @@
 using UnityEngine;
-using Constant;
 
 /// <summary>
 /// Modal confirm or info dialog; either button runs its callback and then closes the dialog.

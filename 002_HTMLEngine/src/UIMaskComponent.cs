@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Model;
 /*! \brief 界面管理器控制的界面基类，带遮罩
  * 
  */
