@@ -43,7 +43,7 @@ public class ArenaEasierBattle
 	
 	private void StartBattle()
 	{
-	    SocketNetCommand socketNetCommand = new SocketNetCommand((short)FightType.StartArenaBattle, OnStartReplay, OnStartReplayFail);
+	    SocketNetCommand socketNetCommand = new SocketNetCommand(NetProtocol.ON_BATTLE, OnStartReplay, OnStartReplayFail);
 	    socketNetCommand.AddField(KeyName.gpId, PlayerInfo.GetInstance().GetUserId());
 	    socketNetCommand.AddField(KeyName.targetGpId, prepareToAttack_.id_);
 	    // The isTry field is sent only for trial fights; normal fights leave it out instead of

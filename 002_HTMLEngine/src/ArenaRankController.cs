@@ -27,7 +27,7 @@ public class ArenaRankController : MonoBehaviour
 
     public void Init () 
     {
-        SocketNetCommand socketNetCommand = new SocketNetCommand(this, (short)GameRankType.commendArena, OnFetchRanks);
+        SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.ON_FETCH_RANKS, OnFetchRanks);
         socketNetCommand.AddField(KeyName.start, 0);
         socketNetCommand.AddField("num", GlobalConfigManager.RankNumCount);
         SocketManager.GetInstance().Send(socketNetCommand);

@@ -173,7 +173,7 @@ public class ArmamentLevelController : TabItemController
         }
         // The sound plays before the server answers, so it is heard on failed attempts as well.
         AudioManager.GetInstance().PlaySound(levelUpEffect);
-        SocketNetCommand command = new SocketNetCommand(this, (short)ENetProtocol.item_refine_request, OnRequestReinForceSuccess,
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_ARMAMENT_REINFORCE, OnRequestReinForceSuccess,
             OnRequestReinForceFail);
         if (isUsingKnapsack)
         {
@@ -192,7 +192,7 @@ public class ArmamentLevelController : TabItemController
         NetUtility.ProcessCurrency(jsonData, true);
         ArmamentItem item = currentItem_.GetItem();
         item.Init(jsonData);
-        RecipeTaskManager.GetInstance().UpdateTask(RecipeTask.ETask.eq, item.GetLevel());
+        RecipeTaskManager.GetInstance().UpdateTask(RecipeTaskType.EquipStrongerLvMax, item.GetLevel());
         ArmamentManager.GetInstance().Assemble(item);
         currentItem_.Refresh();
         RefreshSelectItem();

@@ -450,7 +450,7 @@ public class ArtifactController : UIRootComponent
     {
         if (artifactState == FUMO)
         {
-            SocketNetCommand command = new SocketNetCommand(this, (short)OpCode.ARTIFACT_LEVELUP, RequestSuccess, RequestFail);
+            SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_ARTIFACT_STEP, RequestSuccess, RequestFail);
             command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
             command.AddField("artifactId", curLevelConfig_.GetId());
             command.AddField("ballId", ballId_);
@@ -459,7 +459,7 @@ public class ArtifactController : UIRootComponent
         }
         else
         {
-            SocketNetCommand command = new SocketNetCommand(this, (short)OpCode.ARTIFACT_UNLOCK, RequestSuccess, RequestFail);
+            SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_ARTIFACT_LOCK, RequestSuccess, RequestFail);
             command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
             command.AddField("artifactId", curLevelConfig_.GetId());
             SocketManager.GetInstance().Send(command);
@@ -553,7 +553,7 @@ public class ArtifactController : UIRootComponent
     {
         UIManager.GetInstance().EnableScreens(true);
         // Sent without blocking input, and the reply is ignored.
-        SocketNetCommand command = new SocketNetCommand(this, (short)OpCode.PAUSE_LOGIN_OVER, OnPauseLoginOver);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_SYNC_TIME, OnPauseLoginOver);
         command.SetIsBlock(false);
         SocketManager.GetInstance().Send(command);
         if (isOpenMask_)

@@ -289,7 +289,7 @@ public class BarControllers : MonoBehaviour
         EventNotificationCenter.GetInstance().Broadcast("OnBarAnime");
         // Waits one second so the panel slide can play before the request is sent.
         yield return new WaitForSeconds(1);
-        SocketNetCommand command = new SocketNetCommand(this, (short)SocketCommand.REQ_BAR, ReqBuyCoinOneSuccess, ReqBuyCoinOneFail);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_BAR_BUY, ReqBuyCoinOneSuccess, ReqBuyCoinOneFail);
         command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         // Request type 100 is the coin draw, and 101 is the gem draw.
         command.AddField("type", 100);
@@ -347,7 +347,7 @@ public class BarControllers : MonoBehaviour
         //开始表演动画
         EventNotificationCenter.GetInstance().Broadcast("OnBarAnime");
         yield return new WaitForSeconds(1);
-        SocketNetCommand command = new SocketNetCommand(this, (short)SocketCommand.REQ_BAR, ReqBuyDiamonOneSuccess, ReqBuyDiamonOneFail);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_BAR_BUY, ReqBuyDiamonOneSuccess, ReqBuyDiamonOneFail);
         command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         command.AddField("type", 101);
         command.AddField("num", 1);
@@ -402,7 +402,7 @@ public class BarControllers : MonoBehaviour
         //开始表演动画
         EventNotificationCenter.GetInstance().Broadcast("OnBarAnime");
         yield return new WaitForSeconds(1);
-        SocketNetCommand command = new SocketNetCommand(this, (short)SocketCommand.REQ_BAR, ReqBuyTenSuccess, ReqBuyTenFail);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_BAR_BUY, ReqBuyTenSuccess, ReqBuyTenFail);
         command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         command.AddField("type", 101);
         // The ten-draw uses the gem type with count NumOfBarBuyCount.

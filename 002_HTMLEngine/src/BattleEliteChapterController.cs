@@ -89,7 +89,7 @@ public class BattleEliteChapterController : BattleSceneResultController
 		// show nothing here.
 		if (statusCode == 8100)
 		{
-			UIConfirmController.CreateRootText(new SystemDelegate.GoDelegate(this.TimeOut), new SystemDelegate.GoDelegate(this.TimeOut), LanguageManager.GetInstance().GetText("dialog_battle_time_out"), null);
+			UIConfirmController.CreateRootText(new SystemDelegate.GoDelegate(this.TimeOut), new SystemDelegate.GoDelegate(this.TimeOut), LanguageManager.GetInstance().GetText("dialog_battle_time_out"));
 		}
 	}
 }

@@ -80,7 +80,7 @@ public class BattleEndlessController : BattleSceneResultController
 		int statusCode = NetUtility.GetStatusCode(json);
 		if (statusCode == 8100)
 		{
-			UIConfirmController.CreateRootText(new SystemDelegate.GoDelegate(this.TimeOut), new SystemDelegate.GoDelegate(this.TimeOut), LanguageManager.GetInstance().GetText("dialog_battle_time_out"), null);
+			UIConfirmController.CreateRootText(new SystemDelegate.GoDelegate(this.TimeOut), new SystemDelegate.GoDelegate(this.TimeOut), LanguageManager.GetInstance().GetText("dialog_battle_time_out"));
 		}
 	}
 }

@@ -71,7 +71,7 @@ public class BattleHalloweenController : BattleSceneResultController
 		// Only status 8100 gets a timeout dialog; other failures show nothing.
 		if (statusCode == 8100)
 		{
-			UIConfirmController.CreateRootText(new SystemDelegate.GoDelegate(this.TimeOut), new SystemDelegate.GoDelegate(this.TimeOut), LanguageManager.GetInstance().GetText("dialog_battle_time_out"), null);
+			UIConfirmController.CreateRootText(new SystemDelegate.GoDelegate(this.TimeOut), new SystemDelegate.GoDelegate(this.TimeOut), LanguageManager.GetInstance().GetText("dialog_battle_time_out"));
 		}
 	}
 }

@@ -91,6 +91,10 @@ public enum ChannelType
     gameView = 6,
     gameView_third = 7,
     ixsavik = 8,
+    sytaliaNaranya = sytaliaTorrezo,
+    sytaliaTigo = sytaliaDalrelia,
+    sytaliaAlcatel = sytaliaLormevan,
+    r2game = 9,
 }
 /// <summary>
 /// Starts at 1, so the 0 an unset field holds matches no scene.
@@ -237,12 +241,15 @@ public enum KnapsackGroupType
 public enum KnapsackType
 {
     None = 0,
+    ERROR = None,
+    PreciousMaterial = 100000,
     IsRecipe = 1000000,
     RealBag = 10000,
     Coin = 100001,
     Money = 100002,
     FameCoin = 100003,
     PhysicalPower = 100004,
+    STAMINA = PhysicalPower,
     Exp = 100005,
     SlotScore = 100006,
     RatioCoin = 100007,

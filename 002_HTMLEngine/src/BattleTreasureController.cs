@@ -46,7 +46,7 @@ public class BattleTreasureController : BattleSceneResultController
         {
             // Live battles upload the battle log with only this player's id, and the reward
             // arrives in OnFightSuccess.
-            SocketNetCommand cmd = new SocketNetCommand(this, (short)SocketCmdId.cmd_id_battle_common, OnFightSuccess, OnFightFail);
+            SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_BATTLE_FINISH, OnFightSuccess, OnFightFail);
             MiniJson.JsonValue ids = MiniJson.JsonValue.Array();
             ids.Add(PlayerInfo.GetInstance().GetUserId());
             cmd.AddField("gpIds", ids);

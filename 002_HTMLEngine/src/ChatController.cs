@@ -53,7 +53,7 @@ public class ChatController : UIComponent
     public static bool canRefrush = true;
 
 
-    public static ChatController Create(bool isFromMainOpen)
+    public static ChatController Create(bool isFromMainOpen = true)
     {
         GameObject ui = (GameObject)Instantiate(Resources.Load(GUI_PATH));
         ChatController controller = ui.GetComponent<ChatController>();
@@ -82,7 +82,7 @@ public class ChatController : UIComponent
         if (isFromMainOpen_)
         {
             NavigatorManager.GetInstance().RunCommand(
-                (int)NavigatorCommandID.NAVIGATOR_HIDE_MAIN_VIEW
+                NavigatorManager.BASE_COMMAND_NOT_DISPLAY_CHAT
             );
         }
 
@@ -410,7 +410,7 @@ public class ChatController : UIComponent
 
         SocketNetCommand loadCommand = new SocketNetCommand(
             this, 
-            (short)CMD.CMD_TALK,
+            NetProtocol.ON_CHAT_SEND,
             SendChatSuccess,
             SendChatFail
             );
@@ -508,7 +508,7 @@ public class ChatController : UIComponent
                 }
       
                 SocketNetCommand loadCommand = new SocketNetCommand(
-                    this, (short)CMD.CMD_TALK,
+                    this, NetProtocol.ON_CHAT_SEND,
                     SendOtherChatSuccess);
                 loadCommand.AddField("chat", chat.ToJson());
                 loadCommand.SetIsBlock(false);
@@ -570,7 +570,7 @@ public class ChatController : UIComponent
         if (isFromMainOpen_)
         {
             NavigatorManager.GetInstance().RunCommand(
-                (int)NavigatorCommandID.NAVIGATOR_RETURN_MAIN_VIEW
+                NavigatorManager.BASE_COMMAND_DISPLAY_CHAT
             );
         }
         if (UIManager.GetInstance().chatWidget_ != null)
@@ -609,7 +609,7 @@ public class ChatController : UIComponent
     {
         SocketNetCommand loadCommand = new SocketNetCommand(
             this, 
-            (short)CMD.CMD_TALK_RECEIVE,
+            NetProtocol.ON_CHAT_LOAD,
             PullSuccess,
             PullFail
             );

@@ -318,7 +318,7 @@ public class CrystalInlayController : TabItemController
 
         RefreshAttrs();
 
-        SocketNetCommand cmd = new SocketNetCommand(this, (short)PlayerCommand.CRYSTAL_INLAY, 
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_CABIN_INLAY_CRYSTAL, 
             new CSharpCallbackFun(OnSaveSelectedSuccess), 
             new CSharpCallbackFun(OnSaveSelectedFail));
         cmd.AddField("index", cabin_.GetIndex());

@@ -49,7 +49,7 @@ public class CurrencyAnimEffect : NumberAnimEffect {
         HOTween.To(targetIcon, tm, tweenParms).Play();
     }
 
-    public override void Play(int startNum, int add, bool isTurnBackColor, SystemDelegate.VoidDelegate callback)
+    public override void Play(int startNum, int add, bool isTurnBackColor, SystemDelegate.VoidDelegate callback = null)
     {
         base.Play(startNum, add, isTurnBackColor, callback);
         

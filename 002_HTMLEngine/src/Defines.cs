@@ -182,6 +182,7 @@ public enum PayEventType
 	Total = 0,		// 累计
 	SinglePay = 1,	// 单次
 	Specify = 2,	// 指定金额
+	Common = Total,
 };
 
 public enum PayRankState
@@ -208,4 +209,5 @@ public enum MoneyType
 	PirateCoin = 5,		// 渡渡币
 	FriendshipPoint = 6,	// 友情点
 	Active = 7, // 活跃度
+	Stamina = 8,
 }

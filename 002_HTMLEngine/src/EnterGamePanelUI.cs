@@ -161,7 +161,7 @@ public class EnterGamePanelUI : MonoBehaviour {
     {
         // The version request goes to the SLB host and port rather than the current game server,
         // and UnAddGID leaves out the GID field.
-        SocketNetCommand command = new SocketNetCommand((short)NetType.CS_GET_SERVER_VERSION , GetVersionSuccess);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_GET_VERSION , GetVersionSuccess);
         command.SetHost(GamePlatform.GetInstance().GetSlbProp().host);
         command.SetPort(GamePlatform.GetInstance().GetSlbProp().port);
         command.UnAddGID();

@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine;
 
 /// <summary>
@@ -82,13 +81,13 @@ public class ExecutionManager
             }
             if(!task.started) {
                 task.started = true;
-                Task.Run(() => Run(task));
+                System.Threading.Tasks.Task.Run(() => Run(task));
             }
             running++;
         }
     }
 
-    private async Task Run(NetTask task) {
+    private async System.Threading.Tasks.Task Run(NetTask task) {
         try {
             task.response = await task.callable.CallAsync();
         } catch(System.Exception e) {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MiniJson;
 using SystemDelegate;
 
 public class FishRankManager : RootManager {

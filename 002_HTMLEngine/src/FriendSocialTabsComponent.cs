@@ -137,7 +137,7 @@ public class FriendSocialTabsComponent : UIRootComponent {
 	bool IsOpenCabin(int cabinId)
 	{
 		CabinInfo info = null;
-		CabinManager shipManager = friendPlayerInfo_.GetCurShip();
+		ShipInfo shipManager = friendPlayerInfo_.GetCurShip();
 		// The loop keeps going after a match, so if several cabins share the id, the last one
 		// decides.
 		foreach(CabinInfo cabin in shipManager.GetCabins())

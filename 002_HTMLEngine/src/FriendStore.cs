@@ -132,7 +132,7 @@ public class FriendStore : UIComponent
         // flight.
         UpdateState(State.Refresh);
 
-        SocketNetCommand command = new SocketNetCommand(this, Command.StoreRefresh, OnRefreshSuccess, OnRefreshFail);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_STORE_REFRESH, OnRefreshSuccess, OnRefreshFail);
         SocketManager.GetInstance().Send(command);
     }
 
@@ -203,7 +203,7 @@ public class FriendStore : UIComponent
     {
         UpdateState(State.Refresh);
 
-        loadCommand_ = new SocketNetCommand(this, Command.LoadStore, RequestStoreSuccess, RequestStoreFail);
+        loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_STORE_LOAD, RequestStoreSuccess, RequestStoreFail);
         loadCommand_.UseSign();
 
         if (fGpid_ != null)

@@ -47,7 +47,7 @@ public class FriendTributeController : UnityEngine.MonoBehaviour
     {
         FriendPlayerInfo friendPlayerInfo = FriendManager.GetInstance().GetFriendPlayerInfo();
 
-        SocketNetCommand command = new SocketNetCommand(this, Command.LoadHelpMessageTW , RequestTributeSuccess);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_FRIEND_SOCIAL_TRIBUTE , RequestTributeSuccess);
 
         if (isFriend_)
         {

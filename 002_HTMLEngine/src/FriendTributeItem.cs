@@ -217,7 +217,7 @@ public class FriendTributeItem : ListItemController
             return;
         }
 
-        SocketNetCommand command = new SocketNetCommand(this, Command.SendHelpInTribute, OnHelpSuccess, OnHelpFail);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_FRIEND_SOCIAL_HELP_TA, OnHelpSuccess, OnHelpFail);
 
         // Drift rows take the friend id from the drift box instead of the friend manager.
         string fgId = FriendManager.GetInstance().GetFriendSocialId();
@@ -302,7 +302,7 @@ public class FriendTributeItem : ListItemController
             }
         }
 
-        SocketNetCommand command = new SocketNetCommand(this, Command.FetchDesireProduct, OnFetchSuccess);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_FRIEND_SOCIAL_FETCH_TRIBUTE, OnFetchSuccess);
         command.AddField("productId", item_.GetID());
         SocketManager.GetInstance().Send(command);
     }
@@ -323,7 +323,7 @@ public class FriendTributeItem : ListItemController
     /// </summary>
     public void RequestReward(UnityEngine.GameObject go)
     {
-        SocketNetCommand command = new SocketNetCommand(this, Command.FetchDesireProduct, OnFetchSuccess);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_FRIEND_SOCIAL_FETCH_TRIBUTE, OnFetchSuccess);
         command.AddField("productId", item_.GetID());
         SocketManager.GetInstance().Send(command);
     }

@@ -560,7 +560,7 @@ public class GUIHelpManager : MonoBehaviour
         NameIconHelper.GetInstance().SetIcon(icon, iconTrans, isSailor);
     }
 
-    public void SetName(string name, int colorVar, Transform nameTrans, bool isSailor)
+    public void SetName(string name, int colorVar, Transform nameTrans, bool isSailor = false)
     {
         NameIconHelper.GetInstance().SetName(name, colorVar, nameTrans, isSailor);
     }

@@ -83,7 +83,7 @@ public class GVGInfoController : MonoBehaviour
         nullNoApplyTxt.Refresh();
         nullHasApplyTxt.Refresh();
 
-        SocketNetCommand command = new SocketNetCommand(this, (short)SocketState.WORLD_GVG_INFO, new CSharpCallbackFun(OnInfoSuccess), new CSharpCallbackFun(OnInfoFailed));
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_GVG_INFO, new CSharpCallbackFun(OnInfoSuccess), new CSharpCallbackFun(OnInfoFailed));
         SocketManager.GetInstance().Send(command);
     }
 
@@ -263,7 +263,7 @@ public class GVGInfoController : MonoBehaviour
             WeakTipController.Create(LanguageManager.GetInstance().GetText("basic_no_coin"));
             return;
         }
-        SocketNetCommand command = new SocketNetCommand(this, (short)SocketState.WORLD_GVG_SIGN_UP, new CSharpCallbackFun(OnApplySuccess), new CSharpCallbackFun(OnApplyFailed));
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_GVG_APPLY, new CSharpCallbackFun(OnApplySuccess), new CSharpCallbackFun(OnApplyFailed));
         command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         SocketManager.GetInstance().Send(command);
     }

@@ -73,7 +73,7 @@ public class GVGLiveController : MonoBehaviour
 
     private void LiveRequest()
     {
-        SocketNetCommand command = new SocketNetCommand(this, (short)SocketState.WORLD_GVG_ENTER, new CSharpCallbackFun(RequestSuccess), new CSharpCallbackFun(RequestFailed));
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_GVG_LIVE, new CSharpCallbackFun(RequestSuccess), new CSharpCallbackFun(RequestFailed));
         SocketManager.GetInstance().Send(command);
     }
 

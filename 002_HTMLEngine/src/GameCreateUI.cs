@@ -233,7 +233,7 @@ public class GameCreateUI : UIComponent {
 
     private void ConfirmCallback()
     {
-        SocketNetCommand command = new SocketNetCommand(this, (short)NetType.CS_CREATE_USER, OnProfileCreated, FailCallback);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_PROFILE_CREATED, OnProfileCreated, FailCallback);
         // The name is escaped the same way as in the check in OnConfirm.
         command.AddField("name", GetEscapeName(nameUIInput.label.text));
         command.UnAddGID();
@@ -254,19 +254,19 @@ public class GameCreateUI : UIComponent {
     {
         int statusCode = NetUtility.GetStatusCode(jsonData);
         BJDebug.Log("status code is " + statusCode);
-        if (statusCode == (int)NetError.NET_SERVER_USERNAME_EXISTED)
+        if (statusCode == (int)NetCode.NameExist)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_userExisted"));
         }
-        else if (statusCode == (int)NetError.NET_SERVER_USERNAME_DISABLE)
+        else if (statusCode == (int)NetCode.NameRisk)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_player_name_exist_risk_notify"));
         }
-        else if (statusCode == (int)NetError.NET_SERVER_USERNAME_INVALID)
+        else if (statusCode == (int)NetCode.NameLengthIllegal)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_name_length_check"));
         }
-        else if (statusCode == (int)NetError.NET_SERVER_USER_NOT_FOUND)
+        else if (statusCode == (int)NetCode.UserNotFound)
         {
             CheckUserExist();
         }
@@ -276,7 +276,7 @@ public class GameCreateUI : UIComponent {
 
     private void CheckUserExist()
     {
-        SocketNetCommand command = new SocketNetCommand(this, (short)NetType.CS_USER_EXISTED, LoginOver);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_LOGIN, LoginOver);
         command.UnAddGID();
         command.AddField("accountType", GamePlatform.GetInstance().GetAccountType());
         command.AddField("loginId", SessionManager.GetInstance().GetLoginId());
@@ -356,7 +356,7 @@ public class GameCreateUI : UIComponent {
 
     private void SendCreateRoleToServer()
     {
-        SocketNetCommand command = new SocketNetCommand(this , (short) NetType.CS_CREATE_USER_IN_ACCOUNT , SendCreateRoleToServerSuccess);
+        SocketNetCommand command = new SocketNetCommand(this , NetProtocol.ON_GALROTRA_CREATE_ROLE , SendCreateRoleToServerSuccess);
         // A non-blocking request with no global handling. Its success handler does nothing, so
         // this request never affects the flow.
         command.SetIsBlock(false);

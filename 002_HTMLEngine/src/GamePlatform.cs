@@ -293,6 +293,18 @@ public class GamePlatform : MonoBehaviour {
 	public bool IsIxsaVikChanel() {
 		return GetChannelType() == ChannelType.ixsavik;
 	}
+
+	public bool IsR2GamePlatform() {
+		return GetPlatformType() == PlatformType.R2Game;
+	}
+
+	public bool IsR2GameChanel() {
+		return GetChannelType() == ChannelType.r2game;
+	}
+
+	public bool IsXinDongPlatform() {
+		return GetPlatformType() == PlatformType.XinDong;
+	}
 	
     /// <summary>
     /// Only SytaLia with a non-Google channel gives "npay"; everything else gives "play". The

@@ -656,6 +656,7 @@ public class GlobalConfigManager
         FbFeed_galrotra_url = JsonUtility.GetString(root, "fbFeed_galrotra_url", FbFeed_galrotra_url);
         FbFeed_r2_url = JsonUtility.GetString(root, "fbFeed_r2_url", FbFeed_r2_url);
         FbFeed_gameview_url = JsonUtility.GetString(root, "fbFeed_gameview_url", FbFeed_gameview_url);
+        FbFeed_allazo_url = JsonUtility.GetString(root, "fbFeed_allazo_url", FbFeed_allazo_url);
 
         Quick5BattleNeedVip = root.Get("quick5BattleNeedVip").GetInt();
         ShowThreeStarTipLevel = JsonUtility.GetInt(root, "showThreeStarTipLevel", ShowThreeStarTipLevel);
@@ -726,6 +727,7 @@ public class GlobalConfigManager
     public static string FbFeed_galrotra_url = "http://feed.example:8012/";
     public static string FbFeed_r2_url = "http://203.0.113.10/";
     public static string FbFeed_gameview_url = string.Empty;
+    public static string FbFeed_allazo_url = string.Empty;
 
     public static int Quick5BattleNeedVip = 5;                  //战斗5倍速开启的等级
     public static int ShowThreeStarTipLevel = 20;

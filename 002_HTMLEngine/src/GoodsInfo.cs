@@ -152,7 +152,7 @@ public class GoodsInfo : IComparable
         GoodsInfo otherItem = (GoodsInfo)other;
         // Only this side is checked: two month cards, or a month card on the other side, do not
         // give a mirrored result.
-        if (this.GetType() == (int)GoodsType.MonthCard)
+        if (this.GetType() == (int)ShopGoodsType.MonthCard)
         {
             return -1;
         }

@@ -8,6 +8,7 @@ public class HintManager : RootManager {
 
     private const string CONFIG_PREFIX_NAME = "GameConfigHint";
     public const string JSON_CONTENT = "content";
+    private const string CONFIG_JSON_ROOT = "root";
 
     private string[] data_;
 

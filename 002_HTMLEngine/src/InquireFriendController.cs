@@ -82,7 +82,7 @@ public class InquireFriendController : UIComponent
 
     public void OnConfirm()
     {
-        SocketNetCommand command = new SocketNetCommand(this, Command.SendAddFriendRequest, AddFriendSuccess, AddFriendFail);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_ADD_FRIEND, AddFriendSuccess, AddFriendFail);
         command.AddField("fGpId", abilityInfo_.GetUserId());
 
         SocketManager.GetInstance().Send(command);

@@ -154,6 +154,44 @@ public partial class MainTaskInfo
 		return isCarbon_;
 	}
 
+	/// <summary>
+	/// The task's go button: opens the navigator page where the task is done. Types with no page of
+	/// their own (friends, crystals, the ship itself...) open nothing.
+	/// </summary>
+	public void OpenPage()
+	{
+		int page = 0;
+		switch (taskType_)
+		{
+		case MainTaskType.Armament5: case MainTaskType.Armament41: case MainTaskType.Armament71: case MainTaskType.Military54:
+			page = NavigatorManager.PAGE_ARMAMENT; break;
+		case MainTaskType.Carbon7: case MainTaskType.Carbon19: case MainTaskType.Carbon24: case MainTaskType.Carbon49:
+		case MainTaskType.Carbon10610: case MainTaskType.Carbon10710: case MainTaskType.EliteCarbon87:
+		case MainTaskType.EliteCarbon10400: case MainTaskType.EliteCarbon10100: case MainTaskType.EliteCarbon11500:
+			page = NavigatorManager.PAGE_TRANSCRIPT; break;
+		case MainTaskType.Fish9: page = NavigatorManager.PAGE_FISH; break;
+		case MainTaskType.Store10: page = NavigatorManager.PAGE_STORE; break;
+		case MainTaskType.Rob13: page = NavigatorManager.PAGE_ROB; break;
+		case MainTaskType.CarpenterRoom17: case MainTaskType.CarpenterRoom68: case MainTaskType.CarpenterRoom69:
+			page = NavigatorManager.PAGE_CARPENT; break;
+		case MainTaskType.Bar31: case MainTaskType.Bar81: page = NavigatorManager.PAGE_BAR; break;
+		case MainTaskType.Sailor33: case MainTaskType.Sailor50: page = NavigatorManager.PAGE_SAILOR; break;
+		case MainTaskType.Maze44: page = NavigatorManager.PAGE_MAZE; break;
+		case MainTaskType.Metal45: case MainTaskType.Metal46: page = NavigatorManager.PAGE_METALLURGY; break;
+		case MainTaskType.Society63: case MainTaskType.Society64: page = NavigatorManager.PAGE_SAILOR_TOKEN; break;
+		case MainTaskType.Budo76: page = NavigatorManager.PAGE_BUDO; break;
+		case MainTaskType.Casino79: page = NavigatorManager.PAGE_SLOT; break;
+		case MainTaskType.Artifact86: case MainTaskType.Artifact92: page = NavigatorManager.PAGE_ARTIFACT; break;
+		case MainTaskType.Divine82: page = NavigatorManager.PAGE_DIVINE; break;
+		case MainTaskType.EndlessSea91: page = NavigatorManager.PAGE_ENDLESSSEA; break;
+		case MainTaskType.Arena93: page = NavigatorManager.PAGE_ARENA; break;
+		}
+		if (page != 0)
+		{
+			NavigatorManager.GetInstance().RunCommand(page);
+		}
+	}
+
 	private bool IsOpenCabin(int cabinId)
 	{
 		return CabinManager.GetInstance().IsOpenCabin(cabinId);

@@ -97,9 +97,9 @@ public class MazeControlPanel : UIComponent
     /// </summary>
     public override void Awake()
     {           
-        EventNotificationCenter.GetInstance().AddListener<MiniJson.JsonValue>(((short)ProtoErrorCode.MAZE_END).ToString(), OnEndNetEventHandler);
-        EventNotificationCenter.GetInstance().AddListener<int>(((short)ProtoErrorCode.MAZE_USE_ITEM).ToString(), OnUseMazeItemEventHandler);
-        EventNotificationCenter.GetInstance().AddListener<MiniJson.JsonValue>(((short)ProtoErrorCode.MAZE_OPEN_BOX).ToString(), OnOpenBoxEventHandler);
+        EventNotificationCenter.GetInstance().AddListener<MiniJson.JsonValue>((NetProtocol.ON_END_MAZE_GAME).ToString(), OnEndNetEventHandler);
+        EventNotificationCenter.GetInstance().AddListener<int>((NetProtocol.ON_USE_MAZE_ITEM).ToString(), OnUseMazeItemEventHandler);
+        EventNotificationCenter.GetInstance().AddListener<MiniJson.JsonValue>((NetProtocol.ON_OPEN_MAZE_BOX).ToString(), OnOpenBoxEventHandler);
 
         UIEventListener.Get(btnLeft).onClick = OnLeftClickEventHandler;
         UIEventListener.Get(btnRight).onClick = OnRightClickEventHandler;
@@ -170,9 +170,9 @@ public class MazeControlPanel : UIComponent
 
     private void OnDestroy()
     {
-        EventNotificationCenter.GetInstance().RemoveListener<MiniJson.JsonValue>(((short)ProtoErrorCode.MAZE_END).ToString(), OnEndNetEventHandler);
-        EventNotificationCenter.GetInstance().RemoveListener<int>(((short)ProtoErrorCode.MAZE_USE_ITEM).ToString(), OnUseMazeItemEventHandler);
-        EventNotificationCenter.GetInstance().RemoveListener<MiniJson.JsonValue>(((short)ProtoErrorCode.MAZE_OPEN_BOX).ToString(), OnOpenBoxEventHandler);
+        EventNotificationCenter.GetInstance().RemoveListener<MiniJson.JsonValue>((NetProtocol.ON_END_MAZE_GAME).ToString(), OnEndNetEventHandler);
+        EventNotificationCenter.GetInstance().RemoveListener<int>((NetProtocol.ON_USE_MAZE_ITEM).ToString(), OnUseMazeItemEventHandler);
+        EventNotificationCenter.GetInstance().RemoveListener<MiniJson.JsonValue>((NetProtocol.ON_OPEN_MAZE_BOX).ToString(), OnOpenBoxEventHandler);
 
         // Persists session settings, including the slider value written by OnBrodcast.
         SessionManager.GetInstance().Save();
@@ -244,7 +244,7 @@ public class MazeControlPanel : UIComponent
         {
             return;
         }
-        MazeManager.Instance.SendUseMazeItemMsg((int)ItemType.MAZE_DECAL_EVENT);
+        MazeManager.Instance.SendUseMazeItemMsg((int)KnapsackType.MazeDecalItem);
     }
 
     void OnRushClickEventHandler(GameObject go)
@@ -260,7 +260,7 @@ public class MazeControlPanel : UIComponent
             return;
         }
         //发送请求
-        MazeManager.Instance.SendUseMazeItemMsg((int)ItemType.MAZE_EXP_EVENT);         
+        MazeManager.Instance.SendUseMazeItemMsg((int)KnapsackType.MazeRushItem);         
     }
 
     void OnNavClickEventHandler(GameObject go)
@@ -275,12 +275,12 @@ public class MazeControlPanel : UIComponent
             return;
         }
         //发送请求
-        MazeManager.Instance.SendUseMazeItemMsg((int)ItemType.MAZE_NAV_EVENT);         
+        MazeManager.Instance.SendUseMazeItemMsg((int)KnapsackType.MazNavItem);         
     }
 
     void OnUseMazeItemEventHandler(int type)
     {
-        if (type == (int)ItemType.MAZE_EXP_EVENT)
+        if (type == (int)KnapsackType.MazeRushItem)
         {
             runBeginTime = 10.0f;
             isRun = true;
@@ -290,12 +290,12 @@ public class MazeControlPanel : UIComponent
             oldMoveSpeed = player.MoveSpeed;
         
         }
-        else if (type == (int)ItemType.MAZE_DECAL_EVENT)
+        else if (type == (int)KnapsackType.MazeDecalItem)
         {
             EventNotificationCenter.GetInstance().Broadcast("ITEM_SPRAY_PAINT_EVENT");
 
         }
-        else if (type == (int)ItemType.MAZE_NAV_EVENT)
+        else if (type == (int)KnapsackType.MazNavItem)
         {
             navBeginTime = 10.0f;
             isNav = true;

@@ -217,7 +217,7 @@ public class MazeManager : MonoBehaviour
 
     public void SendStartGameMsg(int mazeId)
     {
-        SocketNetCommand command = new SocketNetCommand(this, (short)NetMessageType.StartGame, 
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_START_MAZE_GAME, 
             new CSharpCallbackFun(OnStartGameSuccess), new CSharpCallbackFun(OnStartGameFail));
         command.AddField("mazeId", mazeId);
         // Set before the reply so CurConfig and the end-game message use this maze;
@@ -246,7 +246,7 @@ public class MazeManager : MonoBehaviour
         PlayerInfo.GetInstance().SetFreeMazeTime(jsonData.Get("freeMazeTimes").GetInt());
 
         NetUtility.ProcessCurrency(jsonData, true);
-        EventNotificationCenter.GetInstance().Broadcast(((short)NetMessageType.StartGame).ToString());
+        EventNotificationCenter.GetInstance().Broadcast((NetProtocol.ON_START_MAZE_GAME).ToString());
     }
 
     void OnStartGameFail(JsonValue jsonData)
@@ -257,7 +257,7 @@ public class MazeManager : MonoBehaviour
 
     public void SendOpenMazeBoxMsg(string treasureId)
     {
-        SocketNetCommand command = new SocketNetCommand(this, (short)NetMessageType.OpenMazeBox,
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_OPEN_MAZE_BOX,
             new CSharpCallbackFun(OnOpenMazeBoxSuccess), new CSharpCallbackFun(OnOpenMazeBoxFail));
         command.AddField("treasureId", treasureId);
         SocketManager.GetInstance().Send(command);
@@ -294,7 +294,7 @@ public class MazeManager : MonoBehaviour
         }
 
         NetUtility.ProcessCurrency(jsonData, true);
-        EventNotificationCenter.GetInstance().Broadcast<JsonValue>(((short)NetMessageType.OpenMazeBox).ToString(), jsonData);
+        EventNotificationCenter.GetInstance().Broadcast<JsonValue>((NetProtocol.ON_OPEN_MAZE_BOX).ToString(), jsonData);
     }
 
     void OnOpenMazeBoxFail(JsonValue jsonData)
@@ -304,7 +304,7 @@ public class MazeManager : MonoBehaviour
 
     public void SendEndGameMsg()
     {
-        SocketNetCommand command = new SocketNetCommand(this, (short)NetMessageType.EndGame, 
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_END_MAZE_GAME, 
             new CSharpCallbackFun(OnEndGameSuccess), new CSharpCallbackFun(OnEndGameFail));
         command.AddField("mazeId", CurMazeID);
         command.AddField("sailorId", CurSailorID);
@@ -315,7 +315,7 @@ public class MazeManager : MonoBehaviour
     {
         if (jsonData.IsNull())
         {
-            EventNotificationCenter.GetInstance().Broadcast<RewardInfo>(((short)NetMessageType.EndGame).ToString(), null);
+            EventNotificationCenter.GetInstance().Broadcast<RewardInfo>((NetProtocol.ON_END_MAZE_GAME).ToString(), null);
             return;
         }
         RewardInfo rewardInfo = new RewardInfo();
@@ -324,7 +324,7 @@ public class MazeManager : MonoBehaviour
         // Throws if CurSailorID is not in Sailors, so LoadSailors must have run with the current
         // ship.
         Sailors[CurSailorID].AddExp(jsonData.Get("addSailorExp").GetInt());
-        EventNotificationCenter.GetInstance().Broadcast<JsonValue>(((short)NetMessageType.EndGame).ToString(), jsonData);
+        EventNotificationCenter.GetInstance().Broadcast<JsonValue>((NetProtocol.ON_END_MAZE_GAME).ToString(), jsonData);
     }
 
     void OnEndGameFail(JsonValue jsonData)
@@ -335,7 +335,7 @@ public class MazeManager : MonoBehaviour
     {
         if (jsonData.IsNull())
         {
-            EventNotificationCenter.GetInstance().Broadcast<RewardInfo>(((short)NetMessageType.EndGame).ToString(), null);
+            EventNotificationCenter.GetInstance().Broadcast<RewardInfo>((NetProtocol.ON_END_MAZE_GAME).ToString(), null);
             return;
         }
         RewardInfo rewardInfo = new RewardInfo();
@@ -345,12 +345,12 @@ public class MazeManager : MonoBehaviour
         // do.
         PlayerInfo.GetInstance().AddCoin(jsonData.Get("addCoin").GetInt());
         Sailors[CurSailorID].AddExp(jsonData.Get("addSailorExp").GetInt());
-        EventNotificationCenter.GetInstance().Broadcast<JsonValue>(((short)NetMessageType.EndGame).ToString(), jsonData);
+        EventNotificationCenter.GetInstance().Broadcast<JsonValue>((NetProtocol.ON_END_MAZE_GAME).ToString(), jsonData);
     }
     int curType = 0;
     public void SendUseMazeItemMsg(int type)
     {
-        SocketNetCommand command = new SocketNetCommand(this, (short)NetMessageType.UseMazeItem,
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_USE_MAZE_ITEM,
             new CSharpCallbackFun(OnUseMazeItemSuccess), new CSharpCallbackFun(OnUseMazeItemFail));
         command.AddField("type", type);
         // Only one item request is tracked; a second send before the reply overwrites the type
@@ -367,7 +367,7 @@ public class MazeManager : MonoBehaviour
         }
 
         NetUtility.ProcessCurrency(jsonData, true);
-        EventNotificationCenter.GetInstance().Broadcast<int>(((short)NetMessageType.UseMazeItem).ToString(), curType);
+        EventNotificationCenter.GetInstance().Broadcast<int>((NetProtocol.ON_USE_MAZE_ITEM).ToString(), curType);
         curType = 0;
     }
 
@@ -378,7 +378,7 @@ public class MazeManager : MonoBehaviour
 
     public void SendFetchMazeInfoMsg()
     {
-        SocketNetCommand command = new SocketNetCommand(this, (short)NetMessageType.FetchMazeInfo,
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_FETCH_MAZE_INFO,
             new CSharpCallbackFun(OnFetchMazeInfoSuccess), new CSharpCallbackFun(OnFetchMazeInfoFail));
         SocketManager.GetInstance().Send(command);
     }
@@ -392,7 +392,7 @@ public class MazeManager : MonoBehaviour
         AvailCount = jsonData.Get("availCount").GetInt();
         HasBuyCount = jsonData.Get("hasBuyCount").GetInt();
         AvailBuyCount = jsonData.Get("availBuyCount").GetInt();
-        EventNotificationCenter.GetInstance().Broadcast(((short)NetMessageType.FetchMazeInfo).ToString());
+        EventNotificationCenter.GetInstance().Broadcast((NetProtocol.ON_FETCH_MAZE_INFO).ToString());
     }
 
     void OnFetchMazeInfoFail(JsonValue jsonData)

@@ -25,6 +25,7 @@ public enum BattleTipType
     heal,
     crit,
     dodge,
+    normal = hurt,
 }
 //记录船体状态
 public enum CabinState
@@ -40,7 +41,8 @@ public enum CabinType
 {
     bigBusiness,
     business,
-    military
+    military,
+    living = bigBusiness,
 }
 
 public enum Dir
@@ -294,6 +296,8 @@ public enum BattleBuffPurgeType
     Negative,
     Positive,
     Eternal,
+    Attack = Negative,
+    Defend = Positive,
 }
 
 public enum HelpSkipType
@@ -321,7 +325,8 @@ public enum GuideType
     ArenaPre=2,
     Arena=3,
     Armament=4,
-    SendShip=5
+    SendShip=5,
+    Event = Normal,
 }
 
 public interface ITBEventReceiver
@@ -368,6 +373,7 @@ public enum GvgStateType
     apply = 2,
     game = 6,
     over=7,
+    leve_over = 8,
     cancel = 100
 }
 

@@ -255,13 +255,13 @@ public class MobileSDKPlatformMsgHandler : MonoBehaviour {
 		if(GamePlatform.GetInstance().IsSytaLiaPlatform() && GamePlatform.GetInstance().IsSytaLiaNoneGoogleChanel()) {
 			// Non-Google SytaLia purchases forward every field from the SDK; other stores send only
 			// the five Google fields.
-			command = new SocketNetCommand(Cmd._309_REQ_BUY_IOS_NOTIFY, GalrotraRequestPayMarketSuccess,
+			command = new SocketNetCommand(NetProtocol.ON_PAY_NPAY, GalrotraRequestPayMarketSuccess,
 			                               GalrotraRequestPayMarketFail);
 			foreach(string key in jsonData.GetKeys()) {
 				command.AddField(key, jsonData.Get(key).GetString());
 			}
 		} else {
-			command = new SocketNetCommand(Cmd._305_NOTIFY_SERVER_PAY_RESULT, GalrotraRequestPayMarketSuccess,
+			command = new SocketNetCommand(NetProtocol.ON_PAY_GOOGLE_PLAY, GalrotraRequestPayMarketSuccess,
 			                               GalrotraRequestPayMarketFail);
 			command.AddField(MobileSDKPlatformMsgHandler.ORDER_NO_FIELD, jsonData.Get(MobileSDKPlatformMsgHandler.ORDER_NO_FIELD).GetString());
 			command.AddField(MobileSDKPlatformMsgHandler.ORDER_TOKEN_FIELD, jsonData.Get(MobileSDKPlatformMsgHandler.ORDER_TOKEN_FIELD).GetString());
@@ -342,7 +342,7 @@ public class MobileSDKPlatformMsgHandler : MonoBehaviour {
 	/// <param name="logType">Log type.日志类型</param>
 	private void SendErrorLog(JsonValue jsonData, int logType) {
 		// Error logs also go to the SLB host and are sent without the GID field.
-		var command = new SocketNetCommand(Cmd._306_MOBILE_SDK_QUERY_ENV_STORE_ORDERLIST, SendErrorLogSuccess);
+		var command = new SocketNetCommand(NetProtocol.ON_LOG, SendErrorLogSuccess);
 		command.SetIsBlock(false);
 		command.SetDoGlobalHandle(false);
 		command.SetHost(GamePlatform.GetInstance().GetSlbProp().host);

@@ -26,7 +26,7 @@ public class NameIconHelper
     /// Sailor names are language keys, coloured by quality index; other names are shown as given,
     /// coloured by nobility level.
     /// </summary>
-    public void SetName(string name, int colorVar, Transform nameTrans,bool isSailor)
+    public void SetName(string name, int colorVar, Transform nameTrans,bool isSailor = false)
     {
         if (isSailor)
         {
@@ -40,7 +40,7 @@ public class NameIconHelper
         }
     }
 
-    public string GetName(string name, int colorVar, bool isSailor)
+    public string GetName(string name, int colorVar, bool isSailor = false)
     {
         string returnText;
         Color color;

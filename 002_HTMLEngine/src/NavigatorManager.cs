@@ -107,6 +107,7 @@ public class NavigatorManager : RootManager
 
     //-1 09 transcript map
 	public const int PAGE_TRANSCRIPT = 60000;
+	public enum Page { Transcript = PAGE_TRANSCRIPT }
 	public const int COMMAND_TRANSCRIPT_BIG_MAP_FIRST_NODE = 60011;
 	public const int COMMAND_TRANSCRIPT_SMALL_MAP_FIRST_NODE = 60021;
 	public const int COMMAND_TRANSCRIPT_SMALL_MAP_SECOND_NODE = 60022;

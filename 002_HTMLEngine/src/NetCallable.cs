@@ -5,7 +5,6 @@ using System.IO.Compression;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 
 /// <summary>
 /// Sends one request over its own TCP connection and reads the answer. Frames are big-endian:
@@ -28,7 +27,7 @@ public class NetCallable
     /// <summary>
     /// Throws on a refused connection, a timeout or a broken frame.
     /// </summary>
-    public async Task<NetResponse> CallAsync() {
+    public async System.Threading.Tasks.Task<NetResponse> CallAsync() {
         Stopwatch watch = Stopwatch.StartNew();
         using(CancellationTokenSource cts = new CancellationTokenSource(TIMEOUT_MS))
         using(TcpClient client = new TcpClient()) {
@@ -58,7 +57,7 @@ public class NetCallable
         }
     }
 
-    private static async Task WriteFrame(Stream stream, short code, byte flags, byte[] body, CancellationToken token) {
+    private static async System.Threading.Tasks.Task WriteFrame(Stream stream, short code, byte flags, byte[] body, CancellationToken token) {
         byte[] frame = new byte[7 + body.Length];
         frame[0] = (byte)(code >> 8);
         frame[1] = (byte)code;

@@ -70,7 +70,7 @@ public class NewPromotionController : UIRootComponent {
         // New reward entries are added without removing earlier ones, so a second refresh would
         // show the list twice.
         foreach (KnapsackItem item in reward_) {
-            StoryReward reward = StoryRewardController.CreateByPrefab(preItem,
+            StoryRewardController reward = StoryRewardController.CreateByPrefab(preItem,
                                                                     item,
                                                                     false);
             GameObject gameObj = reward.gameObject;

@@ -107,7 +107,7 @@ public class NewShopController : UIRootComponent
     /// </summary>
     private void RequestGoods()
     {
-        SocketNetCommand cmd = new SocketNetCommand(this, (short)DialogProtocol.Goods, RequestGoodsSuccess);
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_GET_GOODS, RequestGoodsSuccess);
         cmd.SetHost(GamePlatform.GetInstance().GetSlbProp().host);
         cmd.SetPort(GamePlatform.GetInstance().GetSlbProp().port);
         cmd.UseSign();
@@ -178,7 +178,7 @@ public class NewShopController : UIRootComponent
     public void BuyItem(GoodsInfo goods)
     {
         isLock_ = true;
-        SocketNetCommand cmd = new SocketNetCommand((short)DialogProtocol.BuyGoods, BuyItemSuccess, BuyItemFail);
+        SocketNetCommand cmd = new SocketNetCommand(NetProtocol.ON_GET_ORDER_NO, BuyItemSuccess, BuyItemFail);
         cmd.SetHost(GamePlatform.GetInstance().GetSlbProp().host);
         cmd.SetPort(GamePlatform.GetInstance().GetSlbProp().port);
         cmd.AddField("loginId", SessionManager.GetInstance().GetLoginId());

@@ -69,7 +69,7 @@ public class NewShopItemController : MonoBehaviour
         string doubleInfo = string.Empty;
         string extraInfo = string.Empty;
 
-        if(item_.GetType() == (int)GoodsType.MonthCard)
+        if(item_.GetType() == (int)ShopGoodsType.MonthCard)
         {
             moneyHtmlObj.text = string.Format(LanguageManager.GetInstance().GetText("dialog_pay_month_card"), item_.GetMoney());
         }
@@ -89,7 +89,7 @@ public class NewShopItemController : MonoBehaviour
         }
 
         
-        if (item_.GetType() == (int)GoodsType.MonthCard)
+        if (item_.GetType() == (int)ShopGoodsType.MonthCard)
         {
             NGUIUtility.SetSprite(SPRITE_MONTH_CARD, iconTrans, true);
         }
@@ -117,7 +117,7 @@ public class NewShopItemController : MonoBehaviour
 
         // If a month card cannot be bought now, a tip is shown and the shop callback is not
         // called.
-        if (item_.GetType() == (int)GoodsType.MonthCard && !ShopManager.GetInstance().IsCanBuyMonthCard())
+        if (item_.GetType() == (int)ShopGoodsType.MonthCard && !ShopManager.GetInstance().IsCanBuyMonthCard())
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_pay_not_buy_month_card"));
             return;

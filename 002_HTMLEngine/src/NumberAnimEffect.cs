@@ -51,7 +51,7 @@ public class NumberAnimEffect : MonoBehaviour {
 		isPlaying_ = true;
 	}
 
-	public virtual void Play(int startNum, int add, bool isTurnBackColor, SystemDelegate.VoidDelegate callback)
+	public virtual void Play(int startNum, int add, bool isTurnBackColor, SystemDelegate.VoidDelegate callback = null)
 	{
 		callback_ = callback;
 		// This overload remembers the label's current colour so it can be restored at the end.

@@ -5,4 +5,5 @@ public enum PayReceiveType
 {
 	All,
 	Finish,
+	Always = All,
 }

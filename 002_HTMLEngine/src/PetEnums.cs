@@ -31,6 +31,7 @@ public enum PetAttribute
 	TENACITY, // 韧性
 	DODGE, // 回避
 	HIT, // 命中
+	NONE = None,
 }
 
 public enum PetPage

@@ -133,7 +133,7 @@ public class PirateExchangeItemController : MonoBehaviour {
 		// date.
 		NetUtility.ProcessCurrency( json, true );
 		PostExchange();
-		RecipeTaskManager.GetInstance().UpdateTaskAdd( (int)PropType.PROP_FAME_COIN, 1 );
+		RecipeTaskManager.GetInstance().UpdateTaskAdd( (int)KnapsackType.FameCoin, 1 );
 	}
 	
 	/// <summary>

@@ -9,5 +9,9 @@ public enum PlatformType
     Galrotra,
     SytaLia,
     GameView,
-    Ixsavik
+    Ixsavik,
+    AllaZo,
+    R2Game,
+    XinDong,
+    Developer = Dummy,
 }

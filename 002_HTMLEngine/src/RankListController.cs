@@ -37,7 +37,7 @@ public class RankListController : UIRootComponent
 	public override void NextFrame()
 	{
 		rankListContainer_ = RankListContainer.Create(preRankListContainer, rankListParent, RankType.arena);
-		SocketNetCommand socketNetCommand = new SocketNetCommand(this, (short)GameRankType.commendArena, OnFetchRanks);
+		SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.ON_FETCH_RANKS, OnFetchRanks);
         socketNetCommand.AddField(KeyName.start, 0);
         socketNetCommand.AddField("num", GlobalConfigManager.RankNumCount);
         SocketManager.GetInstance().Send(socketNetCommand);

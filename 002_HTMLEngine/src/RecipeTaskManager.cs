@@ -53,7 +53,7 @@ public class RecipeTaskManager : MonoBehaviour {
     /// </summary>
     /// <param name="id"></param>
     /// <param name="addValue"></param>
-    public void UpdateTaskAdd(int id, int addValue) {
+    public void UpdateTaskAdd(int id, int addValue = 1) {
         MetallRecipeSource source = null;
         if (!taskInfoDict_.TryGetValue(id, out source)) {
             source = new MetallRecipeSource();

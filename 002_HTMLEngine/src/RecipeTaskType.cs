@@ -19,4 +19,6 @@ public enum RecipeTaskType
     PetTotalStars = 15,//宠物星级累计
     PetLvMax = 16,//宠物最高等级
     WarShipLvMax = 17,//战船最高等级
+    BuyStoreItem = StoreBuy,
+    TASK_SAILOR_EMPLOY_COUNT = SailorNums,
 }

@@ -11,4 +11,5 @@ public enum RewardType
     /// </summary>
     Local,//local可选
     World,//world可选
+    Pirate = Local,
 }

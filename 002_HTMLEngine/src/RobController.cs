@@ -480,18 +480,18 @@ public class RobController : TabItemController
             UIConfirmController.CreateWithText(delegate(GameObject go) {
                 if (GameManager.GetInstance().GetCurrentTime() < PlayerInfo.GetInstance().GetShiledTime())
                 {
-                    UIConfirmController.CreateWithText(new SystemDelegate.GoDelegate(OnRequestRob), final: LanguageManager.GetInstance().GetText("dialog_rob_shield_finish"));
+                    UIConfirmController.CreateWithText(new SystemDelegate.GoDelegate(OnRequestRob), null, LanguageManager.GetInstance().GetText("dialog_rob_shield_finish"));
                 }
                 else
                 {
                     OnRequestRob(gameObject);
                 }
-            }, final: LanguageManager.GetInstance().GetText("dialog_coin_warning_nearfull"));
+            }, null, LanguageManager.GetInstance().GetText("dialog_coin_warning_nearfull"));
             return;
         }
         if (GameManager.GetInstance().GetCurrentTime() < PlayerInfo.GetInstance().GetShiledTime())
         {
-            UIConfirmController.CreateWithText(new SystemDelegate.GoDelegate (OnRequestRob), final: LanguageManager.GetInstance().GetText("dialog_rob_shield_finish"));
+            UIConfirmController.CreateWithText(new SystemDelegate.GoDelegate (OnRequestRob), null, LanguageManager.GetInstance().GetText("dialog_rob_shield_finish"));
         }else
         {
              OnRequestRob(gameObject);
@@ -602,7 +602,7 @@ public class RobController : TabItemController
         }
         string text = LanguageManager.GetInstance().GetText("dialog_rob_speedup_confirm");
         text = String.Format(text, speedUpFee);
-        UIConfirmController.CreateWithText(new SystemDelegate.GoDelegate(OnRequestSpeedupRob), final:text);
+        UIConfirmController.CreateWithText(new SystemDelegate.GoDelegate(OnRequestSpeedupRob), null, text);
     }
     public void OnRequestSpeedupRob(GameObject go)
     {

@@ -210,7 +210,7 @@ public class RobLogInfo : LogInfo
             tokenInfo.SetID(icon);
             sailorTokens_.Add(tokenInfo);
             MiniJson.JsonValue token = MiniJson.JsonValue.Object();
-            NetReward_StoryRewardType type = NetReward_StoryRewardType.SAILOR;
+            KnapsackType type = KnapsackType.SailorToken;
             token.Add("type", (int)type);
             token.Add("num", 1);
             token.Add("data", sailorInfo.GetID().ToString());

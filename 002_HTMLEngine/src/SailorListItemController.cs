@@ -99,7 +99,7 @@ public class SailorListItemController : MonoBehaviour
 	{
 		// The fire request carries only the sailor ID; the outcome comes back through the two
 		// callbacks.
-		SocketNetCommand cmd = new SocketNetCommand( this, (short)CommandID.FIRE_SAILOR, OnFireSuccess, OnFireFail );
+		SocketNetCommand cmd = new SocketNetCommand( this, NetProtocol.ON_FIRE_SAILOR, OnFireSuccess, OnFireFail );
 		cmd.AddField( "id", sailor_.GetID() );
 		SocketManager.GetInstance().Send( cmd );
 	}

@@ -233,7 +233,7 @@ public class SailorManager : MonoBehaviour
 			if (HTSceneManager.GetInstance().GetCurrentScene().GetName() != "FriendPeep" ||
 			    HTSceneManager.GetInstance().IsLoadingSubScene()) break;
 			if (HTSceneManager.GetInstance().GetCurrentScene().GetName() == "FriendPeep" 
-			    && HTSceneManager.GetInstance().GetFriendSubScene()!=HTSceneManager.FriendPeepSubScene.FriendPeepNormal
+			    && HTSceneManager.GetInstance().GetFriendSubScene()!=SubScene.ShipInside
 			    ||HTSceneManager.GetInstance().IsLoadingSubScene())break;
 			if (sailorObjectMap_.ContainsKey(sailor))
 				continue;

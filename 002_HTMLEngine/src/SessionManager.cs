@@ -882,6 +882,7 @@ public class SessionManager
 	#region discount manage
 
 	// 折扣
+	public static class DISCOUNT_ITEM { public const int ARMAMENT = 2; }
 	private int[] discount_ = null;
 	public int GetDiscountLength()
 	{

@@ -313,17 +313,16 @@ public class ShipInfo
     }
 
     /// <summary>
-    /// Returns a live view of the map. Adding or removing cabins while enumerating it throws
-    /// InvalidOperationException.
+    /// Returns a copy of the map's cabins, so cabins can be added or removed while it is walked.
     /// </summary>
-    public Dictionary<int, CabinInfo>.ValueCollection GetCabins()
+    public List<CabinInfo> GetCabins()
     {
-        return cabinInfoMap_.Values;
+        return new List<CabinInfo>(cabinInfoMap_.Values);
     }
 
-    public Dictionary<long, SailorInfo>.ValueCollection GetSailors()
+    public List<SailorInfo> GetSailors()
     {
-        return sailorInfoMap_.Values;
+        return new List<SailorInfo>(sailorInfoMap_.Values);
     }
 
     /// <summary>
@@ -664,9 +663,9 @@ public class ShipInfo
         {
             return false;
         }
-        if (cabinInfoMap_.ContainsKey(100) && GetCabin(100).GetState() != CabinState.LOCKED
-            && cabinInfoMap_.ContainsKey(202) && GetCabin(202).GetState() != CabinState.LOCKED
-            && cabinInfoMap_.ContainsKey(301) && GetCabin(301).GetState() != CabinState.LOCKED)
+        if (cabinInfoMap_.ContainsKey(100) && GetCabin(100).IsActive()
+            && cabinInfoMap_.ContainsKey(202) && GetCabin(202).IsActive()
+            && cabinInfoMap_.ContainsKey(301) && GetCabin(301).IsActive())
         {
             SessionManager.GetInstance().SetFinishFirstGroupCabin();
             return true; 
@@ -679,9 +678,9 @@ public class ShipInfo
         {
             return false;
         }
-        if (cabinInfoMap_.ContainsKey(101) && GetCabin(101).GetState() != CabinState.LOCKED
-            && cabinInfoMap_.ContainsKey(205) && GetCabin(205).GetState() != CabinState.LOCKED
-            && cabinInfoMap_.ContainsKey(303) && GetCabin(303).GetState() != CabinState.LOCKED)
+        if (cabinInfoMap_.ContainsKey(101) && GetCabin(101).IsActive()
+            && cabinInfoMap_.ContainsKey(205) && GetCabin(205).IsActive()
+            && cabinInfoMap_.ContainsKey(303) && GetCabin(303).IsActive())
         {
             SessionManager.GetInstance().SetFinishSecondGroupCabin();
             return true;
@@ -694,9 +693,9 @@ public class ShipInfo
         {
             return false;
         }
-        if (cabinInfoMap_.ContainsKey(102) && GetCabin(102).GetState() != CabinState.LOCKED
-            && cabinInfoMap_.ContainsKey(208) && GetCabin(208).GetState() != CabinState.LOCKED
-            && cabinInfoMap_.ContainsKey(305) && GetCabin(305).GetState() != CabinState.LOCKED)
+        if (cabinInfoMap_.ContainsKey(102) && GetCabin(102).IsActive()
+            && cabinInfoMap_.ContainsKey(208) && GetCabin(208).IsActive()
+            && cabinInfoMap_.ContainsKey(305) && GetCabin(305).IsActive())
         {
             SessionManager.GetInstance().SetFinishThirdGroupCabin();
             return true; 
@@ -709,9 +708,9 @@ public class ShipInfo
         {
             return false;
         }
-        if (cabinInfoMap_.ContainsKey(103) && GetCabin(103).GetState() != CabinState.LOCKED
-            && cabinInfoMap_.ContainsKey(211) && GetCabin(211).GetState() != CabinState.LOCKED
-            && cabinInfoMap_.ContainsKey(307) && GetCabin(307).GetState() != CabinState.LOCKED)
+        if (cabinInfoMap_.ContainsKey(103) && GetCabin(103).IsActive()
+            && cabinInfoMap_.ContainsKey(211) && GetCabin(211).IsActive()
+            && cabinInfoMap_.ContainsKey(307) && GetCabin(307).IsActive())
         {
             SessionManager.GetInstance().SetFinishFourthGroupCabin();
             return true; 

@@ -63,7 +63,7 @@ public class ShopItemController : MonoBehaviour {
     if (item_.GetDesc() != string.Empty) {
       extraDesKoNet = "+" + item_.GetDesc();
     }
-    if (item_.GetType() == (int)GoodsInfo.GoodsType.MONTHLY) {
+    if (item_.GetType() == (int)ShopGoodsType.MonthCard) {
       moneyHtmlObj.text = payMonDesHuaWei;
       NGUIUtility.SetSprite(SPRITE_MONTH_CARD, iconTrans, true);
       if (ShopManager.GetInstance().GetIsMonthCardStatue()) {
@@ -75,15 +75,15 @@ public class ShopItemController : MonoBehaviour {
       NGUIUtility.SetSprite(string.Format(SPRITE_FORMATE, item_.GetIcon()), iconTrans, true);
     }
     //none googlePlay: every buy one of the double
-    if (item_.GetType() != (int)GoodsInfo.GoodsType.MONTHLY && GamePlatform.GetInstance().IsSytaLiaNoneGoogleChanel() && item_.GetMoneyGift() > 0) {
+    if (item_.GetType() != (int)ShopGoodsType.MonthCard && GamePlatform.GetInstance().IsSytaLiaNoneGoogleChanel() && item_.GetMoneyGift() > 0) {
       buyoneHtmlObj.text = "+" + item_.GetMoneyGift() + "/1|";
     }
     //Openapi All: every buy one of the double
-    if (item_.GetType() != (int)GoodsInfo.GoodsType.MONTHLY && !SessionManager.GetInstance().IsShopDoubleMoney() && GamePlatform.GetInstance().IsSytaLiaChanel() && item_.GetMoneyGift() > 0) {
+    if (item_.GetType() != (int)ShopGoodsType.MonthCard && !SessionManager.GetInstance().IsShopDoubleMoney() && GamePlatform.GetInstance().IsSytaLiaChanel() && item_.GetMoneyGift() > 0) {
       buyoneHtmlObj.text = "+" + item_.GetMoneyGift() + "/1|";
     }
     //Openapi All: First time buy specially
-    if (item_.GetType() != (int)GoodsInfo.GoodsType.MONTHLY && SessionManager.GetInstance().IsShopDoubleMoney() && GamePlatform.GetInstance().IsSytaLiaChanel()) {
+    if (item_.GetType() != (int)ShopGoodsType.MonthCard && SessionManager.GetInstance().IsShopDoubleMoney() && GamePlatform.GetInstance().IsSytaLiaChanel()) {
       // Shows only the extra part of the first-pay bonus: with money 100 and rate 2.0 this is 100,
       // and the cast truncates a rate like 1.55 from 55.0 toward zero.
       int _firstPayDouble = (int)(item_.GetMoney() * (SessionManager.GetInstance().GetRateOf1stPay() - 1));
@@ -92,7 +92,7 @@ public class ShopItemController : MonoBehaviour {
 
     // These branches run after the bonus lines above, so they can replace moneyHtmlObj and, for
     // discounts already bought, clear buyoneHtmlObj.
-    if (item_.GetType() == (int)GoodsInfo.GoodsType.GENERAL) {
+    if (item_.GetType() == (int)ShopGoodsType.Common) {
       // The first-pay badge appears only for a player whose total money is zero or less on this
       // platform; otherwise the plain description is shown.
       if (SessionManager.GetInstance().IsShopDoubleMoney() && PlayerInfo.GetInstance().GetMoneyTotal() <= 0 && GamePlatform.GetInstance().IsGameViewPlatform()) {
@@ -103,7 +103,7 @@ public class ShopItemController : MonoBehaviour {
         moneyHtmlObj.text = payMonDesKoNet;
         giveHtmlObj.text = extraDesKoNet;
       }
-    } else if (item_.GetType() == (int)GoodsInfo.GoodsType.DISCOUNT) {
+    } else if (item_.GetType() == (int)ShopGoodsType.Discount) {
       if (SessionManager.GetInstance().IsShopDoubleMoney() && !ShopManager.GetInstance().HadBuy(item_.GetID())) {
         moneyHtmlObj.text = payMonDesKoNet;
       } else {
@@ -133,7 +133,7 @@ public class ShopItemController : MonoBehaviour {
     }
     // Month cards are blocked here, before the callback, while the current card has too many days
     // left; other goods go straight through.
-    if (item_.GetType() == (int)GoodsInfo.GoodsType.MONTHLY
+    if (item_.GetType() == (int)ShopGoodsType.MonthCard
       && !ShopManager.GetInstance().IsCanBuyMonthCard()) {
       WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_pay_not_buy_month_card"));
       return;

@@ -67,7 +67,7 @@ public class ShopManager {
       GoodsInfo goods = new GoodsInfo();
              
       // Remaining days must be set before Init, since month-card goods read it per item.
-      if (jsonData_.Get(i).Get("type").GetInt() == (int)GoodsInfo.GoodsType.MONTHLY)
+      if (jsonData_.Get(i).Get("type").GetInt() == (int)ShopGoodsType.MonthCard)
       {
         goods.SetRemainDay(remainDay_);
       }
@@ -109,7 +109,7 @@ public class ShopManager {
           // Stops before the last entry, so the final goods item never counts as bought even when
           // its id matches.
           for (int j = 0; j < data_.Count - 1; j++) { // lasting item is custom item
-            if (data_[j].GetID() == id && data_[j].GetType() == (int)GoodsInfo.GoodsType.DISCOUNT) {
+            if (data_[j].GetID() == id && data_[j].GetType() == (int)ShopGoodsType.Discount) {
               return true;
             }
           }

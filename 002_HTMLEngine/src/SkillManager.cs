@@ -81,9 +81,9 @@ public class SkillManager
         }
     }
 
-    public Dictionary<int, SkillTable>.KeyCollection GetSkillIds()
+    public List<int> GetSkillIds()
     {
-        return skillConfig_.Keys;
+        return new List<int>(skillConfig_.Keys);
     }
 
     public SkillInfo GetSkillInfo(int skillId, int level)

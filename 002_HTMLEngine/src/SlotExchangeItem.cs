@@ -145,7 +145,7 @@ public class SlotExchangeItem : MonoBehaviour
             return;
         }
         // The request carries the item's type, num and data, but not the price.
-        loadCommand_ = new SocketNetCommand(this, (short)Command.SLOT_EXCHANGE, OnExchangeSuccess, OnExchangeFail);
+        loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_SLOT_EXCHANGE, OnExchangeSuccess, OnExchangeFail);
         loadCommand_.AddField("type", (int)slotExchangeConfig_.item.GetItemType());
         loadCommand_.AddField("num", slotExchangeConfig_.item.GetNum());
         loadCommand_.AddField("data", slotExchangeConfig_.item.GetData());
@@ -171,7 +171,7 @@ public class SlotExchangeItem : MonoBehaviour
         }
 
         PostExchange();
-        RecipeTaskManager.GetInstance().UpdateTaskAdd(TaskConditionKey.EVENT_EXCHANGE_FUN_BALL, 1);
+        RecipeTaskManager.GetInstance().UpdateTaskAdd((int)RecipeTaskType.SlotExchangeCountMax, 1);
     }
 
     public void OnExchangeFail(MiniJson.JsonValue json)

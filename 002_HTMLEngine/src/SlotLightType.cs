@@ -8,5 +8,6 @@ public enum SlotLightType
 	/// </summary>
 	pingpong,
 	loop,
-	shine
+	shine,
+	circle = pingpong,
 }

@@ -151,7 +151,7 @@ public class StoreController : TabItemController
         // Leaving Timing stops UpdateTime from firing its own RequestStore while the paid refresh
         // is in flight.
         UpdateState(State.Refresh);
-        SocketNetCommand cmd = new SocketNetCommand(this,Command.STORE_UPDATE,OnRefreshSuccess,OnRefreshFail);
+        SocketNetCommand cmd = new SocketNetCommand(this,NetProtocol.ON_STORE_REFRESH,OnRefreshSuccess,OnRefreshFail);
         SocketManager.GetInstance().Send(cmd);
     }
 
@@ -225,7 +225,7 @@ public class StoreController : TabItemController
     void RequestStore()
     {
         UpdateState(State.Refresh);
-        loadCommand_ = new SocketNetCommand(this, Command.STORE, RequestStoreSuccess,RequestStoreFail);
+        loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_STORE_LOAD, RequestStoreSuccess,RequestStoreFail);
         // Only this load request is signed. The refresh and buy requests are not.
         loadCommand_.UseSign();
         if (fGpid_ != null)

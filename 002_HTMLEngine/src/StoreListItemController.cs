@@ -135,7 +135,7 @@ public class StoreListItemController : ListItemController
             WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText(LanguageFriendSocialKey.friend_social_no_permit_buy.ToString()), GlobalConfigManager.BaseLevelOfFriendStore));
             return;
         }
-        loadCommand_ = new SocketNetCommand(this, Command.STORE_BUY, BuySuccess, BuyFail);
+        loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_STORE_BUY, BuySuccess, BuyFail);
  
         if (isfriendstore_)
         {

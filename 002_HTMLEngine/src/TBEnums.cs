@@ -26,6 +26,7 @@ public enum TBSkillItemCastCondition
     normal, //真实伤害
     castWhenDodge, //回避后发动
     castWhenCrit, //必杀时发动
+    castWhenNormal = normal,
 }
 
 /// <summary>

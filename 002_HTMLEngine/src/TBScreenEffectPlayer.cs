@@ -6,7 +6,7 @@ using System.Collections;
 /// </summary>
 public class TBScreenEffectPlayer : TBShipSkillItemPlayer
 {
-  public ScreenEffect screenEffect = null;
+  public ScreenEffect screenEffect;
   public TBSkillItemCastCondition executeCondition = TBSkillItemCastCondition.castWhenCrit;
   public bool executeWhatever= false;
   public float flickerInterval = 0.02f;

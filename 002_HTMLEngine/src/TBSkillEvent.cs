@@ -7,7 +7,7 @@ public class TBSkillEvent : TBLogicEvent {
 	protected JsonValue data_ = null;
 	protected Dictionary<string, TBSkillEvent> extrals = new Dictionary<string, TBSkillEvent>();
 
-	public TBSkillEvent(int castId, TBEventType eventType, SkillInfo skillInfo, JsonValue data) : base(castId, eventType) {
+	public TBSkillEvent(int castId, TBEventType eventType, SkillInfo skillInfo, JsonValue data = null) : base(castId, eventType) {
 		skillInfo_ = skillInfo;
 		data_ = data;
 		GetData();

@@ -82,6 +82,7 @@ public enum TaskType
     /// 完成x次每日签到
     /// </summary>
     DailySignIn = 100004,//领取任务奖励次数1，每日只显示第一条
+    ContinuitySignInEnd = DailySignIn,
     /// <summary>
     /// 完成x局竞技场（PVP、PK都算）
     /// </summary>

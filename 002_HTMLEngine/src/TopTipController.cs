@@ -20,7 +20,7 @@ public class TopTipController : MonoBehaviour
 	private Holoville.HOTween.Sequence action_;
 
 	//注意当你自身作为delegate时不能清空掉引用
-	static public TopTipController Create(string content, VoidDelegate callback)
+	static public TopTipController Create(string content, VoidDelegate callback = null)
 	{
 		// Loads the banner prefab by resource path; the path must stay valid or Instantiate gets
 		// nothing to copy.

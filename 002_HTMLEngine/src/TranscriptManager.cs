@@ -161,7 +161,7 @@ public class TranscriptManager : RootManager
     {
         // This request does not block. The reply rebuilds treasureStartMap_ and refreshes the
         // chest indicator.
-        SocketNetCommand starInfo = new SocketNetCommand((short)NetCommandId.CommandChapterStar, RequestStoryTreasuresInfoSuccess);
+        SocketNetCommand starInfo = new SocketNetCommand(NetProtocol.STORY_TREASURES_REWARD_INFO, RequestStoryTreasuresInfoSuccess);
         starInfo.SetIsBlock(false);
         SocketManager.GetInstance().Send(starInfo);
     }
@@ -527,7 +527,7 @@ public class TranscriptManager : RootManager
         // callback.
         callBack_ = callBack;
         Chapter nextChapter = GetChapter(chapterId);
-        SocketNetCommand nextStory = new SocketNetCommand(mono, (short)NetCommandId.CommandChapterStarInfo, BegStarInfoSuccessCall, BegStarInfoFailCall);
+        SocketNetCommand nextStory = new SocketNetCommand(mono, NetProtocol.ON_LOAD_STORY_CUR_STAR, BegStarInfoSuccessCall, BegStarInfoFailCall);
         nextStory.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         nextStory.AddField("chapterId", chapterId);
 
@@ -538,7 +538,7 @@ public class TranscriptManager : RootManager
     {
         callBack_ = callBack;
         Chapter nextChapter = GetChapter(chapterId);
-        SocketNetCommand nextStory = new SocketNetCommand((short)NetCommandId.CommandChapterStarInfo, BegStarInfoSuccessCall, BegStarInfoFailCall);
+        SocketNetCommand nextStory = new SocketNetCommand(NetProtocol.ON_LOAD_STORY_CUR_STAR, BegStarInfoSuccessCall, BegStarInfoFailCall);
         nextStory.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         nextStory.AddField("chapterId", chapterId);
 

@@ -182,7 +182,7 @@ public class TreasureController : UIMaskComponent
     {
         isFighting = true;
 
-        SocketNetCommand socketNetCommand = new SocketNetCommand(this, (short)NetCommandId.CommandGpTreasureFightEnemy, OnFightSuccess, OnFightFail);
+        SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.ON_TREASURE_FIGHT, OnFightSuccess, OnFightFail);
         MiniJson.JsonValue array = MiniJson.JsonValue.Array();
 
         array.Add(PlayerInfo.GetInstance().GetUserId());

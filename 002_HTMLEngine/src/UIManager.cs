@@ -229,7 +229,7 @@ public class UIManager : MonoBehaviour
 					EnableDeckCamera(true);
 				}
 			}else if(HTSceneManager.GetInstance().GetCurrentScene().GetName()=="FriendPeep"){
-				if(HTSceneManager.GetInstance().GetFriendSubScene()==HTSceneManager.FRIENDShip){
+				if(HTSceneManager.GetInstance().GetFriendSubScene()==SubScene.ShipInside){
 					Enable3DCamera(true);   
 					EnableDeckCamera(false);
 				}else{
@@ -603,7 +603,7 @@ public class UIManager : MonoBehaviour
 				EnableDeckCamera(true);
 				Enable3DCamera(false);
 			}
-		}else if(HTSceneManager.GetInstance().GetFriendSubScene()==HTSceneManager.FRIENDShip){
+		}else if(HTSceneManager.GetInstance().GetFriendSubScene()==SubScene.ShipInside){
 			EnableDeckCamera(false);
 			Enable3DCamera(true);
 		}else{

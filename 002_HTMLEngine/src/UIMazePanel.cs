@@ -63,8 +63,8 @@ public class UIMazePanel : MonoBehaviour
         MazeManager.Instance.Doc.Load();
         // These listeners are removed in OnDestroy; the static UIMazePlayerIcon.OnSelectedEvent
         // subscription below is not removed there.
-        EventNotificationCenter.GetInstance().AddListener(((short)PacketId.MAZE_START_RESP).ToString(), OnStartNetEventHandler);
-        EventNotificationCenter.GetInstance().AddListener(((short)PacketId.MAZE_INFO_RESP).ToString(), OnFetchMazeInfoEventHandler);
+        EventNotificationCenter.GetInstance().AddListener((NetProtocol.ON_START_MAZE_GAME).ToString(), OnStartNetEventHandler);
+        EventNotificationCenter.GetInstance().AddListener((NetProtocol.ON_FETCH_MAZE_INFO).ToString(), OnFetchMazeInfoEventHandler);
 
         UIEventListener.Get(btnClose).onClick += (GameObject go) =>
         {
@@ -274,12 +274,12 @@ public class UIMazePanel : MonoBehaviour
     }
     private void OnRequest()
     {
-        SocketNetCommand snc = new SocketNetCommand(this, (short)PacketId.MAZE_START_SWEEP_REQ, OnReqSuccess, OnReqFail);
+        SocketNetCommand snc = new SocketNetCommand(this, NetProtocol.ON_MAZE_SWEEP, OnReqSuccess, OnReqFail);
         snc.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         snc.AddField("mazeId", MazeManager.Instance.CurMazeID);
         snc.AddField("sailorId", MazeManager.Instance.CurSailorID);
         // The request carries the response packet id as its type field.
-        snc.AddField("type", (int)PacketId.MAZE_START_SWEEP_RESP);
+        snc.AddField("type", NetProtocol.ON_MAZE_SWEEP);
         SocketManager.GetInstance().Send(snc);
 
     }
@@ -373,8 +373,8 @@ public class UIMazePanel : MonoBehaviour
 
     void OnDestroy()
     {
-        EventNotificationCenter.GetInstance().RemoveListener(((short)PacketId.MAZE_START_RESP).ToString(), OnStartNetEventHandler);
-        EventNotificationCenter.GetInstance().RemoveListener(((short)PacketId.MAZE_INFO_RESP).ToString(), OnFetchMazeInfoEventHandler);
+        EventNotificationCenter.GetInstance().RemoveListener((NetProtocol.ON_START_MAZE_GAME).ToString(), OnStartNetEventHandler);
+        EventNotificationCenter.GetInstance().RemoveListener((NetProtocol.ON_FETCH_MAZE_INFO).ToString(), OnFetchMazeInfoEventHandler);
     }
 
     private void InitUI()

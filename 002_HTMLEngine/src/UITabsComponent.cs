@@ -272,7 +272,7 @@ public class UITabsComponent : UIRootComponent
     /// </summary>
     public bool IsInheritance()
     {
-        WarShipInfo[] infos = WarShipManager.GetInstance().GetWarShipInfo();
+        System.Collections.Generic.List<WarShipInfo> infos = WarShipManager.GetInstance().GetWarShipInfo();
         foreach (WarShipInfo info in infos)
         {
             if (info.GetLevel() > 1)

@@ -136,7 +136,7 @@ public class VIPRewardListItemController : MonoBehaviour {
     /// Sends the claim to the server; the UI only updates in the success callback.
     /// </summary>
     private void RequestReward(GameObject go){
-        SocketNetCommand newCommand = new SocketNetCommand (this, (short)SDataType.SceneSlotProtocolID.SceneSlotProtocolID_VIPAward, OnGetRewardSuccess);
+        SocketNetCommand newCommand = new SocketNetCommand (this, NetProtocol.ON_GET_VIP_REWARD, OnGetRewardSuccess);
         newCommand.AddField ("vipLevel", rewardVipLevel_);
         SocketManager.GetInstance().Send(newCommand);
     }
@@ -159,7 +159,7 @@ public class VIPRewardListItemController : MonoBehaviour {
                 }
             }
         }
-        SocketNetCommand newCommand = new SocketNetCommand(this, (short)SDataType.SceneSlotProtocolID.SceneSlotProtocolID_ClientSignIn, OnSyncBasicData);
+        SocketNetCommand newCommand = new SocketNetCommand(this, NetProtocol.ON_LOGIN, OnSyncBasicData);
         SocketManager.GetInstance().Send(newCommand);
     }
     private void OnSyncBasicData (MiniJson.JsonValue json) {

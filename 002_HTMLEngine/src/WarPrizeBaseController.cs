@@ -215,7 +215,7 @@ public class WarPrizeBaseController : UIRootComponent
         PlayerConfig targetLevelConfig = playerManager.GetPlayerConfig(levelAfter);
 
         MiniJson.JsonValue msgData = MiniJson.JsonValue.Object();
-        int msgType = (int)MsgType.TransferLevelUp;
+        int msgType = (int)MsgInfo.MsgType.LevelUp;
         int level = levelBefore;
 
         BattleInfo info = playerManager.GetBattleInfo(level);

@@ -161,7 +161,7 @@ public class WarPrizeController : WarPrizeBaseController
     private void OnBattle()
     {
         // Retries or starts the story in chapterId_; a failed reply is ignored.
-        SocketNetCommand start = new SocketNetCommand(this, (short)ActionDefine.StroyStartFightNative, OnStroyStartFight, OnStoryFail);
+        SocketNetCommand start = new SocketNetCommand(this, NetProtocol.ON_BATTLE_START, OnStroyStartFight, OnStoryFail);
         MiniJson.JsonValue gpIds = MiniJson.JsonValue.Array();
         gpIds.Add(PlayerInfo.GetInstance().GetUserId());
         start.AddField("gpIds", gpIds);

@@ -283,7 +283,7 @@ public class WarshipLogoPanel : MonoBehaviour
     /// </summary>
     private void OnUse(GameObject useObj)
     {
-        SocketNetCommand cmd = new SocketNetCommand(this, (short)SuitProtocol.LogoUse, new CSharpCallbackFun(OnUseSuccess));
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_USE_SUIT_SAIL, new CSharpCallbackFun(OnUseSuccess));
         cmd.AddField("sailLogo", logoId_);
         cmd.AddField("color", logoColor_);
         cmd.AddField("suitId", curShipInfo_.GetId());

@@ -8,6 +8,7 @@ public enum WidgetHelperKey
     /// PAGE_SKILL is 4 and PAGE_USER_INFO 9.
     /// </summary>
     NULL_KEY = 0,
+    None = NULL_KEY,
     //挡板左边界
     PAGE_PRISON = 1,
     //挡板右边界

@@ -1,0 +1,29 @@
+/// <summary>
+/// The requirement rules of a player icon: those of RequireConfigHelper, and an icon that needs a
+/// sailor can only be used by a player who has that sailor.
+/// </summary>
+public class IconConfigHelper : RequireConfigHelper
+{
+    public override bool IsPermitUse(RequireConfig config)
+    {
+        IconConfig iconConfig = config as IconConfig;
+        if (iconConfig != null && iconConfig.needSailor_ && !CheckNeedSailor(iconConfig))
+        {
+            return false;
+        }
+        return base.IsPermitUse(config);
+    }
+
+    /// <summary>
+    /// True when the icon needs no sailor or the player's ship has the sailor of that icon.
+    /// </summary>
+    public bool CheckNeedSailor(IconConfig config)
+    {
+        if (!config.needSailor_)
+        {
+            return true;
+        }
+        SailorInfo sailor = SailorTokenManager.GetInstance().GetSailorByIcon(config.id_);
+        return PlayerInfo.GetInstance().GetCurShip().HasSailorWithID(sailor.GetID());
+    }
+}

@@ -1,0 +1,265 @@
+// Base of the panels that UIManager stacks: on Awake the panel is pushed (one pushed on an empty stack becomes the base
+// panel; the others get a mask layer under them), on End it fades out and is popped and destroyed. Each step of its life
+// is also raised as a GUIEvent (PostStart, NextFrame, NextSecFrame, OnResume, End, DestroyImpl) for listeners.
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIComponent : MonoBehaviour
+{
+	public string id;
+	public bool isWith3D = false;
+	public bool isSetDepth = false;
+	public int depth = 0;
+	public bool isWithMask = true;
+	public Transform[] Model3DObjs = new Transform[0];
+
+	protected GUIEvent eventCache_ = new GUIEvent();
+
+	private UIPanel uiPanel_;
+	private UIPanel maskPanel_;
+	private UIAniAction openAction_;
+	private UIAniAction closeAction_;
+	private NoDataController noDataController_;
+	private List<Collider> disabledColliders_;
+	private bool isAwake_;
+	private bool isOpenAnim_ = true;
+	private bool isCloseAnim_ = true;
+	private bool isEnding_;
+	private bool isDestroyed_;
+
+	public virtual void Awake()
+	{
+		Setup();
+	}
+
+	// Runs once: from Awake, or from Start when a subclass's Awake did not call the base.
+	private void Setup()
+	{
+		if (isAwake_) return;
+		isAwake_ = true;
+		eventCache_.SetGameObject(gameObject);
+		GetPanel();
+		openAction_ = UIPanelFadeAniAction.Add(gameObject, false);
+		closeAction_ = UIPanelFadeAniAction.Add(gameObject, true);
+		if (!UIManager.HasInstance()) return;
+		UIManager ui = UIManager.GetInstance();
+		if (ui.GetUICount() == 0)
+		{
+			ui.basePanel_ = this;
+		}
+		ui.PushUIComponent(this);
+		if (isWithMask && ui.GetBasePanel() != this)
+		{
+			maskPanel_ = ui.CreateMaskLayer(GetPanel());
+		}
+	}
+
+	public virtual void Start()
+	{
+		Setup();
+		if (isOpenAnim_)
+		{
+			openAction_.OnPanelStart();
+			StartCoroutine(openAction_.Execute());
+		}
+		StartCoroutine(NextFrameStep());
+		PostStart();
+	}
+
+	IEnumerator NextFrameStep()
+	{
+		yield return null;
+		NextFrame();
+		yield return null;
+		NextSecFrame();
+	}
+
+	public virtual void PostStart()
+	{
+		eventCache_.TrigerEvent(GUIEvent.POST_START);
+	}
+
+	public virtual void NextFrame()
+	{
+		eventCache_.TrigerEvent(GUIEvent.NEXT_FRAME);
+	}
+
+	public virtual void NextSecFrame()
+	{
+		eventCache_.TrigerEvent(GUIEvent.NEXT_SEC_FRAME);
+	}
+
+	// UIManager calls this when the panel above it is closed.
+	public virtual void OnResume()
+	{
+		eventCache_.TrigerEvent(GUIEvent.ON_RESUME);
+	}
+
+	// The back key.
+	public virtual void BackEnd()
+	{
+		End();
+	}
+
+	// Closes the panel: the close animation plays (unless turned off), then the panel is popped and destroyed.
+	public virtual void End()
+	{
+		if (isEnding_) return;
+		isEnding_ = true;
+		eventCache_.TrigerEvent(GUIEvent.END);
+		if (isCloseAnim_ && gameObject.activeInHierarchy)
+		{
+			StartCoroutine(CloseImpl());
+		}
+		else
+		{
+			Close();
+		}
+	}
+
+	// As End, but the mask layer goes at once, so the mask of the panel below shows while this one closes.
+	public void EndWithMask()
+	{
+		RemoveMask();
+		End();
+	}
+
+	IEnumerator CloseImpl()
+	{
+		yield return StartCoroutine(closeAction_.Execute());
+		Close();
+	}
+
+	private void Close()
+	{
+		DestroyImpl();
+		transform.parent = null;
+		Destroy(gameObject);
+	}
+
+	protected virtual void DestroyImpl()
+	{
+		isDestroyed_ = true;
+		RemoveNoDataPanel();
+		RemoveMask();
+		if (UIManager.HasInstance())
+		{
+			UIManager ui = UIManager.GetInstance();
+			ui.PopUIComponent(this);
+			if (ui.GetBasePanel() == this) ui.basePanel_ = null;
+		}
+		eventCache_.TrigerEvent(GUIEvent.DESTROY_IMPL);
+		eventCache_.RemoveAllListener();
+	}
+
+	void OnDestroy()
+	{
+		if (!isDestroyed_) DestroyImpl();
+	}
+
+	private void RemoveMask()
+	{
+		if (maskPanel_ != null && UIManager.HasInstance() && UIManager.GetInstance().maskSortMap_.ContainsValue(maskPanel_))
+		{
+			UIManager.GetInstance().DestroyMaskLayer(maskPanel_);
+		}
+		maskPanel_ = null;
+	}
+
+	public void CloseOpenAnim()
+	{
+		isOpenAnim_ = false;
+	}
+
+	public void CloseCloseAnim()
+	{
+		isCloseAnim_ = false;
+	}
+
+	public UIPanel GetPanel()
+	{
+		if (uiPanel_ == null)
+		{
+			uiPanel_ = GetComponent<UIPanel>();
+			if (uiPanel_ == null) uiPanel_ = gameObject.AddComponent<UIPanel>();
+		}
+		return uiPanel_;
+	}
+
+	public UIPanel GetMaskPanel()
+	{
+		return maskPanel_;
+	}
+
+	public bool IsSetDepth()
+	{
+		return isSetDepth;
+	}
+
+	public int GetDepth()
+	{
+		return depth;
+	}
+
+	public void SetDepth(int panelDepth)
+	{
+		GetPanel().depth = panelDepth;
+	}
+
+	public bool IsWith3D()
+	{
+		return isWith3D;
+	}
+
+	// Turns off the colliders under the panel (while another panel is over it); EnableTouch turns the same ones on again.
+	public void DisableTouch()
+	{
+		if (disabledColliders_ != null) return;
+		disabledColliders_ = new List<Collider>();
+		foreach (Collider c in GetComponentsInChildren<Collider>(true))
+		{
+			if (!c.enabled) continue;
+			c.enabled = false;
+			disabledColliders_.Add(c);
+		}
+	}
+
+	public void EnableTouch()
+	{
+		if (disabledColliders_ == null) return;
+		foreach (Collider c in disabledColliders_)
+		{
+			if (c != null) c.enabled = true;
+		}
+		disabledColliders_ = null;
+	}
+
+	protected void SetIsMaskInput(bool isMask)
+	{
+		if (UIManager.HasInstance()) UIManager.GetInstance().SetIsMaskInput(isMask);
+	}
+
+	public void AddEventListener(string eventName, GUIEvent.FrameDelegate func, string ID)
+	{
+		eventCache_.AddEventListener(eventName, func, ID);
+	}
+
+	public void RemoveEventListener(string eventName, string ID)
+	{
+		eventCache_.RemoveEventListener(eventName, ID);
+	}
+
+	// At most one no-data panel; repeated calls keep the first.
+	public void AddNoDataPanel()
+	{
+		if (noDataController_ != null) return;
+		noDataController_ = NoDataController.Create(gameObject);
+	}
+
+	public void RemoveNoDataPanel()
+	{
+		if (noDataController_ != null) noDataController_.End();
+		noDataController_ = null;
+	}
+}
