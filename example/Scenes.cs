@@ -9,7 +9,6 @@ public static class Scenes
     // Starts the game as Unity does: the first scene, then frames.
     public static void Boot(string assets)
     {
-        Engine.Reset();
         Engine.AssetsDirectory = assets;
         Engine.RegisterLevel(HTSceneManager.SCENE_STARTUP, Startup);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOAD_SCENE, Login);
