@@ -13,7 +13,15 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        Scenes.Boot(FindAssets());
+        Engine.AssetsDirectory = FindAssets();
+        // The stand-in server's port, when it is not the one that the settings asset names.
+        string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+        if (!string.IsNullOrEmpty(port))
+        {
+            PlatformMetaData.Instance.testSlbProp[0].port = PlatformMetaData.Instance.slbProps[0].port = int.Parse(port);
+            Engine.SaveDirectory = Path.Combine(Directory.GetCurrentDirectory(), "save", port);
+        }
+        Scenes.Boot(Engine.AssetsDirectory);
         BlockingCollection<string> lines = new BlockingCollection<string>();
         Thread reader = new Thread(() =>
         {
