@@ -1,6 +1,7 @@
 // The scenes that Unity would load from the game's scene files, which are not in the code: the first scene's objects
 // with their components, and a builder for each level that the code loads by name.
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -14,6 +15,27 @@ public static class Scenes
         Engine.RegisterLevel(HTSceneManager.SCENE_LOAD_SCENE, Login);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOADING, Loading);
         Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_INSIDE, ShipInside);
+        BattleLevels();
+        StoryNodes();
+        TabPanels();
+        CrewTabPanels();
+        RewardTabPanels();
+        Engine.RegisterLevel("Fish", Fish);
+        Engine.RegisterLevel(HTSceneManager.SCENE_FRIEND_PEEP, FriendPeep);
+        Engine.RegisterPrefab(NavigatorManager.UI_MAZE_PATH, p => { p.AddComponent<UIRootComponent>(); p.AddComponent<UIMazePanel>(); });
+        Engine.RegisterLevel("MazePlay", MazePlay);
+        Engine.RegisterPrefab(NavigatorManager.UI_BUDO_PATH, p => p.AddComponent<UITabsComponent>().tabs = Tabs(p,
+            Page("Budo/BudoIntroPanel", typeof(BudoIntroController)), Page("Budo/BudoLivePanel", typeof(BudoLiveController)),
+            Page("Budo/BudoMyGamePanel", typeof(BudoMyGamePanel)), Page("Budo/BudoExchangePanel", typeof(BudoExchangeController))));
+        Engine.RegisterPrefab("Society/UISociety", p =>
+        {
+            SocietyController society = p.AddComponent<SocietyController>();
+            society.societyRankPanel.AddComponent<SocietyRankController>();
+            society.societySearchPanel.AddComponent<SocietySearchController>();
+            society.societyCreatePanel.AddComponent<SocietyCreatorController>();
+            society.societyManagerPanel.AddComponent<SocietyManagerController>();
+            foreach (GameObject page in new[] { society.societyManagerPanel, society.societyCreatePanel, society.societySearchPanel }) page.SetActive(false);
+        });
         Application.LoadLevel(HTSceneManager.SCENE_STARTUP);
         Engine.Step();
     }
@@ -29,7 +51,7 @@ public static class Scenes
 
     static void Startup()
     {
-        Make("SceneManager", typeof(HTSceneManager));
+        Make("SceneManager", typeof(HTSceneManager)).GetComponent<HTSceneManager>().isPeepMode = true; // friend visits are on
         Make("AudioObject", typeof(AudioManager));
         Make("SailRenderCamera", typeof(SailRenderCamera), typeof(SailFactory));
         Make("MobileSDKPlatformMsgHandler", typeof(MobileSDKPlatformMsgHandler));
@@ -66,10 +88,273 @@ public static class Scenes
     {
         UIRoot();
         Make("ShipInside", typeof(CameraManager), typeof(DeckManager), typeof(CabinFactory),
-            typeof(SailColorFactory), typeof(SailorModelFactory), typeof(PetFactory), typeof(ArtifactFactory),
+            typeof(SailColorFactory), typeof(SailorModelFactory), typeof(PetFactory),
             typeof(ColorsFactory), typeof(BossFactory), typeof(ShipInsideController));
+        // The artifact factory's model per artifact id, as the scene holds it (read in its Awake).
+        Engine.RegisterPrefab("ArtifactFactory", p => p.AddComponent<ArtifactFactory>().artifactInShips = new[] {
+            new FactoryItemPair { id = 1, modelPath = "Artifact/artifact_1" }, new FactoryItemPair { id = 2, modelPath = "Artifact/artifact_2" } });
+        Make("ArtifactFactory");
+        Cabins(CabinFactory.GetInstance());
+        ShipModels();
         GameObject hud = Make("BaseUIPanel", typeof(BaseUIPanelController), typeof(PlayerInfoController));
         hud.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
+    }
+
+    // The cabin factory's table of models per cabin row and state, and the behaviour that each cabin prefab holds.
+    static void Cabins(CabinFactory factory)
+    {
+        Engine.RegisterPrefab("NewCabin/Closed", p => Cabin(p, typeof(ClosedCabinBehavior)));
+        Engine.RegisterPrefab("NewCabin/Open", p => Cabin(p, typeof(ClosedCabinBehavior)));
+        Engine.RegisterPrefab("NewCabin/Building", p => Cabin(p, typeof(EmptyCabinBehavior)));
+        Engine.RegisterPrefab("NewCabin/Business", p => Cabin(p, typeof(BusinessCabinBehavior)));
+        Engine.RegisterPrefab("NewCabin/Military", p => Cabin(p, typeof(MilitaryCabinBehavior)));
+        Engine.RegisterPrefab("NewCabin/Brand", p => p.AddComponent<CabinNameBehavior>());
+        MiniJson.JsonValue models = HTUtility.LoadJsonConfig("GameConfigCarbinClient").Get("root");
+        for (int i = 0; i < models.GetLength(); i++)
+        {
+            bool business = CabinConfigManager.GetInstance().IsBusinessCabin(models.Get(i).Get("id").GetInt());
+            Engine.RegisterPrefab(models.Get(i).Get("path").GetString(), p => Cabin(p, business ? typeof(BusinessCabinBehavior) : typeof(MilitaryCabinBehavior)));
+        }
+        factory.cabinStateModels = new[] { CabinStates(factory, CabinType.bigBusiness, "Business"), CabinStates(factory, CabinType.business, "Business"),
+            CabinStates(factory, CabinType.military, "Military") };
+    }
+
+    static void Cabin(GameObject prefab, Type kind)
+    {
+        ((CabinBehavior)prefab.AddComponent(kind)).cabinFrame.AddComponent<BoxCollider>();
+    }
+
+    static CabinStateObjectPair CabinStates(CabinFactory factory, CabinType type, string working)
+    {
+        Func<string, CabinModelPair> model = name => new CabinModelPair { modelPath = "NewCabin/" + name, modelName = name };
+        CabinStateObject states = new CabinStateObject { closed_ = model("Closed"), open_ = model("Open"), building_ = model("Building"),
+            default_ = model(working), brand_ = (GameObject)Resources.Load("NewCabin/Brand"), prop_ = factory.cabinProp };
+        return new CabinStateObjectPair { type_ = type, stateObject_ = states };
+    }
+
+    // A friend's ship on a visit: the ship scene's factories and the visit's HUD with the friend's info.
+    static void FriendPeep()
+    {
+        UIRoot();
+        Make("FriendPeep", typeof(CameraManager), typeof(DeckManager), typeof(CabinFactory), typeof(SailColorFactory),
+            typeof(SailorModelFactory), typeof(PetFactory), typeof(ArtifactFactory), typeof(ColorsFactory), typeof(BossFactory));
+        Cabins(CabinFactory.GetInstance());
+        GameObject hud = Make("FriendPeepUIPanel", typeof(FriendPeepUIPanelController), typeof(FriendPlayerInfoController));
+        hud.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
+    }
+
+    // The fishing level: the game's FishManager and its in-game panel under the UI root.
+    static void Fish()
+    {
+        UIRoot();
+        FishManager fish = Make("FishScene", typeof(FishManager)).GetComponent<FishManager>();
+        fish.fishController_.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
+        fish.fishController_.name = "FishPanel";
+        foreach (FishPathParam path in fish.pathManager_.fishPathParams)
+            path.itweenPath.nodes = new System.Collections.Generic.List<Vector3> { new Vector3(-12, 0, 4), new Vector3(0, 0, 6), new Vector3(12, 0, 4) };
+    }
+
+    // The maze level: its HUD under the UI root, and the builder of the map and the player.
+    static void MazePlay()
+    {
+        UIRoot();
+        MazeControlPanel hud = Make("MazeControlPanel", typeof(MazeControlPanel)).GetComponent<MazeControlPanel>();
+        hud.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
+        hud.tipPanel.gameObject.SetActive(false);
+        GameObject scene = new GameObject("MazeScene");
+        scene.SetActive(false);
+        MazeSceneBuilder builder = scene.AddComponent<MazeSceneBuilder>();
+        builder.mapBuilder = scene.AddComponent<MazeMapBuilder>();
+        builder.mazePrefabs = Make("MazePrefabs", typeof(MazePrefabs)).GetComponent<MazePrefabs>();
+        builder.mapRoot = new GameObject("mapRoot");
+        builder.mapRoot.transform.SetParent(scene.transform, false);
+        builder.docSaver = scene.AddComponent<MazeDocSaver>();
+        builder.docSaver.controller = hud;
+        scene.SetActive(true);
+    }
+
+    // The tab panels' prefabs: their component and, per tab, its button and the prefab of its page.
+    static void TabPanels()
+    {
+        Engine.RegisterPrefab(NavigatorManager.UI_STORE_TAB_PATH, p => p.AddComponent<StoreTabsComponent>().tabs =
+            Tabs(p, Page("GUI/Store/StorePanel", typeof(StoreController)), Page("GUI/Store/KnapsackInfoPanel", typeof(TabItemController))));
+        Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p => p.AddComponent<MetallTabPanel>().tabs =
+            Tabs(p, Page("GUI/Metallurgy/ElementPanel", typeof(ElementPanel)), Page("GUI/Metallurgy/MetallCompPanel", typeof(MetallCompPanel))));
+        // The decompose page's exchange row: a table laid out around its two amounts.
+        Engine.RegisterPrefab("GUI/Metallurgy/ElementPanel", p =>
+        {
+            ElementPanel element = p.AddComponent<ElementPanel>();
+            element.lbTextLeft.transform.parent = element.lbTextRight.transform.parent = element.ExchangeTable.table.transform;
+        });
+        Engine.RegisterPrefab(NavigatorManager.UI_SHIP_ATLAS_PATH, p => { ShipTabsPanel c = p.AddComponent<ShipTabsPanel>(); c.logoTabIndex = 1;
+            c.tabs = Tabs(p, Page("GUI/Suit/WarshipClothPanel", typeof(WarshipClothPanel)), Page("GUI/Suit/WarshipLogoPanel", typeof(WarshipLogoPanel))); });
+        Engine.RegisterPrefab("GUI/Pet/PetHatchPanel", p =>
+        {
+            PetHatchController hatch = p.AddComponent<PetHatchController>();
+            PetEggType[] eggs = { PetEggType.Normal, PetEggType.HighLv, PetEggType.Rare };
+            Array.Resize(ref hatch.petEggControllers, eggs.Length);
+            for (int i = 0; i < eggs.Length; i++) hatch.petEggControllers[i].eggType = eggs[i];
+        });
+        Engine.RegisterPrefab("Slot/SlotPanel", p =>
+        {
+            SlotController slot = p.AddComponent<SlotController>();
+            slot.scalePairs = Items<SlotController.ScalePair>(p, "scalePairs", 3);
+            Array.Resize(ref slot.slotGroups, 3);
+            slot.slotLightController.rotatingAnimParam.time = 0.05f;
+            SlotLight ring = slot.slotLightController.rotatingAnimParam.slotLight;
+            ring.lights = new GameObject[8];
+            for (int i = 0; i < 8; i++) ring.lights[i] = ring.transform.Find("lights_" + i).gameObject;
+            SlotInfo symbols = p.AddComponent<SlotInfo>();
+            symbols.itemConfigs = new SlotItemConfig[3];
+            for (int i = 0; i < 3; i++) symbols.itemConfigs[i] = new SlotItemConfig { index = i + 1, weight = 1, isWeight = true };
+        });
+        Engine.RegisterPrefab("GUI/User/RanksTabPanel", p => p.AddComponent<UITabsComponent>().tabs = Tabs(p,
+            Page("GUI/User/ArenaRankPanel", typeof(ArenaRankController)), Page("GUI/User/PirateRankPanel", typeof(PirateRankController)),
+            Page("GUI/User/FameRankPanel", typeof(FameRankListController)), Page("GUI/User/LikeRankPanel", typeof(LikeRankListController)),
+            Page("GUI/User/SocietyRankPanel", typeof(RankSocietyRankController))));
+        Engine.RegisterPrefab("GUI/Friend/MySocialTabPanel", p => p.AddComponent<MysocialTabPanel>().tabs = Tabs(p,
+            Page("GUI/Friend/FriendMsgPanel", typeof(FriendMsgController)), Page("GUI/Friend/FriendPanel", typeof(FriendController)),
+            Page("GUI/Friend/MyTributePanel", typeof(MyTributeController)), Page("GUI/Friend/ReceivePPPanel", typeof(ReceivePPController))));
+    }
+
+    // The bar's and the skills' tab panels (their component and, per tab, its page), and the sailor atlas's label rows.
+    static void CrewTabPanels()
+    {
+        Engine.RegisterPrefab(NavigatorManager.UI_BAR_TAB_PATH, p => p.AddComponent<BarTabsController>().tabs =
+            Tabs(p, Page("GUI/Sailor/BarPanels", typeof(BarControllers)), Page("GUI/Sailor/SailorTokenPanel", typeof(SailorTokenController))));
+        Engine.RegisterPrefab(NavigatorManager.UI_SKILL_TAB_PANEL_PATH, p => p.AddComponent<UITabsComponent>().tabs =
+            Tabs(p, Page(SkillTabPassiveController.GUI_PATH, typeof(SkillTabPassiveController))));
+        Engine.RegisterPrefab("GUI/Sailor/Illustrated/SailorIllustratedPanel", p =>
+        {
+            SailorIllustratedController.Middle middle = p.AddComponent<SailorIllustratedController>().middle;
+            Array.Resize(ref middle.addRateLabels.sequenceLabels_, 2);
+            Array.Resize(ref middle.partnerAddRateLabels.sequenceLabels_, 2);
+            middle.icons = new SailorIllustratedIconItem[4];
+            for (int i = 0; i < middle.icons.Length; i++)
+            {
+                GameObject icon = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/Sailor/Illustrated/SailorIllustratedIcon"));
+                icon.transform.SetParent(p.transform.Find("middle/icons_" + i), false);
+                middle.icons[i] = icon.GetComponent<SailorIllustratedIconItem>();
+            }
+        });
+    }
+
+    // The reward package's, the events' and the log/help tab panels: their component and, per tab, its page.
+    static void RewardTabPanels()
+    {
+        Engine.RegisterPrefab("GUI/AllRewardPackage/AllRewardPackagePanel", p =>
+        {
+            AllRewardPackageController c = p.AddComponent<AllRewardPackageController>();
+            c.tabs = Tabs(p, Page("GUI/AllRewardPackage/SignInTaskPanel", typeof(SignInTaskController)),
+                Page("GUI/AllRewardPackage/NewbieTaskPanel", typeof(NewbieTaskController)), Page("GUI/AllRewardPackage/LevelRewardPanel", typeof(LevelRewardController)),
+                Page("GUI/Friend/ReceivePPPanel", typeof(ReceivePPController)), Page("GUI/AllRewardPackage/LuxuryFoodPanel", typeof(LuxuryFoodController)),
+                Page("GUI/AllRewardPackage/ClickClockPanel", typeof(ClickClockController)));
+            GameObject[] buttons = { c.signInTaskButton, c.newbieTaskButton, c.levelRewardButton, c.receivePPButton, c.foodButton, c.clickClockButton };
+            for (int i = 0; i < buttons.Length; i++) { c.tabs[i].collider = buttons[i]; c.tabs[i].titleBg = buttons[i].transform; }
+        });
+        Engine.RegisterPrefab("GUI/WonderfulActivityPanel", p =>
+        {
+            GameObject events = Page("GUI/Shop/PayActivityPanel", typeof(PayActivityController));
+            events.GetComponent<PayActivityController>().uiTable.columns = 2; // the discount lines, two a row
+            p.AddComponent<UITabsComponent>().tabs = Tabs(p, events);
+        });
+        Engine.RegisterPrefab(NavigatorManager.UI_HELP_TAB_PANEL, p => p.AddComponent<HelpTabsController>().tabs =
+            Tabs(p, Page("GUI/Achieve/AchievePanel", typeof(AchieveController)), Page("GUI/Help/HelpPanel", typeof(HelpController))));
+    }
+
+    // A prefab's list of [Serializable] items: the objects of item i are its children <field>_<i>/<name>.
+    static T[] Items<T>(GameObject owner, string field, int count) where T : new()
+    {
+        T[] items = new T[count];
+        for (int i = 0; i < count; i++)
+        {
+            object item = items[i] = new T();
+            foreach (FieldInfo f in typeof(T).GetFields())
+            {
+                if (f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
+                Transform t = owner.transform.Find(field + "_" + i + "/" + f.Name);
+                f.SetValue(item, f.FieldType == typeof(GameObject) ? t.gameObject : f.FieldType == typeof(Transform) ? t : (object)t.GetComponent(f.FieldType));
+            }
+        }
+        return items;
+    }
+
+    static GameObject Page(string path, Type kind)
+    {
+        GameObject page = (GameObject)Resources.Load(path);
+        page.GetComponent(kind);
+        return page;
+    }
+
+    static UITabItem[] Tabs(GameObject panel, params GameObject[] pages)
+    {
+        UITabItem[] tabs = new UITabItem[pages.Length];
+        for (int i = 0; i < pages.Length; i++)
+        {
+            Transform button = panel.transform.Find("tab_" + i);
+            tabs[i] = new UITabItem { title = new LanguageTitlesTextPair(), selectTitle = new LanguageTitlesTextPair(), titleBg = button, collider = button.gameObject, preTabItemObj = pages[i] };
+        }
+        return tabs;
+    }
+
+    // The battle levels (one per sea, the dragon and boss levels, the replay level): the battle's player and data, its
+    // HUD, and the middle-info prefab of each fight mode with that mode's result controller.
+    static void BattleLevels()
+    {
+        foreach (string level in Enum.GetNames(typeof(BattleSceneName))) Engine.RegisterLevel(level, Battle);
+        foreach (string level in new[] { BattleSceneFactory.BOSS_BATTLESCENE, BattleSceneFactory.SNOW_DRAGON_BATTLESCENE,
+            BattleSceneFactory.LIGHTING_DRAGON_BATTLESCENE, BattleSceneFactory.FIRE_DRAGON_BATTLESCENE,
+            BattleSceneFactory.GREEN_DRAGON_BATTLESCENE, HTSceneManager.SCENE_ON_BATTLE }) Engine.RegisterLevel(level, Battle);
+        Type[] modes = { typeof(BattleChapterController), typeof(BattleEliteChapterController), typeof(StarChepterController),
+            typeof(BattleEndlessController), typeof(BattleTreasureController), typeof(BattleArenaController), typeof(BattleOccupyController),
+            typeof(BattleRobController), typeof(BattleGVGController), typeof(GuideChepterController), typeof(BattleHalloweenController) };
+        string[] infos = { "Story", "EliteStory", "Star", "Endless", "Treasure", "Arena", "Occupy", "Rob", "GVG", "Guide", "Halloween" };
+        for (int i = 0; i < modes.Length; i++)
+        {
+            Type mode = modes[i];
+            Engine.RegisterPrefab("TBShipBattle/UI/" + infos[i] + "MiddleInfo", p => p.AddComponent(mode));
+        }
+    }
+
+    // The story map's stage nodes that can be played: a click on one selects it on the chapter's map.
+    static void StoryNodes()
+    {
+        foreach (string node in new[] { "StoryFightNode", "StoryClearedNode", "StoryBossFightNode", "StoryBossClearedNode" })
+            Engine.RegisterPrefab("GUI/Transcript/" + node, p => p.AddComponent<UIButtonMessage>().functionName = "OnSelectNode");
+    }
+
+    // The warship models (GameConfigShipClient paths): each sail's renderer draws with the sail's material; the sail
+    // factory has no sail pattern textures here (mesh, logo, badge), so sails keep their own look.
+    static void ShipModels()
+    {
+        SailFactory sails = SailFactory.GetInstance();
+        sails.sailMeshParts_ = sails.sailLogoParts_ = sails.sailBadgeParts_ = new SailPartType[0];
+        MiniJson.JsonValue models = HTUtility.LoadJsonConfig("GameConfigShipClient").Get("root");
+        for (int i = 0; i < models.GetLength(); i++)
+            Engine.RegisterPrefab(models.Get(i).Get("path").GetString(), p =>
+            {
+                foreach (SailBehavior sail in p.AddComponent<ShipBehaviourImpl>().sailObjs) sail.GetComponent<Renderer>().sharedMaterial = sail.sailMaterial;
+            });
+    }
+
+    static void Battle()
+    {
+        ShipModels();
+        UIRoot();
+        Transform anchor = UIManager.GetInstance().GetUIAnchor().transform;
+        GameObject mid = Make("BattleMidInfo");
+        mid.transform.SetParent(anchor, false);
+        GameObject hud = Make("BattleUIPanel", typeof(UIPanel), typeof(BattleUIPanelController));
+        hud.name = "battlePanel";
+        hud.transform.SetParent(mid.transform, false);
+        mid.AddComponent<BattleMidInfoCreator>();
+        GameObject battle = Make("Battle");
+        TBMagellanPlayer player = Make("battlePlayer", typeof(TBMagellanPlayer)).GetComponent<TBMagellanPlayer>();
+        player.transform.SetParent(battle.transform, false);
+        foreach (Type t in new[] { typeof(CameraManager), typeof(ColorsFactory), typeof(BossFactory), typeof(BattleGuideManager), typeof(TBMagellanData) })
+            battle.AddComponent(t);
+        battle.GetComponent<TBMagellanData>().bridge_ = player;
+        player.cameraObj.GetComponent<Animation>().clip = new AnimationClip { name = "BattleCameraStart", length = 1f };
     }
 
     // Each level has its own NGUI root with the UIManager and its cameras.

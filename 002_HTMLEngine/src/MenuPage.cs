@@ -41,8 +41,7 @@ public enum CabinType
 {
     bigBusiness,
     business,
-    military,
-    living = bigBusiness,
+    military
 }
 
 public enum Dir

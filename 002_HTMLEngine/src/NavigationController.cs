@@ -518,6 +518,8 @@ public class NavigationController : UIComponent
         // means the feature is not available on this client.
         if (pageID > 0)
         {
+            // As the cabin panels do: pages that hide the screens below would stop a close animation.
+            CloseCloseAnim();
             End();
             NavigatorManager.GetInstance().OpenPage(pageID);
         }

@@ -29,7 +29,7 @@ public class SignInInitManager : MonoBehaviour
 	/// <summary>
 	/// The level is derived from the new exp right after the profile, so callers comparing the
 	/// level before and after this call see the change. The profile also carries the player's
-	/// equipment, fleet, knapsack and artifacts, each a full snapshot.
+	/// equipment, fleet, knapsack and artifacts, each a full snapshot, and the main task it is on.
 	/// </summary>
 	public void LoadBasicData(JsonValue json)
 	{
@@ -40,6 +40,7 @@ public class SignInInitManager : MonoBehaviour
 		WarShipManager.GetInstance().Load(profile);
 		KnapsackManager.GetInstance().Load(profile.Get("knapsacks"));
 		ArtifactManager.GetInstance().Load(profile);
+		MainTaskManager.GetInstance().Load();
 	}
 
 	/// <summary>

@@ -33,7 +33,8 @@ public class UIComponent : MonoBehaviour
 		Setup();
 	}
 
-	// Runs once: from Awake, or from Start when a subclass's Awake did not call the base.
+	// Runs once: from Awake, or from Start when a subclass's Awake did not call the base. NextFrame follows a frame later
+	// even when a subclass's Start does not call the base.
 	private void Setup()
 	{
 		if (isAwake_) return;
@@ -42,6 +43,7 @@ public class UIComponent : MonoBehaviour
 		GetPanel();
 		openAction_ = UIPanelFadeAniAction.Add(gameObject, false);
 		closeAction_ = UIPanelFadeAniAction.Add(gameObject, true);
+		StartCoroutine(NextFrameStep());
 		if (!UIManager.HasInstance()) return;
 		UIManager ui = UIManager.GetInstance();
 		if (ui.GetUICount() == 0)
@@ -63,7 +65,6 @@ public class UIComponent : MonoBehaviour
 			openAction_.OnPanelStart();
 			StartCoroutine(openAction_.Execute());
 		}
-		StartCoroutine(NextFrameStep());
 		PostStart();
 	}
 

@@ -296,7 +296,7 @@ public class WorkCabinController : CabinController {
     /// </summary>
     protected WorkCabinController CreateUI(CabinBehavior cabin) {
         WorkCabinController controller = null;
-        if (cabin.GetInformationSource().GetCabinType() == CabinType.living) {
+        if (cabin.GetInformationSource().GetCabinType() == CabinType.bigBusiness) {
             controller = BigBusinessCabinController.Create(cabin);
             controller.CloseOpenAnim();
         } else if (cabin.GetInformationSource().GetCabinType() == CabinType.business) {

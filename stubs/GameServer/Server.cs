@@ -12,6 +12,7 @@ using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace GameServer;
@@ -105,8 +106,10 @@ public class Server
         return reply.ToJsonString(Options);
     }
 
+    // ${port}, ${host}, and "${now+N}": the server's time in seconds plus N (a build that ends N seconds from now).
     private string Substitute(string text) =>
-        text.Replace("\"${port}\"", Port.ToString()).Replace("${port}", Port.ToString()).Replace("${host}", Host);
+        Regex.Replace(text.Replace("\"${port}\"", Port.ToString()).Replace("${port}", Port.ToString()).Replace("${host}", Host),
+            "\"\\$\\{now\\+(\\d+)\\}\"", m => (DateTimeOffset.UtcNow.ToUnixTimeSeconds() + long.Parse(m.Groups[1].Value)).ToString());
 
     private string[] ConfigNames()
     {

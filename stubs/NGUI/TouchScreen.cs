@@ -19,17 +19,22 @@ public static class TouchScreen
         return null;
     }
 
+    // A part "name#k" is the k-th (from 0) active child of that name, where several share it.
     static GameObject Match(Transform t, string[] parts, int i)
     {
-        if (t.name != parts[i] || !t.gameObject.activeInHierarchy) return null;
+        if (t.name != Name(parts[i]) || !t.gameObject.activeInHierarchy) return null;
         if (i == parts.Length - 1) return t.gameObject;
+        int want = Index(parts[i + 1]), seen = 0;
         foreach (Transform c in t)
         {
+            if (want >= 0 && (c.name != Name(parts[i + 1]) || !c.gameObject.activeInHierarchy || seen++ != want)) continue;
             GameObject g = Match(c, parts, i + 1);
             if (g != null) return g;
         }
         return null;
     }
+    static string Name(string part) { int h = part.LastIndexOf('#'); return h < 0 ? part : part.Substring(0, h); }
+    static int Index(string part) { int h = part.LastIndexOf('#'); return h < 0 ? -1 : int.Parse(part.Substring(h + 1)); }
 
     /// <summary>Touches the object as NGUI would: press, selection, release, click. Null, or what kept the click out.</summary>
     public static string Click(string path)

@@ -111,8 +111,10 @@ public class UILabel : UIWidget
     public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f);
     public Overflow overflowMethod = Overflow.ShrinkContent;
 
-    public string text { get { return mText; } set { mText = value ?? ""; } }
-    public string processedText { get { return mText; } }
+    public string text { get { return mText; } set { mText = value ?? ""; if (overflowMethod == Overflow.ResizeFreely) width = mText.Length * CharWidth; } }
+    // Text as shown: ClampContent cuts what does not fit in the width (each character half the font size wide).
+    public string processedText { get { return overflowMethod == Overflow.ClampContent ? mText.Substring(0, Mathf.Min(mText.Length, width / CharWidth)) : mText; } }
+    int CharWidth { get { return Mathf.Max(1, fontSize / 2); } }
     public int lineWidth { get { return width; } set { width = value; } }
 }
 

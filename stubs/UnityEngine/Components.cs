@@ -136,7 +136,13 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material material { get => mats.Length > 0 ? mats[0] : null; set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
         public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] materials { get => mats; set => mats = value ?? new Material[0]; }
+        // As Unity: the first read makes the renderer's own copies, named "<name> (Instance)"; each read gives a new array.
+        bool instanced;
+        public Material[] materials
+        {
+            get { if (!instanced) { instanced = true; mats = Array.ConvertAll(mats, m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }); } return (Material[])mats.Clone(); }
+            set { mats = value ?? new Material[0]; instanced = true; }
+        }
         public int sortingOrder { get; set; }
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }

@@ -18,6 +18,8 @@ namespace UnityEngine.StandIn
             PlayerLoop.levels.RemoveAll(l => l.Key == name);
             PlayerLoop.levels.Add(new KeyValuePair<string, Action>(name, build));
         }
+        // A prefab's content that the code needs and can't ask for (e.g. which tabs a tab panel has): built once on the blank prefab.
+        public static void RegisterPrefab(string path, Action<GameObject> build) => Placeholders.prefabs[path] = build;
         public static void Step() => PlayerLoop.Step();
         public static void Run(float seconds)
         {
@@ -26,6 +28,11 @@ namespace UnityEngine.StandIn
         }
         public static IEnumerable<GameObject> Roots() => PlayerLoop.Roots();
         public static void PressKey(KeyCode k) => Input.Press(k);
+        // The app going to the background (true) or coming back (false): OnApplicationPause on every active behaviour.
+        public static void Pause(bool paused)
+        {
+            foreach (GameObject g in new List<GameObject>(Roots())) g.BroadcastMessage("OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver);
+        }
         public static void Reset() => PlayerLoop.Reset();
     }
 
@@ -102,6 +109,7 @@ namespace UnityEngine.StandIn
     internal static class Placeholders
     {
         const int MaxDepth = 3;
+        internal static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
         internal static GameObject NewPrefab(string name) => new GameObject(name, true) { placeholder = true };
 
         internal static Component Materialise(GameObject g, Type type)
@@ -276,7 +284,7 @@ namespace UnityEngine.StandIn
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
             if (src == null) return original.CloneObject();
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            GameObject root = CopyTree(src, map);
+            GameObject root = CopyTree(src, map, src.placeholderDepth);
             root.name = src.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> kv in map)
                 if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map);
@@ -286,9 +294,10 @@ namespace UnityEngine.StandIn
             return map[original];
         }
 
-        static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
+        // A copy is a whole object of its own: its placeholder depth counts from the copy's root.
+        static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map, int baseDepth)
         {
-            GameObject g = new GameObject(src.name, true) { placeholder = src.placeholder, placeholderDepth = src.placeholderDepth, layer = src.layer, tag = src.tag };
+            GameObject g = new GameObject(src.name, true) { placeholder = src.placeholder, placeholderDepth = src.placeholderDepth - baseDepth, layer = src.layer, tag = src.tag };
             if (!src.activeSelf) g.SetActive(false);
             Transform st = src.transform, t = g.transform;
             t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
@@ -302,7 +311,7 @@ namespace UnityEngine.StandIn
                 if (c is Behaviour b && !b.enabled) ((Behaviour)n).EnabledRaw(false);
                 map[c] = n;
             }
-            foreach (Transform ct in st.children) CopyTree(ct.gameObject, map).transform.LinkParent(t);
+            foreach (Transform ct in st.children) CopyTree(ct.gameObject, map, baseDepth).transform.LinkParent(t);
             return g;
         }
 
@@ -329,6 +338,15 @@ namespace UnityEngine.StandIn
             {
                 IList r = (IList)Activator.CreateInstance(v.GetType());
                 foreach (object x in list) r.Add(Remap(x, map));
+                return r;
+            }
+            // A [Serializable] data object of the project is copied, as Unity copies it, its references into the clone.
+            Type dt = v?.GetType();
+            if (dt != null && dt.IsClass && dt.IsSerializable && !(v is string) && !(v is Delegate) && dt.Assembly != typeof(object).Assembly && !(dt.Namespace ?? "").StartsWith("System"))
+            {
+                object r = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+                foreach (FieldInfo f in dt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (Serialized(f)) f.SetValue(r, Remap(f.GetValue(v), map));
                 return r;
             }
             return v;

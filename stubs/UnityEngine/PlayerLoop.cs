@@ -229,15 +229,20 @@ namespace UnityEngine.StandIn
                     if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition && !found.Exists(f => f.GetBaseDefinition() == m.GetBaseDefinition())) found.Add(m);
             return cache[(type, name)] = found.ToArray();
         }
+        // As Unity: the most derived class that has the name wins (a base class overload does not hide it).
         static MethodInfo Pick(MethodInfo[] ms, object value, bool hasValue)
         {
-            foreach (MethodInfo m in ms)
+            foreach (Type level in System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Select(ms, m => m.DeclaringType)))
             {
-                ParameterInfo[] ps = m.GetParameters();
-                if (hasValue && ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) return m;
-                if (!hasValue && ps.Length == 0) return m;
+                foreach (MethodInfo m in ms)
+                {
+                    if (m.DeclaringType != level) continue;
+                    ParameterInfo[] ps = m.GetParameters();
+                    if (hasValue && ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) return m;
+                    if (!hasValue && ps.Length == 0) return m;
+                }
+                foreach (MethodInfo m in ms) if (m.DeclaringType == level && (m.GetParameters().Length == 0 || !hasValue)) return m;
             }
-            foreach (MethodInfo m in ms) if (m.GetParameters().Length == 0 || !hasValue) return m;
             return null;
         }
         internal static object Invoke(object target, MethodInfo m, object value)

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.IO;
 using MiniJson;
@@ -76,7 +77,8 @@ public class GameATests : IDisposable
 	[Fact]
 	public void ShipReloadClearsTheEarlierLoadBeforeLinking()
 	{
-		HTUtility.SaveJsonConfig("GameConfigPlayer", Json("{'root':[{'level':1}]}"));
+		// A row for each level the player may already have from an earlier game in this process.
+		HTUtility.SaveJsonConfig("GameConfigPlayer", Json("{'root':[" + string.Join(",", Enumerable.Range(1, 99).Select(l => "{'level':" + l + "}")) + "]}"));
 		SessionManager.GetInstance().SetCurLanguage("en");
 		new GameObject("_Main").AddComponent<LanguageManager>();
 		new GameObject("_Main").AddComponent<SailorTokenManager>();

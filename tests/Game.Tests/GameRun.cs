@@ -6,44 +6,61 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // Runs the program as a user does: the stand-in game server (in this process, on a free port), the start's first
-// scene, frames, and typed touches through the touch screen. One game runs at a time; tests that reset the engine
-// make the next Login or Ship start a new one.
+// scene, frames, and typed touches through the touch screen. One launch per test process, as on a device: later
+// tests go on from where the game is (Ship closes open panels; Login logs out through the game's own logout).
 public static class GameRun
 {
     static GameServer.Server server_;
-    static LoginManager login_;
 
     public static string Repo { get { return Path.GetFullPath(Path.Combine(Source(), "..", "..", "..")); } }
     static string Source([CallerFilePath] string path = "") { return path; }
 
-    // Starts the game and waits for the login screen, ready for the enter button.
+    // The login screen, ready for the enter button.
     public static void Login()
     {
-        if (login_ != null && LoginManager.GetInstance() == login_ && login_.IsIdleState()) return;
-        if (server_ == null)
+        if (ReferenceEquals(server_, null)) Launch();
+        else if (!(LoginManager.GetInstance() != null && LoginManager.GetInstance().IsIdleState()))
         {
-            server_ = new GameServer.Server(Path.Combine(Repo, "stubs", "GameServer", "data"), 0);
-            server_.Start();
+            ClosePanels();
+            NavigatorManager.GetInstance().Logout();
         }
-        Engine.Reset();
+        Until(() => LoginManager.GetInstance() != null && LoginManager.GetInstance().IsIdleState(), 60);
+    }
+
+    static void Launch()
+    {
+        server_ = new GameServer.Server(Path.Combine(Repo, "stubs", "GameServer", "data"), 0);
+        server_.Start();
         Engine.SaveDirectory = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Engine.AssetsDirectory = Path.Combine(Repo, "002_HTMLEngine");
         PlatformMetaData.Instance.testSlbProp[0].port = server_.Port;
         Scenes.Boot(Engine.AssetsDirectory);
-        Until(() => LoginManager.GetInstance() != null && LoginManager.GetInstance().IsIdleState());
-        login_ = LoginManager.GetInstance();
     }
 
-    // Logs in and enters the ship screen, as a user does from the start.
+    // The ship screen with no panel open: logs in and enters the game when it is not there yet.
     public static BaseUIPanelController Ship()
     {
+        ClosePanels();
         BaseUIPanelController hud = Hud();
-        if (hud != null && HTSceneManager.GetInstance() != null && HTSceneManager.GetInstance().IsShipInside() && UIManager.GetInstance().GetUICount() == 1) return hud;
+        if (hud != null && HTSceneManager.GetInstance().GetCurrentScene().GetName() == HTSceneManager.SCENE_SHIP_INSIDE && GameManager.GetInstance().IsModelFinishedImpl()) return hud;
         Login();
         Click("UI Root/anchor/EnterGamePanel/OnEnterGame");
         Until(() => Hud() != null && GameManager.GetInstance().IsModelFinishedImpl(), 60);
         Run(2);
+        ClosePanels();
         return Hud();
+    }
+
+    // Closes the panels over the base panel, the top one first, as their close buttons do.
+    public static void ClosePanels()
+    {
+        for (int i = 0; i < 20 && UIManager.HasInstance() && UIManager.GetInstance() && UIManager.GetInstance().GetUICount() > 1; i++)
+        {
+            UIComponent top = UIManager.GetInstance().PeakUIComponent();
+            if (top == UIManager.GetInstance().GetBasePanel()) break;
+            top.End();
+            Run(1);
+        }
     }
 
     static BaseUIPanelController Hud()

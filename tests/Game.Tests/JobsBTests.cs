@@ -1,0 +1,163 @@
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// Section B of the jobs: the main ship screen and its economy, run through the program from its start.
+public class JobsBTests
+{
+    const string Hud = "UI Root/anchor/BaseUIPanel/";
+
+    static string Label(string path)
+    {
+        Match m = Regex.Match(GameRun.Screen(), "^" + Regex.Escape(path) + " label=\"([^\"]*)\"", RegexOptions.Multiline);
+        Assert.True(m.Success, "no label " + path);
+        return m.Groups[1].Value;
+    }
+
+    static int Number(string path) { return int.Parse(Label(path).Replace(",", "")); }
+
+    // The ship's inside (the cabins), reached through the HUD's ship/deck button.
+    static void Inside()
+    {
+        if (HTSceneManager.GetInstance() != null && HTSceneManager.GetInstance().GetCurrentScene().GetName() == HTSceneManager.SCENE_SHIP_INSIDE
+            && GameManager.GetInstance().IsModelFinishedImpl()) GameRun.ClosePanels();
+        else GameRun.Ship();
+        if (HTSceneManager.GetInstance().IsShipInside()) return;
+        GameRun.Click(Hud + "OnExtend");
+        GameRun.Until(() => !HTSceneManager.GetInstance().IsLoadingSubScene() && CabinManager.GetInstance().IsLoaded());
+        GameRun.Run(1);
+    }
+
+    // A tap on a 3D cabin as CabinCamera.GameSelect delivers it (the stand-in's Physics.Raycast hits nothing).
+    static void Tap(int index)
+    {
+        GameObject cabin = CabinManager.GetInstance().GetCabin(index).gameObject;
+        CabinManager.GetInstance().activeCabin = cabin;
+        cabin.SendMessage("Select");
+        GameRun.Run(1);
+    }
+
+    static string CabinPanel(int index)
+    {
+        Tap(index);
+        if (!GameRun.Screen().Contains("UI Root/anchor/BusinessCabinPanel(Clone)\n")) Tap(index);
+        return "UI Root/anchor/BusinessCabinPanel(Clone)/";
+    }
+
+    [Fact]
+    public void Job13_MainShipScreen()
+    {
+        Inside();
+        Assert.Equal("Captain Flint", Label(Hud + "playerNameText"));
+        Assert.Equal("VIP 1", Label(Hud + "vipText"));
+        Assert.Equal("Cabin Bar", Label("_ShipInside(Clone)/preCabinGroup(Clone)/Bar_3(Clone)/Brand(Clone)/nameLabel"));
+        // The chat ticker, re-read from the chat that came with the ship entry's replies.
+        GameRun.Until(() => GameRun.Screen().Contains("[World][-] Bartholomew : [FFFFFF]Fair winds, captains![-]"), 10);
+    }
+
+    [Fact]
+    public void Job14_DeckAndShipViews()
+    {
+        Inside();
+        GameRun.Click(Hud + "OnExtend");
+        GameRun.Until(() => !HTSceneManager.GetInstance().IsLoadingSubScene() && !HTSceneManager.GetInstance().IsShipInside());
+        GameRun.Run(1);
+        Assert.Contains("\n_Deck(Clone)\n", GameRun.Screen());
+        Assert.DoesNotContain("\n_ShipInside(Clone)\n", GameRun.Screen());
+        Inside();
+        Assert.Contains("\n_ShipInside(Clone)\n", GameRun.Screen());
+        Assert.DoesNotContain("\n_Deck(Clone)\n", GameRun.Screen());
+    }
+
+    [Fact]
+    public void Job19_RingTheTreasureBell()
+    {
+        Inside();
+        int coin = Number(Hud + "coinText");
+        // The bell's tap as CabinCamera.GameSelect delivers it to an "event" object.
+        UIManager.GetInstance().shipHeadEvent_.SendMessage("OnClickEvent");
+        GameRun.Until(() => Number(Hud + "coinText") == coin + 300);
+        GameRun.Run(1);
+        Assert.Matches("^0[01]:[0-5][0-9]:[0-5][0-9]$", Label("UI Root/shipHeadEvent_/lbTime"));
+        Assert.DoesNotContain("UI Root/shipHeadEvent_/redTipObj", GameRun.Screen());
+    }
+
+    [Fact]
+    public void Job15_BuildACabin()
+    {
+        Inside();
+        int coin = Number(Hud + "coinText");
+        Tap(300);
+        GameRun.Click("UI Root/anchor/CabinBuildListPanel(Clone)/OnBuildFirst");
+        GameRun.Until(() => CabinManager.GetInstance().GetCabin(300) is EmptyCabinBehavior);
+        GameRun.Run(1);
+        Assert.Equal(coin - 800, Number(Hud + "coinText"));
+        Assert.Matches("/Building\\(Clone\\)/Brand\\(Clone\\)/nameLabel label=\"Gun deck\"", GameRun.Screen());
+        Assert.Matches("/Building\\(Clone\\)/Tip\\(Clone\\) label=\"00:0[01]:", GameRun.Screen());
+    }
+
+    [Fact]
+    public void Job16_UpgradeACabin()
+    {
+        Inside();
+        string panel = CabinPanel(200);
+        Assert.Equal("Cabin info title level 2", Label(panel + "infoTitleLabel_"));
+        int coin = Number(Hud + "coinText");
+        GameRun.Click(panel + "OnUpgrade");
+        GameRun.Until(() => GameRun.Screen().Contains(panel + "timeTxt_ label=\"00:0"));
+        Assert.Equal(coin - 1500, Number(Hud + "coinText"));
+        Assert.True(CabinManager.GetInstance().GetCabin(200) is EmptyCabinBehavior);
+        GameRun.Click(panel + "OnClose");
+    }
+
+    [Fact]
+    public void Job17_CollectCabinCoins()
+    {
+        Inside();
+        int coin = Number(Hud + "coinText");
+        Tap(100);
+        GameRun.Until(() => Number(Hud + "coinText") == coin + 1500);
+        Assert.Contains("Bar_3(Clone)/CoinTip(Clone)/coinLabel label=\"1500\"", GameRun.Screen());
+    }
+
+    [Fact]
+    public void Job18_HireASailorIntoACabin()
+    {
+        Inside();
+        string panel = CabinPanel(203);
+        GameRun.Click(panel + "OnHireSailor");
+        Assert.Equal("Mary Read", Label("UI Root/anchor/EmploySailorPanel(Clone)/sailorNameLabel"));
+        GameRun.Click("UI Root/anchor/EmploySailorPanel(Clone)/OnSelectItem");
+        GameRun.Until(() => !GameRun.Screen().Contains("EmploySailorPanel(Clone)"));
+        Assert.Equal(203, PlayerInfo.GetInstance().GetCurShip().GetSailor(1003).GetWorkCabinId());
+        Assert.Equal("Sailor fire verb", Label(panel + "sailorItem_/expelButtonTrans"));
+        GameRun.Click(panel + "OnClose");
+    }
+
+    [Fact]
+    public void Job20_BuyCoinsWithDiamonds()
+    {
+        Inside();
+        int money = Number(Hud + "moneyText");
+        GameRun.Click(Hud + "OnMoneyToCoin");
+        string panel = "UI Root/anchor/MoneyToCoinPanel(Clone)/";
+        Assert.Equal("Exchanges left: 10", Label(panel + "exchangeTimeLab"));
+        GameRun.Click(panel + "OnEnter");
+        GameRun.Until(() => Label(panel + "exchangeTimeLab") == "Exchanges left: 9");
+        Assert.Equal("26,000", Label(Hud + "coinText"));
+        Assert.Equal(money - 10, Number(Hud + "moneyText"));
+        GameRun.Click(panel + "OnClose");
+    }
+
+    [Fact]
+    public void Job21_BuyPhysicalPower()
+    {
+        Inside();
+        int money = Number(Hud + "moneyText");
+        GameRun.Click(Hud + "OnBuyPP");
+        Assert.Equal("Buy energy for 20 diamonds? (3 buys left, energy 80)", Label("UI Root/anchor/UIConfirmPanel(Clone)/nullLabel"));
+        GameRun.Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => Label(Hud + "powerText") == "[ff0000]180[-]/100");
+        Assert.Equal(money - 20, Number(Hud + "moneyText"));
+    }
+}

@@ -1,0 +1,169 @@
+using Xunit;
+
+// Jobs 23-31 (crew, sailors, skills, items), each run from the ship HUD or the sea chart as a user does.
+public class JobsCTests
+{
+    const string Hud = "UI Root/anchor/BaseUIPanel/";
+    const string Crew = "UI Root/anchor/SailorTabPanel(Clone)/";
+    const string Bar = "UI Root/anchor/BarTabPanel(Clone)/";
+
+    // The ship screen, inside view (where the HUD's menu is).
+    static void Ship()
+    {
+        GameRun.Ship();
+        if (HTSceneManager.GetInstance().IsShipInside()) return;
+        GameRun.Click(Hud + "OnExtend");
+        GameRun.Until(() => !HTSceneManager.GetInstance().IsLoadingSubScene() && HTSceneManager.GetInstance().IsShipInside());
+        GameRun.Run(1);
+    }
+
+    static string Label(string path) { return TouchScreen.Find(path).GetComponent<UILabel>().text; }
+
+    static void Step(string path, float seconds = 1)
+    {
+        GameRun.Click(path);
+        GameRun.Run(seconds);
+    }
+
+    static void SeaChart(string button)
+    {
+        Ship();
+        Step(Hud + "OnNavigation");
+        Step("UI Root/anchor/NavigationPanel(Clone)/" + button, 2);
+    }
+
+    static void Closed(string panel)
+    {
+        GameRun.Run(1);
+        Assert.DoesNotContain(panel, GameRun.Screen());
+    }
+
+    [Fact]
+    public void Job23_BarRecruitsWithDiamonds()
+    {
+        SeaChart("OnBar");
+        Assert.Contains(Bar + "BarPanels(Clone)/rightSide/freeTrans label=\"Free\"", GameRun.Screen());
+        int tokens = SailorTokenManager.GetInstance().GetTokenNumById(1003);
+        Step(Bar + "BarPanels(Clone)/OnSecondBuyButton", 3);
+        Assert.Equal("Bar buy one senior", Label("UI Root/anchor/BarBuyPanel(Clone)/titleTrans"));
+        Assert.Equal(tokens + 10, SailorTokenManager.GetInstance().GetTokenNumById(1003));
+        Step("UI Root/anchor/BarBuyPanel(Clone)/OnConfirm");
+        Step(Bar + "closeObj");
+        Closed("BarTabPanel(Clone)");
+    }
+
+    [Fact]
+    public void Job24_SailorListShowsDetails()
+    {
+        Ship();
+        Step(Hud + "OnSailor", 2);
+        string screen = GameRun.Screen();
+        Assert.Contains(Crew + "sailorNameTrans label=\"Mary Read\"", screen);
+        Assert.Contains(Crew + "sailorHadTrans label=\"3/4\"", screen);
+        Assert.Contains("sailorDetailController/howToGetDesc label=\"Green Islands\"", screen);
+        Step(Crew + "OnClose");
+        Closed("SailorTabPanel(Clone)");
+    }
+
+    [Fact]
+    public void Job25_SailorLevelsUpWithAnExpBook()
+    {
+        Ship();
+        Step(Hud + "OnSailor", 2);
+        Step(Crew + "OnUpgradeTab");
+        Assert.Contains("SailorUpgradePanel(Clone)/expTrans label=\"100/200\"", GameRun.Screen());
+        Step(Crew + "SailorUpgradePanel(Clone)/OnUpgradeA", 2);
+        string screen = GameRun.Screen();
+        Assert.Contains("SailorUpgradePanel(Clone)/expTrans label=\"200/300\"", screen);
+        Assert.Contains("SailorUpgradePanel(Clone)/smallBookNumTrans label=\"x4\"", screen);
+        Assert.Contains(Crew + "sailorLevelTrans label=\"2\"", screen);
+        Step(Crew + "OnClose");
+        Closed("SailorTabPanel(Clone)");
+    }
+
+    [Fact]
+    public void Job26_SailorTrainsWithTokens()
+    {
+        Ship();
+        Step(Hud + "OnSailor", 2);
+        Step(Crew + "OnTrainTab");
+        Assert.Equal("0/5", Label(Crew + "SailorTrainPanel(Clone)/trainCountTrans"));
+        int tokens = SailorTokenManager.GetInstance().GetTokenNumById(1003);
+        Step(Crew + "SailorTrainPanel(Clone)/OnTrain", 2);
+        Assert.Equal("1/5", Label(Crew + "SailorTrainPanel(Clone)/trainCountTrans"));
+        Assert.Equal("Sailor token [9fd537]X" + (tokens - 1) + "[-]", Label(Crew + "SailorTrainPanel(Clone)/haveLabelTrans"));
+        Step(Crew + "OnClose");
+        Closed("SailorTabPanel(Clone)");
+    }
+
+    [Fact]
+    public void Job27_SailorDreamWorkIsRedrawnAndSaved()
+    {
+        Ship();
+        Step(Hud + "OnSailor", 2);
+        Step(Crew + "OnWorkTab");
+        Step(Crew + "SailorWorkResetPanel(Clone)/OnWorkReset", 2);
+        Assert.Contains("SailorWorkResetPanel(Clone)/resetWorkNameTrans label=\"Cabin Bar\"", GameRun.Screen());
+        Step(Crew + "SailorWorkResetPanel(Clone)/OnSave", 2);
+        Assert.Contains("SailorWorkResetPanel(Clone)/currentWorkNameTrans label=\"Cabin Bar\"", GameRun.Screen());
+        Step(Crew + "OnClose");
+        Closed("SailorTabPanel(Clone)");
+    }
+
+    [Fact]
+    public void Job28_SailorTokensSwitchOnTheBarsSecondTab()
+    {
+        SeaChart("OnBar");
+        Step(Bar + "tab_1", 2);
+        string item = Bar + "SailorTokenPanel(Clone)/uiGrid/SailorTokenItem(Clone)/";
+        Assert.Equal("Mary Read", Label(item + "titleTrans"));
+        Assert.Equal(" x" + SailorTokenManager.GetInstance().GetTokenNumById(1003), Label(item + "titleNumTrans"));
+        Step(item + "OnSwitch", 2);
+        const string Switch = "UI Root/anchor/SailorTokenSwitchPanel(Clone)/";
+        int from = SailorTokenManager.GetInstance().GetTokenNumById(1003), to = SailorTokenManager.GetInstance().GetTokenNumById(1002);
+        Step(Switch + "uiGrid/SailorTokenSwitchListItem(Clone)/OnButtonDown");
+        Assert.Equal("Jack Rackham", Label(Switch + "destNameTrans"));
+        Step(Switch + "OnSwitch", 3);
+        Assert.Equal(from - 10, SailorTokenManager.GetInstance().GetTokenNumById(1003));
+        Assert.Equal(to + 10, SailorTokenManager.GetInstance().GetTokenNumById(1002));
+        Step(Switch + "OnClose");
+        Step(Bar + "closeObj");
+        Closed("BarTabPanel(Clone)");
+    }
+
+    [Fact]
+    public void Job29_SailorAtlasAndSailorRanking()
+    {
+        Ship();
+        NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_SAILOR_ILLUSTRATED);
+        GameRun.Run(2);
+        Assert.Equal("+1.5%", Label("UI Root/anchor/SailorIllustratedPanel(Clone)/armorValue"));
+        Assert.Contains("SailorIllustratedItem(Clone)/iconTrans sprite=player_icon_4", GameRun.Screen());
+        Step("UI Root/anchor/SailorIllustratedPanel(Clone)/OnRank", 2);
+        Assert.Contains("container_/preRankListItem(Clone)/nameTxt_ label=\"Anne Bonny\"", GameRun.Screen());
+        Step("UI Root/anchor/SailorRankListPanel(Clone)/OnConfirm");
+        Step("UI Root/anchor/SailorIllustratedPanel(Clone)/OnClose");
+        Closed("SailorIllustratedPanel(Clone)");
+    }
+
+    [Fact]
+    public void Job30_PassiveSkillsOverview()
+    {
+        Ship();
+        Step(Hud + "OnEnterSkills", 2);
+        string items = "SkillTabPassivePanel(Clone)/grid/preItem/";
+        Assert.Contains(items + "titleTrans label=\"Iron hull\"\n" + Hud.Replace("BaseUIPanel/", "SkillTabPanel(Clone)/") + items + "decTrans label=\"Armor +10\"", GameRun.Screen());
+        Assert.Contains(items + "skillImg sprite=skill_304", GameRun.Screen());
+        Step("UI Root/anchor/SkillTabPanel(Clone)/closeObj");
+        Closed("SkillTabPanel(Clone)");
+    }
+
+    [Fact]
+    public void Job31_KnapsackListsItems()
+    {
+        SeaChart("OnKnapScak");
+        Assert.Contains("uiTable/preInfoObj/nameLabel label=\"Reinforce stone\"", GameRun.Screen());
+        Step("UI Root/anchor/PackageInfoPanel(Clone)/OnClose");
+        Closed("PackageInfoPanel(Clone)");
+    }
+}

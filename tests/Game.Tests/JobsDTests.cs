@@ -1,0 +1,177 @@
+using System;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Section D (player profile and social), each job run from the ship screen as a user does.
+public class JobsDTests
+{
+    const string User = "UI Root/anchor/UserInfoPanel(Clone)/";
+    const string Social = "UI Root/anchor/MySocialTabPanel(Clone)/";
+
+    static void Open(string button) { GameRun.Ship(); GameRun.Click("UI Root/anchor/BaseUIPanel/" + button); GameRun.Run(2); }
+    static void Shows(string text) { GameRun.Until(() => GameRun.Screen().Contains(text)); }
+    static void Close(string path) { GameRun.Run(1); GameRun.Click(path); GameRun.Run(1); }
+
+    [Fact] // 32
+    public void UserInfoShowsThePlayersStats()
+    {
+        Open("OnUserInfo");
+        Shows(User + "nameTrans label=\"" + PlayerInfo.GetInstance().GetUserName());
+        Close(User + "OnClose");
+    }
+
+    [Fact] // 33
+    public void RenameTakesTheNewNameAfterTheServerAgrees()
+    {
+        int money = PlayerInfo.GetInstance().GetMoney();
+        Open("OnUserInfo");
+        GameRun.Click(User + "OnResetName");
+        Assert.Null(TouchScreen.Type("UI Root/anchor/ResetNamePanel(Clone)/nameUIInput", "Blackbeard"));
+        GameRun.Click("UI Root/anchor/ResetNamePanel(Clone)/OnConfirm");
+        GameRun.Click("UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm");
+        Shows("BaseUIPanel/playerNameText label=\"Blackbeard\"");
+        Assert.Equal(money - 100, PlayerInfo.GetInstance().GetMoney());
+        Close(User + "OnClose");
+    }
+
+    [Fact] // 34
+    public void IconSelectUsesTheChosenPortrait()
+    {
+        Open("OnUserInfo");
+        GameRun.Click(User + "OnIconSelect");
+        GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/3 3/OnSelectIcon");
+        Shows(User + "iconTrans sprite=player_icon_3");
+        Close("UI Root/anchor/IconSelectPanel(Clone)/OnClose");
+        Close(User + "OnClose");
+    }
+
+    [Fact] // 35
+    public void RanksListFameAndSocieties()
+    {
+        Open("OnUserInfo");
+        GameRun.Click(User + "OnRank");
+        GameRun.Click("UI Root/anchor/RanksTabPanel(Clone)/tab_2");
+        Shows("FameRankPanel(Clone)");
+        Shows("Grace O'Malley");
+        GameRun.Click("UI Root/anchor/RanksTabPanel(Clone)/tab_4");
+        Shows("SocietyRankPanel(Clone)/scroller/item_0/labSocietyName label=\"Black Flag\"");
+        Close("UI Root/anchor/RanksTabPanel(Clone)/closeObj");
+        Close(User + "OnClose");
+    }
+
+    [Fact] // 36
+    public void NobilityShowsTheCurrentRank()
+    {
+        Open("OnUserInfo");
+        GameRun.Click(User + "OnNobility");
+        Shows("NobilityPanel(Clone)/currentNobilityNameTrans label=\"Knight\"");
+        Close("UI Root/anchor/NobilityPanel(Clone)/OnClose");
+    }
+
+    [Fact] // 37
+    public void VipShowsThePrivilegesOfEachLevel()
+    {
+        Open("OnUserInfo");
+        GameRun.Click(User + "OnVIP");
+        Shows("VIPListSubItem(Clone)/labelTrans label=\"1.Extra energy purchase\"");
+        Shows("VIPListSubItem(Clone)/labelTrans label=\"1.Energy purchases\"");
+        Close("UI Root/anchor/VIPPanel(Clone)/OnClose");
+        Close(User + "OnClose");
+    }
+
+    [Fact] // 38
+    public void VipGiftsListEachLevel()
+    {
+        Open("OnVipGift");
+        Shows("VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/levelLabel label=\"2\"");
+        Close("UI Root/anchor/VIPRewardPanel(Clone)/OnClose");
+    }
+
+    [Fact] // 40
+    public void FriendRequestIsAgreed()
+    {
+        Open("OnFriend");
+        string row = Social + "FriendMsgPanel(Clone)/uiGrid/preReqObj(Clone)/";
+        Shows(row + "nameTrans label=\"Bartholomew\"");
+        GameRun.Click(row + "OnEnter");
+        GameRun.Until(() => !GameRun.Screen().Contains(row + "nameTrans"));
+        Close(Social + "closeObj");
+    }
+
+    [Fact] // 39
+    public void FriendListShowsTheFriendsAndAddsOne()
+    {
+        Open("OnFriend");
+        GameRun.Click(Social + "tab_1");
+        Shows(Social + "FriendPanel(Clone)/scroller/item_1/nameTrans label=\"Henry Every\"");
+        Assert.Null(TouchScreen.Type(Social + "FriendPanel(Clone)/gpIdUIInput", "10005"));
+        GameRun.Click(Social + "FriendPanel(Clone)/OnAdd");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend add\"");
+        Close(Social + "closeObj");
+    }
+
+    [Fact] // 42
+    public void ReceiveFriendEnergy()
+    {
+        Open("OnFriend");
+        GameRun.Click(Social + "tab_3");
+        string row = Social + "ReceivePPPanel(Clone)/table/preObj(Clone)/";
+        Shows(row + "nameTrans label=\"Grace O'Malley\"");
+        GameRun.Click(row + "OnReceiveOnePP");
+        GameRun.Until(() => !GameRun.Screen().Contains(row + "nameTrans label=\"Grace O'Malley\""));
+        Shows(row + "nameTrans label=\"Henry Every\"");
+        Close(Social + "closeObj");
+    }
+
+    [Fact] // 43
+    public void FriendshipStoreSellsForFriendshipPoints()
+    {
+        Open("OnFriend");
+        GameRun.Click(Social + "tab_1");
+        GameRun.Click(Social + "FriendPanel(Clone)/OnFriendshipStore");
+        string store = "UI Root/anchor/FriendShipStore(Clone)/";
+        Shows(store + "uiStoreTable/preObj(Clone)/nameTrans label=\"Reinforce stone [34e23c]x2[-]\"");
+        int points = PlayerInfo.GetInstance().GetFriendshipPoint();
+        GameRun.Click(store + "uiStoreTable/preObj(Clone)/OnBuy");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetFriendshipPoint() == points - 10);
+        Close(store + "OnClose");
+        Close(Social + "closeObj");
+    }
+
+    [Fact] // 44
+    public void VisitAFriendsShipAndReturn()
+    {
+        Open("OnFriend");
+        GameRun.Click(Social + "tab_1");
+        string friends = Social + "FriendPanel(Clone)/";
+        Shows(friends + "scroller/item_0/nameTrans");
+        GameRun.Click(friends + "scroller/item_0/OnCommunionClick");
+        GameRun.Click(friends + "communionDialogObj/OnVisit");
+        Shows("FriendPeepUIPanel/coinText label=\"18,000\"");
+        Assert.Equal(HTSceneManager.SCENE_FRIEND_PEEP, HTSceneManager.GetInstance().GetCurrentScene().GetName());
+        GameRun.Run(2);
+        GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnReturn");
+        Shows(friends + "scroller/item_0/nameTrans");
+        Close(Social + "closeObj");
+    }
+
+    [Fact] // 46
+    public void ChatSendsAWorldMessage()
+    {
+        Open("OnChat");
+        Assert.Null(TouchScreen.Type("UI Root/anchor/ChatPanel(Clone)/chatUIInput", "Ahoy there"));
+        GameRun.Click("UI Root/anchor/ChatPanel(Clone)/OnChat");
+        Shows("[FFFFFF]Ahoy there[-]");
+        GameRun.Run(1);
+        Close("UI Root/anchor/ChatPanel(Clone)/OnClose");
+    }
+
+    [Fact] // 47
+    public void InviteFacebookFriends()
+    {
+        Open("OnInvite");
+        GameRun.Click("UI Root/anchor/BaseUIPanel/OnInvite");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Social invite friends success");
+        lock (FB.Calls) Assert.Contains(FB.Calls, c => c.StartsWith("AppRequest"));
+    }
+}

@@ -1,0 +1,165 @@
+using Xunit;
+
+// Jobs 73-83: tasks, rewards, gifts, CD key, shop/top-up, promotions, help, settings, run from the ship screen.
+public class JobsGTests
+{
+    const string Hud = "UI Root/anchor/BaseUIPanel/";
+    const string Anchor = "UI Root/anchor/";
+
+    // The ship screen with no panel open; reuses the running game when its HUD is up (on the deck too).
+    static void Ship()
+    {
+        GameRun.ClosePanels();
+        if (!(UIManager.HasInstance() && UIManager.GetInstance().GetBasePanel() is BaseUIPanelController && GameManager.GetInstance().IsModelFinishedImpl())) GameRun.Ship();
+    }
+
+    static void Open(string button, string panel)
+    {
+        Ship();
+        GameRun.Click(Hud + button);
+        GameRun.Until(() => GameRun.Screen().Contains(Anchor + panel + "\n"));
+        GameRun.Run(2);
+    }
+
+    static void Close(string path)
+    {
+        GameRun.Run(1);
+        GameRun.Click(path);
+        GameRun.Run(1);
+        Assert.Equal(1, UIManager.GetInstance().GetUICount());
+    }
+
+    [Fact]
+    public void DailyTaskRewardIsClaimed()
+    {
+        Open("OnDailyTask", "DailyTaskPanel(Clone)");
+        string row = Anchor + "DailyTaskPanel(Clone)/uiGrid/Task_2/";
+        Assert.Contains(row + "taskTitleTrans label=\"Spin the slot once[1/1]\"", GameRun.Screen());
+        GameRun.Click(row + "OnHunt");
+        GameRun.Until(() => GameRun.Screen().Contains(row + "spriteBg sprite=rizidian"));
+        Close(Anchor + "DailyTaskPanel(Clone)/OnClose");
+    }
+
+    [Fact]
+    public void AchievementRewardIsClaimed()
+    {
+        Open("OnLog", "HelpTabPanel(Clone)");
+        string page = Anchor + "HelpTabPanel(Clone)/AchievePanel(Clone)/";
+        int money = PlayerInfo.GetInstance().GetMoney();
+        Assert.Contains(page + "uiGrid/AchieveItemPanel(Clone)/titleTrans label=\"Rich\"", GameRun.Screen());
+        GameRun.Click(page + "uiGrid/AchieveItemPanel(Clone)/OnButtonDown");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money + 10);
+        Close(page + "OnClose");
+    }
+
+    [Fact]
+    public void SignInRewardIsClaimed()
+    {
+        Open("OnAllRewardPackage", "AllRewardPackagePanel(Clone)");
+        string page = Anchor + "AllRewardPackagePanel(Clone)/SignInTaskPanel(Clone)/";
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        Assert.Contains(page + "uiGrid/preObj(Clone)/rewardObj_0/preTaskRewardItem(Clone)/numTrans label=\"300\"", GameRun.Screen());
+        GameRun.Click(page + "uiGrid/preObj(Clone)/OnHunt");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 300);
+        Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
+    }
+
+    [Fact]
+    public void EventListOpensPayEvent()
+    {
+        Open("OnWonAct", "WonderfulActivityPanel(Clone)");
+        string page = Anchor + "WonderfulActivityPanel(Clone)/PayActivityPanel(Clone)/";
+        Assert.Contains(page + "uiGrid/PayActivityItem(Clone)/lbTile label=\"Top-up rewards\"", GameRun.Screen());
+        GameRun.Click(page + "uiGrid/PayActivityItem(Clone)/OnButtonDown");
+        string payEvent = Anchor + "PayEventPanel(Clone)/";
+        GameRun.Until(() => GameRun.Screen().Contains(payEvent + "titleLabelTrans label=\"Top-up rewards\""));
+        Assert.Contains(payEvent + "uiGrid/PayEventListItem(Clone)/slotObjs_0/numTrans label=\"1w\"", GameRun.Screen());
+        GameRun.ClosePanels(); // the event panel's close button is wired only in its prefab
+    }
+
+    [Fact]
+    public void GiftIsClaimed()
+    {
+        Open("OnGift", "GiftPanel(Clone)");
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        Assert.Contains("label=\"Welcome gift\"", GameRun.Screen());
+        GameRun.Click(Anchor + "GiftPanel(Clone)/endlessList/itemPrefab/OnButtonDown");
+        GameRun.Until(() => !GameRun.Screen().Contains("label=\"Welcome gift\""));
+        Assert.Contains("label=\"Daily diamonds\"", GameRun.Screen());
+        Assert.Equal(coin + 5000, PlayerInfo.GetInstance().GetCoin());
+        Close(Anchor + "GiftPanel(Clone)/OnClose");
+    }
+
+    [Fact]
+    public void CdKeyIsRedeemed()
+    {
+        Open("OnOption", "VelneviaOptionPanel(Clone)");
+        string option = Anchor + "VelneviaOptionPanel(Clone)/";
+        Assert.Contains(option + "itemObjs_1/Label label=\"Gift code\"", GameRun.Screen());
+        GameRun.Click(option + "OnItemB");
+        GameRun.Run(1);
+        string cdKey = Anchor + "InputCDKeyPanel(Clone)/";
+        Assert.Null(TouchScreen.Type(cdKey + "nameUIInput", "CAPTAIN2026"));
+        GameRun.Click(cdKey + "OnConfirm");
+        GameRun.Until(() => !GameRun.Screen().Contains(cdKey));
+        GameRun.Run(1);
+        Close(option + "OnClose");
+    }
+
+    [Fact]
+    public void ShopPurchaseComesBackUnpaid()
+    {
+        Open("OnShop", "ShopPanel(Clone)");
+        int money = PlayerInfo.GetInstance().GetMoney();
+        string item = Anchor + "ShopPanel(Clone)/itemsTable/0shopItem/";
+        Assert.Contains(item + "priceTrans label=\"US$ 0.99\"", GameRun.Screen());
+        GameRun.Click(item + "OnButtonDown");
+        GameRun.Until(() => PhoneSDK.Calls.Contains("Pay order-1 diamonds_60 unpaid"));
+        GameRun.Run(2);
+        Assert.DoesNotContain("ShopPanel(Clone)", GameRun.Screen());
+        Assert.Equal(1, UIManager.GetInstance().GetUICount());
+        Assert.Equal(money, PlayerInfo.GetInstance().GetMoney());
+    }
+
+    [Fact]
+    public void SevenDayTopUpShowsRewardsAndLeadsToShop()
+    {
+        Open("OnSevenDay", "SevenDayTopUp(Clone)");
+        string panel = Anchor + "SevenDayTopUp(Clone)/";
+        Assert.Contains(panel + "uiGrid/preItem(Clone)/numTrans label=\"20\"", GameRun.Screen());
+        GameRun.Click(panel + "OnEnter");
+        GameRun.Until(() => GameRun.Screen().Contains(Anchor + "ShopPanel(Clone)/itemsTable/0shopItem/priceTrans label=\"US$ 0.99\""));
+        GameRun.Click(Anchor + "ShopPanel(Clone)/OnClose");
+        GameRun.Run(1);
+        Close(panel + "OnClose");
+    }
+
+    [Fact]
+    public void HelpShowsDailyCountsAndJumps()
+    {
+        Ship();
+        GameRun.Click(Hud + "OnHelp");
+        GameRun.Run(1);
+        string screen = GameRun.Screen();
+        Assert.Contains("contentTrans label=\"Assistant item daily fish\"", screen);
+        Assert.Contains("valueTrans label=\"[000000]3/3[-]\"", screen);
+        GameRun.Click("HelpPanel(Clone)/uiTable/preHelpTipItem(Clone)/OnSkip");
+        GameRun.Run(1);
+        // The jump leads to buying energy: its dialog, or its tip once the day's buys are used.
+        Assert.NotEqual(screen, GameRun.Screen());
+        GameRun.ClosePanels();
+    }
+
+    [Fact]
+    public void OptionsShowServerTimeAndToggleMusic()
+    {
+        Open("OnOption", "VelneviaOptionPanel(Clone)");
+        string option = Anchor + "VelneviaOptionPanel(Clone)/";
+        Assert.Contains(option + "timeLabel label=\"Game time: ", GameRun.Screen());
+        bool music = SessionManager.GetInstance().IsMusicOn();
+        GameRun.Click(option + "OnMusic");
+        Assert.Equal(!music, SessionManager.GetInstance().IsMusicOn());
+        GameRun.Click(option + "OnMusic");
+        Close(option + "OnClose");
+    }
+}
