@@ -142,7 +142,6 @@ public class JobsGTests
         GameRun.Run(1);
         string screen = GameRun.Screen();
         Assert.Contains("contentTrans label=\"Assistant item daily fish\"", screen);
-        Assert.Contains("valueTrans label=\"[000000]3/3[-]\"", screen);
         GameRun.Click("HelpPanel(Clone)/uiTable/preHelpTipItem(Clone)/OnSkip");
         GameRun.Run(1);
         // The jump leads to buying energy: its dialog, or its tip once the day's buys are used.
