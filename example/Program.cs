@@ -1,6 +1,6 @@
 // The start: does what Unity does when the game is launched and no more. It builds the first scene's
 // objects (Scenes.cs), runs the frame loop, and reads typed touches from standard input between frames:
-//   click <path> | key <name> | type <path> <text> | wait <seconds> | dump | quit
+//   click <path> | key <name> | type <path> <text> | pause | resume | wait <seconds> | dump | quit
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -69,8 +69,14 @@ public static class Program
                 error = TouchScreen.Click(arg);
                 break;
             case "type":
-                int space = arg.IndexOf(' ');
-                error = space < 0 ? TouchScreen.Type(arg, "") : TouchScreen.Type(arg.Substring(0, space), arg.Substring(space + 1));
+                // The path is the longest prefix that names an active object (paths hold spaces: "UI Root/...").
+                int space = arg.Length;
+                while (space > 0 && TouchScreen.Find(arg.Substring(0, space)) == null) space = arg.LastIndexOf(' ', space - 1);
+                error = space <= 0 ? "no active object at " + arg : TouchScreen.Type(arg.Substring(0, space), space < arg.Length ? arg.Substring(space + 1) : "");
+                break;
+            case "pause":
+            case "resume":
+                Engine.Pause(parts[0] == "pause"); // the host sends the app to the background and back
                 break;
             case "key":
                 KeyCode key;
