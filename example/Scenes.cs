@@ -89,7 +89,8 @@ public static class Scenes
         UIRoot();
         Make("ShipInside", typeof(CameraManager), typeof(DeckManager), typeof(CabinFactory),
             typeof(SailColorFactory), typeof(SailorModelFactory), typeof(PetFactory),
-            typeof(ColorsFactory), typeof(BossFactory), typeof(ShipInsideController));
+            typeof(ColorsFactory), typeof(BossFactory), typeof(ShipInsideController), typeof(DeckTouchHandler));
+        ShipTouches();
         // The artifact factory's model per artifact id, as the scene holds it (read in its Awake).
         Engine.RegisterPrefab("ArtifactFactory", p => p.AddComponent<ArtifactFactory>().artifactInShips = new[] {
             new FactoryItemPair { id = 1, modelPath = "Artifact/artifact_1" }, new FactoryItemPair { id = 2, modelPath = "Artifact/artifact_2" } });
@@ -121,7 +122,35 @@ public static class Scenes
 
     static void Cabin(GameObject prefab, Type kind)
     {
-        ((CabinBehavior)prefab.AddComponent(kind)).cabinFrame.AddComponent<BoxCollider>();
+        Touchable(((CabinBehavior)prefab.AddComponent(kind)).cabinFrame, "cabin");
+    }
+
+    // What a tap on the ship reaches: the 3D camera's taps (cabins, and the bell and the drift bottle, both tagged "event",
+    // which the scene's UIManager knows of), and on the deck, the passing ship and the Halloween ship and sailor.
+    static void ShipTouches()
+    {
+        UIManager ui = UIManager.GetInstance();
+        ui.camera3D.gameObject.AddComponent<CabinCamera>();
+        UnityEngine.Object.DestroyImmediate(ui.shipHeadEvent_.gameObject);
+        ui.shipHeadEvent_ = Touchable(Make("Bell", typeof(ShipHeadEvent)), "event").GetComponent<ShipHeadEvent>();
+        Touchable(Make("DriftBottle", typeof(ShipDriftBottleEvent)), "event");
+        Engine.RegisterPrefab("NewCabin/_Deck", p =>
+        {
+            DeckController deck = p.AddComponent<DeckController>();
+            DeckOtherShipController other = deck.preOtherShipObj.AddComponent<DeckOtherShipController>();
+            Touchable(other.otherShipParent.gameObject, "otherShip");
+            Touchable(other.anchorShip.gameObject, "otherShip");
+            Touchable(deck.preHalloweenShip, "halloween");
+            Touchable(deck.preHalloweenSailor, "halloweenCollect");
+        });
+    }
+
+    static GameObject Touchable(GameObject go, string tag)
+    {
+        go.tag = tag;
+        go.layer = LayerMask.NameToLayer("3dui");
+        go.AddComponent<BoxCollider>();
+        return go;
     }
 
     static CabinStateObjectPair CabinStates(CabinFactory factory, CabinType type, string working)
@@ -138,6 +167,7 @@ public static class Scenes
         UIRoot();
         Make("FriendPeep", typeof(CameraManager), typeof(DeckManager), typeof(CabinFactory), typeof(SailColorFactory),
             typeof(SailorModelFactory), typeof(PetFactory), typeof(ArtifactFactory), typeof(ColorsFactory), typeof(BossFactory));
+        ShipTouches();
         Cabins(CabinFactory.GetInstance());
         GameObject hud = Make("FriendPeepUIPanel", typeof(FriendPeepUIPanelController), typeof(FriendPlayerInfoController));
         hud.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
@@ -360,6 +390,11 @@ public static class Scenes
     // Each level has its own NGUI root with the UIManager and its cameras.
     static GameObject UIRoot()
     {
-        return Make("UI Root", typeof(UIRoot), typeof(UIManager));
+        GameObject root = Make("UI Root", typeof(UIRoot), typeof(UIManager));
+        // What each camera draws: the UI camera the "gui" layer, the ship's cameras the rest.
+        UIManager ui = root.GetComponent<UIManager>();
+        ui.camera2D.cullingMask = 1 << LayerMask.NameToLayer("gui");
+        ui.camera3D.cullingMask = ui.cameraDeck.cullingMask = ~ui.camera2D.cullingMask;
+        return root;
     }
 }

@@ -45,12 +45,6 @@ public static class Gesture {
 		if (onMultiTapE != null) onMultiTapE(new Tap(pos));
 	}
 
-	/// <summary>A tap on the screen point where the main camera sees the object.</summary>
-	public static void RaiseTap(GameObject target) {
-		Vector3 p = Camera.main.WorldToScreenPoint(target.transform.position);
-		RaiseTap(new Vector2(p.x, p.y));
-	}
-
 	/// <summary>A one-finger drag from one screen position to another, in the given number of moves.</summary>
 	public static void RaiseDrag(Vector2 from, Vector2 to, int steps) {
 		if (onTouchDownE != null) onTouchDownE(from, 0);

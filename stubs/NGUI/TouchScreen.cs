@@ -1,4 +1,5 @@
-// Stand-in for the touch screen and the renderer over NGUI: typed clicks and text input, and a text dump of the UI.
+// Stand-in for the touch screen and the renderer over NGUI: typed clicks (on NGUI's objects and on the 3D scene) and text
+// input, and a text dump of the UI.
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -36,7 +37,8 @@ public static class TouchScreen
     static string Name(string part) { int h = part.LastIndexOf('#'); return h < 0 ? part : part.Substring(0, h); }
     static int Index(string part) { int h = part.LastIndexOf('#'); return h < 0 ? -1 : int.Parse(part.Substring(h + 1)); }
 
-    /// <summary>Touches the object as NGUI would: press, selection, release, click. Null, or what kept the click out.</summary>
+    /// <summary>Touches the object as NGUI would: press, selection, release, click; an object outside NGUI's tree is also
+    /// touched in the scene (Tap). Null, or what kept the click out.</summary>
     public static string Click(string path)
     {
         GameObject go = Find(path);
@@ -61,6 +63,28 @@ public static class TouchScreen
         }
         Notify(go, "OnPress", false);
         Notify(go, "OnClick", null);
+        return InUI(go) ? null : Tap(go, path);
+    }
+
+    static bool InUI(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+            foreach (Component c in t.gameObject.GetComponents<Component>()) if (c is UIRect || c is UIRoot) return true;
+        return false;
+    }
+
+    // A finger on the object's collider (its own or its first child's): down for a frame, then lifted, which the gesture
+    // library reports as a tap. Nothing is drawn, so the screen point is the middle; rays find the collider by the finger.
+    static string Tap(GameObject go, string path)
+    {
+        Collider under = null;
+        foreach (Collider c in go.GetComponentsInChildren<Collider>()) if (c.enabled) { under = c; break; }
+        if (under == null) return "nothing to touch (no collider): " + path;
+        Vector2 at = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+        Input.Finger(at, TouchPhase.Began, under);
+        Engine.Step();
+        Input.Finger(at, TouchPhase.Ended, under);
+        Gesture.RaiseTap(at);
         return null;
     }
 

@@ -56,7 +56,7 @@ namespace UnityEngine
         public Ray ViewportPointToRay(Vector3 v)
         {
             Vector3 a = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane)), b = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane + 1f));
-            return new Ray(a, b - a);
+            return new Ray(a, b - a) { camera = this };
         }
         public Ray ScreenPointToRay(Vector3 s) => ViewportPointToRay(ScreenToViewportPoint(s));
     }
@@ -296,15 +296,31 @@ namespace UnityEngine
         public Vector3 size { get; set; } = Vector3.one;
     }
 
-    // Nothing is drawn, so rays hit nothing.
+    // Nothing is drawn, so a ray hits only what lies under the start's finger (Input.Finger): that enabled collider, when
+    // its layer is in the mask and the ray comes from an enabled camera that draws that layer.
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
+        const int DefaultRaycastLayers = ~(1 << 2); // all but "Ignore Raycast"
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+            hitInfo = hits.Length > 0 ? hits[0] : default;
+            return hits.Length > 0;
+        }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => RaycastAll(ray, maxDistance, DefaultRaycastLayers);
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+        {
+            Collider c = Input.under;
+            Camera cam = ray.camera;
+            if (c == null || !c.enabled || !c.gameObject.activeInHierarchy || cam == null || !cam.enabled || !cam.gameObject.activeInHierarchy) return new RaycastHit[0];
+            int layer = 1 << c.gameObject.layer;
+            if ((layerMask & layer) == 0 || (cam.cullingMask & layer) == 0) return new RaycastHit[0];
+            Vector3 p = c.transform.position;
+            return new[] { new RaycastHit { collider = c, point = p, distance = Vector3.Distance(ray.origin, p) } };
+        }
     }
 
     // Moves straight to the destination at its speed each frame that the code asks (no navigation mesh here).

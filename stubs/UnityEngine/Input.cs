@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (keys pressed by the start through Engine.PressKey; mouse and touches held as state).
+// Stand-in for the Unity engine: Input (keys pressed by the start through Engine.PressKey, the start's one-finger touches; mouse held as state).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -42,13 +42,20 @@ namespace UnityEngine
 
         // A key pressed through Engine.PressKey is down during the next frame and up the frame after.
         internal static void Press(KeyCode k) => queued.Add(k);
+        // The start's finger (TouchScreen): its phase during the next frame, and the collider under it until it is lifted,
+        // which is what Physics' rays hit.
+        static Touch? next;
+        internal static Collider under;
+        internal static void Finger(Vector2 at, TouchPhase phase, Collider c) { next = new Touch { position = at, phase = phase, tapCount = 1 }; under = c; }
         internal static void BeginFrame()
         {
             up.Clear(); up.UnionWith(down);
             down.Clear(); down.UnionWith(queued); queued.Clear();
             up.ExceptWith(down);
             touchList.Clear();
+            if (next.HasValue) touchList.Add(next.Value); else under = null;
+            next = null;
         }
-        internal static void Reset() { queued.Clear(); down.Clear(); up.Clear(); touchList.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { queued.Clear(); down.Clear(); up.Clear(); touchList.Clear(); next = null; under = null; mousePosition = Vector3.zero; }
     }
 }

@@ -271,7 +271,8 @@ namespace UnityEngine
     public struct Ray
     {
         Vector3 o, d;
-        public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
+        internal Camera camera; // the camera that cast it (Camera.ScreenPointToRay), which tells what it can hit
+        public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; camera = null; }
         public Vector3 origin { get => o; set => o = value; }
         public Vector3 direction { get => d; set => d = value.normalized; }
     }
@@ -291,7 +292,8 @@ namespace UnityEngine
         public int value { get => m; set => m = value; }
         public static implicit operator int(LayerMask l) => l.m;
         public static implicit operator LayerMask(int i) => new LayerMask { m = i };
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        // Unity's built-in layers, then the project's: "gui" (what NGUI's camera draws) and "3dui" (what a tap on the ship selects).
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "gui", "3dui" };
         public static int NameToLayer(string name) { int i = Array.IndexOf(names, name); return i >= 0 && name != "" ? i : -1; }
         public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
     }

@@ -28,13 +28,19 @@ public class JobsBTests
         GameRun.Run(1);
     }
 
-    // A tap on a 3D cabin as CabinCamera.GameSelect delivers it (the stand-in's Physics.Raycast hits nothing).
+    // A tap on a 3D cabin: a typed click on its path in the dump.
     static void Tap(int index)
     {
-        GameObject cabin = CabinManager.GetInstance().GetCabin(index).gameObject;
-        CabinManager.GetInstance().activeCabin = cabin;
-        cabin.SendMessage("Select");
+        GameRun.Click(PathOf(CabinManager.GetInstance().GetCabin(index).transform));
         GameRun.Run(1);
+    }
+
+    static string PathOf(Transform t)
+    {
+        if (t.parent == null) return t.name;
+        int k = 0;
+        foreach (Transform s in t.parent) { if (s == t) break; if (s.name == t.name && s.gameObject.activeInHierarchy) k++; }
+        return PathOf(t.parent) + "/" + t.name + (k > 0 ? "#" + k : "");
     }
 
     static string CabinPanel(int index)
@@ -62,6 +68,11 @@ public class JobsBTests
         GameRun.Run(1);
         Assert.Contains("\n_Deck(Clone)\n", GameRun.Screen());
         Assert.DoesNotContain("\n_ShipInside(Clone)\n", GameRun.Screen());
+        // A passing ship comes by within a minute; a tap on it tells at which level the player gets a warship.
+        GameRun.Until(() => TouchScreen.Find("_Deck(Clone)/preOtherShipObj(Clone)") != null, 90);
+        GameRun.Click("_Deck(Clone)/preOtherShipObj(Clone)");
+        GameRun.Run(1);
+        Assert.Contains("UI Root/anchor/TopTipPanel(Clone)/labelTrans label=\"Level get warship\"", GameRun.Screen());
         Inside();
         Assert.Contains("\n_ShipInside(Clone)\n", GameRun.Screen());
         Assert.DoesNotContain("\n_Deck(Clone)\n", GameRun.Screen());
@@ -72,12 +83,11 @@ public class JobsBTests
     {
         Inside();
         int coin = Number(Hud + "coinText");
-        // The bell's tap as CabinCamera.GameSelect delivers it to an "event" object.
-        UIManager.GetInstance().shipHeadEvent_.SendMessage("OnClickEvent");
+        GameRun.Click("Bell");
         GameRun.Until(() => Number(Hud + "coinText") == coin + 300);
         GameRun.Run(1);
-        Assert.Matches("^0[01]:[0-5][0-9]:[0-5][0-9]$", Label("UI Root/shipHeadEvent_/lbTime"));
-        Assert.DoesNotContain("UI Root/shipHeadEvent_/redTipObj", GameRun.Screen());
+        Assert.Matches("^0[01]:[0-5][0-9]:[0-5][0-9]$", Label("Bell/lbTime"));
+        Assert.DoesNotContain("Bell/redTipObj", GameRun.Screen());
     }
 
     [Fact]
@@ -98,13 +108,14 @@ public class JobsBTests
     public void Job16_UpgradeACabin()
     {
         Inside();
-        string panel = CabinPanel(200);
+        Tap(301); // the gun deck, a military cabin
+        string panel = "UI Root/anchor/MilitaryCabinPanel(Clone)/";
         Assert.Equal("Cabin info title level 2", Label(panel + "infoTitleLabel_"));
         int coin = Number(Hud + "coinText");
         GameRun.Click(panel + "OnUpgrade");
         GameRun.Until(() => GameRun.Screen().Contains(panel + "timeTxt_ label=\"00:0"));
         Assert.Equal(coin - 1500, Number(Hud + "coinText"));
-        Assert.True(CabinManager.GetInstance().GetCabin(200) is EmptyCabinBehavior);
+        Assert.True(CabinManager.GetInstance().GetCabin(301) is EmptyCabinBehavior);
         GameRun.Click(panel + "OnClose");
     }
 
