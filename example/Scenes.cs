@@ -385,6 +385,12 @@ public static class Scenes
             battle.AddComponent(t);
         battle.GetComponent<TBMagellanData>().bridge_ = player;
         player.cameraObj.GetComponent<Animation>().clip = new AnimationClip { name = "BattleCameraStart", length = 1f };
+        // The treasure boxes of a positive battle, which the battle camera's touches open (tag "treasure").
+        GameObject box = battle.AddComponent<TreasureBoxCreator>().preTreasure;
+        box.AddComponent<TreasureBoxBeh>();
+        Touchable(box, "treasure");
+        player.cameraObj.gameObject.AddComponent<HTInput>();
+        player.cameraObj.gameObject.AddComponent<EasyCameraSelect>().tag_ = "treasure";
     }
 
     // Each level has its own NGUI root with the UIManager and its cameras.
