@@ -146,12 +146,52 @@ public static class Scenes
     // The fishing level: the game's FishManager and its in-game panel under the UI root.
     static void Fish()
     {
+        FishPrefabs();
         UIRoot();
         FishManager fish = Make("FishScene", typeof(FishManager)).GetComponent<FishManager>();
         fish.fishController_.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
         fish.fishController_.name = "FishPanel";
+        // The fish swim across the sea from one side (range) or the other (revertRange), under the cannon's aim.
         foreach (FishPathParam path in fish.pathManager_.fishPathParams)
-            path.itweenPath.nodes = new System.Collections.Generic.List<Vector3> { new Vector3(-12, 0, 4), new Vector3(0, 0, 6), new Vector3(12, 0, 4) };
+        {
+            path.itweenPath.nodes = new System.Collections.Generic.List<Vector3> { new Vector3(-12, 0, 0), new Vector3(0, 0, 0), new Vector3(12, 0, 0) };
+            path.range.center = new Vector3(-12, 0, 0);
+            path.revertRange.center = new Vector3(12, 0, 0);
+        }
+    }
+
+    // The fish of each kind, tagged and with a collider, in groups of one to three; the cannon's net has a trigger collider as
+    // wide as the net and as deep as the sea, and its animation's clip; a caught fish's struggle, the score tip.
+    static void FishPrefabs()
+    {
+        MiniJson.JsonValue kinds = HTUtility.LoadJsonConfig("GameConfigFish").Get("root");
+        for (int i = 0; i < kinds.GetLength(); i++)
+        {
+            int id = kinds.Get(i).Get("id").GetInt();
+            Engine.RegisterPrefab("Fish/Fish" + id, p => { p.tag = "fish"; p.AddComponent<Fish>().id_ = id; p.AddComponent<BoxCollider>(); });
+            Engine.RegisterPrefab("Fish/Group/FishGroup" + id, p =>
+            {
+                RegularFishGroup group = p.AddComponent<RegularFishGroup>();
+                foreach (GameObject blank in group.preFishs) UnityEngine.Object.DestroyImmediate(blank);
+                group.preFishs = new[] { (GameObject)Resources.Load("Fish/Fish" + id) };
+                group.min = 1;
+                group.max = 3;
+                for (int k = 0; k < group.fishPosTrans.Length; k++) group.fishPosTrans[k].localPosition = new Vector3(k % 3 - 1, 0, k / 3 - 1);
+            });
+        }
+        // A caught fish struggles twice; the score tip's label is its first child.
+        Engine.RegisterPrefab("Fish.struggle_", p =>
+        {
+            p.AddComponent<Animation>().clip = new AnimationClip { name = "struggle", length = 0.5f };
+            p.AddComponent<BJAnimController>().times = 2;
+        });
+        Engine.RegisterPrefab("FishTipEffect.preCoinTxtTip", p => p.transform.Find("label").GetComponent<UILabel>());
+        Engine.RegisterPrefab("FishBullet.preFishNet", p =>
+        {
+            p.AddComponent<FishNet>().netAnim.clip = new AnimationClip { name = "net", length = 1f };
+            p.transform.localScale = new Vector3(4, 50, 4);
+            p.AddComponent<BoxCollider>().isTrigger = true;
+        });
     }
 
     // The maze level: its HUD under the UI root, and the builder of the map and the player.
@@ -215,6 +255,61 @@ public static class Scenes
         Engine.RegisterPrefab("GUI/Friend/MySocialTabPanel", p => p.AddComponent<MysocialTabPanel>().tabs = Tabs(p,
             Page("GUI/Friend/FriendMsgPanel", typeof(FriendMsgController)), Page("GUI/Friend/FriendPanel", typeof(FriendController)),
             Page("GUI/Friend/MyTributePanel", typeof(MyTributeController)), Page("GUI/Friend/ReceivePPPanel", typeof(ReceivePPController))));
+        // Tabs whose button passes the tab object itself; a page that the prefab leaves unselected.
+        Engine.RegisterPrefab("GUI/Armament/ArmamentTabPanel", p => { ArmamentTabController c = p.AddComponent<ArmamentTabController>(); Buttons(p, "OnTab", c.levelObj, c.stepObj); });
+        foreach (string path in new[] { "GUI/Crystal/CrystalTabPanel", "GUI/Crystal/CrystalOnlyTabPanel" })
+            Engine.RegisterPrefab(path, p =>
+            {
+                CrystalTabController c = p.AddComponent<CrystalTabController>();
+                Buttons(p, "OnTab", c.firstObj, c.secObj);
+                UnityEngine.Object.DestroyImmediate(c.selectedObj);
+                c.selectedObj = null;
+            });
+        // The pet page's info and star-up pages are their own kinds of page (PetOptionPage order).
+        Engine.RegisterPrefab("GUI/Pet/PetOptionPanel", p =>
+        {
+            PetOptionController pets = p.AddComponent<PetOptionController>();
+            for (int i = 3; i < pets.petPages_.Length; i++) UnityEngine.Object.DestroyImmediate(pets.petPages_[i].gameObject);
+            Array.Resize(ref pets.petPages_, 3);
+            pets.petPages_[(int)PetOptionPage.Info] = Kind<PetInfoPageController>(pets.petPages_[(int)PetOptionPage.Info]);
+            pets.petPages_[(int)PetOptionPage.StarUp] = Kind<PetStarUpPageController>(pets.petPages_[(int)PetOptionPage.StarUp]);
+        });
+        // The sail-logo page's palette: colour i of the sail colour factory, each its own button.
+        Engine.RegisterPrefab("GUI/Suit/WarshipLogoPanel", p =>
+        {
+            WarshipLogoPanel logos = p.AddComponent<WarshipLogoPanel>();
+            for (int i = 0; i < logos.palette.colorIds.Length; i++)
+            {
+                logos.palette.colorIds[i].id = i;
+                Buttons(p, "OnSelectColor", logos.palette.colorIds[i].gameObject);
+            }
+        });
+        // A sign of the divine list is its own button: the handler reads the sign id from the item's name.
+        Engine.RegisterPrefab("Divine/SignListItem", p => Buttons(p, "OnCheck", p));
+        Engine.RegisterPrefab("GUI/CheatPanel", p => p.AddComponent<CheatController>());
+        // In every prefab: a list's item template is inactive; the label that BJLabel measures text with fits its text.
+        Engine.RegisterPrefab("UIInfiniteScroller.itemPrefab", t => t.SetActive(false));
+        Engine.RegisterPrefab("BJLabel.preLb", t => t.GetComponent<UILabel>().overflowMethod = UILabel.Overflow.ResizeFreely);
+    }
+
+    // Objects that the prefab makes buttons of one handler of its root: a click passes the object itself.
+    static void Buttons(GameObject root, string handler, params GameObject[] objects)
+    {
+        foreach (GameObject o in objects)
+        {
+            o.AddComponent<BoxCollider>();
+            UIButtonMessage message = o.AddComponent<UIButtonMessage>();
+            message.target = root;
+            message.functionName = handler;
+        }
+    }
+
+    // The object of a blank component holds the concrete kind that the prefab has there instead.
+    static T Kind<T>(Component blank) where T : Component
+    {
+        GameObject g = blank.gameObject;
+        UnityEngine.Object.DestroyImmediate(blank);
+        return g.AddComponent<T>();
     }
 
     // The bar's and the skills' tab panels (their component and, per tab, its page), and the sailor atlas's label rows.

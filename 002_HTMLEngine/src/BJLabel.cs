@@ -139,7 +139,6 @@ public class BJLabel : MonoBehaviour
         GameObject obj = NGUITools.AddChild(staticObj, this.preLb);
         TEMP_LB = obj.GetComponent<UILabel>();
         TEMP_LB.gameObject.active = true;
-        TEMP_LB.overflowMethod = UILabel.Overflow.ResizeFreely;
     }
     void AddClampLb()
     {

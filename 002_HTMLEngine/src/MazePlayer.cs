@@ -203,6 +203,7 @@ public class MazePlayer : MonoBehaviour
 	{
 		isEnd_ = true;
 		isForward_ = false;
+		MazeManager.Instance.IsPass = isPass;
 		if (OnPassEventHandler != null)
 		{
 			OnPassEventHandler(isPass);

@@ -30,6 +30,7 @@ public static class FB
 {
     public const string GuestUserId = "100000000000001";
     public const string GuestUserName = "Guest";
+    public const string FriendUserId = "100000000000002";
 
     /// <summary>What the game asked of Facebook, one line per call.</summary>
     public static readonly List<string> Calls = new List<string>();
@@ -97,11 +98,13 @@ public static class FB
         Request(message, to, callback);
     }
 
+    // The recipients are the ids that the request names; a request that names none opens the friend picker, where the
+    // user picks one friend.
     private static void Request(string message, string[] to, FacebookDelegate callback)
     {
-        string ids = to == null ? string.Empty : "\"" + string.Join("\",\"", to) + "\"";
+        string ids = "\"" + string.Join("\",\"", to == null || to.Length == 0 ? new[] { FriendUserId } : to) + "\"";
         Record("AppRequest [" + ids + "] " + message);
-        Reply(callback, "{\"request\":\"" + (++posts_) + "\",\"to\":[" + (to == null || to.Length == 0 ? string.Empty : ids) + "]}");
+        Reply(callback, "{\"request\":\"" + (++posts_) + "\",\"to\":[" + ids + "]}");
     }
 
     private static void Graph(string query, HttpMethod method, FacebookDelegate callback)

@@ -287,6 +287,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
+        public bool isTrigger { get; set; }
         public bool enabled { get; set; } = true;
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }

@@ -19,6 +19,7 @@ namespace UnityEngine.StandIn
             PlayerLoop.levels.Add(new KeyValuePair<string, Action>(name, build));
         }
         // A prefab's content that the code needs and can't ask for (e.g. which tabs a tab panel has): built once on the blank prefab.
+        // A path "<Component>.<field>" names the object that this field of the component holds, in every prefab that has it.
         public static void RegisterPrefab(string path, Action<GameObject> build) => Placeholders.prefabs[path] = build;
         public static void Step() => PlayerLoop.Step();
         public static void Run(float seconds)
@@ -124,14 +125,16 @@ namespace UnityEngine.StandIn
             }
             return g.AddComponent(type);
         }
-        static GameObject Child(GameObject g, string name)
+        static GameObject Child(GameObject g, string name, int depth = -1)
         {
             foreach (Transform t in g.transform.children) if (t.name == name) return t.gameObject;
-            GameObject c = new GameObject(name, true) { placeholder = true, placeholderDepth = g.placeholderDepth + 1 };
+            GameObject c = new GameObject(name, true) { placeholder = true, placeholderDepth = depth < 0 ? g.placeholderDepth + 1 : depth };
             c.transform.LinkParent(g.transform);
             if (!g.isAsset) { PlayerLoop.MoveToScene(c, true); if (c.activeInHierarchy) PlayerLoop.RunActivation(c); }
             return c;
         }
+        // A placeholder child as the field's type holds it: the object, its transform or its component of that type.
+        static object As(GameObject child, Type t) => t == typeof(GameObject) ? child : t == typeof(Transform) ? child.transform : (object)child.GetComponent(t);
         internal static Transform MakeChildPath(Transform t, string path)
         {
             foreach (string part in path.Split('/'))
@@ -156,36 +159,40 @@ namespace UnityEngine.StandIn
                     if (g.placeholderDepth >= MaxDepth || f.GetValue(c) is Object cur && cur || f.IsDefined(typeof(HideInInspector), false)) continue;
                     if (ft != typeof(GameObject) && ft != typeof(Transform) && (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour))) continue;
                     GameObject child = Child(g, f.Name);
-                    object v = ft == typeof(GameObject) ? child : ft == typeof(Transform) ? child.transform : (object)child.GetComponent(ft);
-                    f.SetValue(c, v);
+                    f.SetValue(c, As(child, ft));
+                    if (prefabs.TryGetValue(t.Name + "." + f.Name, out Action<GameObject> build)) build(child);
                 }
             if (c.GetType().Assembly != typeof(Placeholders).Assembly) HandlerButtons(c);
         }
 
-        // The prefab's buttons: each public handler of the project's component (OnXxx() or OnXxx(GameObject)) gets a
-        // child of that name whose UIButtonMessage calls it on a click, as the prefab's wiring would.
+        // The prefab's buttons: each handler of the project's component (OnXxx() or OnXxx(GameObject), public or not, as a
+        // UIButtonMessage calls it by name) gets a child of that name whose UIButtonMessage calls it on a click, as the
+        // prefab's wiring would. Engine and NGUI messages other than OnClick are not handlers.
         static readonly HashSet<string> Messages = new HashSet<string> { "OnEnable", "OnDisable", "OnDestroy", "OnGUI",
-            "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus", "OnLevelWasLoaded", "OnValidate", "OnClick",
+            "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus", "OnLevelWasLoaded", "OnValidate",
             "OnPress", "OnDrag", "OnDrop", "OnHover", "OnSelect", "OnScroll", "OnKey", "OnTooltip", "OnDoubleClick",
-            "OnDragStart", "OnDragEnd", "OnDragOver", "OnDragOut", "OnBecameVisible", "OnBecameInvisible" };
+            "OnDragStart", "OnDragEnd", "OnDragOver", "OnDragOut", "OnBecameVisible", "OnBecameInvisible", "OnSubmit",
+            "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton", "OnMouseEnter", "OnMouseExit", "OnMouseOver", "OnMouseDrag",
+            "OnPreRender", "OnPostRender", "OnPreCull", "OnRenderObject", "OnWillRenderObject", "OnDrawGizmos",
+            "OnDrawGizmosSelected", "OnTransformParentChanged", "OnTransformChildrenChanged", "OnParticleCollision" };
         static void HandlerButtons(Component c)
         {
-            foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
-            {
-                if (m.ReturnType != typeof(void) || m.Name.Length < 3 || !m.Name.StartsWith("On") || !char.IsUpper(m.Name[2])) continue;
-                if (Messages.Contains(m.Name) || m.IsSpecialName || m.GetBaseDefinition().DeclaringType.Name == "UIComponent") continue;
-                if (m.DeclaringType.Assembly == typeof(Placeholders).Assembly || m.DeclaringType.Name == "UIComponent") continue;
-                ParameterInfo[] ps = m.GetParameters();
-                if (ps.Length > 1 || ps.Length == 1 && ps[0].ParameterType != typeof(GameObject)) continue;
-                bool made = false;
-                foreach (Transform t in c.transform.children) made |= t.name == m.Name;
-                if (made) continue;
-                GameObject button = Child(c.gameObject, m.Name);
-                button.AddComponent<BoxCollider>();
-                UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-                message.target = c.gameObject;
-                message.functionName = m.Name;
-            }
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Placeholders).Assembly && t.Name != "UIComponent"; t = t.BaseType)
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.ReturnType != typeof(void) || m.Name.Length < 3 || !m.Name.StartsWith("On") || !char.IsUpper(m.Name[2])) continue;
+                    if (Messages.Contains(m.Name) || m.IsSpecialName || m.GetBaseDefinition().DeclaringType.Name == "UIComponent") continue;
+                    ParameterInfo[] ps = m.GetParameters();
+                    if (ps.Length > 1 || ps.Length == 1 && ps[0].ParameterType != typeof(GameObject)) continue;
+                    bool made = false;
+                    foreach (Transform ch in c.transform.children) made |= ch.name == m.Name;
+                    if (made) continue;
+                    GameObject button = Child(c.gameObject, m.Name);
+                    button.AddComponent<BoxCollider>();
+                    UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+                    message.target = c.gameObject;
+                    message.functionName = m.Name;
+                }
         }
 
         // A list of objects, assets or colours that the prefab fills: at least ArrayLength items, each a placeholder child
@@ -207,7 +214,7 @@ namespace UnityEngine.StandIn
                 if (et == typeof(Texture) || et == typeof(Texture2D)) { full.SetValue(new Texture2D(2, 2) { name = f.Name + "_" + i }, i); continue; }
                 if (!objects) continue;
                 GameObject child = Child(c.gameObject, f.Name + "_" + i);
-                full.SetValue(et == typeof(GameObject) ? child : et == typeof(Transform) ? child.transform : (object)child.GetComponent(et), i);
+                full.SetValue(As(child, et), i);
             }
             f.SetValue(c, full);
             return true;
@@ -239,7 +246,7 @@ namespace UnityEngine.StandIn
                 if (owner != null && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract) && f.GetValue(o) == null)
                 {
                     GameObject child = Child(owner(), f.Name);
-                    f.SetValue(o, ft == typeof(GameObject) ? child : ft == typeof(Transform) ? child.transform : (object)child.GetComponent(ft));
+                    f.SetValue(o, As(child, ft));
                 }
                 else SerializedDefault(o, f, depth, owner);
             }
@@ -250,9 +257,10 @@ namespace UnityEngine.StandIn
             object v = f.GetValue(o);
             if (owner != null && IsData(ft))
             {
-                // The data's own object references sit under a child named after it, made when the first is needed.
+                // The data's own object references sit under a child named after it, made when the first is needed; the
+                // data is part of its owner, so its objects count as the owner's own children for the placeholder depth.
                 GameObject made = null;
-                Func<GameObject> under = () => made ?? (made = Child(owner(), f.Name));
+                Func<GameObject> under = () => made ?? (made = Child(owner(), f.Name, owner().placeholderDepth));
                 if (v == null) f.SetValue(o, NewData(ft, depth, under)); else Fill(v, depth + 1, under);
                 return;
             }
@@ -260,7 +268,14 @@ namespace UnityEngine.StandIn
             else if (ft.IsArray && ft.GetArrayRank() == 1)
             {
                 Type et = ft.GetElementType();
-                if (v == null) f.SetValue(o, Array.CreateInstance(et, 0));
+                if (v == null && owner != null && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et) && !et.IsAbstract))
+                {
+                    // The data's list of objects: ArrayLength placeholder children, as ArrayItems fills a component's.
+                    Array a = Array.CreateInstance(et, ArrayLength);
+                    for (int i = 0; i < a.Length; i++) a.SetValue(As(Child(owner(), f.Name + "_" + i), et), i);
+                    f.SetValue(o, a);
+                }
+                else if (v == null) f.SetValue(o, Array.CreateInstance(et, 0));
                 else if (IsData(et)) { Array a = (Array)v; for (int i = 0; i < a.Length; i++) if (a.GetValue(i) == null) a.SetValue(NewData(et, depth, null), i); }
             }
             else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { if (v == null) f.SetValue(o, Activator.CreateInstance(ft)); }

@@ -66,7 +66,7 @@ namespace UnityEngine.StandIn
             if (g.isAsset || g.destroyed) return;
             bool after = g.activeInHierarchy;
             if (after && !before) RunActivation(g);
-            else if (!after && before) RunDeactivation(g);
+            else if (!after && before) RunDeactivation(g, true);
         }
         internal static void RunActivation(GameObject g)
         {
@@ -74,9 +74,10 @@ namespace UnityEngine.StandIn
             foreach (Component c in g.components.ToArray()) if (c is MonoBehaviour mb && !mb.destroyed && g.activeInHierarchy) Activate(mb);
             foreach (Transform t in g.transform.children.ToArray()) RunActivation(t.gameObject);
         }
-        internal static void RunDeactivation(GameObject g)
+        // The object itself may be the one just made inactive (root); below it, only the children that were active.
+        internal static void RunDeactivation(GameObject g, bool root = false)
         {
-            if (!g.activeSelf || g.destroyed) return;
+            if (!root && !g.activeSelf || g.destroyed) return;
             foreach (Component c in g.components.ToArray())
                 if (c is MonoBehaviour mb) { Deactivate(mb); Coroutines.Stop(mb, x => true); }
             foreach (Transform t in g.transform.children.ToArray()) RunDeactivation(t.gameObject);
@@ -169,6 +170,33 @@ namespace UnityEngine.StandIn
         }
         static bool Live(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
 
+        // ---- trigger messages: OnTriggerEnter on both objects when a trigger collider's bounds start to meet another's
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static void RunTriggers()
+        {
+            List<Collider> all = new List<Collider>(), triggers = new List<Collider>();
+            foreach (GameObject g in scene.ToArray())
+                if (!g.destroyed && g.activeInHierarchy)
+                    foreach (Component c in g.components)
+                        if (c is Collider col && col.enabled) { all.Add(col); if (col.isTrigger) triggers.Add(col); }
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            foreach (Collider t in triggers)
+            {
+                Bounds a = t.bounds;
+                foreach (Collider o in all)
+                {
+                    Bounds b = o.bounds;
+                    if (o.gameObject == t.gameObject || now.Contains((o, t)) || !t.gameObject || !o.gameObject) continue;
+                    if (a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y || a.min.z > b.max.z || b.min.z > a.max.z) continue;
+                    now.Add((t, o));
+                    if (touching.Contains((t, o)) || touching.Contains((o, t))) continue;
+                    Messages.Send(t.gameObject, "OnTriggerEnter", o, true, SendMessageOptions.DontRequireReceiver);
+                    Messages.Send(o.gameObject, "OnTriggerEnter", t, true, SendMessageOptions.DontRequireReceiver);
+                }
+            }
+            touching = now;
+        }
+
         // ---- one frame
         static int mainThread = -1;
         internal static bool OnMainThread => mainThread < 0 || mainThread == Environment.CurrentManagedThreadId;
@@ -186,6 +214,7 @@ namespace UnityEngine.StandIn
                 }
             List<MonoBehaviour> live = ActiveBehaviours(true);
             foreach (MonoBehaviour mb in live) if (mb.started && Live(mb)) Messages.CallIfPresent(mb, "FixedUpdate");
+            RunTriggers();
             foreach (MonoBehaviour mb in live) if (mb.started && Live(mb)) Messages.CallIfPresent(mb, "Update");
             RunInvokes();
             Coroutines.Resume(false);
@@ -205,7 +234,7 @@ namespace UnityEngine.StandIn
         internal static void Reset()
         {
             foreach (GameObject g in Roots()) DestroyNow(g);
-            scene.Clear(); endOfFrameDestroys.Clear(); timedDestroys.Clear(); invokes.Clear(); levels.Clear();
+            scene.Clear(); touching.Clear(); endOfFrameDestroys.Clear(); timedDestroys.Clear(); invokes.Clear(); levels.Clear();
             pendingLevel = null; pendingLevelOp = null;
             Coroutines.Clear();
             Resources.ClearCache();
