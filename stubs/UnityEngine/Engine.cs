@@ -268,11 +268,17 @@ namespace UnityEngine.StandIn
             else if (ft.IsArray && ft.GetArrayRank() == 1)
             {
                 Type et = ft.GetElementType();
-                if (v == null && owner != null && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et) && !et.IsAbstract))
+                bool objects = et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et) && !et.IsAbstract;
+                if (v == null && owner != null && (objects || IsData(et)))
                 {
-                    // The data's list of objects: ArrayLength placeholder children, as ArrayItems fills a component's.
+                    // A list of objects or of data: ArrayLength items, as ArrayItems fills a component's, item i's objects
+                    // under the placeholder child <field>_<i>.
                     Array a = Array.CreateInstance(et, ArrayLength);
-                    for (int i = 0; i < a.Length; i++) a.SetValue(As(Child(owner(), f.Name + "_" + i), et), i);
+                    for (int i = 0; i < a.Length; i++)
+                    {
+                        string name = f.Name + "_" + i;
+                        a.SetValue(objects ? As(Child(owner(), name), et) : NewData(et, depth, () => Child(owner(), name, owner().placeholderDepth)), i);
+                    }
                     f.SetValue(o, a);
                 }
                 else if (v == null) f.SetValue(o, Array.CreateInstance(et, 0));

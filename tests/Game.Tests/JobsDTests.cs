@@ -120,6 +120,9 @@ public class JobsDTests
         GameRun.Click(row + "OnReceiveOnePP");
         GameRun.Until(() => !GameRun.Screen().Contains(row + "nameTrans label=\"Grace O'Malley\""));
         Shows(row + "nameTrans label=\"Henry Every\"");
+        // Receive all (22912): no energy is left to receive.
+        GameRun.Click(Social + "ReceivePPPanel(Clone)/OnReceiveAllPP");
+        Shows(Social + "ReceivePPPanel(Clone)/noDataObj");
         Close(Social + "closeObj");
     }
 
@@ -135,6 +138,21 @@ public class JobsDTests
         GameRun.Click(store + "uiStoreTable/preObj(Clone)/OnBuy");
         GameRun.Until(() => PlayerInfo.GetInstance().GetFriendshipPoint() == points - 10);
         Close(store + "OnClose");
+        Close(Social + "closeObj");
+    }
+
+    [Fact] // 39: the list is built again on each visit of its tab and after a delete
+    public void FriendListIsRebuiltAndLosesADeletedFriend()
+    {
+        Open("OnFriend");
+        foreach (string tab in new[] { "tab_1", "tab_0", "tab_1" }) { GameRun.Click(Social + tab); GameRun.Run(1); }
+        string friends = Social + "FriendPanel(Clone)/";
+        Shows(friends + "scroller/item_1/nameTrans label=\"Henry Every\"");
+        GameRun.Click(friends + "scroller/item_1/OnCommunionClick");
+        GameRun.Click(friends + "communionDialogObj/btnDeleteFriend");
+        GameRun.Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        Shows(friends + "countLabelTrans label=\"Friends: 1/30\"");
+        Assert.DoesNotContain(friends + "scroller/item_1/", GameRun.Screen());
         Close(Social + "closeObj");
     }
 
@@ -173,5 +191,8 @@ public class JobsDTests
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnInvite");
         Shows("WeakTipPanel(Clone)/labelTrans label=\"Social invite friends success");
         lock (FB.Calls) Assert.Contains(FB.Calls, c => c.StartsWith("AppRequest"));
+        // The friend picked in the dialog earns the invite task (22601): its wait layer shows until the answer.
+        Assert.Contains("LoadingMaskLayer(Clone)", GameRun.Screen());
+        GameRun.Until(() => !GameRun.Screen().Contains("LoadingMaskLayer(Clone)"));
     }
 }

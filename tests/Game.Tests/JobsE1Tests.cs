@@ -75,6 +75,21 @@ public class JobsE1Tests
     }
 
     // Rob: 21904's own rank and fame, and a search (21901) that shows the enemy found and costs its coins.
+    // An elite chapter's fight panel shows the chapter's rewards in its slots.
+    [Fact]
+    public void EliteStoryOpensAChapterToFight()
+    {
+        GameRun.Ship();
+        GameRun.Click("UI Root/anchor/BaseUIPanel/OnStory");
+        GameRun.Run(1);
+        GameRun.Click(Map + "OnEliteStory");
+        GameRun.Run(2);
+        string grid = "UI Root/anchor/EliteSelectPanel(Clone)/uiStoryGrid";
+        GameRun.Click(grid + "/" + TouchScreen.Find(grid).transform.GetChild(0).name + "/OnFight");
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/ElitePanel(Clone)/right_/slotObjs_0/numTrans label="));
+        GameRun.ClosePanels();
+    }
+
     [Fact]
     public void RobSearchesAnEnemy()
     {

@@ -24,13 +24,18 @@ public class JobsE2Tests
         GameRun.Until(() => GameRun.Screen().Contains("bestNameTxt label=\"Grace O'Malley\""));
         GameRun.Click("UI Root/anchor/FishPanel(Clone)/container_/preFishSceneItem_(Clone)/OnButtonDown");
         GameRun.Until(() => FishManager.GetInstance() != null && GameRun.Screen().Contains("remainTimeTxt_"));
+        // Taps fire the cannon; a net catches the fish that it meets (trigger messages), and the score rises.
+        GameRun.Run(10);
+        const string noScore = "FishPanel/coinTxt_/targetLabel label=\"0\"";
+        for (int shot = 0; shot < 10 && GameRun.Screen().Contains(noScore); shot++) { GameRun.Click("UI Root/anchor/FishPanel"); GameRun.Run(1); }
+        Assert.DoesNotContain(noScore, GameRun.Screen());
         GameRun.Until(() => GameRun.Screen().Contains("FishResultPanel(Clone)/feeTxt label=\"Fish get score: 120\""), 60);
         GameRun.Click("UI Root/anchor/FishResultPanel(Clone)/OnConfirm");
         BackOnShip("UI Root/anchor/FishPanel(Clone)/OnClose");
     }
 
     // Job 56: the maze cabin shows the crew and the free runs from 23904; a run starts (23900) and loads level MazePlay
-    // with the map; ending the run shows the result, whose button goes back to the ship.
+    // with the map; ending the run shows the result of this run (the time it took), whose button goes back to the ship.
     [Fact]
     public void Maze()
     {
@@ -45,6 +50,7 @@ public class JobsE2Tests
         GameRun.Click("UI Root/anchor/MazeControlPanel/btnReturn");
         GameRun.Click("UI Root/anchor/ConfirmDlg(Clone)/confirmBtn");
         GameRun.Until(() => GameRun.Screen().Contains("tipPanel/labSailorName label=\"Anne Bonny\""));
+        Assert.Matches("tipPanel/labResultTime label=\"00 : [0-5][0-9]\"", GameRun.Screen());
         GameRun.Click("UI Root/anchor/tipPanel/btnReturn");
         BackOnShip("UI Root/anchor/UIMazePanel(Clone)/btnClose");
     }

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // Section F jobs (ship, equipment, pets, production), each run from the ship screen as a user does.
@@ -14,6 +16,8 @@ public class JobsFTests
         GameRun.Run(3);
         return Anchor + panel + "(Clone)/";
     }
+
+    static string Label(string path) => Regex.Match(GameRun.Screen(), "^" + Regex.Escape(path) + " label=\"([^\"]*)\"", RegexOptions.Multiline).Groups[1].Value;
 
     static bool Shows(string path)
     {
@@ -59,6 +63,13 @@ public class JobsFTests
         Assert.Contains("SharePetPanel(Clone)/titleTrans label=\"You got Parrot!\"", GameRun.Screen());
         GameRun.Click(Anchor + "SharePetPanel(Clone)/OnClose");
         GameRun.Run(2);
+        // The pet page's info page: its button sets the pet to fight or rest (23405).
+        GameRun.Click(Anchor + "PetPanel(Clone)/OnPet");
+        GameRun.Run(2);
+        string info = Anchor + "PetPanel(Clone)/pageOffset/PetOptionPanel/petPages__0/";
+        string fight = Label(info + "fightLabel");
+        GameRun.Click(info + "OnRequest");
+        GameRun.Until(() => Label(info + "fightLabel") != fight);
         // The pet panel's close button (its End), as the prefab wires it.
         GameRun.ClosePanels();
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
@@ -98,11 +109,30 @@ public class JobsFTests
     }
 
     [Fact]
+    public void Job64ArmamentStepUp()
+    {
+        string tabs = Open("OnArmament", "ArmamentTabPanel"), step = tabs + "ArmamentStepPanel(Clone)/";
+        // The step tab's own button; the step-up (22401) starts the item's next step at level 1.
+        GameRun.Click(tabs + "stepObj");
+        GameRun.Run(1);
+        Assert.Contains(step + "stepButtonTrans label=\"Step up\"", GameRun.Screen());
+        GameRun.Click(step + "OnMoveStep");
+        GameRun.Until(() => Label(step + "levelTrans") == "+1");
+        GameRun.Run(2);
+        GameRun.Click(tabs + "OnClose");
+        GameRun.Run(1);
+        Assert.Equal(1, UIManager.GetInstance().GetUICount());
+    }
+
+    [Fact]
     public void Job66ArtifactFill()
     {
         string artifact = Open("OnArtifact", "ArtifactPanel");
         Assert.Contains(artifact + "propView/nameLevelTxt label=\"Trident Lv.2\"", GameRun.Screen());
         Assert.Contains(artifact + "propView/attackTxt label=\"[7cd43b]+15[-]\"", GameRun.Screen());
+        // Using a stone while holding none: the panel's own check refuses it.
+        GameRun.Click(artifact + "OnKnapsack");
+        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Artifact stone not enough\""));
         GameRun.Click(artifact + "fumoBtnObj");
         GameRun.Run(3);
         Assert.Contains(artifact + "propView/attackTxt label=\"[7cd43b]+25[-]\"", GameRun.Screen());
@@ -117,8 +147,23 @@ public class JobsFTests
     {
         string metall = Open("OnMetall", "MetalluryTabPanel");
         // The decompose page lists the bag: the reinforce stones among them.
-        string bag = metall + "ElementPanel(Clone)/uiTable/preItem(Clone)/mountObj/preBagItem(Clone)/";
+        string page = metall + "ElementPanel(Clone)/", bag = page + "uiTable/preItem(Clone)/mountObj/preBagItem(Clone)/";
         Assert.Contains(bag + "itemIconTrans sprite=100\n", GameRun.Screen());
+        // Decompose the entry with icon 100 into the first element (23701): that element's count grows.
+        string[] icons = Regex.Matches(GameRun.Screen(), Regex.Escape(bag) + "itemIconTrans sprite=(\\S+)").Select(m => m.Groups[1].Value).ToArray();
+        GameRun.Click(page + "uiTable/preItem(Clone)#" + System.Array.IndexOf(icons, "100") + "/OnBtnDown");
+        string air = page + "elementsMountObj_0/preElement(Clone)/";
+        GameRun.Click(air + "OnBtnDown");
+        int count = int.Parse(Label(air + "numTxt"));
+        GameRun.Click(page + "OnDecompose");
+        GameRun.Until(() => Label(air + "numTxt") == (count + 1).ToString());
+        // Compose the first recipe (23702).
+        GameRun.Click(metall + "tab_1");
+        GameRun.Run(2);
+        GameRun.Click(metall + "MetallCompPanel(Clone)/uiTable/0preItem(Clone)#0");
+        GameRun.Run(1);
+        GameRun.Click(metall + "MetallCompPanel(Clone)/OnComp");
+        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Metall comp success\""));
         GameRun.Click(metall + "closeObj");
         GameRun.Run(2);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
@@ -132,6 +177,13 @@ public class JobsFTests
         Assert.Contains(cloth + "uiGrid/ShipClothItem(Clone)/shipClothTrans sprite=2", GameRun.Screen());
         Assert.Contains(cloth + "designNumTrans label=\"0/50\"", GameRun.Screen());
         Assert.Contains(cloth + "useOrBuyLabel label=\"Build\"", GameRun.Screen());
+        // The sail-logo page: a colour of the palette takes the colour mark.
+        GameRun.Click(Anchor + "NewSuitPanel(Clone)/tab_1");
+        GameRun.Run(2);
+        string palette = Anchor + "NewSuitPanel(Clone)/WarshipLogoPanel(Clone)/palette/colorIds_2";
+        Assert.False(Shows(palette + "/preColorUseFlag(Clone)"));
+        GameRun.Click(palette);
+        Assert.True(Shows(palette + "/preColorUseFlag(Clone)"));
         GameRun.Click(Anchor + "NewSuitPanel(Clone)/closeObj");
         GameRun.Run(2);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());

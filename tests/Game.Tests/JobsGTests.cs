@@ -64,6 +64,38 @@ public class JobsGTests
         Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
     }
 
+    // The reward package's bell tab: its ring button (20013) pays the bell's coins and starts its countdown.
+    [Fact]
+    public void BellIsRungFromTheRewardPackage()
+    {
+        Open("OnAllRewardPackage", "AllRewardPackagePanel(Clone)");
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/clickClockButton");
+        GameRun.Run(2);
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/ClickClockPanel(Clone)/OnClick");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 300);
+        Assert.Contains("ClickClockPanel(Clone)/notClickObj", GameRun.Screen());
+        Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
+    }
+
+    // The developer build's cheat panel (isDebugMode): its add-coin button sends command 40.
+    [Fact]
+    public void CheatPanelAddsCoins()
+    {
+        Ship();
+        SystemConstant.DEVELOP_MODE = true;
+        try
+        {
+            GameRun.Click(Hud + "OnCheat");
+            GameRun.Run(1);
+            int coin = PlayerInfo.GetInstance().GetCoin();
+            GameRun.Click(Anchor + "CheatPanel(Clone)/OnAddCoin");
+            GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() > coin);
+            Close(Anchor + "CheatPanel(Clone)/OnClose");
+        }
+        finally { SystemConstant.DEVELOP_MODE = false; }
+    }
+
     [Fact]
     public void EventListOpensPayEvent()
     {
@@ -113,6 +145,8 @@ public class JobsGTests
         int money = PlayerInfo.GetInstance().GetMoney();
         string item = Anchor + "ShopPanel(Clone)/itemsTable/0shopItem/";
         Assert.Contains(item + "priceTrans label=\"US$ 0.99\"", GameRun.Screen());
+        // The gift's text, laid out by BJLabel in runs that its measuring label fits.
+        Assert.Contains(item + "giveHtmlObj/mountObj/preLb label=\"+60 \"", GameRun.Screen());
         GameRun.Click(item + "OnButtonDown");
         GameRun.Until(() => PhoneSDK.Calls.Contains("Pay order-1 diamonds_60 unpaid"));
         GameRun.Run(2);
