@@ -27,15 +27,7 @@ public static class Scenes
         Engine.RegisterPrefab(NavigatorManager.UI_BUDO_PATH, p => p.AddComponent<UITabsComponent>().tabs = Tabs(p,
             Page("Budo/BudoIntroPanel", typeof(BudoIntroController)), Page("Budo/BudoLivePanel", typeof(BudoLiveController)),
             Page("Budo/BudoMyGamePanel", typeof(BudoMyGamePanel)), Page("Budo/BudoExchangePanel", typeof(BudoExchangeController))));
-        Engine.RegisterPrefab("Society/UISociety", p =>
-        {
-            SocietyController society = p.AddComponent<SocietyController>();
-            society.societyRankPanel.AddComponent<SocietyRankController>();
-            society.societySearchPanel.AddComponent<SocietySearchController>();
-            society.societyCreatePanel.AddComponent<SocietyCreatorController>();
-            society.societyManagerPanel.AddComponent<SocietyManagerController>();
-            foreach (GameObject page in new[] { society.societyManagerPanel, society.societyCreatePanel, society.societySearchPanel }) page.SetActive(false);
-        });
+        Societies();
         Application.LoadLevel(HTSceneManager.SCENE_STARTUP);
         Engine.Step();
     }
@@ -241,6 +233,52 @@ public static class Scenes
         builder.docSaver = scene.AddComponent<MazeDocSaver>();
         builder.docSaver.controller = hud;
         scene.SetActive(true);
+    }
+
+    // The guild window's pages (rank, search, create, the member's page), the pages that the member's page opens, and
+    // the guild emblems: the sail factory's badge per emblem of GameConfigSocietyLogo.
+    static void Societies()
+    {
+        Engine.RegisterPrefab("Society/UISociety", p =>
+        {
+            SocietyController society = p.AddComponent<SocietyController>();
+            society.societyRankPanel.AddComponent<SocietyRankController>();
+            // The search results: clones of the hidden row, in the grid of the page's scroll view.
+            SocietySearchController search = society.societySearchPanel.AddComponent<SocietySearchController>();
+            Transform results = search.transform.Find("scroll/grid");
+            results.parent.gameObject.AddComponent<UIScrollView>();
+            search.searchItemPrefab.transform.SetParent(results, false);
+            search.searchItemPrefab.gameObject.SetActive(false);
+            society.societyCreatePanel.AddComponent<SocietyCreatorController>().logoPrefab.SetActive(false);
+            SocietyManagerController manager = society.societyManagerPanel.AddComponent<SocietyManagerController>();
+            foreach (GameObject page in manager.pages) UnityEngine.Object.DestroyImmediate(page);
+            manager.pages = new[] { manager.memberPage, manager.noticePage, manager.activityPage, manager.territoryPage, manager.logPage };
+            manager.logPage.AddComponent<SocietyLogController>();
+            // The member rows sit in the grid of the member page's scroll view, beside the page's member menu.
+            Transform members = manager.memberPage.transform.Find("scroll/grid");
+            manager.societyMemberItem.transform.SetParent(members, false);
+            manager.societyMemberItem.gameObject.SetActive(false);
+            GameObject menu = manager.transform.Find("PopupDialog").gameObject;
+            menu.AddComponent<SocietyPopupDlg>();
+            menu.transform.SetParent(manager.memberPage.transform, false);
+            menu.SetActive(false);
+            // The four pages are prefabs of their own, which the window instantiates.
+            foreach (GameObject page in new[] { society.societyRankPanel, society.societySearchPanel, society.societyCreatePanel, society.societyManagerPanel })
+                page.transform.SetParent(null, false);
+        });
+        Engine.RegisterPrefab("Society/UISocietyInfoPanel", p => { p.AddComponent<UIRootComponent>(); p.AddComponent<SocietyInfoViewer>(); });
+    }
+
+    static SailPartType[] Badges()
+    {
+        MiniJson.JsonValue logos = HTUtility.LoadJsonConfig("GameConfigSocietyLogo").Get("root");
+        SailPartType[] badges = new SailPartType[logos.GetLength()];
+        for (int i = 0; i < badges.Length; i++)
+        {
+            int id = logos.Get(i).Get("id").GetInt();
+            badges[i] = new SailPartType { id_ = id, equipId_ = id.ToString(), texturePath_ = "Society/Badge/badge_" + id };
+        }
+        return badges;
     }
 
     // The tab panels' prefabs: their component and, per tab, its button and the prefab of its page.
@@ -449,11 +487,12 @@ public static class Scenes
     }
 
     // The warship models (GameConfigShipClient paths): each sail's renderer draws with the sail's material; the sail
-    // factory has no sail pattern textures here (mesh, logo, badge), so sails keep their own look.
+    // factory has no sail pattern textures here (mesh, logo), so sails keep their own look.
     static void ShipModels()
     {
         SailFactory sails = SailFactory.GetInstance();
-        sails.sailMeshParts_ = sails.sailLogoParts_ = sails.sailBadgeParts_ = new SailPartType[0];
+        sails.sailMeshParts_ = sails.sailLogoParts_ = new SailPartType[0];
+        sails.sailBadgeParts_ = Badges();
         MiniJson.JsonValue models = HTUtility.LoadJsonConfig("GameConfigShipClient").Get("root");
         for (int i = 0; i < models.GetLength(); i++)
             Engine.RegisterPrefab(models.Get(i).Get("path").GetString(), p =>

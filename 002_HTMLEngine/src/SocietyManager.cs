@@ -576,16 +576,16 @@ public class SocietyManager : MonoBehaviour
 
 	/// <summary>
 	/// After quitting, the cached guild, notice and log all belong to no one, so they are dropped
-	/// before the screens hear of it.
+	/// once the screens have cleared their pages of it.
 	/// </summary>
 	public void OnQuitSociety(JsonValue json)
 	{
+		WeakTipController.Create(LanguageManager.GetInstance().GetText("society_quit_success_tip"));
+		Trigger(SOCIETY_QUIT_SUCCESS_EVENT);
 		societyInfo_ = NoSociety();
 		logInfo_ = new SocietyLogInfo();
 		logoCache_ = new SocietyLogoInfo();
 		curNotice_ = string.Empty;
-		WeakTipController.Create(LanguageManager.GetInstance().GetText("society_quit_success_tip"));
-		Trigger(SOCIETY_QUIT_SUCCESS_EVENT);
 	}
 
 	private void OnKickMember(JsonValue json)
