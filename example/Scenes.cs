@@ -266,6 +266,8 @@ public static class Scenes
             foreach (GameObject page in new[] { society.societyRankPanel, society.societySearchPanel, society.societyCreatePanel, society.societyManagerPanel })
                 page.transform.SetParent(null, false);
         });
+        // The territory page, a prefab of its own that the member's page opens.
+        Engine.RegisterPrefab("SocietyManagerController.preTerritoryPage", p => { p.AddComponent<SocietyTerritoryPanel>(); p.transform.SetParent(null, false); });
         Engine.RegisterPrefab("Society/UISocietyInfoPanel", p => { p.AddComponent<UIRootComponent>(); p.AddComponent<SocietyInfoViewer>(); });
     }
 
