@@ -188,6 +188,9 @@ public static class Scenes
         });
         Engine.RegisterPrefab(NavigatorManager.UI_SHIP_ATLAS_PATH, p => { ShipTabsPanel c = p.AddComponent<ShipTabsPanel>(); c.logoTabIndex = 1;
             c.tabs = Tabs(p, Page("GUI/Suit/WarshipClothPanel", typeof(WarshipClothPanel)), Page("GUI/Suit/WarshipLogoPanel", typeof(WarshipLogoPanel))); });
+        // The warship build page: one material slot per step of a level (steps 0 to maxWarshipStep).
+        Engine.RegisterPrefab("GUI/WarShip/WarShipBuildController", p =>
+            Array.Resize(ref p.AddComponent<WarshipBuildController1>().knapsackItemObjs, GlobalConfigManager.MaxWarshipStep + 1));
         Engine.RegisterPrefab("GUI/Pet/PetHatchPanel", p =>
         {
             PetHatchController hatch = p.AddComponent<PetHatchController>();
