@@ -202,6 +202,7 @@ public static class Scenes
         {
             SlotController slot = p.AddComponent<SlotController>();
             slot.scalePairs = Items<SlotController.ScalePair>(p, "scalePairs", 3);
+            slot.costCoinTxt.slotKey = LanguageSlotKey.slot_dialog_play_fee; // the spin's price
             Array.Resize(ref slot.slotGroups, 3);
             slot.slotLightController.rotatingAnimParam.time = 0.05f;
             SlotLight ring = slot.slotLightController.rotatingAnimParam.slotLight;
