@@ -262,6 +262,23 @@ public static class Scenes
             events.GetComponent<PayActivityController>().uiTable.columns = 2; // the discount lines, two a row
             p.AddComponent<UITabsComponent>().tabs = Tabs(p, events);
         });
+        // The main task: its claim button sits on the finished view, its "leave for" link on the unfinished one, which
+        // the panel shows only while a task is open.
+        Engine.RegisterPrefab("GUI/MainTask/MainTaskPanel", p =>
+        {
+            MainTaskController c = p.AddComponent<MainTaskController>();
+            p.transform.Find("OnHunt").SetParent(c.hasFinishObj.transform, false);
+            p.transform.Find("OnSkip").SetParent(c.skipObj.transform, false);
+            c.skipObj.SetActive(false);
+        });
+        Engine.RegisterPrefab("GUI/Task/LevelRewardListItem", p =>
+        {
+            GameObject claim = p.AddComponent<LevelRewardListItemController>().buttonObj;
+            claim.AddComponent<BoxCollider>();
+            UIButtonMessage message = claim.AddComponent<UIButtonMessage>();
+            message.target = p;
+            message.functionName = "RequestReward";
+        });
         Engine.RegisterPrefab(NavigatorManager.UI_HELP_TAB_PANEL, p => p.AddComponent<HelpTabsController>().tabs =
             Tabs(p, Page("GUI/Achieve/AchievePanel", typeof(AchieveController)), Page("GUI/Help/HelpPanel", typeof(HelpController))));
     }

@@ -29,7 +29,8 @@ public class SignInInitManager : MonoBehaviour
 	/// <summary>
 	/// The level is derived from the new exp right after the profile, so callers comparing the
 	/// level before and after this call see the change. The profile also carries the player's
-	/// equipment, fleet, knapsack and artifacts, each a full snapshot, and the main task it is on.
+	/// equipment, fleet, knapsack and artifacts, each a full snapshot, the main task it is on and the
+	/// level gifts it has taken.
 	/// </summary>
 	public void LoadBasicData(JsonValue json)
 	{
@@ -41,6 +42,7 @@ public class SignInInitManager : MonoBehaviour
 		KnapsackManager.GetInstance().Load(profile.Get("knapsacks"));
 		ArtifactManager.GetInstance().Load(profile);
 		MainTaskManager.GetInstance().Load();
+		TaskManager.GetInstance().LoadLevelReward(profile.Get("levelRewardInfo"));
 	}
 
 	/// <summary>
