@@ -279,6 +279,16 @@ public static class Scenes
             message.target = p;
             message.functionName = "RequestReward";
         });
+        // The help page, also opened alone from the HUD: its close button hides it.
+        Engine.RegisterPrefab("GUI/Help/HelpPanel", p =>
+        {
+            p.AddComponent<HelpController>();
+            GameObject close = p.transform.Find("closeBtn").gameObject;
+            close.AddComponent<BoxCollider>();
+            UIButtonActivate hide = close.AddComponent<UIButtonActivate>();
+            hide.target = p;
+            hide.state = false;
+        });
         Engine.RegisterPrefab(NavigatorManager.UI_HELP_TAB_PANEL, p => p.AddComponent<HelpTabsController>().tabs =
             Tabs(p, Page("GUI/Achieve/AchievePanel", typeof(AchieveController)), Page("GUI/Help/HelpPanel", typeof(HelpController))));
     }

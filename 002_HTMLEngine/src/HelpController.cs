@@ -25,14 +25,11 @@ public class HelpController : MonoBehaviour {
 	const string LABEL_FORMAT = "[{2}]{0}/{1}[-]";
 	
 	/// <summary>
-	/// Init also runs from Awake during Instantiate, so a panel made here runs Init twice and adds
-	/// every row twice.
+	/// Init runs from Awake during Instantiate, once.
 	/// </summary>
 	public static HelpController Create() {
 		GameObject panel = (GameObject)Instantiate (Resources.Load (GUI_PATH));
-		HelpController help = panel.GetComponent<HelpController>();
-		help.Init ();
-		return help;
+		return panel.GetComponent<HelpController>();
 	}
 	
 	void Awake() {
