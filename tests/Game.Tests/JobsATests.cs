@@ -147,7 +147,7 @@ public class JobsATests
         Ship();
         Assert.Contains("BaseUIPanel/playerNameText label=\"Captain Flint\"", GameRun.Screen());
         Assert.Equal("10001", PlayerInfo.GetInstance().GetUserId());
-        Assert.Contains("LoadAppShop [\"diamonds_60\",\"diamonds_330\",\"month_card\"]", PhoneSDK.Calls);
+        Assert.Contains("LoadAppShop [\"diamonds_60\",\"diamonds_330\",\"month_card\",\"promotion_1001\"]", PhoneSDK.Calls);
     }
 
     [Fact]

@@ -15,6 +15,12 @@ public class JobsFTests
         return Anchor + panel + "(Clone)/";
     }
 
+    // A tap once the button takes touches again (the game locks them while a request is out).
+    static void Tap(string path)
+    {
+        GameRun.Until(() => TouchScreen.Click(path) == null);
+    }
+
     static bool Shows(string path)
     {
         foreach (string line in GameRun.Screen().Split('\n')) if (line == path || line.StartsWith(path + " ")) return true;
@@ -35,16 +41,22 @@ public class JobsFTests
     }
 
     [Fact]
-    public void Job71StoreBuy()
+    public void Job71StoreBuyAndRefresh()
     {
         string store = Open("OnShop", "StoreTabPanel") + "StorePanel(Clone)/";
         string item = store + "uiStoreTable/preObj(Clone)/";
         Assert.Contains(item + "nameTrans label=\"Reinforce stone [34e23c]x2[-]\"", GameRun.Screen());
         GameRun.Click(item + "OnBuy");
-        GameRun.Run(2);
-        Assert.Contains(item + "boughtLabelTrans label=\"Has bought\"", GameRun.Screen());
-        Assert.Contains(store + "uiTradeTable/preStoreInfoItem(Clone)/nameTrans label=\"" + PlayerInfo.GetInstance().GetUserName() + " bought Reinforce stone\"", GameRun.Screen());
-        GameRun.Click(Anchor + "StoreTabPanel(Clone)/closeObj");
+        GameRun.Until(() => GameRun.Screen().Contains(item + "boughtLabelTrans label=\"Has bought\""));
+        // A paid refresh brings new goods and counts itself.
+        int money = PlayerInfo.GetInstance().GetMoney();
+        Tap(store + "OnRefresh");
+        GameRun.Run(1);
+        GameRun.Click(Anchor + "UIMoneyConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => GameRun.Screen().Contains(item + "nameTrans label=\"Step stone [34e23c]x2[-]\""));
+        Assert.Equal(money - 10, PlayerInfo.GetInstance().GetMoney());
+        Assert.Equal(1, PlayerInfo.GetInstance().GetRefreshStoreCount());
+        Tap(Anchor + "StoreTabPanel(Clone)/closeObj");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
@@ -65,34 +77,68 @@ public class JobsFTests
     }
 
     [Fact]
-    public void Job67WarshipEquip()
+    public void Job67WarshipBuiltAndDisassembled()
     {
         string tabs = Open("OnCarpenter", "WarShipTabsPanel"), ship = tabs + "WarShipPanelController/";
-        Assert.Contains(ship + "shipName label=\"Black Pearl\"", GameRun.Screen());
-        GameRun.Click(tabs + "shipGrid/preShipItem#1/OnSelected");
+        // The warship (id over 100) is bought with coins; then the build and disassembly tabs open.
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(tabs + "shipGrid/preShipItem#3/OnSelected");
         GameRun.Run(2);
-        Assert.Contains(ship + "shipUseState label=\"Ship not use\"", GameRun.Screen());
         GameRun.Click(ship + "useOrBuyButton");
+        GameRun.Run(1);
+        GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 10000);
+        GameRun.Run(3);
+        Tap(Anchor + "ShipSharePanel(Clone)/OnClose");
+        GameRun.Run(1);
+        Tap(tabs + "OnBuildShip");
         GameRun.Run(2);
-        Assert.Contains(ship + "shipName label=\"Royal Fortune\"", GameRun.Screen());
-        Assert.Contains(ship + "shipUseState label=\"Ship is using\"", GameRun.Screen());
-        GameRun.Click(tabs + "OnClose");
+        // A fill takes the first step's material (a reinforce stone).
+        string build = tabs + "WarShipBuildController/";
+        int stones = KnapsackManager.GetInstance().GetItemNum(KnapsackType.ExpBook1);
+        GameRun.Click(build + "fillBtnObj");
+        GameRun.Until(() => GameRun.Screen().Contains(build + "knapsackItemObjs_0/numTrans label=\"1/1\""));
+        Assert.Equal(stones - 1, KnapsackManager.GetInstance().GetItemNum(KnapsackType.ExpBook1));
+        Tap(tabs + "OnDisassemblyShip");
+        GameRun.Run(2);
+        GameRun.Click(tabs + "WarShipDisassemblyController/OnDisassembly");
+        GameRun.Run(1);
+        GameRun.Click(Anchor + "ConfirmDlg(Clone)/confirmBtn");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 11000);
+        Tap(tabs + "OnClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
 
     [Fact]
-    public void Job72SlotSpin()
+    public void Job72SlotSpinAndExchange()
     {
         string slot = Open("OnCasinoIcon", "SlotPanel");
         Assert.Contains(slot + "rewardsContainer/preRewardItem(Clone)/scoreLabel label=\"x100\"", GameRun.Screen());
-        Assert.True(Shows(slot + "freeObj"));
-        GameRun.Click(slot + "OnSpin");
-        GameRun.Run(8);
-        // The free spin is used up: the spin's cost in coins shows instead.
-        Assert.False(Shows(slot + "freeObj"));
-        Assert.True(Shows(slot + "coinObj"));
-        GameRun.Click(slot + "OnClose");
+        // No free spin is left: each spin costs its coins and wins 1000 coins and 100 score.
+        int coin = PlayerInfo.GetInstance().GetCoin(), score = PlayerInfo.GetInstance().GetSlotScore();
+        for (int i = 1; i <= 2; i++)
+        {
+            GameRun.Click(slot + "OnSpin");
+            GameRun.Until(() => PlayerInfo.GetInstance().GetSlotScore() == score + 100 * i);
+            GameRun.Run(8);
+        }
+        Assert.Equal(coin + 1000, PlayerInfo.GetInstance().GetCoin());
+        // Each exchange costs 100 score, until the code's own check refuses one.
+        GameRun.Click(slot + "OnExchange");
+        GameRun.Run(3);
+        string exchange = Anchor + "SlotExchangePanel(Clone)/";
+        for (int left = score + 100; left >= 0; left -= 100)
+        {
+            Tap(exchange + "exchangeTable/preSlotExchangeItem(Clone)/OnExchange");
+            GameRun.Until(() => GameRun.Screen().Contains(exchange + "scoreLabel label=\"" + left + "\""));
+        }
+        Tap(exchange + "exchangeTable/preSlotExchangeItem(Clone)/OnExchange");
+        GameRun.Run(0.3f);
+        Assert.Contains("WeakTipPanel(Clone)/labelTrans label=\"Slot exchange no enough score\"", GameRun.Screen());
+        Tap(exchange + "OnClose");
+        GameRun.Run(1);
+        Tap(slot + "OnClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }

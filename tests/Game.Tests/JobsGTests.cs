@@ -30,18 +30,29 @@ public class JobsGTests
     }
 
     [Fact]
-    public void DailyTaskRewardIsClaimed()
+    public void DailyTaskRewardIsClaimedAndGoJumps()
     {
         Open("OnDailyTask", "DailyTaskPanel(Clone)");
         string row = Anchor + "DailyTaskPanel(Clone)/uiGrid/Task_2/";
         Assert.Contains(row + "taskTitleTrans label=\"Spin the slot once[1/1]\"", GameRun.Screen());
+        Assert.Contains(row + "rewardItemObjs_1/Label label=\"x10\"", GameRun.Screen());
         GameRun.Click(row + "OnHunt");
         GameRun.Until(() => GameRun.Screen().Contains(row + "spriteBg sprite=rizidian"));
-        Close(Anchor + "DailyTaskPanel(Clone)/OnClose");
+        // "Go" on the story battle task opens the sea chart's story map.
+        GameRun.Click(Anchor + "DailyTaskPanel(Clone)/uiGrid/Task_1/OnSkip");
+        GameRun.Until(() => GameRun.Screen().Contains(Anchor + "MapController(Clone)\n"));
+        GameRun.ClosePanels();
+        // The meal tab: lunch is served and eating it fills the energy.
+        Open("OnAllRewardPackage", "AllRewardPackagePanel(Clone)");
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/foodButton");
+        GameRun.Run(2);
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/LuxuryFoodPanel(Clone)/OnEat");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetPhysicalPower() == 110);
+        Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
     }
 
     [Fact]
-    public void AchievementRewardIsClaimed()
+    public void AchievementAndLevelGiftAreClaimed()
     {
         Open("OnLog", "HelpTabPanel(Clone)");
         string page = Anchor + "HelpTabPanel(Clone)/AchievePanel(Clone)/";
@@ -50,6 +61,16 @@ public class JobsGTests
         GameRun.Click(page + "uiGrid/AchieveItemPanel(Clone)/OnButtonDown");
         GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money + 10);
         Close(page + "OnClose");
+        // The level gifts up to the player's level wait in the reward package.
+        Open("OnAllRewardPackage", "AllRewardPackagePanel(Clone)");
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/levelRewardButton");
+        GameRun.Run(2);
+        string gift = Anchor + "AllRewardPackagePanel(Clone)/LevelRewardPanel(Clone)/uiGrid/LevelRewardListItem(Clone)/";
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(gift + "buttonObj");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 5000);
+        Assert.Contains(gift + "button03LabelTrans label=\"Got reward\"", GameRun.Screen());
+        Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
     }
 
     [Fact]
@@ -65,7 +86,7 @@ public class JobsGTests
     }
 
     [Fact]
-    public void EventListOpensPayEvent()
+    public void EventListOpensPayEventAndGoJumps()
     {
         Open("OnWonAct", "WonderfulActivityPanel(Clone)");
         string page = Anchor + "WonderfulActivityPanel(Clone)/PayActivityPanel(Clone)/";
@@ -74,7 +95,11 @@ public class JobsGTests
         string payEvent = Anchor + "PayEventPanel(Clone)/";
         GameRun.Until(() => GameRun.Screen().Contains(payEvent + "titleLabelTrans label=\"Top-up rewards\""));
         Assert.Contains(payEvent + "uiGrid/PayEventListItem(Clone)/slotObjs_0/numTrans label=\"1w\"", GameRun.Screen());
-        GameRun.ClosePanels(); // the event panel's close button is wired only in its prefab
+        Assert.Contains(payEvent + "totalValueTrans label=\"120 diamonds\"", GameRun.Screen());
+        // "Go" leads to the shop.
+        GameRun.Click(payEvent + "OnPay");
+        GameRun.Until(() => GameRun.Screen().Contains(Anchor + "ShopPanel(Clone)\n"));
+        GameRun.ClosePanels();
     }
 
     [Fact]
@@ -122,43 +147,64 @@ public class JobsGTests
     }
 
     [Fact]
-    public void SevenDayTopUpShowsRewardsAndLeadsToShop()
+    public void FirstPayGiftsShownAndDiscountBoughtWithDiamonds()
     {
-        Open("OnSevenDay", "SevenDayTopUp(Clone)");
-        string panel = Anchor + "SevenDayTopUp(Clone)/";
-        Assert.Contains(panel + "uiGrid/preItem(Clone)/numTrans label=\"20\"", GameRun.Screen());
-        GameRun.Click(panel + "OnEnter");
+        Open("OnFirstPay", "FirstPayPanel(Clone)");
+        Assert.Contains(Anchor + "FirstPayPanel(Clone)/uiGrid/preItem(Clone)/numTrans label=\"2w\"", GameRun.Screen());
+        GameRun.Click(Anchor + "FirstPayPanel(Clone)/OnEnter");
         GameRun.Until(() => GameRun.Screen().Contains(Anchor + "ShopPanel(Clone)/itemsTable/0shopItem/priceTrans label=\"US$ 0.99\""));
-        GameRun.Click(Anchor + "ShopPanel(Clone)/OnClose");
+        GameRun.ClosePanels();
+        // The second offer costs more diamonds than the player holds; the first is bought.
+        Open("OnDisCount", "DiscountPromotionPanel(Clone)");
+        string panel = Anchor + "DiscountPromotionPanel(Clone)/";
+        int money = PlayerInfo.GetInstance().GetMoney();
+        GameRun.Until(() => GameRun.Screen().Contains(panel + "uiGuid/DiscountPromotionItem(Clone)/costBtnTrans label=\"500\""));
+        GameRun.Click(panel + "OnRight");
         GameRun.Run(1);
-        Close(panel + "OnClose");
+        GameRun.Click(panel + "uiGuid/DiscountPromotionItem(Clone)/OnBuy");
+        GameRun.Run(0.3f);
+        Assert.Contains("WeakTipPanel(Clone)/labelTrans label=\"Basic no enough money\"", GameRun.Screen());
+        GameRun.Click(panel + "OnLeft");
+        GameRun.Run(1);
+        GameRun.Click(panel + "uiGuid/DiscountPromotionItem(Clone)/OnBuy");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - 100);
+        GameRun.Run(1);
+        Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
 
     [Fact]
-    public void HelpShowsDailyCountsAndJumps()
+    public void HelpListsEachRowOnceAndCloses()
     {
         Ship();
         GameRun.Click(Hud + "OnHelp");
         GameRun.Run(1);
         string screen = GameRun.Screen();
-        Assert.Contains("contentTrans label=\"Assistant item daily fish\"", screen);
-        GameRun.Click("HelpPanel(Clone)/uiTable/preHelpTipItem(Clone)/OnSkip");
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "contentTrans label=\"Assistant item daily fish\""));
+        GameRun.Click("HelpPanel(Clone)/closeBtn");
         GameRun.Run(1);
-        // The jump leads to buying energy: its dialog, or its tip once the day's buys are used.
-        Assert.NotEqual(screen, GameRun.Screen());
-        GameRun.ClosePanels();
+        Assert.DoesNotContain("HelpPanel(Clone)", GameRun.Screen());
     }
 
     [Fact]
-    public void OptionsShowServerTimeAndToggleMusic()
+    public void OptionsOpenSupportAndSwitchLanguage()
     {
         Open("OnOption", "VelneviaOptionPanel(Clone)");
         string option = Anchor + "VelneviaOptionPanel(Clone)/";
         Assert.Contains(option + "timeLabel label=\"Game time: ", GameRun.Screen());
-        bool music = SessionManager.GetInstance().IsMusicOn();
-        GameRun.Click(option + "OnMusic");
-        Assert.Equal(!music, SessionManager.GetInstance().IsMusicOn());
-        GameRun.Click(option + "OnMusic");
-        Close(option + "OnClose");
+        GameRun.Click(option + "OnItemC");
+        GameRun.Until(() => UniWebView.LoadedUrls.Contains("https://example.com/support"));
+        GameRun.ClosePanels();
+        // Spanish, then back: each choice logs out and the login screen speaks it.
+        foreach (string[] choice in new[] { new[] { "1", "Usuario" }, new[] { "0", "User" } })
+        {
+            Open("OnOption", "VelneviaOptionPanel(Clone)");
+            GameRun.Click(option + "OnItemA");
+            GameRun.Run(1);
+            string list = Anchor + "SelectLanguagePanel(Clone)/";
+            Assert.Contains(list + "uiTab/SelectLanguageItemPanel(Clone)/nameTrans label=\"Español\"", GameRun.Screen());
+            GameRun.Click(list + "uiTab/SelectLanguageItemPanel(Clone)#" + choice[0] + "/OnButtonDown");
+            GameRun.Click(list + "OnSure");
+            GameRun.Until(() => GameRun.Screen().Contains("EnterGamePanel/nameLabelTrans label=\"" + choice[1] + "\""), 60);
+        }
     }
 }
