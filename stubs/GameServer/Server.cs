@@ -1,7 +1,10 @@
 // Stand-in for the game server (login/balancer and area server in one): listens on 127.0.0.1 and answers
-// each command code from data/<code>.json; 20017/20000 are computed from data/config/*.json.
+// each command code from data/<code>.json, with the request's fields put where the file names them;
+// 20017/20000 are computed from data/config/*.json. It keeps the accounts that a player creates (20005)
+// in its save folder, and gives a device that is already signed in a new guest login id on a quick game (450).
 using System;
 using System.Buffers.Binary;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -25,14 +28,28 @@ namespace GameServer;
 public class Server
 {
     public const string Host = "127.0.0.1";
+    // Commands whose answers are about accounts: a login (sign in to the balancer), a player's login, a player's creation.
+    public const short AccountLogin = 450, PlayerLogin = 20004, PlayerCreate = 20005;
+    private const int QuickGame = 1;
     private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+    private static readonly Regex Placeholder = new Regex(@"\$\{(#?)(\w+)((?:[+*]-?\d+)*)\}");
     private readonly string dataDir_;
+    private readonly string playersFile_;
     private readonly TcpListener listener_;
+    private readonly object lock_ = new object();
+    // How many times each command was asked with each value of a field ("${#field}"); the login id each device uses;
+    // the players created through 20005 by login id (their 20005 answer).
+    private readonly Dictionary<string, int> asked_ = new Dictionary<string, int>();
+    private readonly Dictionary<string, string> devices_ = new Dictionary<string, string>();
+    private readonly JsonObject players_;
 
-    public Server(string dataDir, int port)
+    /// <summary>saveDir keeps the created players between runs; without one they last as long as the server.</summary>
+    public Server(string dataDir, int port, string saveDir = null)
     {
         dataDir_ = dataDir;
         listener_ = new TcpListener(IPAddress.Loopback, port);
+        playersFile_ = saveDir == null ? null : Path.Combine(saveDir, "players.json");
+        players_ = playersFile_ != null && File.Exists(playersFile_) ? (JsonObject)JsonNode.Parse(File.ReadAllText(playersFile_)) : new JsonObject();
     }
 
     public int Port => ((IPEndPoint)listener_.LocalEndpoint).Port;
@@ -70,8 +87,12 @@ public class Server
                 byte[] body = new byte[BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(3))];
                 await stream.ReadExactlyAsync(body);
                 if ((flags & 1) != 0) body = Gzip(body, CompressionMode.Decompress);
-                Console.WriteLine($"[GameServer] request {code}");
-                byte[] reply = Encoding.UTF8.GetBytes(Answer(code, Encoding.UTF8.GetString(body)));
+                string text = Encoding.UTF8.GetString(body);
+                Console.WriteLine($"[GameServer] request {code} {text}");
+                string answer;
+                lock (lock_) answer = Answer(code, text);
+                Console.WriteLine($"[GameServer] answer {code} {(answer.Length > 300 ? answer.Substring(0, 300) + "..." : answer)}");
+                byte[] reply = Encoding.UTF8.GetBytes(answer);
                 bool zip = (flags & 2) != 0;
                 if (zip) reply = Gzip(reply, CompressionMode.Compress);
                 byte[] frame = new byte[7 + reply.Length];
@@ -93,23 +114,104 @@ public class Server
     {
         JsonObject request = (string.IsNullOrWhiteSpace(body) ? null : JsonNode.Parse(body) as JsonObject) ?? new JsonObject();
         JsonObject fields = code >= 20000 && request["root"] is JsonObject root ? root : request;
+        string device = (fields["mac"] ?? request["mac"])?.ToString(), login = fields["loginId"]?.ToString();
+        if (device != null && !string.IsNullOrEmpty(login)) devices_[device] = login;
         JsonObject reply;
         if (code == 20017) reply = ConfigList();
         else if (code == 20000) reply = ConfigSync(fields);
-        else
-        {
-            string path = Path.Combine(dataDir_, code + ".json");
-            reply = File.Exists(path) ? (JsonObject)JsonNode.Parse(Substitute(File.ReadAllText(path))) : new JsonObject();
-        }
+        else if (code == PlayerLogin && Player(login, fields["gpId"]?.ToString()) is JsonObject player) reply = player;
+        else if (code == PlayerLogin && !string.IsNullOrEmpty(login) && login != (string)FromFile(AccountLogin, fields)?["uid"]) reply = new JsonObject { ["exist"] = 0 };
+        else reply = FromFile(code, fields) ?? new JsonObject();
+        if (code == AccountLogin && (int?)fields["accountType"] == QuickGame && device != null && devices_.ContainsKey(device))
+            reply["uid"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString();
+        if (device != null && reply["uid"] != null) devices_[device] = reply["uid"].ToString();
+        if (code == PlayerCreate && !string.IsNullOrEmpty(login)) Remember(login, reply);
         if (!reply.ContainsKey("sc")) reply["sc"] = 0;
         reply["tc"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        reply["d"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
         return reply.ToJsonString(Options);
     }
 
-    // ${port}, ${host}, and "${now+N}": the server's time in seconds plus N (a build that ends N seconds from now).
-    private string Substitute(string text) =>
-        Regex.Replace(text.Replace("\"${port}\"", Port.ToString()).Replace("${port}", Port.ToString()).Replace("${host}", Host),
-            "\"\\$\\{now\\+(\\d+)\\}\"", m => (DateTimeOffset.UtcNow.ToUnixTimeSeconds() + long.Parse(m.Groups[1].Value)).ToString());
+    // The player created for that login id, or the one whose profile id a resync names.
+    private JsonObject Player(string login, string gpId)
+    {
+        JsonNode player = !string.IsNullOrEmpty(login) ? players_[login]
+            : players_.Select(p => p.Value).FirstOrDefault(p => gpId != null && p?["gameProfile"]?["gpId"]?.ToString() == gpId);
+        return (JsonObject)player?.DeepClone();
+    }
+
+    private void Remember(string login, JsonObject created)
+    {
+        players_[login] = created.DeepClone();
+        if (playersFile_ == null) return;
+        Directory.CreateDirectory(Path.GetDirectoryName(playersFile_));
+        File.WriteAllText(playersFile_, players_.ToJsonString(Options));
+    }
+
+    private JsonObject FromFile(short code, JsonObject fields)
+    {
+        string path = Path.Combine(dataDir_, code + ".json");
+        if (!File.Exists(path)) return null;
+        Dictionary<string, JsonNode> seen = new Dictionary<string, JsonNode>();
+        return (JsonObject)Fill(JsonNode.Parse(File.ReadAllText(path)), m =>
+        {
+            string name = m.Groups[1].Value + m.Groups[2].Value;
+            if (!seen.TryGetValue(name, out JsonNode value)) seen[name] = value = Value(code, fields, name);
+            return Steps(value?.DeepClone(), m.Groups[3].Value);
+        });
+    }
+
+    // A data file names what the answer takes from the request: a string "${x}" becomes the value x (inside a longer
+    // string, its text), and an object {"${x}": {"<a value of x>": ..., "*": ...}} becomes the entry for x's value.
+    private static JsonNode Fill(JsonNode node, Func<Match, JsonNode> value)
+    {
+        if (node is JsonObject obj)
+        {
+            Match pick = obj.Count == 1 ? Placeholder.Match(obj.First().Key) : Match.Empty;
+            if (pick.Success && pick.Length == obj.First().Key.Length && obj.First().Value is JsonObject choices)
+            {
+                string key = value(pick)?.ToString() ?? "";
+                return Fill((choices[key] ?? choices["*"])?.DeepClone(), value);
+            }
+            foreach (string name in obj.Select(p => p.Key).ToList()) obj[name] = Fill(obj[name]?.DeepClone(), value);
+        }
+        else if (node is JsonArray array)
+        {
+            for (int i = 0; i < array.Count; i++) array[i] = Fill(array[i]?.DeepClone(), value);
+        }
+        else if (node is JsonValue text && text.TryGetValue(out string s) && s.Contains("${"))
+        {
+            Match whole = Placeholder.Match(s);
+            return whole.Length == s.Length ? value(whole) : JsonValue.Create(Placeholder.Replace(s, m => value(m)?.ToString() ?? ""));
+        }
+        return node;
+    }
+
+    // port, host, now (the server's time in seconds), a field of the request, or "#field": how many times this command
+    // has now been asked with that field's value.
+    private JsonNode Value(short code, JsonObject fields, string name)
+    {
+        if (name.StartsWith("#"))
+        {
+            string key = code + "/" + name + "=" + fields[name.Substring(1)];
+            asked_[key] = asked_.GetValueOrDefault(key) + 1;
+            return asked_[key];
+        }
+        if (name == "port") return Port;
+        if (name == "host") return Host;
+        if (name == "now") return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        return fields[name]?.DeepClone();
+    }
+
+    // "+N" and "*N" steps, taken left to right, on a number.
+    private static JsonNode Steps(JsonNode value, string steps)
+    {
+        if (steps.Length == 0) return value;
+        long.TryParse(value?.ToString(), out long number);
+        foreach (Match step in Regex.Matches(steps, @"([+*])(-?\d+)"))
+            number = step.Groups[1].Value == "+" ? number + long.Parse(step.Groups[2].Value) : number * long.Parse(step.Groups[2].Value);
+        return number;
+    }
 
     private string[] ConfigNames()
     {
