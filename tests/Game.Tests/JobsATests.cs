@@ -64,6 +64,14 @@ public class JobsATests
     public void Job03LoginWithGalroTraAccount()
     {
         LoginScreen();
+        LoginWithGalroTraAccount();
+        Assert.Contains(Enter + "/playerNameTrans label=\"flint@example.com\"", GameRun.Screen());
+        Ship();
+    }
+
+    // The e-mail login (461) of the shipped account.
+    static void LoginWithGalroTraAccount()
+    {
         GameRun.Click(Enter + "/OnAccountSwitch");
         GameRun.Click("UI Root/anchor/GalroTraUnioLoginPanel(Clone)/OnGalroTraLogin");
         GameRun.Run(1);
@@ -73,8 +81,6 @@ public class JobsATests
         GameRun.Click(panel + "/OnLogin");
         GameRun.Until(() => LoginManager.GetInstance().IsIdleState() && TouchScreen.Find(panel) == null);
         GameRun.Run(1);
-        Assert.Contains(Enter + "/playerNameTrans label=\"flint@example.com\"", GameRun.Screen());
-        Ship();
     }
 
     [Fact]
@@ -88,6 +94,9 @@ public class JobsATests
         GameRun.Until(() => LoginManager.GetInstance().IsIdleState() && TouchScreen.Find("UI Root/anchor/GalroTraUnioLoginPanel(Clone)") == null);
         GameRun.Run(1);
         Assert.Contains(Enter + "/playerNameTrans label=\"P00", GameRun.Screen());
+        Assert.NotEqual("10001", SessionManager.GetInstance().GetLoginId());
+        LoginWithGalroTraAccount();
+        Assert.Equal("10001", SessionManager.GetInstance().GetLoginId());
         Ship();
     }
 

@@ -91,7 +91,9 @@ public class JobsCTests
         int tokens = SailorTokenManager.GetInstance().GetTokenNumById(1003);
         Step(Crew + "SailorTrainPanel(Clone)/OnTrain", 2);
         Assert.Equal("1/5", Label(Crew + "SailorTrainPanel(Clone)/trainCountTrans"));
-        Assert.Equal("Sailor token [9fd537]X" + (tokens - 1) + "[-]", Label(Crew + "SailorTrainPanel(Clone)/haveLabelTrans"));
+        Assert.Equal("Mary Read token [9fd537]X" + (tokens - 1) + "[-]", Label(Crew + "SailorTrainPanel(Clone)/haveLabelTrans"));
+        Step(Crew + "SailorTrainPanel(Clone)/OnTrain", 2);
+        Assert.Equal("2/5", Label(Crew + "SailorTrainPanel(Clone)/trainCountTrans"));
         Step(Crew + "OnClose");
         Closed("SailorTabPanel(Clone)");
     }

@@ -34,13 +34,17 @@ public class JobsDTests
         Close(User + "OnClose");
     }
 
-    [Fact] // 34
+    [Fact] // 34: portrait 5 is bought (21703), then used (21704)
     public void IconSelectUsesTheChosenPortrait()
     {
         Open("OnUserInfo");
         GameRun.Click(User + "OnIconSelect");
-        GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/3 3/OnSelectIcon");
-        Shows(User + "iconTrans sprite=player_icon_3");
+        GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/5 5/OnSelectIcon");
+        GameRun.Run(1);
+        GameRun.Click("UI Root/anchor/preBuyPanel_(Clone)/OnBuy");
+        GameRun.Until(() => !GameRun.Screen().Contains("dragPanel/5 5/lockObj_"));
+        GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/5 5/OnSelectIcon");
+        Shows(User + "iconTrans sprite=player_icon_5");
         Close("UI Root/anchor/IconSelectPanel(Clone)/OnClose");
         Close(User + "OnClose");
     }
@@ -106,7 +110,7 @@ public class JobsDTests
         Shows(Social + "FriendPanel(Clone)/scroller/item_1/nameTrans label=\"Henry Every\"");
         Assert.Null(TouchScreen.Type(Social + "FriendPanel(Clone)/gpIdUIInput", "10005"));
         GameRun.Click(Social + "FriendPanel(Clone)/OnAdd");
-        Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend add\"");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend request sent to 10005\"");
         Close(Social + "closeObj");
     }
 
@@ -145,9 +149,9 @@ public class JobsDTests
         GameRun.Click(Social + "tab_1");
         string friends = Social + "FriendPanel(Clone)/";
         Shows(friends + "scroller/item_0/nameTrans");
-        GameRun.Click(friends + "scroller/item_0/OnCommunionClick");
+        GameRun.Click(friends + "scroller/item_1/OnCommunionClick");
         GameRun.Click(friends + "communionDialogObj/OnVisit");
-        Shows("FriendPeepUIPanel/coinText label=\"18,000\"");
+        Shows("FriendPeepUIPanel/playerNameLabel label=\"Henry Every\"");
         Assert.Equal(HTSceneManager.SCENE_FRIEND_PEEP, HTSceneManager.GetInstance().GetCurrentScene().GetName());
         GameRun.Run(2);
         GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnReturn");

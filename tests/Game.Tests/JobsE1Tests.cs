@@ -9,24 +9,25 @@ public class JobsE1Tests
     const string Chapter = "UI Root/anchor/MapStoryController(Clone)/";
     const string Story = "UI Root/anchor/StoryPanel(Clone)/";
 
-    // The story map (21513), chapter 101's stages with their stars (21515), and one stage's panel.
-    static void OpenStage(string stage)
+    // The story map (21513), a chapter's stages with their stars (21515), and one stage's panel: chapter 100 is cleared,
+    // chapter 200 (the second node) is the one being fought.
+    static void OpenStage(int chapter, int stage)
     {
         GameRun.Ship();
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnStory");
         GameRun.Run(1);
-        GameRun.Click(Map + "nodeHolder/ChapterNode(Clone)/OnButtonDown");
+        GameRun.Click(Map + "nodeHolder/ChapterNode(Clone)" + (chapter == 100 ? "" : "#1") + "/OnButtonDown");
         GameRun.Run(1);
-        GameRun.Click(Chapter + "mapLayer/StoryNode_101_" + stage);
+        GameRun.Click(Chapter + "mapLayer/StoryNode_" + chapter + "_" + stage);
         GameRun.Run(1);
     }
 
-    // Stage 1011 has 3 stars: its sweep (21502) is paid with diamonds and sets the power that the server gives.
+    // Stage 101 has 3 stars: its sweep (21502) is paid with diamonds and sets the power that the server gives.
     [Fact]
     public void StoryCampaignSweepsAStage()
     {
-        OpenStage("1011");
-        Assert.Contains(Chapter + "mapLayer/StoryNode_101_1011/StarPoint/SailorStar3(Clone)", GameRun.Screen());
+        OpenStage(100, 101);
+        Assert.Contains(Chapter + "mapLayer/StoryNode_100_101/StarPoint/SailorStar3(Clone)", GameRun.Screen());
         Assert.Contains(Story + "coinTrans label=\"300\"", GameRun.Screen());
         GameRun.Click(Story + "OnQuickBattle");
         GameRun.Run(1);
@@ -36,17 +37,18 @@ public class JobsE1Tests
         GameRun.ClosePanels();
     }
 
-    // A story fight: 29100 starts the battle level, the battle plays to its end, 29101 brings the prize panel,
-    // and its close goes back to the ship.
+    // A story fight on the stage being fought (202; 203 is still locked): 29100 starts the battle level, the battle
+    // plays to its end, 29101 brings the prize panel with its three stars, and its close goes back to the ship.
     [Fact]
     public void BattlePlaysToItsResultAndBack()
     {
-        OpenStage("1013");
+        OpenStage(200, 202);
+        Assert.DoesNotContain("StoryNode_200_203", GameRun.Screen());
         int coin = PlayerInfo.GetInstance().GetCoin();
         GameRun.Click(Story + "OnBattle");
-        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/parentNode/StoryMiddleInfo/titleLabel"), 30);
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/parentNode/StoryMiddleInfo/titleLabel label=\"2-2\""), 30);
         GameRun.Until(() => GameRun.Screen().Contains("WarPrizePanel(Clone)"), 150);
-        GameRun.Run(2);
+        GameRun.Until(() => GameRun.Screen().Split("WarPrizePanel(Clone)/startItemObj(Clone) ").Length == 4, 10);
         Assert.Equal(coin + 300, PlayerInfo.GetInstance().GetCoin());
         GameRun.Click("UI Root/anchor/WarPrizePanel(Clone)/OnClose");
         GameRun.Until(() => Application.loadedLevelName == HTSceneManager.SCENE_SHIP_INSIDE && GameManager.GetInstance().IsModelFinishedImpl(), 30);
@@ -100,8 +102,31 @@ public class JobsE1Tests
         GameRun.Run(1);
         GameRun.Click(Map + "OnEliteStory");
         GameRun.Run(2);
-        Assert.Contains("UI Root/anchor/EliteSelectPanel(Clone)/uiStoryGrid/102/fightLabel", GameRun.Screen());
+        Assert.Contains("UI Root/anchor/EliteSelectPanel(Clone)/uiStoryGrid/100/fightLabel", GameRun.Screen());
+        Assert.Contains("uiStoryGrid/200/fightLabel label=\"" + LanguageManager.GetInstance().GetText("dialog_elite_story_challenge_btn_disabled"), GameRun.Screen());
         GameRun.Click("UI Root/anchor/EliteSelectPanel(Clone)/OnClose");
         GameRun.Run(1);
+    }
+
+    // The player's level (20) opens treasure hunts from the story map, and divine (23802) and the endless sea (29000)
+    // from the sea chart.
+    [Fact]
+    public void LevelGatedFeaturesOpen()
+    {
+        GameRun.Ship();
+        GameRun.Click("UI Root/anchor/BaseUIPanel/OnStory");
+        GameRun.Run(1);
+        GameRun.Click(Map + "OnTreasure");
+        GameRun.Until(() => TouchScreen.Find("UI Root/anchor/TreasurePanel(Clone)") != null);
+        GameRun.ClosePanels();
+        foreach (string feature in new[] { "OnDivine", "OnEndlessSea" })
+        {
+            GameRun.Click("UI Root/anchor/BaseUIPanel/OnNavigation");
+            GameRun.Run(1);
+            GameRun.Click("UI Root/anchor/NavigationPanel(Clone)/" + feature);
+            GameRun.Until(() => UIManager.GetInstance().PeakUIComponent() is DivineController || UIManager.GetInstance().PeakUIComponent() is EndlessSeaController);
+            GameRun.Run(2);
+            GameRun.ClosePanels();
+        }
     }
 }

@@ -29,6 +29,12 @@ public class JobsFTests
         GameRun.Click(level + "OnReinforce");
         GameRun.Run(2);
         Assert.Contains(level + "levelTrans label=\"+3\"", GameRun.Screen());
+        GameRun.Click(level + "uiGrid/preArmamentItemObj(Clone)#1/OnButtonDown");
+        GameRun.Run(1);
+        GameRun.Click(level + "OnReinforce");
+        GameRun.Run(2);
+        Assert.Contains(level + "nameTrans label=\"Hull plating \"", GameRun.Screen());
+        Assert.Contains(level + "levelTrans label=\"+2\"", GameRun.Screen());
         GameRun.Click(Anchor + "ArmamentTabPanel(Clone)/OnClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
@@ -44,6 +50,10 @@ public class JobsFTests
         GameRun.Run(2);
         Assert.Contains(item + "boughtLabelTrans label=\"Has bought\"", GameRun.Screen());
         Assert.Contains(store + "uiTradeTable/preStoreInfoItem(Clone)/nameTrans label=\"" + PlayerInfo.GetInstance().GetUserName() + " bought Reinforce stone\"", GameRun.Screen());
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(store + "uiStoreTable/preObj(Clone)#1/OnBuy");
+        GameRun.Run(2);
+        Assert.Equal(coin - 1500, PlayerInfo.GetInstance().GetCoin());
         GameRun.Click(Anchor + "StoreTabPanel(Clone)/closeObj");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
