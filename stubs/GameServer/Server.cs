@@ -30,7 +30,7 @@ public class Server
     public const string Host = "127.0.0.1";
     // Commands whose answers are about accounts: a login (sign in to the balancer), a player's login, a player's creation.
     public const short AccountLogin = 450, PlayerLogin = 20004, PlayerCreate = 20005;
-    private const int QuickGame = 1;
+    private const string QuickGame = "1";
     private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
     private static readonly Regex Placeholder = new Regex(@"\$\{(#?)(\w+)((?:[+*]-?\d+)*)\}");
     private readonly string dataDir_;
@@ -120,9 +120,9 @@ public class Server
         if (code == 20017) reply = ConfigList();
         else if (code == 20000) reply = ConfigSync(fields);
         else if (code == PlayerLogin && Player(login, fields["gpId"]?.ToString()) is JsonObject player) reply = player;
-        else if (code == PlayerLogin && !string.IsNullOrEmpty(login) && login != (string)FromFile(AccountLogin, fields)?["uid"]) reply = new JsonObject { ["exist"] = 0 };
+        else if (code == PlayerLogin && !string.IsNullOrEmpty(login) && login != FromFile(AccountLogin, fields)?["uid"]?.ToString()) reply = new JsonObject { ["exist"] = 0 };
         else reply = FromFile(code, fields) ?? new JsonObject();
-        if (code == AccountLogin && (int?)fields["accountType"] == QuickGame && device != null && devices_.ContainsKey(device))
+        if (code == AccountLogin && fields["accountType"]?.ToString() == QuickGame && device != null && devices_.ContainsKey(device))
             reply["uid"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString();
         if (device != null && reply["uid"] != null) devices_[device] = reply["uid"].ToString();
         if (code == PlayerCreate && !string.IsNullOrEmpty(login)) Remember(login, reply);

@@ -37,16 +37,16 @@ public class JobsE1Tests
         GameRun.ClosePanels();
     }
 
-    // A story fight on the stage being fought (202; 203 is still locked): 29100 starts the battle level, the battle
-    // plays to its end, 29101 brings the prize panel with its three stars, and its close goes back to the ship.
+    // A story fight on a cleared stage of the chapter being fought (201; 203 is still locked): 29100 starts the battle
+    // level, the battle plays to its end, 29101 brings the prize panel with its three stars, and its close goes back to the ship.
     [Fact]
     public void BattlePlaysToItsResultAndBack()
     {
-        OpenStage(200, 202);
+        OpenStage(200, 201);
         Assert.DoesNotContain("StoryNode_200_203", GameRun.Screen());
         int coin = PlayerInfo.GetInstance().GetCoin();
         GameRun.Click(Story + "OnBattle");
-        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/parentNode/StoryMiddleInfo/titleLabel label=\"2-2\""), 30);
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/parentNode/StoryMiddleInfo/titleLabel label=\"2-1\""), 30);
         GameRun.Until(() => GameRun.Screen().Contains("WarPrizePanel(Clone)"), 150);
         GameRun.Until(() => GameRun.Screen().Split("WarPrizePanel(Clone)/startItemObj(Clone) ").Length == 4, 10);
         Assert.Equal(coin + 300, PlayerInfo.GetInstance().GetCoin());
@@ -126,7 +126,12 @@ public class JobsE1Tests
             GameRun.Click("UI Root/anchor/NavigationPanel(Clone)/" + feature);
             GameRun.Until(() => UIManager.GetInstance().PeakUIComponent() is DivineController || UIManager.GetInstance().PeakUIComponent() is EndlessSeaController);
             GameRun.Run(2);
-            GameRun.ClosePanels();
+            for (int i = 0; i < 3 && UIManager.GetInstance().PeakUIComponent() != UIManager.GetInstance().GetBasePanel(); i++)
+            {
+                UnityEngine.StandIn.Engine.PressKey(KeyCode.Escape);
+                GameRun.Run(1);
+            }
         }
+        Assert.NotNull(TouchScreen.Find("UI Root/anchor/BaseUIPanel/OnStory"));
     }
 }
