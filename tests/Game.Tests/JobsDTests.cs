@@ -23,8 +23,8 @@ public class JobsDTests
     [Fact] // 33
     public void RenameTakesTheNewNameAfterTheServerAgrees()
     {
-        int money = PlayerInfo.GetInstance().GetMoney();
         Open("OnUserInfo");
+        int money = PlayerInfo.GetInstance().GetMoney();
         GameRun.Click(User + "OnResetName");
         Assert.Null(TouchScreen.Type("UI Root/anchor/ResetNamePanel(Clone)/nameUIInput", "Blackbeard"));
         GameRun.Click("UI Root/anchor/ResetNamePanel(Clone)/OnConfirm");

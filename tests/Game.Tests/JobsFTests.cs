@@ -49,11 +49,12 @@ public class JobsFTests
         GameRun.Click(item + "OnBuy");
         GameRun.Run(2);
         Assert.Contains(item + "boughtLabelTrans label=\"Has bought\"", GameRun.Screen());
-        Assert.Contains(store + "uiTradeTable/preStoreInfoItem(Clone)/nameTrans label=\"" + PlayerInfo.GetInstance().GetUserName() + " bought Reinforce stone\"", GameRun.Screen());
+        Assert.Contains(store + "uiTradeTable/preStoreInfoItem(Clone)/nameTrans label=\"Captain Flint bought Reinforce stone\"", GameRun.Screen());
         int coin = PlayerInfo.GetInstance().GetCoin();
         GameRun.Click(store + "uiStoreTable/preObj(Clone)#1/OnBuy");
         GameRun.Run(2);
         Assert.Equal(coin - 1500, PlayerInfo.GetInstance().GetCoin());
+        Assert.Contains(store + "uiTradeTable/preStoreInfoItem(Clone)/nameTrans label=\"Captain Flint bought Step stone\"", GameRun.Screen());
         GameRun.Click(Anchor + "StoreTabPanel(Clone)/closeObj");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
