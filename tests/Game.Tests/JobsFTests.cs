@@ -39,6 +39,12 @@ public class JobsFTests
         GameRun.Click(level + "OnReinforce");
         GameRun.Run(2);
         Assert.Contains(level + "levelTrans label=\"+3\"", GameRun.Screen());
+        GameRun.Click(level + "uiGrid/preArmamentItemObj(Clone)#1/OnButtonDown");
+        GameRun.Run(1);
+        GameRun.Click(level + "OnReinforce");
+        GameRun.Run(2);
+        Assert.Contains(level + "nameTrans label=\"Hull plating \"", GameRun.Screen());
+        Assert.Contains(level + "levelTrans label=\"+2\"", GameRun.Screen());
         GameRun.Click(Anchor + "ArmamentTabPanel(Clone)/OnClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
@@ -52,6 +58,11 @@ public class JobsFTests
         Assert.Contains(item + "nameTrans label=\"Reinforce stone [34e23c]x2[-]\"", GameRun.Screen());
         GameRun.Click(item + "OnBuy");
         GameRun.Until(() => GameRun.Screen().Contains(item + "boughtLabelTrans label=\"Has bought\""));
+        // The second good is charged and logged as itself.
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        Tap(store + "uiStoreTable/preObj(Clone)#1/OnBuy");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 1500);
+        Assert.Contains(" bought Step stone\"", GameRun.Screen());
         // A paid refresh brings new goods and counts itself.
         int money = PlayerInfo.GetInstance().GetMoney();
         Tap(store + "OnRefresh");
