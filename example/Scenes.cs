@@ -298,6 +298,9 @@ public static class Scenes
         });
         Engine.RegisterPrefab(NavigatorManager.UI_SHIP_ATLAS_PATH, p => { ShipTabsPanel c = p.AddComponent<ShipTabsPanel>(); c.logoTabIndex = 1;
             c.tabs = Tabs(p, Page("GUI/Suit/WarshipClothPanel", typeof(WarshipClothPanel)), Page("GUI/Suit/WarshipLogoPanel", typeof(WarshipLogoPanel))); });
+        // The warship build page: one material slot per step of a level (steps 0 to maxWarshipStep).
+        Engine.RegisterPrefab("GUI/WarShip/WarShipBuildController", p =>
+            Array.Resize(ref p.AddComponent<WarshipBuildController1>().knapsackItemObjs, GlobalConfigManager.MaxWarshipStep + 1));
         Engine.RegisterPrefab("GUI/Pet/PetHatchPanel", p =>
         {
             PetHatchController hatch = p.AddComponent<PetHatchController>();
@@ -309,6 +312,7 @@ public static class Scenes
         {
             SlotController slot = p.AddComponent<SlotController>();
             slot.scalePairs = Items<SlotController.ScalePair>(p, "scalePairs", 3);
+            slot.costCoinTxt.slotKey = LanguageSlotKey.slot_dialog_play_fee; // the spin's price
             Array.Resize(ref slot.slotGroups, 3);
             slot.slotLightController.rotatingAnimParam.time = 0.05f;
             SlotLight ring = slot.slotLightController.rotatingAnimParam.slotLight;
@@ -422,6 +426,33 @@ public static class Scenes
             GameObject events = Page("GUI/Shop/PayActivityPanel", typeof(PayActivityController));
             events.GetComponent<PayActivityController>().uiTable.columns = 2; // the discount lines, two a row
             p.AddComponent<UITabsComponent>().tabs = Tabs(p, events);
+        });
+        // The main task: its claim button sits on the finished view, its "leave for" link on the unfinished one, which
+        // the panel shows only while a task is open.
+        Engine.RegisterPrefab("GUI/MainTask/MainTaskPanel", p =>
+        {
+            MainTaskController c = p.AddComponent<MainTaskController>();
+            p.transform.Find("OnHunt").SetParent(c.hasFinishObj.transform, false);
+            p.transform.Find("OnSkip").SetParent(c.skipObj.transform, false);
+            c.skipObj.SetActive(false);
+        });
+        Engine.RegisterPrefab("GUI/Task/LevelRewardListItem", p =>
+        {
+            GameObject claim = p.AddComponent<LevelRewardListItemController>().buttonObj;
+            claim.AddComponent<BoxCollider>();
+            UIButtonMessage message = claim.AddComponent<UIButtonMessage>();
+            message.target = p;
+            message.functionName = "RequestReward";
+        });
+        // The help page, also opened alone from the HUD: its close button hides it.
+        Engine.RegisterPrefab("GUI/Help/HelpPanel", p =>
+        {
+            p.AddComponent<HelpController>();
+            GameObject close = p.transform.Find("closeBtn").gameObject;
+            close.AddComponent<BoxCollider>();
+            UIButtonActivate hide = close.AddComponent<UIButtonActivate>();
+            hide.target = p;
+            hide.state = false;
         });
         Engine.RegisterPrefab(NavigatorManager.UI_HELP_TAB_PANEL, p => p.AddComponent<HelpTabsController>().tabs =
             Tabs(p, Page("GUI/Achieve/AchievePanel", typeof(AchieveController)), Page("GUI/Help/HelpPanel", typeof(HelpController))));
