@@ -269,6 +269,27 @@ public static class Scenes
         // The territory page, a prefab of its own that the member's page opens.
         Engine.RegisterPrefab("SocietyManagerController.preTerritoryPage", p => { p.AddComponent<SocietyTerritoryPanel>(); p.transform.SetParent(null, false); });
         Engine.RegisterPrefab("Society/UISocietyInfoPanel", p => { p.AddComponent<UIRootComponent>(); p.AddComponent<SocietyInfoViewer>(); });
+        Engine.RegisterPrefab("Society/SocietyGVGTabPanel", p => p.AddComponent<SocietyGVGTabController>().tabs = Tabs(p,
+            Page("Society/GVGInfoPanel", typeof(GVGInfoController)), Page("Society/GVGLivePanel", typeof(GVGLiveController)),
+            Page("Society/GVGMySocietyPanel", typeof(GVGMySocietyController))));
+        // The rows of the tournaments' match lists are prefabs of their own, and each list sits in its page's scroll view
+        // (the lists clear their scrollers' children).
+        Rows("BudoLiveController.scroller", "Budo/LiveListItem");
+        Rows("BudoMyGamePanel.scroller", "Budo/BudoMyGameItem");
+        Rows("GVGLiveController.scroller", "Society/GVGLiveItemPanel");
+        Rows("GVGMySocietyController.scroller", "Society/GVGSocietyItem");
+    }
+
+    static void Rows(string scroller, string row)
+    {
+        Engine.RegisterPrefab(scroller, s =>
+        {
+            UIInfiniteScroller list = s.GetComponent<UIInfiniteScroller>();
+            UnityEngine.Object.DestroyImmediate(list.itemPrefab);
+            UnityEngine.Object.DestroyImmediate(list.panel.gameObject);
+            list.itemPrefab = (GameObject)Resources.Load(row);
+            list.panel = s.transform.parent;
+        });
     }
 
     static SailPartType[] Badges()
