@@ -272,6 +272,15 @@ public static class Scenes
         Engine.RegisterPrefab("Society/SocietyGVGTabPanel", p => p.AddComponent<SocietyGVGTabController>().tabs = Tabs(p,
             Page("Society/GVGInfoPanel", typeof(GVGInfoController)), Page("Society/GVGLivePanel", typeof(GVGLiveController)),
             Page("Society/GVGMySocietyPanel", typeof(GVGMySocietyController))));
+        // A story chapter's occupation node, and the occupation panel's tabs (the chapter's room, its battles).
+        Engine.RegisterPrefab("MapStoryController.occupyNode", p =>
+        {
+            MapStoryController map = p.transform.parent.GetComponent<MapStoryController>();
+            map.occupyNode = Kind<SocietyStoryOccupyNode>(map.occupyNode);
+        });
+        Engine.RegisterPrefab("Society/OccupyTabPanel", p => p.AddComponent<UITabsComponent>().tabs = Tabs(p,
+            Page("Society/SocietyOccupyPanel", typeof(OccupyLogPanel).Assembly.GetType("SocietyOccupyPanel")), // an internal class
+            Page("Society/OccupyLogPanel", typeof(OccupyLogPanel))));
         // The rows of the tournaments' match lists are prefabs of their own, and each list sits in its page's scroll view
         // (the lists clear their scrollers' children).
         Rows("BudoLiveController.scroller", "Budo/LiveListItem");
@@ -546,7 +555,9 @@ public static class Scenes
     {
         SailFactory sails = SailFactory.GetInstance();
         sails.sailMeshParts_ = sails.sailLogoParts_ = new SailPartType[0];
+        // A guild member's sails carry the guild's badge, drawn on a blank sail.
         sails.sailBadgeParts_ = Badges();
+        sails.GetBasePart(0, 0).texturePath_ = "Sail/sail_base";
         MiniJson.JsonValue models = HTUtility.LoadJsonConfig("GameConfigShipClient").Get("root");
         for (int i = 0; i < models.GetLength(); i++)
             Engine.RegisterPrefab(models.Get(i).Get("path").GetString(), p =>
