@@ -235,8 +235,9 @@ public static class Scenes
         scene.SetActive(true);
     }
 
-    // The guild window's pages (rank, search, create, the member's page), the pages that the member's page opens, and
-    // the guild emblems: the sail factory's badge per emblem of GameConfigSocietyLogo.
+    // The guild window's pages (rank, search, create, the member's page), the pages that the member's page opens (the
+    // territory, the GVG tabs), the story chapters' occupation and its tabs, the tournaments' match lists, and the guild
+    // emblems: the sail factory's badge per emblem of GameConfigSocietyLogo.
     static void Societies()
     {
         Engine.RegisterPrefab("Society/UISociety", p =>

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class JobsE2Tests
@@ -55,53 +56,228 @@ public class JobsE2Tests
         BackOnShip("UI Root/anchor/UIMazePanel(Clone)/btnClose");
     }
 
-    // Job 59: the society page lists the guilds from 23301; asking to join one reaches the server (23304) and the
-    // reply's tip shows; the page's own close button closes it.
+    const string Guild = "UI Root/anchor/UISociety(Clone)/", Manager = Guild + "societyManagerPanel/";
+
+    // A tap on a button once the game has the answers it asked for and the button is there and touchable (panels
+    // open and fade in over some frames).
+    static void Tap(string path)
+    {
+        GameRun.Until(() => Answered() && TouchScreen.Click(path) == null);
+    }
+
+    static bool Answered()
+    {
+        return !ExecutionManager.GetInstance().HasTask() && !AsyncExecutionManager.GetInstance().HasTask();
+    }
+
+    // The guild window, once it has its answers. A player still taken for a member of a guild that an earlier test
+    // made (the server keeps none) gets the member's tab buttons until the window, told so by 23303, is opened again.
+    static void OpenGuilds()
+    {
+        GameRun.Ship();
+        bool member = SocietyManager.GetInstance().IsJoinSociety();
+        Tap("UI Root/anchor/BaseUIPanel/OnSociety");
+        GameRun.Until(() => GameRun.Screen().Contains("societyRankPanel/scroller/item_0/labSocietyName label=\"Black Flag\"") && Answered());
+        if (!member) return;
+        Tap(Guild + "btnScoietyClose");
+        OpenGuilds();
+    }
+
+    // The guild window's create page: a typed name and the first emblem make the player its president (23300).
+    static void CreateGuild()
+    {
+        OpenGuilds();
+        Tap(Guild + "btnSocietySearch");
+        Assert.Null(TouchScreen.Type(Guild + "societyCreatePanel/inputName", "Kraken Crew"));
+        Tap(Guild + "societyCreatePanel/1");
+        Tap(Guild + "societyCreatePanel/btnCreate");
+        GameRun.Until(() => GameRun.Screen().Contains(Manager + "societyName label=\"Kraken Crew\""));
+    }
+
+    // A battle plays to its prize panel, whose close goes back to where the fight began.
+    static void PlayBattle()
+    {
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/battlePanel"), 30);
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/PublicWarPrizePanel(Clone)/OnClose"), 150);
+        Tap("UI Root/anchor/PublicWarPrizePanel(Clone)/OnClose");
+        GameRun.Until(() => Application.loadedLevelName == HTSceneManager.SCENE_SHIP_INSIDE && GameManager.GetInstance().IsModelFinishedImpl(), 30);
+        GameRun.Run(3);
+    }
+
+    // Job 59: a typed search finds a guild (23302) whose page shows (23303); a guild created with a typed name and an
+    // emblem makes the player its president, whose page lists the members; a typed notice is posted (23308); quitting
+    // (23309) brings back the pages of a player without a guild.
     [Fact]
     public void Society()
     {
-        GameRun.Ship();
-        GameRun.Click("UI Root/anchor/BaseUIPanel/OnSociety");
-        GameRun.Until(() => GameRun.Screen().Contains("societyRankPanel/scroller/item_0/labSocietyName label=\"Black Flag\""));
-        GameRun.Click("UI Root/anchor/UISociety(Clone)/societyRankPanel/scroller/item_0/btnSocietyRequest");
-        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Society request\""));
-        GameRun.Click("UI Root/anchor/UISociety(Clone)/btnScoietyClose");
+        OpenGuilds();
+        Tap(Guild + "btnSocietyRank");
+        Assert.Null(TouchScreen.Type(Guild + "societySearchPanel/labInput", "Wolves"));
+        Tap(Guild + "societySearchPanel/btnSocietySearch");
+        GameRun.Until(() => GameRun.Screen().Contains("societySearchPanel/scroll/grid/2/labSocietyName label=\"Sea Wolves\""));
+        Tap(Guild + "societySearchPanel/scroll/grid/2/btnSocietyView");
+        GameRun.Until(() => GameRun.Screen().Contains("UISocietyInfoPanel(Clone)/societyName label=\"Sea Wolves\""));
+        Tap("UI Root/anchor/UISocietyInfoPanel(Clone)/btnClose");
+        GameRun.Run(1);
+        Tap(Guild + "btnScoietyClose");
+        GameRun.Run(1);
+        CreateGuild();
+        Assert.Contains(Manager + "memberPage/scroll/grid/1/labName label=\"[FFFFFF]Level18 Anne Bonny[-]\"", GameRun.Screen());
+        Tap(Manager + "btnNoticePage");
+        GameRun.Until(() => GameRun.Screen().Contains(Manager + "noticeContent label=\"Gather at the bay at dawn.\""));
+        Tap(Manager + "btnNoticeEdit");
+        Assert.Null(TouchScreen.Type("UI Root/anchor/SocietyEditNoticePanel(Clone)/contentUIInput", "Raid at noon"));
+        Tap("UI Root/anchor/SocietyEditNoticePanel(Clone)/OnSend");
+        GameRun.Until(() => GameRun.Screen().Contains(Manager + "noticeContent label=\"Raid at noon\""));
+        Tap(Manager + "btnQuit");
+        Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => !SocietyManager.GetInstance().IsJoinSociety() && GameRun.Screen().Contains(Guild + "tagSocietySearch/label label=\"society_create\""));
+        Tap(Guild + "btnScoietyClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
 
-    // Job 58: the budo cabin shows the tournament from 24002 (last champion, sign-ups); applying reaches the server
-    // (24000) and the reply's sign-up count shows; the tab panel's close button closes it.
+    // Job 60: the member page's territory page (23318) lists the guild's chapter, whose reward is fetched (23319); the
+    // next time it is in the occupation phase, whose cooldown is sped up for diamonds (23320).
+    [Fact]
+    public void Territory()
+    {
+        CreateGuild();
+        const string page = "UI Root/anchor/preTerritoryPage(Clone)/";
+        int coin = PlayerInfo.GetInstance().GetCoin(), money = PlayerInfo.GetInstance().GetMoney();
+        Tap(Manager + "btnTerritoryPage");
+        GameRun.Until(() => GameRun.Screen().Contains(page + "container/preTerritoryItem/storyNameLabel label=\"Green Islands\""));
+        Tap(page + "container/preTerritoryItem/rewardBtnObj");
+        GameRun.Until(() => GameRun.Screen().Contains(page + "container/preTerritoryItem/fetchedBtnObj"));
+        Assert.Equal(coin + 2000, PlayerInfo.GetInstance().GetCoin());
+        Tap(page + "closeBtnObj");
+        GameRun.Run(1);
+        Tap(Manager + "btnTerritorySee");
+        GameRun.Until(() => GameRun.Screen().Contains(page + "left/speedupBtnObj") && !GameRun.Screen().Contains(page + "left/occupyCDTimeValue label=\"\""));
+        Tap(page + "left/speedupBtnObj");
+        Tap("UI Root/anchor/ConfirmDlg(Clone)/confirmBtn");
+        GameRun.Until(() => !GameRun.Screen().Contains(page + "left/speedupBtnObj"));
+        Assert.Equal(money - 20, PlayerInfo.GetInstance().GetMoney());
+        Tap(page + "closeBtnObj");
+        GameRun.Run(1);
+        Tap(Guild + "btnScoietyClose");
+        GameRun.Run(1);
+    }
+
+    // Job 62: a president hands the guild to a member made vice president (23311, 23324); in the GVG panel (the member
+    // page's entry) the info tab shows the last champion (25010) and the guild signs up (25000); a bet on a live match
+    // (25005, 25002) and the guild's own matches (25003) show.
+    [Fact]
+    public void GuildWar()
+    {
+        CreateGuild();
+        const string gvg = "UI Root/anchor/SocietyGVGTabPanel(Clone)/";
+        Tap(Manager + "memberPage/scroll/grid/1");
+        Tap(Manager + "memberPage/PopupDialog/btnUpOrDown");
+        GameRun.Until(() => SocietyManager.GetInstance().GetSocietyInfo().GetSocietyViceOwners().Count == 1);
+        Tap(Manager + "memberPage/scroll/grid/1");
+        Tap(Manager + "memberPage/PopupDialog/btnTransfer");
+        Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => SocietyManager.GetInstance().GetMySocietyDuty() == 1);
+        Tap(Manager + "btnGVGEnter");
+        GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGInfoPanel(Clone)/nameLabel label=\"Black Flag\""));
+        Tap(gvg + "GVGInfoPanel(Clone)/applyBtnObj");
+        Tap("UI Root/anchor/ConfirmDlg(Clone)/confirmBtn");
+        GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGInfoPanel(Clone)/applyNum label=\"7\""));
+        Tap(gvg + "tab_1");
+        GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGLivePanel(Clone)/scroller/item_0/leftView/betBtnObj"));
+        Tap(gvg + "GVGLivePanel(Clone)/scroller/item_0/leftView/betBtnObj");
+        GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGLivePanel(Clone)/scroller/item_0/leftView/hasBetBtnObj"));
+        Tap(gvg + "tab_2");
+        GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGMySocietyPanel(Clone)/scroller/item_0/left/societyNameLabel label=\"Union chat Kraken Crew\""));
+        Tap(gvg + "closeObj");
+        GameRun.Run(1);
+        Tap(Guild + "btnScoietyClose");
+        GameRun.Run(1);
+    }
+
+    // Job 61: a member of a guild opens the first chapter's occupation node (21503, its lord) and its room (21509), and
+    // fights for it (21505): the battle plays to its end.
+    [Fact]
+    public void Occupation()
+    {
+        CreateGuild();
+        Tap(Guild + "btnScoietyClose");
+        GameRun.Run(1);
+        Tap("UI Root/anchor/BaseUIPanel/OnStory");
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/MapController(Clone)/nodeHolder/ChapterNode(Clone)/OnButtonDown"));
+        Tap("UI Root/anchor/MapController(Clone)/nodeHolder/ChapterNode(Clone)/OnButtonDown");
+        GameRun.Until(() => GameRun.Screen().Contains("MapStoryController(Clone)/occupyNode/introLabel label=\"Black Flag\""));
+        Tap("UI Root/anchor/MapStoryController(Clone)/occupyNode/nodeObj");
+        const string room = "UI Root/anchor/OccupyTabPanel(Clone)/SocietyOccupyPanel(Clone)/";
+        GameRun.Until(() => GameRun.Screen().Contains(room + "occupyName label=\"Kraken Crew\"") && GameRun.Screen().Contains(room + "right/btnObj"));
+        Tap(room + "right/btnObj");
+        PlayBattle();
+        GameRun.ClosePanels();
+    }
+
+    // Job 58: a bet on a live match (24012, 24013); the exchange refuses an item dearer than the points and grants the
+    // one bought (24015); my games (24008) and a game's replay (24009), which plays to its end.
     [Fact]
     public void Budo()
     {
         GameRun.Ship();
-        GameRun.Click("UI Root/anchor/BaseUIPanel/OnNavigation");
-        GameRun.Click("UI Root/anchor/NavigationPanel(Clone)/OnBudo");
+        const string budo = "UI Root/anchor/BudoTabPanel(Clone)/";
+        Tap("UI Root/anchor/BaseUIPanel/OnNavigation");
+        Tap("UI Root/anchor/NavigationPanel(Clone)/OnBudo");
         GameRun.Until(() => GameRun.Screen().Contains("BudoIntroPanel(Clone)/nameLabel label=\"Grace O'Malley\""));
-        GameRun.Click("UI Root/anchor/BudoTabPanel(Clone)/BudoIntroPanel(Clone)/OnApply");
-        GameRun.Click("UI Root/anchor/ConfirmDlg(Clone)/confirmBtn");
-        GameRun.Until(() => GameRun.Screen().Contains("BudoIntroPanel(Clone)/applyNum label=\"25\""));
-        GameRun.Click("UI Root/anchor/BudoTabPanel(Clone)/closeObj");
-        GameRun.Run(1);
-        Assert.Equal(1, UIManager.GetInstance().GetUICount());
+        Tap(budo + "tab_1");
+        GameRun.Until(() => GameRun.Screen().Contains(budo + "BudoLivePanel(Clone)/scroller/item_0/leftView/betBtnObj"));
+        Tap(budo + "BudoLivePanel(Clone)/scroller/item_0/leftView/betBtnObj");
+        GameRun.Until(() => GameRun.Screen().Contains(budo + "BudoLivePanel(Clone)/scroller/item_0/leftView/hasBetBtnObj"));
+        Tap(budo + "tab_3");
+        GameRun.Until(() => GameRun.Screen().Contains(budo + "BudoExchangePanel(Clone)/scoreLabel label=\"300\""));
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        Tap(budo + "BudoExchangePanel(Clone)/uiExchangeGrid/preBudoExchangeItem(Clone)#1/OnExchange");
+        Assert.Contains("WeakTipPanel(Clone)/labelTrans label=\"Budo exchange no enough pirate coin\"", GameRun.Screen());
+        Tap(budo + "BudoExchangePanel(Clone)/uiExchangeGrid/preBudoExchangeItem(Clone)#0/OnExchange");
+        GameRun.Until(() => GameRun.Screen().Contains(budo + "BudoExchangePanel(Clone)/scoreLabel label=\"250\""));
+        Assert.Equal(coin + 1000, PlayerInfo.GetInstance().GetCoin());
+        Tap(budo + "tab_2");
+        GameRun.Until(() => GameRun.Screen().Contains(budo + "BudoMyGamePanel(Clone)/scroller/item_0/lbCup label=\"Cup 2\""));
+        Tap(budo + "BudoMyGamePanel(Clone)/scroller/item_0/OnRequeset");
+        PlayBattle();
+        GameRun.ClosePanels();
     }
 
-    // Job 63: the Halloween event panel opens from the HUD with the pumpkin count; buying a pumpkin reaches the server
-    // (29201) and the reply's pumpkin shows in the count; the panel's close button closes it.
+    // Job 63: the three collected tokens buy the knife (29202), which carves a bought pumpkin (29201, 29203); the
+    // lantern makes the tree (29205), whose reward is claimed (29204); an event fight (29100) plays to its end.
     [Fact]
     public void Halloween()
     {
         GameRun.Ship();
-        GameRun.Click("UI Root/anchor/BaseUIPanel/OnHalloween");
-        GameRun.Until(() => GameRun.Screen().Contains("HalloweenPumpkinPanel(Clone)/knapsackNumTrans label=\"Pumpkins: 0\""));
-        GameRun.Click("UI Root/anchor/HalloweenPumpkinPanel(Clone)/OnBuyPumpkin");
+        const string pumpkins = "UI Root/anchor/HalloweenPumpkinPanel(Clone)/";
+        Tap("UI Root/anchor/BaseUIPanel/OnHalloween");
+        GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "knapsackNumTrans label=\"Pumpkins: 0\""));
+        Tap(pumpkins + "OnBuyPumpkin");
+        Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "knapsackNumTrans label=\"Pumpkins: 1\""));
+        Tap(pumpkins + "OnGetKedao");
+        GameRun.Until(() => GameRun.Screen().Contains("HalloweenCollectPanel(Clone)/grid/preItem(Clone)/numTrans label=\"1/1\""));
+        Tap("UI Root/anchor/HalloweenCollectPanel(Clone)/OnChange");
+        GameRun.Until(() => KnapsackManager.GetInstance().HasItem(KnapsackType.HalloweenKnife));
+        Tap("UI Root/anchor/HalloweenCollectPanel(Clone)/OnSure");
+        GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "OnMakePumpkin"));
+        Tap(pumpkins + "OnMakePumpkin");
+        GameRun.Until(() => KnapsackManager.GetInstance().HasItem(KnapsackType.HalloweenPumpkinLantern1) && GameRun.Screen().Contains(pumpkins + "treeBtnObj"));
+        int money = PlayerInfo.GetInstance().GetMoney();
+        Tap(pumpkins + "OnMakeTree");
+        GameRun.Until(() => KnapsackManager.GetInstance().HasItem(KnapsackType.ChristmasTree));
+        Tap(pumpkins + "OnGetReward");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money + 50);
+        int fights = PlayerInfo.GetInstance().GetHalloweenAvailableCount();
+        Tap(pumpkins + "OnGetPumpkin");
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/HalloweenStoryController(Clone)/OnFight"));
+        Tap("UI Root/anchor/HalloweenStoryController(Clone)/OnFight");
+        PlayBattle();
+        Assert.Equal(fights - 1, PlayerInfo.GetInstance().GetHalloweenAvailableCount());
+        Tap("UI Root/anchor/HalloweenStoryController(Clone)/OnClose");
         GameRun.Run(1);
-        GameRun.Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
-        GameRun.Until(() => GameRun.Screen().Contains("HalloweenPumpkinPanel(Clone)/knapsackNumTrans label=\"Pumpkins: 1\""));
-        GameRun.Run(2);
-        GameRun.Click("UI Root/anchor/HalloweenPumpkinPanel(Clone)/OnClose");
-        GameRun.Run(1);
-        Assert.Equal(1, UIManager.GetInstance().GetUICount());
+        GameRun.ClosePanels();
     }
 }
