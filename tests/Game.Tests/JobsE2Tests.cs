@@ -94,6 +94,16 @@ public class JobsE2Tests
         GameRun.Until(() => GameRun.Screen().Contains(Manager + "societyName label=\"Kraken Crew\""));
     }
 
+    // The live tab (the second) of a tournament: a bet on the attacker of the first match (open for bets) is placed.
+    static void BetOnLiveMatch(string tabs, string live)
+    {
+        string side = tabs + live + "/scroller/item_0/leftView/";
+        Tap(tabs + "tab_1");
+        GameRun.Until(() => GameRun.Screen().Contains(side + "betBtnObj"));
+        Tap(side + "betBtnObj");
+        GameRun.Until(() => GameRun.Screen().Contains(side + "hasBetBtnObj"));
+    }
+
     // A battle plays to its prize panel, whose close goes back to where the fight began.
     static void PlayBattle()
     {
@@ -118,9 +128,7 @@ public class JobsE2Tests
         Tap(Guild + "societySearchPanel/scroll/grid/2/btnSocietyView");
         GameRun.Until(() => GameRun.Screen().Contains("UISocietyInfoPanel(Clone)/societyName label=\"Sea Wolves\""));
         Tap("UI Root/anchor/UISocietyInfoPanel(Clone)/btnClose");
-        GameRun.Run(1);
         Tap(Guild + "btnScoietyClose");
-        GameRun.Run(1);
         CreateGuild();
         Assert.Contains(Manager + "memberPage/scroll/grid/1/labName label=\"[FFFFFF]Level18 Anne Bonny[-]\"", GameRun.Screen());
         Tap(Manager + "btnNoticePage");
@@ -133,8 +141,7 @@ public class JobsE2Tests
         Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => !SocietyManager.GetInstance().IsJoinSociety() && GameRun.Screen().Contains(Guild + "tagSocietySearch/label label=\"society_create\""));
         Tap(Guild + "btnScoietyClose");
-        GameRun.Run(1);
-        Assert.Equal(1, UIManager.GetInstance().GetUICount());
+        GameRun.Until(() => UIManager.GetInstance().GetUICount() == 1);
     }
 
     // Job 60: the member page's territory page (23318) lists the guild's chapter, whose reward is fetched (23319); the
@@ -151,7 +158,6 @@ public class JobsE2Tests
         GameRun.Until(() => GameRun.Screen().Contains(page + "container/preTerritoryItem/fetchedBtnObj"));
         Assert.Equal(coin + 2000, PlayerInfo.GetInstance().GetCoin());
         Tap(page + "closeBtnObj");
-        GameRun.Run(1);
         Tap(Manager + "btnTerritorySee");
         GameRun.Until(() => GameRun.Screen().Contains(page + "left/speedupBtnObj") && !GameRun.Screen().Contains(page + "left/occupyCDTimeValue label=\"\""));
         Tap(page + "left/speedupBtnObj");
@@ -159,9 +165,7 @@ public class JobsE2Tests
         GameRun.Until(() => !GameRun.Screen().Contains(page + "left/speedupBtnObj"));
         Assert.Equal(money - 20, PlayerInfo.GetInstance().GetMoney());
         Tap(page + "closeBtnObj");
-        GameRun.Run(1);
         Tap(Guild + "btnScoietyClose");
-        GameRun.Run(1);
     }
 
     // Job 62: a president hands the guild to a member made vice president (23311, 23324); in the GVG panel (the member
@@ -184,16 +188,11 @@ public class JobsE2Tests
         Tap(gvg + "GVGInfoPanel(Clone)/applyBtnObj");
         Tap("UI Root/anchor/ConfirmDlg(Clone)/confirmBtn");
         GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGInfoPanel(Clone)/applyNum label=\"7\""));
-        Tap(gvg + "tab_1");
-        GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGLivePanel(Clone)/scroller/item_0/leftView/betBtnObj"));
-        Tap(gvg + "GVGLivePanel(Clone)/scroller/item_0/leftView/betBtnObj");
-        GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGLivePanel(Clone)/scroller/item_0/leftView/hasBetBtnObj"));
+        BetOnLiveMatch(gvg, "GVGLivePanel(Clone)");
         Tap(gvg + "tab_2");
         GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGMySocietyPanel(Clone)/scroller/item_0/left/societyNameLabel label=\"Union chat Kraken Crew\""));
         Tap(gvg + "closeObj");
-        GameRun.Run(1);
         Tap(Guild + "btnScoietyClose");
-        GameRun.Run(1);
     }
 
     // Job 61: a member of a guild opens the first chapter's occupation node (21503, its lord) and its room (21509), and
@@ -203,7 +202,6 @@ public class JobsE2Tests
     {
         CreateGuild();
         Tap(Guild + "btnScoietyClose");
-        GameRun.Run(1);
         Tap("UI Root/anchor/BaseUIPanel/OnStory");
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/MapController(Clone)/nodeHolder/ChapterNode(Clone)/OnButtonDown"));
         Tap("UI Root/anchor/MapController(Clone)/nodeHolder/ChapterNode(Clone)/OnButtonDown");
@@ -226,10 +224,7 @@ public class JobsE2Tests
         Tap("UI Root/anchor/BaseUIPanel/OnNavigation");
         Tap("UI Root/anchor/NavigationPanel(Clone)/OnBudo");
         GameRun.Until(() => GameRun.Screen().Contains("BudoIntroPanel(Clone)/nameLabel label=\"Grace O'Malley\""));
-        Tap(budo + "tab_1");
-        GameRun.Until(() => GameRun.Screen().Contains(budo + "BudoLivePanel(Clone)/scroller/item_0/leftView/betBtnObj"));
-        Tap(budo + "BudoLivePanel(Clone)/scroller/item_0/leftView/betBtnObj");
-        GameRun.Until(() => GameRun.Screen().Contains(budo + "BudoLivePanel(Clone)/scroller/item_0/leftView/hasBetBtnObj"));
+        BetOnLiveMatch(budo, "BudoLivePanel(Clone)");
         Tap(budo + "tab_3");
         GameRun.Until(() => GameRun.Screen().Contains(budo + "BudoExchangePanel(Clone)/scoreLabel label=\"300\""));
         int coin = PlayerInfo.GetInstance().GetCoin();
@@ -277,7 +272,6 @@ public class JobsE2Tests
         PlayBattle();
         Assert.Equal(fights - 1, PlayerInfo.GetInstance().GetHalloweenAvailableCount());
         Tap("UI Root/anchor/HalloweenStoryController(Clone)/OnClose");
-        GameRun.Run(1);
         GameRun.ClosePanels();
     }
 }
