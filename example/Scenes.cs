@@ -20,6 +20,7 @@ public static class Scenes
         TabPanels();
         CrewTabPanels();
         RewardTabPanels();
+        SocialPanels();
         Engine.RegisterLevel("Fish", Fish);
         Engine.RegisterLevel(HTSceneManager.SCENE_FRIEND_PEEP, FriendPeep);
         Engine.RegisterPrefab(NavigatorManager.UI_MAZE_PATH, p => { p.AddComponent<UIRootComponent>(); p.AddComponent<UIMazePanel>(); });
@@ -171,6 +172,13 @@ public static class Scenes
         Cabins(CabinFactory.GetInstance());
         GameObject hud = Make("FriendPeepUIPanel", typeof(FriendPeepUIPanelController), typeof(FriendPlayerInfoController));
         hud.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
+    }
+
+    // The profile's and the friends' panels that hold their component as their prefabs do.
+    static void SocialPanels()
+    {
+        Engine.RegisterPrefab("GUI/User/BattleInfoCollectPanel", p => p.AddComponent<BattleInfoCollectPanel>());
+        Engine.RegisterPrefab("GUI/User/PropertyExplainPanel", p => p.AddComponent<PropertyExplainPanel>());
     }
 
     // The fishing level: the game's FishManager and its in-game panel under the UI root.

@@ -17,6 +17,13 @@ public class JobsDTests
     {
         Open("OnUserInfo");
         Shows(User + "nameTrans label=\"" + PlayerInfo.GetInstance().GetUserName());
+        // Its sub-panels: where the stats come from, and what they mean.
+        GameRun.Click(User + "OnPropInfoPanel");
+        Shows("BattleInfoCollectPanel(Clone)/container/preItem(Clone)/nameLabel label=\"Battle info base intro\"");
+        Close("UI Root/anchor/BattleInfoCollectPanel(Clone)/OnBtnDown");
+        GameRun.Click(User + "OnPropExplain");
+        Shows("PropertyExplainPanel(Clone)/title label=\"Attributes\"");
+        Close("UI Root/anchor/PropertyExplainPanel(Clone)/OnBtnDown");
         Close(User + "OnClose");
     }
 
