@@ -1,17 +1,23 @@
 /// <summary>
 /// The requirement rules of a player icon: those of RequireConfigHelper, and an icon that needs a
-/// sailor can only be used by a player who has that sailor.
+/// sailor can only be used, or bought, by a player who has that sailor.
 /// </summary>
 public class IconConfigHelper : RequireConfigHelper
 {
     public override bool IsPermitUse(RequireConfig config)
     {
+        return HasNeededSailor(config) && base.IsPermitUse(config);
+    }
+
+    public override bool IsPermitBuy(RequireConfig config)
+    {
+        return HasNeededSailor(config) && base.IsPermitBuy(config);
+    }
+
+    private bool HasNeededSailor(RequireConfig config)
+    {
         IconConfig iconConfig = config as IconConfig;
-        if (iconConfig != null && iconConfig.needSailor_ && !CheckNeedSailor(iconConfig))
-        {
-            return false;
-        }
-        return base.IsPermitUse(config);
+        return iconConfig == null || CheckNeedSailor(iconConfig);
     }
 
     /// <summary>
