@@ -91,6 +91,9 @@ public class JobsDTests
     {
         Open("OnVipGift");
         Shows("VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/levelLabel label=\"2\"");
+        // Level 1 is reached: its gift (20007) shows the coins it gives.
+        GameRun.Click("UI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)#0/OnReward");
+        Shows("CurrencyTipPanel(Clone)/labelSprite label=\"+ 2000\"");
         Close("UI Root/anchor/VIPRewardPanel(Clone)/OnClose");
     }
 
