@@ -179,6 +179,14 @@ public static class Scenes
     {
         Engine.RegisterPrefab("GUI/User/BattleInfoCollectPanel", p => p.AddComponent<BattleInfoCollectPanel>());
         Engine.RegisterPrefab("GUI/User/PropertyExplainPanel", p => p.AddComponent<PropertyExplainPanel>());
+        // A recommended player's row belongs to the panel it lies in.
+        Engine.RegisterPrefab("GUI/Friend/FriendRecommendPanel", p =>
+        {
+            FriendRecommendPanel panel = p.AddComponent<FriendRecommendPanel>();
+            FriendRecommendItem row = panel.memberObj.GetComponent<FriendRecommendItem>();
+            UnityEngine.Object.DestroyImmediate(row.paretContr.gameObject);
+            row.paretContr = panel;
+        });
     }
 
     // The fishing level: the game's FishManager and its in-game panel under the UI root.

@@ -151,13 +151,23 @@ public class JobsDTests
         Close(Social + "closeObj");
     }
 
-    [Fact] // 39: the list is built again on each visit of its tab and after a delete
-    public void FriendListIsRebuiltAndLosesADeletedFriend()
+    [Fact] // 39: players are recommended (22010); energy goes once a day (22909); the list is built again on each visit of its tab and after a delete
+    public void FriendsAreRecommendedGivenEnergyOnceAndDeleted()
     {
         Open("OnFriend");
         foreach (string tab in new[] { "tab_1", "tab_0", "tab_1" }) { GameRun.Click(Social + tab); GameRun.Run(1); }
         string friends = Social + "FriendPanel(Clone)/";
         Shows(friends + "scroller/item_1/nameTrans label=\"Henry Every\"");
+        GameRun.Click(friends + "OnRecommend");
+        Shows("FriendRecommendPanel(Clone)/contentsTable/memberObj(Clone)/nameTrans label=\"Anne Bonny\"");
+        Close("UI Root/anchor/FriendRecommendPanel(Clone)/OnConfirm");
+        GameRun.Until(() => !GameRun.Screen().Contains("FriendRecommendPanel(Clone)"));
+        foreach (string[] send in new[] { new[] { "btnSendPP", "Friend send pp success" }, new[] { "btnSendedPP", "Cur day had send friend pp" } })
+        {
+            GameRun.Click(friends + "scroller/item_0/OnHelpClick");
+            GameRun.Click(friends + "helpDialogObj/" + send[0]);
+            Shows("WeakTipPanel(Clone)/labelTrans label=\"" + send[1] + "\"");
+        }
         GameRun.Click(friends + "scroller/item_1/OnCommunionClick");
         GameRun.Click(friends + "communionDialogObj/btnDeleteFriend");
         GameRun.Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
