@@ -187,6 +187,24 @@ public static class Scenes
             UnityEngine.Object.DestroyImmediate(row.paretContr.gameObject);
             row.paretContr = panel;
         });
+        // A friend's two popups: the help one (energy, the drift box), whose owner refreshes the friendship points, and the
+        // friend-actions one (visit, message, duel, shop, delete), whose owner drops a deleted friend.
+        Engine.RegisterPrefab("GUI/Friend/FriendPanel", p =>
+        {
+            FriendController friends = p.AddComponent<FriendController>();
+            FriendItemPopupDlg help = friends.helpDialogObj.GetComponent<FriendItemPopupDlg>(), actions = friends.communionDialogObj.GetComponent<FriendItemPopupDlg>();
+            foreach (GameObject button in new[] { help.btnVisit, help.btnSendMsg, help.btnBattle, help.btnFriendShop, help.btnDeleteFriend, actions.btnDriftBox, actions.btnSendPP, actions.btnSendedPP })
+                UnityEngine.Object.DestroyImmediate(button);
+        });
+        // A visited friend's social panel: the prefabs of its tabs, his tributes (to help) and his store.
+        Engine.RegisterPrefab("GUI/Friend/FriendSocialTabpanel", p =>
+        {
+            FriendSocialTabsComponent tabs = p.AddComponent<FriendSocialTabsComponent>();
+            UnityEngine.Object.DestroyImmediate(tabs.preSocialItem);
+            UnityEngine.Object.DestroyImmediate(tabs.preStoreItem);
+            tabs.preSocialItem = Page("GUI/Friend/FriendTributePanel", typeof(FriendTributeController));
+            tabs.preStoreItem = Page("GUI/Store/StorePanel", typeof(StoreController));
+        });
     }
 
     // The fishing level: the game's FishManager and its in-game panel under the UI root.

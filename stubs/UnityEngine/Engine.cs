@@ -123,6 +123,11 @@ namespace UnityEngine.StandIn
                 if (kinds.Length != 1) return null;
                 type = kinds[0];
             }
+            // The object holds one kind of a family of the project's classes (such as a panel's root script): asked for
+            // another kind of that family, it has none.
+            foreach (Component held in g.components)
+                for (Type t = type.BaseType; t != null && t.Assembly != typeof(Placeholders).Assembly; t = t.BaseType)
+                    if (t.IsInstanceOfType(held)) return null;
             return g.AddComponent(type);
         }
         static GameObject Child(GameObject g, string name, int depth = -1)

@@ -120,6 +120,31 @@ public class JobsDTests
         Close(Social + "closeObj");
     }
 
+    [Fact] // 41: my tributes are fetched (22908) or friends are asked to help (22913); a friend's drift box is helped (22907)
+    public void TributesAreFetchedAndHelped()
+    {
+        Open("OnFriend");
+        GameRun.Click(Social + "tab_2");
+        string tributes = Social + "MyTributePanel(Clone)/container2/MyTributeItem(Clone)";
+        Shows(tributes + "/rewardObjNameLabel label=\"Step stone [34e23c]x1[-]\"");
+        GameRun.Click(tributes + "#0/OnClick");
+        GameRun.Until(() => GameRun.Screen().Split(tributes + "/hadReceivedObj").Length == 3);
+        GameRun.Click(tributes + "#1/OnRequestHelp");
+        Shows("NeedHelpSelectPanel(Clone)/leftTable/preObj(Clone)/nameTrans label=\"Grace O'Malley\"");
+        GameRun.Click("UI Root/anchor/NeedHelpSelectPanel(Clone)/leftTable/preObj(Clone)#0/OnButtonDown");
+        GameRun.Click("UI Root/anchor/NeedHelpSelectPanel(Clone)/OnConfrim");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Invite friends success\"");
+        GameRun.Click(Social + "tab_1");
+        Shows(Social + "FriendPanel(Clone)/scroller/item_1/nameTrans");
+        GameRun.Click(Social + "FriendPanel(Clone)/scroller/item_1/OnHelpClick");
+        GameRun.Click(Social + "FriendPanel(Clone)/helpDialogObj/btnDriftBox");
+        Shows("FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Reinforce stone [34e23c]x2[-]\"");
+        GameRun.Click("UI Root/anchor/FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)#1/OnClick");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend social help ta tip\"");
+        Close("UI Root/anchor/FriendDriftBox(Clone)/OnClose");
+        Close(Social + "closeObj");
+    }
+
     [Fact] // 42
     public void ReceiveFriendEnergy()
     {
