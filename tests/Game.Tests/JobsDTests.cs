@@ -155,9 +155,12 @@ public class JobsDTests
         GameRun.Click(row + "OnReceiveOnePP");
         GameRun.Until(() => !GameRun.Screen().Contains(row + "nameTrans label=\"Grace O'Malley\""));
         Shows(row + "nameTrans label=\"Henry Every\"");
-        // Receive all (22912): no energy is left to receive.
+        Shows("BaseUIPanel/powerText label=\"85/100\"");
+        // Receive all (22912): the rest comes, and no energy is left to receive.
         GameRun.Click(Social + "ReceivePPPanel(Clone)/OnReceiveAllPP");
         Shows(Social + "ReceivePPPanel(Clone)/noDataObj");
+        Shows("BaseUIPanel/powerText label=\"90/100\"");
+        Assert.DoesNotContain(row + "nameTrans", GameRun.Screen());
         Close(Social + "closeObj");
     }
 
