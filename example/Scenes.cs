@@ -407,6 +407,7 @@ public static class Scenes
         // The help page, also opened alone from the HUD: its close button hides it.
         Engine.RegisterPrefab("GUI/Help/HelpPanel", p =>
         {
+            p.AddComponent<UIPanel>();
             p.AddComponent<HelpController>();
             GameObject close = p.transform.Find("closeBtn").gameObject;
             close.AddComponent<BoxCollider>();

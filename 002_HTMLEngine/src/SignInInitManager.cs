@@ -34,6 +34,7 @@ public class SignInInitManager : MonoBehaviour
 	/// </summary>
 	public void LoadBasicData(JsonValue json)
 	{
+		if(!json.Get("d").IsNull()) SocketManager.GetInstance().SetDay(json.Get("d").GetInt());
 		PlayerInfo.GetInstance().LoadBasic(json);
 		PlayerInfo.GetInstance().LoadedPostInit();
 		JsonValue profile = json.Get("gameProfile");

@@ -71,6 +71,23 @@ public class JobsGTests
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 5000);
         Assert.Contains(gift + "button03LabelTrans label=\"Got reward\"", GameRun.Screen());
         Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
+        // The main task: "go" leads to the slot, a spin finishes it, and its claim (28000) brings the next task.
+        Open("OnMainTask", "MainTaskPanel(Clone)");
+        string task = Anchor + "MainTaskPanel(Clone)/";
+        if (GameRun.Screen().Contains("Set sail[0/1]"))
+        {
+            GameRun.Click(task + "skipObj/OnSkip");
+            GameRun.Until(() => GameRun.Screen().Contains(Anchor + "SlotPanel(Clone)/OnSpin\n"));
+            GameRun.Click(Anchor + "SlotPanel(Clone)/OnSpin");
+            GameRun.Until(() => MainTaskManager.GetInstance().GetMainTaskState() == MainTaskState.Finish);
+            Ship();
+            Open("OnMainTask", "MainTaskPanel(Clone)");
+        }
+        coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(task + "hasFinishObj/OnHunt");
+        GameRun.Until(() => GameRun.Screen().Contains("Crew up[0/3]"));
+        Assert.Equal(coin + 500, PlayerInfo.GetInstance().GetCoin());
+        Close(task + "OnClose");
     }
 
     [Fact]
@@ -225,6 +242,11 @@ public class JobsGTests
         Open("OnOption", "VelneviaOptionPanel(Clone)");
         string option = Anchor + "VelneviaOptionPanel(Clone)/";
         Assert.Contains(option + "timeLabel label=\"Game time: ", GameRun.Screen());
+        // The like item asks the server once (22801) before its link opens.
+        GameRun.Click(option + "OnItemD");
+        GameRun.Until(() => PlayerInfo.GetInstance().IsAppLike());
+        GameRun.ClosePanels();
+        Open("OnOption", "VelneviaOptionPanel(Clone)");
         GameRun.Click(option + "OnItemC");
         GameRun.Until(() => UniWebView.LoadedUrls.Contains("https://example.com/support"));
         GameRun.ClosePanels();
