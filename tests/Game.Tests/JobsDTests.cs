@@ -41,11 +41,14 @@ public class JobsDTests
         Close(User + "OnClose");
     }
 
-    [Fact] // 34: portrait 5 is bought (21703), then used (21704)
+    [Fact] // 34: portrait 4 needs a sailor the player lacks (its detail opens); portrait 5 is bought (21703), then used (21704)
     public void IconSelectUsesTheChosenPortrait()
     {
         Open("OnUserInfo");
         GameRun.Click(User + "OnIconSelect");
+        GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/4 4/OnSelectIcon");
+        Shows("preDetailPanel_(Clone)/requireLabels1__0 label=\"Needs the sailor Calico Tom\"");
+        Close("UI Root/anchor/preDetailPanel_(Clone)/OnClick");
         GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/5 5/OnSelectIcon");
         GameRun.Run(1);
         GameRun.Click("UI Root/anchor/preBuyPanel_(Clone)/OnBuy");
@@ -144,7 +147,7 @@ public class JobsDTests
         GameRun.Click(Social + "FriendPanel(Clone)/helpDialogObj/btnDriftBox");
         Shows("FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Reinforce stone [34e23c]x2[-]\"");
         GameRun.Click("UI Root/anchor/FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)#1/OnClick");
-        Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend social help ta tip\"");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Reinforce stone helped you\"");
         Close("UI Root/anchor/FriendDriftBox(Clone)/OnClose");
         Close(Social + "closeObj");
     }
