@@ -171,8 +171,8 @@ public class JobsDTests
         Close(Social + "closeObj");
     }
 
-    [Fact] // 43
-    public void FriendshipStoreSellsForFriendshipPoints()
+    [Fact] // 43: the friendship store, and a friend's own store (22500 for him, 22501)
+    public void FriendshipStoreAndAFriendsStoreSell()
     {
         Open("OnFriend");
         GameRun.Click(Social + "tab_1");
@@ -182,6 +182,15 @@ public class JobsDTests
         int points = PlayerInfo.GetInstance().GetFriendshipPoint();
         GameRun.Click(store + "uiStoreTable/preObj(Clone)/OnBuy");
         GameRun.Until(() => PlayerInfo.GetInstance().GetFriendshipPoint() == points - 10);
+        Close(store + "OnClose");
+        GameRun.Click(Social + "FriendPanel(Clone)/scroller/item_1/OnCommunionClick");
+        GameRun.Click(Social + "FriendPanel(Clone)/communionDialogObj/btnFriendShop");
+        store = "UI Root/anchor/FriendStore(Clone)/";
+        Shows(store + "titleTrans label=\"Henry Every's store\"");
+        Shows(store + "uiStoreTable/preObj(Clone)/priceTrans label=\"960\"");
+        int coins = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(store + "uiStoreTable/preObj(Clone)#0/OnBuy");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coins - 960);
         Close(store + "OnClose");
         Close(Social + "closeObj");
     }
