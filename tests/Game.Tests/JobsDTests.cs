@@ -221,7 +221,7 @@ public class JobsDTests
     }
 
     [Fact] // 44
-    public void VisitAFriendsShipAndReturn()
+    public void VisitAFriendsShipTakeHelpLikeAndReturn()
     {
         Open("OnFriend");
         GameRun.Click(Social + "tab_1");
@@ -232,6 +232,15 @@ public class JobsDTests
         Shows("FriendPeepUIPanel/playerNameLabel label=\"Henry Every\"");
         Assert.Equal(HTSceneManager.SCENE_FRIEND_PEEP, HTSceneManager.GetInstance().GetCurrentScene().GetName());
         GameRun.Run(2);
+        // Taps on his cabins: coins taken from his cheese shop (22905), his upgrade sped up (22904); then a like (22903).
+        int coins = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click("_ShipInside(Clone)/preCabinGroup(Clone)/Cheese_1(Clone)/cabinFrame");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coins + 300);
+        GameRun.Click("_ShipInside(Clone)/preCabinGroup(Clone)/Building(Clone)/cabinFrame");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Help success\"");
+        Close("UI Root/anchor/FriendPeepUIPanel/OnLike");
+        Shows("FriendPeepUIPanel/likeCountLabel label=\"8\"");
+        GameRun.Run(1);
         GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnReturn");
         Shows(friends + "scroller/item_0/nameTrans");
         Close(Social + "closeObj");
