@@ -246,6 +246,21 @@ public class JobsDTests
         Close(Social + "closeObj");
     }
 
+    [Fact] // 45: a duel with a friend (22009) plays its battle to the result and comes back to the friends list
+    public void FriendDuelPlaysToItsResult()
+    {
+        Open("OnFriend");
+        GameRun.Click(Social + "tab_1");
+        Shows(Social + "FriendPanel(Clone)/scroller/item_0/nameTrans");
+        GameRun.Click(Social + "FriendPanel(Clone)/scroller/item_0/OnCommunionClick");
+        GameRun.Click(Social + "FriendPanel(Clone)/communionDialogObj/btnBattle");
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/PublicWarPrizePanel(Clone)/winObj"), 150);
+        GameRun.Click("UI Root/anchor/PublicWarPrizePanel(Clone)/OnClose");
+        GameRun.Until(() => GameRun.Screen().Contains(Social + "FriendPanel(Clone)/scroller/item_0/nameTrans"), 60);
+        Assert.Equal(HTSceneManager.SCENE_SHIP_INSIDE, HTSceneManager.GetInstance().GetCurrentScene().GetName());
+        Close(Social + "closeObj");
+    }
+
     [Fact] // 46
     public void ChatSendsAWorldMessage()
     {
