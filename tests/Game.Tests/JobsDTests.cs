@@ -279,8 +279,10 @@ public class JobsDTests
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnInvite");
         Shows("WeakTipPanel(Clone)/labelTrans label=\"Social invite friends success");
         lock (FB.Calls) Assert.Contains(FB.Calls, c => c.StartsWith("AppRequest"));
-        // The friend picked in the dialog earns the invite task (22601): its wait layer shows until the answer.
+        // The friend picked in the dialog earns the invite task (22601): its wait layer shows until the answer, which brings
+        // the energy it gives.
         Assert.Contains("LoadingMaskLayer(Clone)", GameRun.Screen());
         GameRun.Until(() => !GameRun.Screen().Contains("LoadingMaskLayer(Clone)"));
+        Shows("BaseUIPanel/powerText label=\"95/100\"");
     }
 }
