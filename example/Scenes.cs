@@ -13,6 +13,8 @@ public static class Scenes
         Engine.AssetsDirectory = assets;
         Engine.RegisterLevel(HTSceneManager.SCENE_STARTUP, Startup);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOAD_SCENE, Login);
+        Engine.RegisterPrefab("Gui/GameCreate/GameCreatePanel", p => p.AddComponent<GameCreateUI>());
+        Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_DECK, ShipDeck);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOADING, Loading);
         Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_INSIDE, ShipInside);
         BattleLevels();
@@ -66,15 +68,25 @@ public static class Scenes
             typeof(SocietySkillManager), typeof(SuitManager), typeof(BudoManager), typeof(ScreenshotManager), typeof(SocietyManager),
             typeof(SignInInitManager), typeof(ShipFactoryImpl));
         Make("StartUpManager", typeof(StartUpManager));
-        Login();
+        // The first scene goes on to the login level as the logout does.
+        HTScene login = new LoadScene();
+        login.Init();
+        HTSceneManager.GetInstance().LoadScene(login);
     }
 
-    // The login screen: LoginManager and EnterGamePanelUI on one object under the scene's UI root.
+    // The login screen: LoginManager and EnterGamePanelUI on one object under the scene's UI root, the base of its UI stack.
     static void Login()
     {
-        GameObject root = UIRoot();
-        GameObject panel = Make("EnterGamePanel", typeof(LoginManager), typeof(EnterGamePanelUI));
+        UIRoot();
+        GameObject panel = Make("EnterGamePanel", typeof(UIComponent), typeof(LoginManager), typeof(EnterGamePanelUI));
         panel.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
+    }
+
+    // The intro on the ship's deck: its scene manager plays the opening and then starts the tutorial battle.
+    static void ShipDeck()
+    {
+        UIRoot();
+        Make("BaseScene", typeof(BaseSceneManager));
     }
 
     static void Loading()

@@ -127,6 +127,10 @@ public class GalroTraSignUpController : UIRootComponent {
 		}
 	}
 
+	public override void BackEnd() {
+		OnClose();
+	}
+
 	public void OnClose() {
 		LoginManager.GetInstance().UpdateState(LoginState.LoginFinish);
 		End();

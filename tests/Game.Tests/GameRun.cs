@@ -44,6 +44,8 @@ public static class GameRun
         BaseUIPanelController hud = Hud();
         if (hud != null && HTSceneManager.GetInstance().GetCurrentScene().GetName() == HTSceneManager.SCENE_SHIP_INSIDE && GameManager.GetInstance().IsModelFinishedImpl()) return hud;
         Login();
+        Run(1);
+        ClosePanels(); // the notice covers the login screen
         Click("UI Root/anchor/EnterGamePanel/OnEnterGame");
         Until(() => Hud() != null && GameManager.GetInstance().IsModelFinishedImpl(), 60);
         Run(2);
