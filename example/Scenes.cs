@@ -77,7 +77,7 @@ public static class Scenes
     // The login screen: LoginManager and EnterGamePanelUI on one object under the scene's UI root, the base of its UI stack.
     static void Login()
     {
-        UIRoot();
+        GameObject root = UIRoot();
         GameObject panel = Make("EnterGamePanel", typeof(UIComponent), typeof(LoginManager), typeof(EnterGamePanelUI));
         panel.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
     }

@@ -60,21 +60,86 @@ public class JobsATests
         Ship();
     }
 
-    [Fact]
-    public void Job03LoginWithGalroTraAccount()
+    // Switch account, then one of the login panel's ways in; done when the login screen is idle again with no panel.
+    static void SwitchAccount(string way)
+    {
+        GameRun.Click(Enter + "/OnAccountSwitch");
+        GameRun.Click(Unio + "/" + way);
+        GameRun.Run(1);
+    }
+
+    static void UntilLoggedIn(string panel)
+    {
+        GameRun.Until(() => AtLogin() && TouchScreen.Find(panel) == null);
+        GameRun.Run(1);
+    }
+
+    const string Unio = "UI Root/anchor/GalroTraUnioLoginPanel(Clone)";
+
+    // The e-mail login of the shipped account; the new-player jobs end here, so that the next test plays the shipped player.
+    static void EmailLogin()
     {
         LoginScreen();
-        GameRun.Click(Enter + "/OnAccountSwitch");
-        GameRun.Click("UI Root/anchor/GalroTraUnioLoginPanel(Clone)/OnGalroTraLogin");
-        GameRun.Run(1);
+        SwitchAccount("OnGalroTraLogin");
         const string panel = "UI Root/anchor/GalroTraLoginPanel(Clone)";
         Assert.Null(TouchScreen.Type(panel + "/accountUIInput", "flint@example.com"));
         Assert.Null(TouchScreen.Type(panel + "/passwordUIInput", "treasure"));
         GameRun.Click(panel + "/OnLogin");
-        GameRun.Until(() => LoginManager.GetInstance().IsIdleState() && TouchScreen.Find(panel) == null);
+        UntilLoggedIn(panel);
+    }
+
+    [Fact]
+    public void Job03LoginAndSignUp()
+    {
+        LoginScreen();
+        Assert.Equal(HTSceneManager.SCENE_LOAD_SCENE, HTSceneManager.GetInstance().GetCurrentScene().GetName());
+        SwitchAccount("OnQQLogin");
+        UntilLoggedIn(Unio);
+        Assert.Equal(AccountType.QQ, SessionManager.GetInstance().GetAccountType());
+        Assert.Contains(Enter + "/playerNameTrans label=\"Guest\"", GameRun.Screen());
+        SwitchAccount("OnGalroTraLogin");
+        GameRun.Click("UI Root/anchor/GalroTraLoginPanel(Clone)/OnSignUp");
         GameRun.Run(1);
+        const string signUp = "UI Root/anchor/GalroTraSignUpPanel(Clone)";
+        Assert.Null(TouchScreen.Type(signUp + "/accountUIInput", "anne@example.com"));
+        Assert.Null(TouchScreen.Type(signUp + "/passwordUIInput", "bonny1"));
+        Assert.Null(TouchScreen.Type(signUp + "/rePasswordUIInput", "bonny1"));
+        GameRun.Click(signUp + "/OnSignUp");
+        UntilLoggedIn(signUp);
+        Assert.Contains(Enter + "/playerNameTrans label=\"anne@example.com\"", GameRun.Screen());
+        EmailLogin();
         Assert.Contains(Enter + "/playerNameTrans label=\"flint@example.com\"", GameRun.Screen());
         Ship();
+    }
+
+    [Fact]
+    public void Job04BindAccount()
+    {
+        Ship();
+        const string option = "UI Root/anchor/VelneviaOptionPanel(Clone)", bind = "UI Root/anchor/GalroTraUnioLoginBindingPanel(Clone)";
+        GameRun.Click("UI Root/anchor/BaseUIPanel/OnOption");
+        GameRun.Run(1);
+        Assert.Contains(option + "/itemObjs_3/Value label=\"Bind\"", GameRun.Screen());
+        GameRun.Click(option + "/OnItemD");
+        GameRun.Run(1);
+        GameRun.Click(bind + "/OnGalroTraLogin");
+        GameRun.Run(1);
+        const string signUp = "UI Root/anchor/GalroTraSignUpBindingPanel(Clone)";
+        Assert.Null(TouchScreen.Type(signUp + "/accountUIInput", "flint@example.com"));
+        Assert.Null(TouchScreen.Type(signUp + "/passwordUIInput", "treasure"));
+        Assert.Null(TouchScreen.Type(signUp + "/rePasswordUIInput", "treasure"));
+        GameRun.Click(signUp + "/OnSignUp");
+        GameRun.Until(() => TouchScreen.Find(signUp) == null);
+        Assert.True(SessionManager.GetInstance().HasLoginAccount(AccountType.GalroTra));
+        GameRun.Click(option + "/OnItemD");
+        GameRun.Run(1);
+        Assert.Contains(bind + "/bjBindLab label=\"" + Text("dialog_binding_content") + "\"", GameRun.Screen());
+        GameRun.Click(bind + "/OnFacebook");
+        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"" + Text("dialog_account_binding_success_notify") + "\""));
+        Assert.True(SessionManager.GetInstance().HasLoginAccount(AccountType.Facebook));
+        GameRun.Until(() => TouchScreen.Find(bind) == null);
+        GameRun.Click(option + "/OnClose");
+        GameRun.Run(1);
     }
 
     [Fact]
@@ -88,7 +153,91 @@ public class JobsATests
         GameRun.Until(() => LoginManager.GetInstance().IsIdleState() && TouchScreen.Find("UI Root/anchor/GalroTraUnioLoginPanel(Clone)") == null);
         GameRun.Run(1);
         Assert.Contains(Enter + "/playerNameTrans label=\"P00", GameRun.Screen());
+        EmailLogin(); // a quick-play account is a new player
         Ship();
+    }
+
+    const string Create = "UI Root/anchor/GameCreatePanel(Clone)";
+
+    // A new account (switch account, quick play: the server gives a fresh login id) entering the game: the create panel.
+    static void NewAccount()
+    {
+        LoginScreen();
+        SwitchAccount("OnQuickLogin");
+        UntilLoggedIn(Unio);
+        GameRun.Click(Enter + "/OnEnterGame");
+        GameRun.Until(() => TouchScreen.Find(Create + "/OnConfirm") != null, 60);
+        GameRun.Run(1);
+    }
+
+    // A new player named, the intro on the deck, then the tutorial battles (their dialogs tapped) to the ship.
+    static void NewPlayerToShip()
+    {
+        NewAccount();
+        GameRun.Click(Create + "/OnConfirm");
+        GameRun.Until(() => Application.loadedLevelName == HTSceneManager.SCENE_SHIP_DECK, 60);
+        Assert.Contains("BaseScene/controller", GameRun.Screen());
+        const string dialog = "UI Root/anchor/BattleMidInfo/battlePanel/BattleDialog/OnContinue";
+        foreach (string level in new[] { BattleSceneFactory.GetSceneName(1), BattleSceneFactory.LIGHTING_DRAGON_BATTLESCENE })
+        {
+            GameRun.Until(() => Application.loadedLevelName == level, 60);
+            GameRun.Until(() => TouchScreen.Find("UI Root/anchor/BattleMidInfo/parentNode/GuideMiddleInfo") != null, 60);
+            GameRun.Until(() => TouchScreen.Find(dialog) != null || Application.loadedLevelName != level, 120);
+            while (TouchScreen.Find(dialog) != null) { TouchScreen.Click(dialog); GameRun.Run(1); }
+        }
+        GameRun.Until(() => UIManager.GetInstance().GetBasePanel() is BaseUIPanelController && GameManager.GetInstance().IsModelFinishedImpl(), 180);
+        GameRun.Run(2);
+    }
+
+    [Fact]
+    public void Job08CreatePlayer()
+    {
+        NewAccount();
+        Assert.Null(TouchScreen.Type(Create + "/nameUIInput", "  "));
+        GameRun.Click(Create + "/OnConfirm");
+        GameRun.Run(1);
+        Assert.Contains("WeakTipPanel(Clone)/labelTrans label=\"" + Text("dialog_input_name_notify") + "\"", GameRun.Screen());
+        GameRun.Click(Create + "/OnRandomName");
+        Assert.DoesNotContain(Create + "/nameUIInput/label label=\"  \"", GameRun.Screen());
+        GameRun.Click(Create + "/OnSelectPhoto");
+        Assert.Equal(2, PlayerInfo.GetInstance().GetIcon());
+        Assert.Null(TouchScreen.Type(Create + "/nameUIInput", "Anne Bonny"));
+        GameRun.Click(Create + "/OnConfirm");
+        GameRun.Until(() => Application.loadedLevelName == HTSceneManager.SCENE_SHIP_DECK, 60);
+        Assert.Equal("Anne Bonny", PlayerInfo.GetInstance().GetUserName());
+        GameRun.Until(() => Application.loadedLevelName.Contains("BattleScene"), 60); // the intro goes on to the tutorial battle
+        EmailLogin();
+    }
+
+    [Fact]
+    public void Job09IntroAndTutorialBattles()
+    {
+        NewPlayerToShip();
+        Assert.Equal(HTSceneManager.SCENE_SHIP_INSIDE, Application.loadedLevelName);
+        Assert.Equal(1, PlayerInfo.GetInstance().GetLevel());
+        EmailLogin();
+    }
+
+    [Fact]
+    public void Job81GuideLeadsANewPlayer()
+    {
+        NewPlayerToShip();
+        const string talk = "UI Root/anchor/GuideTalkPanel(Clone)", touch = "UI Root/anchor/GuideTouchPanel(Clone)";
+        Assert.Contains(talk + "/talkLabelTrans label=\"" + Text("guide_1_desc") + "\"", GameRun.Screen());
+        GameRun.Click(talk + "/OnClose");
+        GameRun.Run(1);
+        bool inside = HTSceneManager.GetInstance().IsShipInside();
+        GameRun.Click(touch + "/OnClickObject");
+        GameRun.Run(2);
+        Assert.NotEqual(inside, HTSceneManager.GetInstance().IsShipInside()); // its event: the base panel's OnExtend (command 200)
+        Assert.Contains(talk + "/talkLabelTrans label=\"" + Text("guide_3_desc") + "\"", GameRun.Screen());
+        GameRun.Click(talk + "/OnSkipGuide");
+        GameRun.Until(() => GuideManager.GetInstance().IsSkipGuide());
+        GameRun.Run(1);
+        Assert.False(GuideManager.GetInstance().IsWorking());
+        Assert.Null(TouchScreen.Find(talk));
+        Assert.Null(TouchScreen.Find(touch));
+        EmailLogin();
     }
 
     [Fact]
@@ -168,6 +317,18 @@ public class JobsATests
         GameRun.Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => LoginManager.GetInstance() != null && LoginManager.GetInstance().IsIdleState() && HTSceneManager.GetInstance().GetCurrentScene().GetName() == HTSceneManager.SCENE_LOAD_SCENE, 60);
         Assert.Contains(Enter + "/serverNameTrans label=\"Tortuga\"", GameRun.Screen());
+        GameRun.Run(1);
+        Engine.PressKey(KeyCode.Escape);
+        GameRun.Run(1);
+        Assert.Contains(dialog + "/contentTrans label=\"" + Text("dialog_login_out_game") + "\"", GameRun.Screen());
+        Engine.PressKey(KeyCode.Escape);
+        GameRun.Run(1);
+        Assert.Null(TouchScreen.Find(dialog));
+        SwitchAccount("OnGalroTraLogin");
+        GameRun.Click("UI Root/anchor/GalroTraLoginPanel(Clone)/OnSignUp");
+        GameRun.Run(1);
+        Engine.PressKey(KeyCode.Escape);
+        UntilLoggedIn("UI Root/anchor/GalroTraSignUpPanel(Clone)");
         Ship();
     }
 
