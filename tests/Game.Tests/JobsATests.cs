@@ -88,6 +88,15 @@ public class JobsATests
         UntilLoggedIn(panel);
     }
 
+    // A sign-up panel (the login's or the bind's): the e-mail, the password twice, then its sign-up button.
+    static void SignUp(string panel, string email, string password)
+    {
+        Assert.Null(TouchScreen.Type(panel + "/accountUIInput", email));
+        Assert.Null(TouchScreen.Type(panel + "/passwordUIInput", password));
+        Assert.Null(TouchScreen.Type(panel + "/rePasswordUIInput", password));
+        GameRun.Click(panel + "/OnSignUp");
+    }
+
     [Fact]
     public void Job03LoginAndSignUp()
     {
@@ -101,10 +110,7 @@ public class JobsATests
         GameRun.Click("UI Root/anchor/GalroTraLoginPanel(Clone)/OnSignUp");
         GameRun.Run(1);
         const string signUp = "UI Root/anchor/GalroTraSignUpPanel(Clone)";
-        Assert.Null(TouchScreen.Type(signUp + "/accountUIInput", "anne@example.com"));
-        Assert.Null(TouchScreen.Type(signUp + "/passwordUIInput", "bonny1"));
-        Assert.Null(TouchScreen.Type(signUp + "/rePasswordUIInput", "bonny1"));
-        GameRun.Click(signUp + "/OnSignUp");
+        SignUp(signUp, "anne@example.com", "bonny1");
         UntilLoggedIn(signUp);
         Assert.Contains(Enter + "/playerNameTrans label=\"anne@example.com\"", GameRun.Screen());
         EmailLogin();
@@ -125,10 +131,7 @@ public class JobsATests
         GameRun.Click(bind + "/OnGalroTraLogin");
         GameRun.Run(1);
         const string signUp = "UI Root/anchor/GalroTraSignUpBindingPanel(Clone)";
-        Assert.Null(TouchScreen.Type(signUp + "/accountUIInput", "flint@example.com"));
-        Assert.Null(TouchScreen.Type(signUp + "/passwordUIInput", "treasure"));
-        Assert.Null(TouchScreen.Type(signUp + "/rePasswordUIInput", "treasure"));
-        GameRun.Click(signUp + "/OnSignUp");
+        SignUp(signUp, "flint@example.com", "treasure");
         GameRun.Until(() => TouchScreen.Find(signUp) == null);
         Assert.True(SessionManager.GetInstance().HasLoginAccount(AccountType.GalroTra));
         GameRun.Click(option + "/OnItemD");
