@@ -248,7 +248,7 @@ public class JobsGTests
         GameRun.ClosePanels();
         Open("OnOption", "VelneviaOptionPanel(Clone)");
         GameRun.Click(option + "OnItemC");
-        GameRun.Until(() => UniWebView.LoadedUrls.Contains("https://example.com/support"));
+        GameRun.Until(() => UniWebView.LoadedUrls.Exists(u => u.StartsWith("https://example.com/support?game=")));
         GameRun.ClosePanels();
         // Spanish, then back: each choice logs out and the login screen speaks it.
         foreach (string[] choice in new[] { new[] { "1", "Usuario" }, new[] { "0", "User" } })
