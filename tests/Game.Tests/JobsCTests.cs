@@ -59,7 +59,7 @@ public class JobsCTests
         Step(Hud + "OnSailor", 2);
         string screen = GameRun.Screen();
         Assert.Contains(Crew + "sailorNameTrans label=\"Mary Read\"", screen);
-        Assert.Contains(Crew + "sailorHadTrans label=\"3/4\"", screen);
+        Assert.Contains(Crew + "sailorHadTrans label=\"3/7\"", screen);
         Assert.Contains("sailorDetailController/howToGetDesc label=\"Green Islands\"", screen);
         Step(Crew + "OnClose");
         Closed("SailorTabPanel(Clone)");
@@ -111,13 +111,19 @@ public class JobsCTests
     }
 
     [Fact]
-    public void Job28_SailorTokensSwitchOnTheBarsSecondTab()
+    public void Job28_SailorTokensRedeemAndSwitchOnTheBarsSecondTab()
     {
         SeaChart("OnBar");
         Step(Bar + "tab_1", 2);
+        // A sailor not yet on the ship: his tokens invite him (21210).
         string item = Bar + "SailorTokenPanel(Clone)/uiGrid/SailorTokenItem(Clone)/";
+        Assert.Equal("Calico Tom", Label(item + "titleTrans"));
+        Assert.Equal("Invite", Label(item + "exchangeTrans"));
+        Step(item + "exechangeBtn", 2);
+        Assert.Equal("Bar congratulations you get", Label("UI Root/anchor/BarHeroPanel(Clone)/titleTrans"));
+        Assert.NotNull(PlayerInfo.GetInstance().GetCurShip().GetSailor(1004));
+        Step("UI Root/anchor/BarHeroPanel(Clone)/OnClose");
         Assert.Equal("Mary Read", Label(item + "titleTrans"));
-        Assert.Equal(" x" + SailorTokenManager.GetInstance().GetTokenNumById(1003), Label(item + "titleNumTrans"));
         Step(item + "OnSwitch", 2);
         const string Switch = "UI Root/anchor/SailorTokenSwitchPanel(Clone)/";
         int from = SailorTokenManager.GetInstance().GetTokenNumById(1003), to = SailorTokenManager.GetInstance().GetTokenNumById(1002);
@@ -126,7 +132,9 @@ public class JobsCTests
         Step(Switch + "OnSwitch", 3);
         Assert.Equal(from - 10, SailorTokenManager.GetInstance().GetTokenNumById(1003));
         Assert.Equal(to + 10, SailorTokenManager.GetInstance().GetTokenNumById(1002));
-        Step(Switch + "OnClose");
+        GameRun.Click(Switch + "OnClose");
+        GameRun.Until(() => TouchScreen.Find("UI Root/anchor/SailorTokenSwitchPanel(Clone)") == null);
+        Assert.Equal(" x" + (from - 10), Label(item + "titleNumTrans"));
         Step(Bar + "closeObj");
         Closed("BarTabPanel(Clone)");
     }
@@ -135,8 +143,11 @@ public class JobsCTests
     public void Job29_SailorAtlasAndSailorRanking()
     {
         Ship();
-        NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_SAILOR_ILLUSTRATED);
-        GameRun.Run(2);
+        // The Library cabin: a tap (the first may collect its coins), and its panel's extra page.
+        string library = "_ShipInside(Clone)/preCabinGroup(Clone)/Library_1(Clone)";
+        Step(library);
+        if (TouchScreen.Find("UI Root/anchor/BusinessCabinPanel(Clone)") == null) Step(library);
+        Step("UI Root/anchor/BusinessCabinPanel(Clone)/OnExtra", 2);
         Assert.Equal("+1.5%", Label("UI Root/anchor/SailorIllustratedPanel(Clone)/armorValue"));
         Assert.Contains("SailorIllustratedItem(Clone)/iconTrans sprite=player_icon_4", GameRun.Screen());
         Step("UI Root/anchor/SailorIllustratedPanel(Clone)/OnRank", 2);
