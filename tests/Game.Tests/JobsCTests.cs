@@ -165,6 +165,10 @@ public class JobsCTests
         string items = "SkillTabPassivePanel(Clone)/grid/preItem/";
         Assert.Contains(items + "titleTrans label=\"Iron hull\"\n" + Hud.Replace("BaseUIPanel/", "SkillTabPanel(Clone)/") + items + "decTrans label=\"Armor +10\"", GameRun.Screen());
         Assert.Contains(items + "skillImg sprite=skill_304", GameRun.Screen());
+        // A skill's tip names the sailor who brings it.
+        Step("UI Root/anchor/SkillTabPanel(Clone)/" + items + "OnImgClick");
+        Assert.Equal("Grace O'Malley", Label("UI Root/anchor/SkillTipDetailPanel(Clone)/SailorPosObj/SkillSailorItem(Clone)/nameTrans"));
+        Step("UI Root/anchor/SkillTipDetailPanel(Clone)/OnClose");
         Step("UI Root/anchor/SkillTabPanel(Clone)/closeObj");
         Closed("SkillTabPanel(Clone)");
     }
