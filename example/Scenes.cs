@@ -20,6 +20,7 @@ public static class Scenes
         TabPanels();
         CrewTabPanels();
         RewardTabPanels();
+        MessagePanels();
         Engine.RegisterLevel("Fish", Fish);
         Engine.RegisterLevel(HTSceneManager.SCENE_FRIEND_PEEP, FriendPeep);
         Engine.RegisterPrefab(NavigatorManager.UI_MAZE_PATH, p => { p.AddComponent<UIRootComponent>(); p.AddComponent<UIMazePanel>(); });
@@ -247,13 +248,21 @@ public static class Scenes
             Page("GUI/Friend/MyTributePanel", typeof(MyTributeController)), Page("GUI/Friend/ReceivePPPanel", typeof(ReceivePPController))));
     }
 
-    // The bar's and the skills' tab panels (their component and, per tab, its page), and the sailor atlas's label rows.
+    // The bar's and the skills' tab panels (their component and, per tab, its page), the token switch, and the sailor atlas's label rows.
     static void CrewTabPanels()
     {
         Engine.RegisterPrefab(NavigatorManager.UI_BAR_TAB_PATH, p => p.AddComponent<BarTabsController>().tabs =
             Tabs(p, Page("GUI/Sailor/BarPanels", typeof(BarControllers)), Page("GUI/Sailor/SailorTokenPanel", typeof(SailorTokenController))));
         Engine.RegisterPrefab(NavigatorManager.UI_SKILL_TAB_PANEL_PATH, p => p.AddComponent<UITabsComponent>().tabs =
             Tabs(p, Page(SkillTabPassiveController.GUI_PATH, typeof(SkillTabPassiveController))));
+        // The token switch's light and mask sweep: their speed and range.
+        Engine.RegisterPrefab("GUI/Sailor/SailorTokenSwitchPanel", p =>
+        {
+            SailorTokenSwitchAnim anim = p.AddComponent<SailorTokenSwitchController>().tokenSwitchAnim;
+            anim.tokenLeftLight_.animTime_ = 0.5f;
+            anim.maskMoveAnim_.moveSpeed_ = 2f;
+            anim.maskMoveAnim_.nullRange_ = new Vector3(0.3f, 0.3f, 1.2f);
+        });
         Engine.RegisterPrefab("GUI/Sailor/Illustrated/SailorIllustratedPanel", p =>
         {
             SailorIllustratedController.Middle middle = p.AddComponent<SailorIllustratedController>().middle;
@@ -278,7 +287,7 @@ public static class Scenes
             c.tabs = Tabs(p, Page("GUI/AllRewardPackage/SignInTaskPanel", typeof(SignInTaskController)),
                 Page("GUI/AllRewardPackage/NewbieTaskPanel", typeof(NewbieTaskController)), Page("GUI/AllRewardPackage/LevelRewardPanel", typeof(LevelRewardController)),
                 Page("GUI/Friend/ReceivePPPanel", typeof(ReceivePPController)), Page("GUI/AllRewardPackage/LuxuryFoodPanel", typeof(LuxuryFoodController)),
-                Page("GUI/AllRewardPackage/ClickClockPanel", typeof(ClickClockController)));
+                ClickClockPage());
             GameObject[] buttons = { c.signInTaskButton, c.newbieTaskButton, c.levelRewardButton, c.receivePPButton, c.foodButton, c.clickClockButton };
             for (int i = 0; i < buttons.Length; i++) { c.tabs[i].collider = buttons[i]; c.tabs[i].titleBg = buttons[i].transform; }
         });
@@ -290,6 +299,29 @@ public static class Scenes
         });
         Engine.RegisterPrefab(NavigatorManager.UI_HELP_TAB_PANEL, p => p.AddComponent<HelpTabsController>().tabs =
             Tabs(p, Page("GUI/Achieve/AchievePanel", typeof(AchieveController)), Page("GUI/Help/HelpPanel", typeof(HelpController))));
+    }
+
+    // The click-clock tab: its ring button calls the panel's OnClick.
+    static GameObject ClickClockPage()
+    {
+        GameObject page = Page("GUI/AllRewardPackage/ClickClockPanel", typeof(ClickClockController));
+        GameObject ring = page.GetComponent<ClickClockController>().clickObj;
+        ring.AddComponent<BoxCollider>();
+        UIButtonMessage message = ring.AddComponent<UIButtonMessage>();
+        message.target = page;
+        message.functionName = "OnClick";
+        return page;
+    }
+
+    // The message dialogs: the level-up dialog holds one row per value that it counts up (hp, attack, armor, motion, pp).
+    static void MessagePanels()
+    {
+        Engine.RegisterPrefab("GUI/Message/LevelUpTipPanel", p =>
+        {
+            LevelUpTipController levelUp = p.AddComponent<LevelUpTipController>();
+            for (int i = 5; i < levelUp.itemsTrans.Length; i++) UnityEngine.Object.DestroyImmediate(levelUp.itemsTrans[i].gameObject);
+            Array.Resize(ref levelUp.itemsTrans, 5);
+        });
     }
 
     // A prefab's list of [Serializable] items: the objects of item i are its children <field>_<i>/<name>.

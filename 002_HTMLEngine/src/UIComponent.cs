@@ -1,6 +1,7 @@
 // Base of the panels that UIManager stacks: on Awake the panel is pushed (one pushed on an empty stack becomes the base
-// panel; the others get a mask layer under them), on End it fades out and is popped and destroyed. Each step of its life
-// is also raised as a GUIEvent (PostStart, NextFrame, NextSecFrame, OnResume, End, DestroyImpl) for listeners.
+// panel; the others get a mask layer under them), on End it fades out and is popped and destroyed; one that moves itself
+// to the top layer (a banner) leaves the stack. Each step of its life is also raised as a GUIEvent (PostStart, NextFrame,
+// NextSecFrame, OnResume, End, DestroyImpl) for listeners.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,6 +28,7 @@ public class UIComponent : MonoBehaviour
 	private bool isCloseAnim_ = true;
 	private bool isEnding_;
 	private bool isDestroyed_;
+	private int stackDepth_;
 
 	public virtual void Awake()
 	{
@@ -51,6 +53,7 @@ public class UIComponent : MonoBehaviour
 			ui.basePanel_ = this;
 		}
 		ui.PushUIComponent(this);
+		stackDepth_ = GetPanel().depth;
 		if (isWithMask && ui.GetBasePanel() != this)
 		{
 			maskPanel_ = ui.CreateMaskLayer(GetPanel());
@@ -71,6 +74,13 @@ public class UIComponent : MonoBehaviour
 	IEnumerator NextFrameStep()
 	{
 		yield return null;
+		// The top layer is outside the stack: a component that moved itself there (a banner) leaves the stack and its
+		// mask, and steps its own frames.
+		if (GetPanel().depth == UIManager.TOP_DEPTH)
+		{
+			LeaveStack();
+			yield break;
+		}
 		NextFrame();
 		yield return null;
 		NextSecFrame();
@@ -157,6 +167,16 @@ public class UIComponent : MonoBehaviour
 	void OnDestroy()
 	{
 		if (!isDestroyed_) DestroyImpl();
+	}
+
+	// The stack knows a component by the depth that it was pushed at.
+	private void LeaveStack()
+	{
+		RemoveMask();
+		if (!UIManager.HasInstance()) return;
+		GetPanel().depth = stackDepth_;
+		UIManager.GetInstance().PopUIComponent(this);
+		GetPanel().depth = UIManager.TOP_DEPTH;
 	}
 
 	private void RemoveMask()

@@ -51,14 +51,17 @@ public static class GameRun
         return Hud();
     }
 
-    // Closes the panels over the base panel, the top one first, as their close buttons do.
+    // Closes the panels over the base panel, the top one first, as their close buttons do. The dialogs of the server's
+    // messages are answered with their own button, as the game's message queue goes on from there.
     public static void ClosePanels()
     {
         for (int i = 0; i < 20 && UIManager.HasInstance() && UIManager.GetInstance() && UIManager.GetInstance().GetUICount() > 1; i++)
         {
             UIComponent top = UIManager.GetInstance().PeakUIComponent();
             if (top == UIManager.GetInstance().GetBasePanel()) break;
-            top.End();
+            string answer = top is UIConfirmController ? "OnCancel" : top is BuyMoneyTipController ? "OnEnter" : top is LevelUpTipController ? "OnClose" : null;
+            if (answer == null) top.End();
+            else TouchScreen.Click("UI Root/anchor/" + top.name + "/" + answer);
             Run(1);
         }
     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -78,16 +79,43 @@ public class JobsBTests
         Assert.DoesNotContain("\n_Deck(Clone)\n", GameRun.Screen());
     }
 
+    // The bell rings from the reward package's click-clock tab and from its 3D object on the ship (20013); a won arena
+    // fight leaves a treasure box on the sea, whose tap opens it (20011).
     [Fact]
-    public void Job19_RingTheTreasureBell()
+    public void Job19_RingTheTreasureBellAndOpenATreasureBox()
     {
         Inside();
         int coin = Number(Hud + "coinText");
-        GameRun.Click("Bell");
+        GameRun.Click(Hud + "OnAllRewardPackage");
+        GameRun.Run(1);
+        string clock = "UI Root/anchor/AllRewardPackagePanel(Clone)/";
+        GameRun.Click(clock + "clickClockButton");
+        GameRun.Run(1);
+        GameRun.Click(clock + "ClickClockPanel(Clone)/clickObj");
         GameRun.Until(() => Number(Hud + "coinText") == coin + 300);
+        Assert.Contains(clock + "ClickClockPanel(Clone)/notClickObj", GameRun.Screen());
+        GameRun.Click(clock + "closeObj");
+        GameRun.Run(1);
+        GameRun.Click("Bell");
+        GameRun.Until(() => Number(Hud + "coinText") == coin + 600);
         GameRun.Run(1);
         Assert.Matches("^0[01]:[0-5][0-9]:[0-5][0-9]$", Label("Bell/lbTime"));
         Assert.DoesNotContain("Bell/redTipObj", GameRun.Screen());
+
+        GameRun.Click(Hud + "OnEnterArena");
+        GameRun.Run(2);
+        GameRun.Click("UI Root/anchor/ArenaPanel(Clone)/enemyGrid/preArenaEnemyItem(Clone)/OnBattle");
+        GameRun.Run(1);
+        GameRun.Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        string box = null; // the first treasure lands on one of the first group's points
+        GameRun.Until(() => (box = Enumerable.Range(0, 8).Select(i => "Battle/firstTreaPoints_" + i + "/preTreasure").FirstOrDefault(p => TouchScreen.Find(p) != null)) != null, 60);
+        coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(box);
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 200);
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/PublicWarPrizePanel(Clone)/OnClose"), 150);
+        GameRun.Click("UI Root/anchor/PublicWarPrizePanel(Clone)/OnClose");
+        GameRun.Until(() => Application.loadedLevelName == HTSceneManager.SCENE_SHIP_INSIDE && GameManager.GetInstance().IsModelFinishedImpl(), 30);
+        GameRun.Run(3);
     }
 
     [Fact]
@@ -95,6 +123,10 @@ public class JobsBTests
     {
         Inside();
         int coin = Number(Hud + "coinText");
+        // A slot that opens above the player's level tells its level; a tap on it builds nothing.
+        Assert.Equal("Opens at level 15", TouchScreen.Find(PathOf(CabinManager.GetInstance().GetCabin(204).transform) + "/Brand(Clone)/nameLabel").GetComponent<UILabel>().text);
+        Tap(204);
+        Assert.True(CabinManager.GetInstance().GetCabin(204) is ClosedCabinBehavior);
         Tap(300);
         GameRun.Click("UI Root/anchor/CabinBuildListPanel(Clone)/OnBuildFirst");
         GameRun.Until(() => CabinManager.GetInstance().GetCabin(300) is EmptyCabinBehavior);
@@ -105,7 +137,7 @@ public class JobsBTests
     }
 
     [Fact]
-    public void Job16_UpgradeACabin()
+    public void Job16_UpgradeSpeedUpAndFinishACabin()
     {
         Inside();
         Tap(301); // the gun deck, a military cabin
@@ -116,6 +148,13 @@ public class JobsBTests
         GameRun.Until(() => GameRun.Screen().Contains(panel + "timeTxt_ label=\"00:0"));
         Assert.Equal(coin - 1500, Number(Hud + "coinText"));
         Assert.True(CabinManager.GetInstance().GetCabin(301) is EmptyCabinBehavior);
+        // The last minutes of a build are sped up for free (21105); finishing the next level at once costs diamonds (21107).
+        GameRun.Click(panel + "OnShowSpeedUpDialog");
+        GameRun.Until(() => Label(panel + "infoTitleLabel_") == "Cabin info title level 3");
+        int money = Number(Hud + "moneyText");
+        GameRun.Until(() => TouchScreen.Click(panel + "OnOnceFinish") == null); // once the finished build is reported (21103)
+        GameRun.Until(() => Label(panel + "infoTitleLabel_") == "Cabin info title level 4");
+        Assert.Equal(money - 32, Number(Hud + "moneyText"));
         GameRun.Click(panel + "OnClose");
     }
 
@@ -130,7 +169,7 @@ public class JobsBTests
     }
 
     [Fact]
-    public void Job18_HireASailorIntoACabin()
+    public void Job18_HireAndFireASailorInACabin()
     {
         Inside();
         string panel = CabinPanel(203);
@@ -140,7 +179,35 @@ public class JobsBTests
         GameRun.Until(() => !GameRun.Screen().Contains("EmploySailorPanel(Clone)"));
         Assert.Equal(203, PlayerInfo.GetInstance().GetCurShip().GetSailor(1003).GetWorkCabinId());
         Assert.Equal("Sailor fire verb", Label(panel + "sailorItem_/expelButtonTrans"));
+        GameRun.Click(panel + "sailorItem_/OnSelectSailor");
+        GameRun.Until(() => !PlayerInfo.GetInstance().GetCurShip().GetSailor(1003).IsWorking());
         GameRun.Click(panel + "OnClose");
+    }
+
+    // The ship-entry answers carry the server's messages: a system tip, a horn banner, then the app rate (22800), the
+    // bought diamonds and the level-up dialogs one after another; the HUD takes touches again afterwards.
+    [Fact]
+    public void Job22_NotificationsAtShipEntry()
+    {
+        GameRun.Login();
+        GameRun.Click("UI Root/anchor/EnterGamePanel/OnEnterGame");
+        const string Ui = "UI Root/anchor/";
+        GameRun.Until(() => GameRun.Screen().Contains(Ui + "TopTipPanel(Clone)/labelTrans label=\"System notice"), 60);
+        GameRun.Until(() => GameRun.Screen().Contains(Ui + "HornTipPanel(Clone)/labelSprite label=\"Horn:"));
+        GameRun.Run(1);
+        GameRun.Click(Ui + "UIConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => TouchScreen.Find(Ui + "BuyMoneyTipPanel(Clone)/OnEnter") != null);
+        Assert.Equal("+ 100", Label(Ui + "BuyMoneyTipPanel(Clone)/valueTrans"));
+        GameRun.Click(Ui + "BuyMoneyTipPanel(Clone)/OnEnter");
+        GameRun.Until(() => TouchScreen.Find(Ui + "LevelUpTipPanel(Clone)") != null);
+        Assert.Equal("User attr physical power:", Label(Ui + "LevelUpTipPanel(Clone)/itemsTrans_4/Label"));
+        GameRun.Until(() => TouchScreen.Find(Ui + "HornTipPanel(Clone)") == null);
+        GameRun.Run(1);
+        GameRun.Click(Ui + "LevelUpTipPanel(Clone)/OnClose");
+        GameRun.Until(() => TouchScreen.Find(Ui + "LevelUpTipPanel(Clone)") == null);
+        GameRun.Click(Hud + "OnMoneyToCoin");
+        GameRun.Until(() => TouchScreen.Find(Ui + "MoneyToCoinPanel(Clone)/OnClose") != null);
+        GameRun.Click(Ui + "MoneyToCoinPanel(Clone)/OnClose");
     }
 
     [Fact]
