@@ -23,8 +23,8 @@ public class JobsDTests
     [Fact] // 33
     public void RenameTakesTheNewNameAfterTheServerAgrees()
     {
-        int money = PlayerInfo.GetInstance().GetMoney();
         Open("OnUserInfo");
+        int money = PlayerInfo.GetInstance().GetMoney();
         GameRun.Click(User + "OnResetName");
         Assert.Null(TouchScreen.Type("UI Root/anchor/ResetNamePanel(Clone)/nameUIInput", "Blackbeard"));
         GameRun.Click("UI Root/anchor/ResetNamePanel(Clone)/OnConfirm");
@@ -34,13 +34,17 @@ public class JobsDTests
         Close(User + "OnClose");
     }
 
-    [Fact] // 34
+    [Fact] // 34: portrait 5 is bought (21703), then used (21704)
     public void IconSelectUsesTheChosenPortrait()
     {
         Open("OnUserInfo");
         GameRun.Click(User + "OnIconSelect");
-        GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/3 3/OnSelectIcon");
-        Shows(User + "iconTrans sprite=player_icon_3");
+        GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/5 5/OnSelectIcon");
+        GameRun.Run(1);
+        GameRun.Click("UI Root/anchor/preBuyPanel_(Clone)/OnBuy");
+        GameRun.Until(() => !GameRun.Screen().Contains("dragPanel/5 5/lockObj_"));
+        GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/5 5/OnSelectIcon");
+        Shows(User + "iconTrans sprite=player_icon_5");
         Close("UI Root/anchor/IconSelectPanel(Clone)/OnClose");
         Close(User + "OnClose");
     }
@@ -106,7 +110,7 @@ public class JobsDTests
         Shows(Social + "FriendPanel(Clone)/scroller/item_1/nameTrans label=\"Henry Every\"");
         Assert.Null(TouchScreen.Type(Social + "FriendPanel(Clone)/gpIdUIInput", "10005"));
         GameRun.Click(Social + "FriendPanel(Clone)/OnAdd");
-        Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend add\"");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend request sent to 10005\"");
         Close(Social + "closeObj");
     }
 
@@ -120,6 +124,9 @@ public class JobsDTests
         GameRun.Click(row + "OnReceiveOnePP");
         GameRun.Until(() => !GameRun.Screen().Contains(row + "nameTrans label=\"Grace O'Malley\""));
         Shows(row + "nameTrans label=\"Henry Every\"");
+        // Receive all (22912): no energy is left to receive.
+        GameRun.Click(Social + "ReceivePPPanel(Clone)/OnReceiveAllPP");
+        Shows(Social + "ReceivePPPanel(Clone)/noDataObj");
         Close(Social + "closeObj");
     }
 
@@ -138,6 +145,21 @@ public class JobsDTests
         Close(Social + "closeObj");
     }
 
+    [Fact] // 39: the list is built again on each visit of its tab and after a delete
+    public void FriendListIsRebuiltAndLosesADeletedFriend()
+    {
+        Open("OnFriend");
+        foreach (string tab in new[] { "tab_1", "tab_0", "tab_1" }) { GameRun.Click(Social + tab); GameRun.Run(1); }
+        string friends = Social + "FriendPanel(Clone)/";
+        Shows(friends + "scroller/item_1/nameTrans label=\"Henry Every\"");
+        GameRun.Click(friends + "scroller/item_1/OnCommunionClick");
+        GameRun.Click(friends + "communionDialogObj/btnDeleteFriend");
+        GameRun.Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        Shows(friends + "countLabelTrans label=\"Friends: 1/30\"");
+        Assert.DoesNotContain(friends + "scroller/item_1/", GameRun.Screen());
+        Close(Social + "closeObj");
+    }
+
     [Fact] // 44
     public void VisitAFriendsShipAndReturn()
     {
@@ -145,9 +167,9 @@ public class JobsDTests
         GameRun.Click(Social + "tab_1");
         string friends = Social + "FriendPanel(Clone)/";
         Shows(friends + "scroller/item_0/nameTrans");
-        GameRun.Click(friends + "scroller/item_0/OnCommunionClick");
+        GameRun.Click(friends + "scroller/item_1/OnCommunionClick");
         GameRun.Click(friends + "communionDialogObj/OnVisit");
-        Shows("FriendPeepUIPanel/coinText label=\"18,000\"");
+        Shows("FriendPeepUIPanel/playerNameLabel label=\"Henry Every\"");
         Assert.Equal(HTSceneManager.SCENE_FRIEND_PEEP, HTSceneManager.GetInstance().GetCurrentScene().GetName());
         GameRun.Run(2);
         GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnReturn");
@@ -173,5 +195,8 @@ public class JobsDTests
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnInvite");
         Shows("WeakTipPanel(Clone)/labelTrans label=\"Social invite friends success");
         lock (FB.Calls) Assert.Contains(FB.Calls, c => c.StartsWith("AppRequest"));
+        // The friend picked in the dialog earns the invite task (22601): its wait layer shows until the answer.
+        Assert.Contains("LoadingMaskLayer(Clone)", GameRun.Screen());
+        GameRun.Until(() => !GameRun.Screen().Contains("LoadingMaskLayer(Clone)"));
     }
 }
