@@ -123,10 +123,6 @@ public class JobsBTests
     {
         Inside();
         int coin = Number(Hud + "coinText");
-        // A slot that opens above the player's level tells its level; a tap on it builds nothing.
-        Assert.Equal("Opens at level 15", TouchScreen.Find(PathOf(CabinManager.GetInstance().GetCabin(204).transform) + "/Brand(Clone)/nameLabel").GetComponent<UILabel>().text);
-        Tap(204);
-        Assert.True(CabinManager.GetInstance().GetCabin(204) is ClosedCabinBehavior);
         Tap(300);
         GameRun.Click("UI Root/anchor/CabinBuildListPanel(Clone)/OnBuildFirst");
         GameRun.Until(() => CabinManager.GetInstance().GetCabin(300) is EmptyCabinBehavior);

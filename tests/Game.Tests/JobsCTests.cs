@@ -122,7 +122,7 @@ public class JobsCTests
         Assert.Equal("Calico Tom", Label(item + "titleTrans"));
         Assert.Equal("Invite", Label(item + "exchangeTrans"));
         Step(item + "exechangeBtn", 2);
-        Assert.Equal("Bar congratulations you get", Label("UI Root/anchor/BarHeroPanel(Clone)/titleTrans"));
+        Assert.Equal("Congratulations, you got Calico Tom!", Label("UI Root/anchor/BarHeroPanel(Clone)/titleTrans"));
         Assert.NotNull(PlayerInfo.GetInstance().GetCurShip().GetSailor(1004));
         Step("UI Root/anchor/BarHeroPanel(Clone)/OnClose");
         Assert.Equal("Mary Read", Label(item + "titleTrans"));
