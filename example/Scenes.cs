@@ -13,6 +13,8 @@ public static class Scenes
         Engine.AssetsDirectory = assets;
         Engine.RegisterLevel(HTSceneManager.SCENE_STARTUP, Startup);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOAD_SCENE, Login);
+        Engine.RegisterPrefab("Gui/GameCreate/GameCreatePanel", p => p.AddComponent<GameCreateUI>());
+        Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_DECK, ShipDeck);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOADING, Loading);
         Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_INSIDE, ShipInside);
         BattleLevels();
@@ -21,6 +23,7 @@ public static class Scenes
         CrewTabPanels();
         RewardTabPanels();
         SocialPanels();
+        MessagePanels();
         Engine.RegisterLevel("Fish", Fish);
         Engine.RegisterLevel(HTSceneManager.SCENE_FRIEND_PEEP, FriendPeep);
         Engine.RegisterPrefab(NavigatorManager.UI_MAZE_PATH, p => { p.AddComponent<UIRootComponent>(); p.AddComponent<UIMazePanel>(); });
@@ -67,15 +70,25 @@ public static class Scenes
             typeof(SocietySkillManager), typeof(SuitManager), typeof(BudoManager), typeof(ScreenshotManager), typeof(SocietyManager),
             typeof(SignInInitManager), typeof(ShipFactoryImpl));
         Make("StartUpManager", typeof(StartUpManager));
-        Login();
+        // The first scene goes on to the login level as the logout does.
+        HTScene login = new LoadScene();
+        login.Init();
+        HTSceneManager.GetInstance().LoadScene(login);
     }
 
-    // The login screen: LoginManager and EnterGamePanelUI on one object under the scene's UI root.
+    // The login screen: LoginManager and EnterGamePanelUI on one object under the scene's UI root, the base of its UI stack.
     static void Login()
     {
         GameObject root = UIRoot();
-        GameObject panel = Make("EnterGamePanel", typeof(LoginManager), typeof(EnterGamePanelUI));
+        GameObject panel = Make("EnterGamePanel", typeof(UIComponent), typeof(LoginManager), typeof(EnterGamePanelUI));
         panel.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
+    }
+
+    // The intro on the ship's deck: its scene manager plays the opening and then starts the tutorial battle.
+    static void ShipDeck()
+    {
+        UIRoot();
+        Make("BaseScene", typeof(BaseSceneManager));
     }
 
     static void Loading()
@@ -380,13 +393,21 @@ public static class Scenes
         return g.AddComponent<T>();
     }
 
-    // The bar's and the skills' tab panels (their component and, per tab, its page), and the sailor atlas's label rows.
+    // The bar's and the skills' tab panels (their component and, per tab, its page), the token switch, and the sailor atlas's label rows.
     static void CrewTabPanels()
     {
         Engine.RegisterPrefab(NavigatorManager.UI_BAR_TAB_PATH, p => p.AddComponent<BarTabsController>().tabs =
             Tabs(p, Page("GUI/Sailor/BarPanels", typeof(BarControllers)), Page("GUI/Sailor/SailorTokenPanel", typeof(SailorTokenController))));
         Engine.RegisterPrefab(NavigatorManager.UI_SKILL_TAB_PANEL_PATH, p => p.AddComponent<UITabsComponent>().tabs =
             Tabs(p, Page(SkillTabPassiveController.GUI_PATH, typeof(SkillTabPassiveController))));
+        // The token switch's light and mask sweep: their speed and range.
+        Engine.RegisterPrefab("GUI/Sailor/SailorTokenSwitchPanel", p =>
+        {
+            SailorTokenSwitchAnim anim = p.AddComponent<SailorTokenSwitchController>().tokenSwitchAnim;
+            anim.tokenLeftLight_.animTime_ = 0.5f;
+            anim.maskMoveAnim_.moveSpeed_ = 2f;
+            anim.maskMoveAnim_.nullRange_ = new Vector3(0.3f, 0.3f, 1.2f);
+        });
         Engine.RegisterPrefab("GUI/Sailor/Illustrated/SailorIllustratedPanel", p =>
         {
             SailorIllustratedController.Middle middle = p.AddComponent<SailorIllustratedController>().middle;
@@ -411,7 +432,7 @@ public static class Scenes
             c.tabs = Tabs(p, Page("GUI/AllRewardPackage/SignInTaskPanel", typeof(SignInTaskController)),
                 Page("GUI/AllRewardPackage/NewbieTaskPanel", typeof(NewbieTaskController)), Page("GUI/AllRewardPackage/LevelRewardPanel", typeof(LevelRewardController)),
                 Page("GUI/Friend/ReceivePPPanel", typeof(ReceivePPController)), Page("GUI/AllRewardPackage/LuxuryFoodPanel", typeof(LuxuryFoodController)),
-                Page("GUI/AllRewardPackage/ClickClockPanel", typeof(ClickClockController)));
+                ClickClockPage());
             GameObject[] buttons = { c.signInTaskButton, c.newbieTaskButton, c.levelRewardButton, c.receivePPButton, c.foodButton, c.clickClockButton };
             for (int i = 0; i < buttons.Length; i++) { c.tabs[i].collider = buttons[i]; c.tabs[i].titleBg = buttons[i].transform; }
         });
@@ -451,6 +472,29 @@ public static class Scenes
         });
         Engine.RegisterPrefab(NavigatorManager.UI_HELP_TAB_PANEL, p => p.AddComponent<HelpTabsController>().tabs =
             Tabs(p, Page("GUI/Achieve/AchievePanel", typeof(AchieveController)), Page("GUI/Help/HelpPanel", typeof(HelpController))));
+    }
+
+    // The click-clock tab: its ring button calls the panel's OnClick.
+    static GameObject ClickClockPage()
+    {
+        GameObject page = Page("GUI/AllRewardPackage/ClickClockPanel", typeof(ClickClockController));
+        GameObject ring = page.GetComponent<ClickClockController>().clickObj;
+        ring.AddComponent<BoxCollider>();
+        UIButtonMessage message = ring.AddComponent<UIButtonMessage>();
+        message.target = page;
+        message.functionName = "OnClick";
+        return page;
+    }
+
+    // The message dialogs: the level-up dialog holds one row per value that it counts up (hp, attack, armor, motion, pp).
+    static void MessagePanels()
+    {
+        Engine.RegisterPrefab("GUI/Message/LevelUpTipPanel", p =>
+        {
+            LevelUpTipController levelUp = p.AddComponent<LevelUpTipController>();
+            for (int i = 5; i < levelUp.itemsTrans.Length; i++) UnityEngine.Object.DestroyImmediate(levelUp.itemsTrans[i].gameObject);
+            Array.Resize(ref levelUp.itemsTrans, 5);
+        });
     }
 
     // A prefab's list of [Serializable] items: the objects of item i are its children <field>_<i>/<name>.

@@ -44,6 +44,8 @@ public static class GameRun
         BaseUIPanelController hud = Hud();
         if (hud != null && HTSceneManager.GetInstance().GetCurrentScene().GetName() == HTSceneManager.SCENE_SHIP_INSIDE && GameManager.GetInstance().IsModelFinishedImpl()) return hud;
         Login();
+        Run(1);
+        ClosePanels(); // the notice covers the login screen
         Click("UI Root/anchor/EnterGamePanel/OnEnterGame");
         Until(() => Hud() != null && GameManager.GetInstance().IsModelFinishedImpl(), 60);
         Run(2);
@@ -51,14 +53,17 @@ public static class GameRun
         return Hud();
     }
 
-    // Closes the panels over the base panel, the top one first, as their close buttons do.
+    // Closes the panels over the base panel, the top one first, as their close buttons do. The dialogs of the server's
+    // messages are answered with their own button, as the game's message queue goes on from there.
     public static void ClosePanels()
     {
         for (int i = 0; i < 20 && UIManager.HasInstance() && UIManager.GetInstance() && UIManager.GetInstance().GetUICount() > 1; i++)
         {
             UIComponent top = UIManager.GetInstance().PeakUIComponent();
             if (top == UIManager.GetInstance().GetBasePanel()) break;
-            top.End();
+            string answer = top is UIConfirmController ? "OnCancel" : top is BuyMoneyTipController ? "OnEnter" : top is LevelUpTipController ? "OnClose" : null;
+            if (answer == null) top.End();
+            else TouchScreen.Click("UI Root/anchor/" + top.name + "/" + answer);
             Run(1);
         }
     }
