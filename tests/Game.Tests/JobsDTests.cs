@@ -240,6 +240,10 @@ public class JobsDTests
         Shows("WeakTipPanel(Clone)/labelTrans label=\"Help success\"");
         Close("UI Root/anchor/FriendPeepUIPanel/OnLike");
         Shows("FriendPeepUIPanel/likeCountLabel label=\"8\"");
+        // His drift bottle opens his social panel on his tributes.
+        GameRun.Click("DriftBottle");
+        Shows("FriendSocialTabpanel(Clone)/FriendTributePanel(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Step stone");
+        Close("UI Root/anchor/FriendSocialTabpanel(Clone)/OnClose");
         GameRun.Run(1);
         GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnReturn");
         Shows(friends + "scroller/item_0/nameTrans");
