@@ -72,10 +72,11 @@ public class JobsCTests
         Step(Hud + "OnSailor", 2);
         Step(Crew + "OnUpgradeTab");
         Assert.Contains("SailorUpgradePanel(Clone)/expTrans label=\"100/200\"", GameRun.Screen());
+        string books = Label(Crew + "SailorUpgradePanel(Clone)/smallBookNumTrans");
         Step(Crew + "SailorUpgradePanel(Clone)/OnUpgradeA", 2);
         string screen = GameRun.Screen();
         Assert.Contains("SailorUpgradePanel(Clone)/expTrans label=\"200/300\"", screen);
-        Assert.Contains("SailorUpgradePanel(Clone)/smallBookNumTrans label=\"x4\"", screen);
+        Assert.Equal("x" + (int.Parse(books.Substring(1)) - 1), Label(Crew + "SailorUpgradePanel(Clone)/smallBookNumTrans"));
         Assert.Contains(Crew + "sailorLevelTrans label=\"2\"", screen);
         Step(Crew + "OnClose");
         Closed("SailorTabPanel(Clone)");
