@@ -32,7 +32,7 @@ public class Server
     public const short AccountLogin = 450, PlayerLogin = 20004, PlayerCreate = 20005;
     private const string QuickGame = "1";
     private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-    private static readonly Regex Placeholder = new Regex(@"\$\{(#?)(\w+)((?:[+*]-?\d+)*)\}");
+    private static readonly Regex Placeholder = new Regex(@"\$\{([#@]?)([\w.]+)((?:[+*]-?\d+)*)\}");
     private readonly string dataDir_;
     private readonly string playersFile_;
     private readonly TcpListener listener_;
@@ -40,6 +40,8 @@ public class Server
     // How many times each command was asked with each value of a field ("${#field}"); the login id each device uses;
     // the players created through 20005 by login id (their 20005 answer).
     private readonly Dictionary<string, int> asked_ = new Dictionary<string, int>();
+    // The values each command's fields were asked with, by "code.field" ("${@code.field}": what was claimed so far).
+    private readonly Dictionary<string, JsonArray> values_ = new Dictionary<string, JsonArray>();
     private readonly Dictionary<string, string> devices_ = new Dictionary<string, string>();
     private readonly JsonObject players_;
 
@@ -116,6 +118,11 @@ public class Server
         JsonObject fields = code >= 20000 && request["root"] is JsonObject root ? root : request;
         string device = (fields["mac"] ?? request["mac"])?.ToString(), login = fields["loginId"]?.ToString();
         if (device != null && !string.IsNullOrEmpty(login)) devices_[device] = login;
+        foreach (KeyValuePair<string, JsonNode> field in fields)
+        {
+            JsonArray seen = values_.TryGetValue(code + "." + field.Key, out JsonArray known) ? known : values_[code + "." + field.Key] = new JsonArray();
+            if (field.Value is JsonValue && !seen.Any(v => JsonNode.DeepEquals(v, field.Value))) seen.Add(field.Value.DeepClone());
+        }
         JsonObject reply;
         if (code == 20017) reply = ConfigList();
         else if (code == 20000) reply = ConfigSync(fields);
@@ -187,8 +194,8 @@ public class Server
         return node;
     }
 
-    // port, host, now (the server's time in seconds), a field of the request, or "#field": how many times this command
-    // has now been asked with that field's value.
+    // port, host, now (the server's time in seconds), a field of the request, "#field": how many times this command
+    // has now been asked with that field's value, or "@code.field": the values that command's field was asked with.
     private JsonNode Value(short code, JsonObject fields, string name)
     {
         if (name.StartsWith("#"))
@@ -197,6 +204,7 @@ public class Server
             asked_[key] = asked_.GetValueOrDefault(key) + 1;
             return asked_[key];
         }
+        if (name.StartsWith("@")) return values_.TryGetValue(name.Substring(1), out JsonArray seen) ? seen : new JsonArray();
         if (name == "port") return Port;
         if (name == "host") return Host;
         if (name == "now") return DateTimeOffset.UtcNow.ToUnixTimeSeconds();

@@ -101,6 +101,8 @@ public class JobsDTests
         // Level 1 is reached: its gift (20007) shows the coins it gives.
         GameRun.Click("UI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)#0/OnReward");
         Shows("CurrencyTipPanel(Clone)/labelSprite label=\"+ 2000\"");
+        // The re-sync (20004) that follows names the level claimed.
+        Shows("VIPRewardListItem(Clone)/levelLabel label=\"1\"\nUI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/titleLabel label=\"VIP 1 gift\"\nUI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/buttonOffObj");
         Close("UI Root/anchor/VIPRewardPanel(Clone)/OnClose");
     }
 
