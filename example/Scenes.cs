@@ -299,6 +299,15 @@ public static class Scenes
                 UnityEngine.Object.DestroyImmediate(c.selectedObj);
                 c.selectedObj = null;
             });
+        // The inlay page's four crystal slots of a cabin and their four attribute rows.
+        Engine.RegisterPrefab("GUI/Crystal/CrystalInlayPanel", p =>
+        {
+            CrystalInlayController inlay = p.AddComponent<CrystalInlayController>();
+            for (int i = 4; i < inlay.selectedItems.Length; i++) UnityEngine.Object.DestroyImmediate(inlay.selectedItems[i].gameObject);
+            for (int i = 4; i < inlay.attrItems.Length; i++) UnityEngine.Object.DestroyImmediate(inlay.attrItems[i]);
+            Array.Resize(ref inlay.selectedItems, 4);
+            Array.Resize(ref inlay.attrItems, 4);
+        });
         // The pet page's info and star-up pages are their own kinds of page (PetOptionPage order).
         Engine.RegisterPrefab("GUI/Pet/PetOptionPanel", p =>
         {

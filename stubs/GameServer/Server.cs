@@ -162,7 +162,8 @@ public class Server
     }
 
     // A data file names what the answer takes from the request: a string "${x}" becomes the value x (inside a longer
-    // string, its text), and an object {"${x}": {"<a value of x>": ..., "*": ...}} becomes the entry for x's value.
+    // string, its text), and an object {"${x}": {"<a value of x>": ..., "*": ...}} becomes the entry for x's value (a list's
+    // value written as compact JSON, "[1,0]").
     private static JsonNode Fill(JsonNode node, Func<Match, JsonNode> value)
     {
         if (node is JsonObject obj)
@@ -170,7 +171,8 @@ public class Server
             Match pick = obj.Count == 1 ? Placeholder.Match(obj.First().Key) : Match.Empty;
             if (pick.Success && pick.Length == obj.First().Key.Length && obj.First().Value is JsonObject choices)
             {
-                string key = value(pick)?.ToString() ?? "";
+                JsonNode picked = value(pick);
+                string key = picked is JsonValue ? picked.ToString() : picked?.ToJsonString() ?? "";
                 return Fill((choices[key] ?? choices["*"])?.DeepClone(), value);
             }
             foreach (string name in obj.Select(p => p.Key).ToList()) obj[name] = Fill(obj[name]?.DeepClone(), value);

@@ -247,20 +247,36 @@ public class JobsFTests
     }
 
     [Fact]
-    public void Job65CrystalsFromTheCannonCabin()
+    public void Job65CrystalsInlaidAndSynthesized()
     {
         GameRun.Ship();
         if (!HTSceneManager.GetInstance().IsShipInside()) GameRun.Click(Anchor + "BaseUIPanel/OnExtend");
         GameRun.Until(() => !HTSceneManager.GetInstance().IsLoadingSubScene() && CabinManager.GetInstance().IsLoaded());
-        // A tap on the cannon cabin, as CabinCamera.GameSelect delivers it.
-        UnityEngine.GameObject cabin = CabinManager.GetInstance().GetCabin(301).gameObject;
-        CabinManager.GetInstance().activeCabin = cabin;
-        cabin.SendMessage("Select");
-        GameRun.Run(2);
+        GameRun.Run(1);
+        // A tap on the cannon cabin opens its panel; its crystal button opens the crystal panel on the inlay page.
+        GameRun.Click("_ShipInside(Clone)/preCabinGroup(Clone)/Cannon_1(Clone)");
+        GameRun.Until(() => Shows(Anchor + "MilitaryCabinPanel(Clone)"));
         GameRun.Click(Anchor + "MilitaryCabinPanel(Clone)/OnExtraInfo");
+        string tabs = Anchor + "CrystalTabPanel(Clone)/", inlay = tabs + "CrystalInlayPanel(Clone)/";
+        GameRun.Until(() => Shows(inlay + "uiTable/CrystalInlayListItem(Clone)/numTrans"));
+        // The crit crystal goes into the cabin's open slot (21109) and leaves the bag.
+        int crit = KnapsackManager.GetInstance().GetItemNum(KnapsackType.CritCrystal1);
+        GameRun.Click(inlay + "uiTable/CrystalInlayListItem(Clone)");
+        GameRun.Until(() => Label(inlay + "uiTable/CrystalInlayListItem(Clone)/numTrans") == (crit - 1).ToString());
+        Assert.Equal("+10", Label(inlay + "attrItems_0/Value"));
+        // Three of the rest make one crystal of the next level, for the level's coins (21110).
+        GameRun.Run(2);
+        GameRun.Click(tabs + "secObj");
+        string synthetic = tabs + "CrystalSyntheticPanel(Clone)/";
+        GameRun.Until(() => Shows(synthetic + "uiGrid/CrystalSyntheticListItem(Clone)"));
+        GameRun.Click(synthetic + "uiGrid/CrystalSyntheticListItem(Clone)/OnButtonDown");
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(synthetic + "OnSynthetic");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 100);
+        Assert.Equal(crit - 4, KnapsackManager.GetInstance().GetItemNum(KnapsackType.CritCrystal1));
+        Assert.Contains(synthetic + "uiGrid/CrystalSyntheticListItem(Clone)/lbName label=\"Crit crystal II\"", GameRun.Screen());
         GameRun.Run(3);
-        Assert.Contains(Anchor + "CrystalTabPanel(Clone)/firstObj/Label label=\"Crystal inlay\"", GameRun.Screen());
-        GameRun.Click(Anchor + "CrystalTabPanel(Clone)/OnClose");
+        GameRun.Click(tabs + "OnClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
