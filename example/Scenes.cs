@@ -490,11 +490,13 @@ public static class Scenes
     }
 
     // The warship models (GameConfigShipClient paths): each sail's renderer draws with the sail's material; the sail
-    // factory has no sail pattern textures here (mesh, logo, badge), so sails keep their own look.
+    // factory has a blank base texture, a blank logo texture per sail-logo config and no mesh or badge textures.
     static void ShipModels()
     {
         SailFactory sails = SailFactory.GetInstance();
-        sails.sailMeshParts_ = sails.sailLogoParts_ = sails.sailBadgeParts_ = new SailPartType[0];
+        sails.sailBaseParts_[0].texturePath_ = "Sail/sail_base";
+        sails.sailMeshParts_ = sails.sailBadgeParts_ = new SailPartType[0];
+        sails.sailLogoParts_ = Array.ConvertAll(SuitManager.GetInstance().GetSailLogoConfigArray(), c => new SailPartType { id_ = c.id_, texturePath_ = "Sail/Logo/" + c.id_ });
         MiniJson.JsonValue models = HTUtility.LoadJsonConfig("GameConfigShipClient").Get("root");
         for (int i = 0; i < models.GetLength(); i++)
             Engine.RegisterPrefab(models.Get(i).Get("path").GetString(), p =>

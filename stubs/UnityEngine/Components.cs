@@ -111,6 +111,7 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
+        Texture2D() { } // an image that Resources loads
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = Math.Max(1, width); this.height = Math.Max(1, height); }
         public void Apply() { }

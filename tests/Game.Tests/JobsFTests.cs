@@ -227,20 +227,34 @@ public class JobsFTests
     }
 
     [Fact]
-    public void Job68TailorClothes()
+    public void Job68TailorOutfitAndSailLogo()
     {
         string cloth = Open("OnTailor", "NewSuitPanel") + "WarshipClothPanel(Clone)/";
-        // The outfits on sale, the first one selected with its price in blueprints or diamonds.
-        Assert.Contains(cloth + "uiGrid/ShipClothItem(Clone)/shipClothTrans sprite=2", GameRun.Screen());
         Assert.Contains(cloth + "designNumTrans label=\"0/50\"", GameRun.Screen());
-        Assert.Contains(cloth + "useOrBuyLabel label=\"Build\"", GameRun.Screen());
-        // The sail-logo page: a colour of the palette takes the colour mark.
+        // The first outfit, bought with diamonds (23601), costs its 50 diamonds.
+        int money = PlayerInfo.GetInstance().GetMoney();
+        GameRun.Click(cloth + "OnMoney");
+        GameRun.Click(cloth + "buyOrUseBtn");
+        GameRun.Run(1);
+        GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - 50);
+        GameRun.Run(3);
+        Tap(Anchor + "ShipSharePanel(Clone)/OnClose");
+        // The sail-logo page lists the logos: the locked second one is bought (21705), then used in a colour of the palette (21706).
         GameRun.Click(Anchor + "NewSuitPanel(Clone)/tab_1");
         GameRun.Run(2);
-        string palette = Anchor + "NewSuitPanel(Clone)/WarshipLogoPanel(Clone)/palette/colorIds_2";
-        Assert.False(Shows(palette + "/preColorUseFlag(Clone)"));
-        GameRun.Click(palette);
-        Assert.True(Shows(palette + "/preColorUseFlag(Clone)"));
+        string logos = Anchor + "NewSuitPanel(Clone)/WarshipLogoPanel(Clone)/";
+        GameRun.Click(logos + "container/preLogoItem#2");
+        GameRun.Run(1);
+        GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - 70);
+        GameRun.Run(1);
+        GameRun.Click(logos + "container/preLogoItem#2");
+        GameRun.Click(logos + "palette/colorIds_2");
+        Assert.True(Shows(logos + "palette/colorIds_2/preColorUseFlag(Clone)"));
+        GameRun.Click(logos + "equipBtnObj");
+        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Suit confirm use\""));
+        Assert.Equal(2, WarShipManager.GetInstance().GetSelectedShipInfo().GetLogoId());
         GameRun.Click(Anchor + "NewSuitPanel(Clone)/closeObj");
         GameRun.Run(2);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
