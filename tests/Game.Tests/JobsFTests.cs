@@ -25,6 +25,15 @@ public class JobsFTests
         GameRun.Until(() => TouchScreen.Click(path) == null);
     }
 
+    // The buy panel's confirm; once charged, the share panel that shows the bought ship is closed.
+    static void ConfirmBuy(System.Func<bool> charged)
+    {
+        GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
+        GameRun.Until(charged);
+        GameRun.Run(3);
+        Tap(Anchor + "ShipSharePanel(Clone)/OnClose");
+    }
+
     static bool Shows(string path)
     {
         foreach (string line in GameRun.Screen().Split('\n')) if (line == path || line.StartsWith(path + " ")) return true;
@@ -108,10 +117,7 @@ public class JobsFTests
         GameRun.Run(2);
         GameRun.Click(ship + "useOrBuyButton");
         GameRun.Run(1);
-        GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
-        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 10000);
-        GameRun.Run(3);
-        Tap(Anchor + "ShipSharePanel(Clone)/OnClose");
+        ConfirmBuy(() => PlayerInfo.GetInstance().GetCoin() == coin - 10000);
         GameRun.Run(1);
         Tap(tabs + "OnBuildShip");
         GameRun.Run(2);
@@ -236,10 +242,7 @@ public class JobsFTests
         GameRun.Click(cloth + "OnMoney");
         GameRun.Click(cloth + "buyOrUseBtn");
         GameRun.Run(1);
-        GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
-        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - 50);
-        GameRun.Run(3);
-        Tap(Anchor + "ShipSharePanel(Clone)/OnClose");
+        ConfirmBuy(() => PlayerInfo.GetInstance().GetMoney() == money - 50);
         // The sail-logo page lists the logos: the locked second one is bought (21705), then used in a colour of the palette (21706).
         GameRun.Click(Anchor + "NewSuitPanel(Clone)/tab_1");
         GameRun.Run(2);
