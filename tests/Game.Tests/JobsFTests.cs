@@ -86,22 +86,35 @@ public class JobsFTests
     }
 
     [Fact]
-    public void Job69PetHatch()
+    public void Job69PetHatchFightAndStarUp()
     {
-        string egg = Open("OnPet", "PetPanel") + "pageOffset/PetHatchPanel/petEggControllers_0";
-        Assert.Contains(egg + "/titleLabel label=\"Pet egg\"", GameRun.Screen());
-        GameRun.Click(egg);
-        GameRun.Run(4);
-        Assert.Contains("SharePetPanel(Clone)/titleTrans label=\"You got Parrot!\"", GameRun.Screen());
-        GameRun.Click(Anchor + "SharePetPanel(Clone)/OnClose");
-        GameRun.Run(2);
+        string egg = Open("OnPet", "PetPanel") + "pageOffset/PetHatchPanel/petEggControllers_0/";
+        int eggs = int.Parse(Label(egg + "countLabel").TrimStart('x'));
+        // Two eggs hatch (23400), each one fewer in the bag.
+        for (int i = 1; i <= 2; i++)
+        {
+            Tap(egg.TrimEnd('/'));
+            GameRun.Until(() => GameRun.Screen().Contains("SharePetPanel(Clone)/titleTrans label=\"You got Parrot!\""));
+            Assert.Equal("x" + (eggs - i), Label(egg + "countLabel"));
+            GameRun.Run(3);
+            Tap(Anchor + "SharePetPanel(Clone)/OnClose");
+            GameRun.Run(3);
+        }
         // The pet page's info page: its button sets the pet to fight or rest (23405).
-        GameRun.Click(Anchor + "PetPanel(Clone)/OnPet");
+        string pets = Anchor + "PetPanel(Clone)/pageOffset/PetOptionPanel/", info = pets + "petPages__0/";
+        Tap(Anchor + "PetPanel(Clone)/OnPet");
         GameRun.Run(2);
-        string info = Anchor + "PetPanel(Clone)/pageOffset/PetOptionPanel/petPages__0/";
         string fight = Label(info + "fightLabel");
         GameRun.Click(info + "OnRequest");
         GameRun.Until(() => Label(info + "fightLabel") != fight);
+        // The star-up page: the other parrot is given up for a second star (23404).
+        GameRun.Click(pets + "OnStarUp");
+        GameRun.Click(pets + "petPages__2/OnGoStarUpPage");
+        GameRun.Run(1);
+        GameRun.Click(Anchor + "PetUpStarPanel(Clone)/uiGrid/PetOptionItem/OnSelectItem");
+        GameRun.Click(Anchor + "PetUpStarPanel(Clone)/OnStarUp");
+        GameRun.Until(() => Shows(pets + "starNode/PetStar2"));
+        Assert.Single(PetManager.GetInstance().GetPets());
         // The pet panel's close button (its End), as the prefab wires it.
         GameRun.ClosePanels();
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
