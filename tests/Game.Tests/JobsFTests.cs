@@ -219,27 +219,29 @@ public class JobsFTests
     }
 
     [Fact]
-    public void Job70MetallBag()
+    public void Job70MetallDecomposeAndCompose()
     {
         string metall = Open("OnMetall", "MetalluryTabPanel");
         // The decompose page lists the bag: the reinforce stones among them.
         string page = metall + "ElementPanel(Clone)/", bag = page + "uiTable/preItem(Clone)/mountObj/preBagItem(Clone)/";
         Assert.Contains(bag + "itemIconTrans sprite=100\n", GameRun.Screen());
-        // Decompose the entry with icon 100 into the first element (23701): that element's count grows.
+        // Decompose a reinforce stone (the entry with icon 100) into the first element (23701): the stone goes, the element comes.
         string[] icons = Regex.Matches(GameRun.Screen(), Regex.Escape(bag) + "itemIconTrans sprite=(\\S+)").Select(m => m.Groups[1].Value).ToArray();
         GameRun.Click(page + "uiTable/preItem(Clone)#" + System.Array.IndexOf(icons, "100") + "/OnBtnDown");
         string air = page + "elementsMountObj_0/preElement(Clone)/";
         GameRun.Click(air + "OnBtnDown");
-        int count = int.Parse(Label(air + "numTxt"));
+        int count = int.Parse(Label(air + "numTxt")), stones = KnapsackManager.GetInstance().GetItemNum(KnapsackType.ExpBook1);
         GameRun.Click(page + "OnDecompose");
         GameRun.Until(() => Label(air + "numTxt") == (count + 1).ToString());
-        // Compose the first recipe (23702).
+        Assert.Equal(stones - 1, KnapsackManager.GetInstance().GetItemNum(KnapsackType.ExpBook1));
+        // Compose the owned recipe (23702): it takes its elements, two of air among them.
         GameRun.Click(metall + "tab_1");
         GameRun.Run(2);
         GameRun.Click(metall + "MetallCompPanel(Clone)/uiTable/0preItem(Clone)#0");
         GameRun.Run(1);
         GameRun.Click(metall + "MetallCompPanel(Clone)/OnComp");
         GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Metall comp success\""));
+        Assert.Equal(count - 1, KnapsackManager.GetInstance().GetItemNum(KnapsackType.MetallAir));
         GameRun.Click(metall + "closeObj");
         GameRun.Run(2);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
