@@ -41,19 +41,29 @@ public class JobsFTests
     }
 
     [Fact]
-    public void Job64ArmamentReinforce()
+    public void Job64ArmamentReinforceAndStepUp()
     {
         string level = Open("OnArmament", "ArmamentTabPanel") + "ArmamentLevelPanel(Clone)/";
         Assert.Contains(level + "nameTrans label=\"Cannons \"", GameRun.Screen());
         GameRun.Click(level + "OnReinforce");
-        GameRun.Run(2);
-        Assert.Contains(level + "levelTrans label=\"+3\"", GameRun.Screen());
-        GameRun.Click(level + "uiGrid/preArmamentItemObj(Clone)#1/OnButtonDown");
+        GameRun.Until(() => Label(level + "levelTrans") == "+3");
+        // The second item reinforced shows its own next level.
+        Tap(level + "uiGrid/preArmamentItemObj(Clone)#1/OnButtonDown");
         GameRun.Run(1);
-        GameRun.Click(level + "OnReinforce");
-        GameRun.Run(2);
         Assert.Contains(level + "nameTrans label=\"Hull plating \"", GameRun.Screen());
-        Assert.Contains(level + "levelTrans label=\"+2\"", GameRun.Screen());
+        Tap(level + "OnReinforce");
+        GameRun.Until(() => Label(level + "levelTrans") == "+2");
+        GameRun.Run(2);
+        // The step tab's own button; the step-up (22401) takes a step stone and starts the item's next step at level 1.
+        string step = Anchor + "ArmamentTabPanel(Clone)/ArmamentStepPanel(Clone)/";
+        GameRun.Click(Anchor + "ArmamentTabPanel(Clone)/stepObj");
+        GameRun.Run(1);
+        Assert.Contains(step + "stepButtonTrans label=\"Step up\"", GameRun.Screen());
+        int stones = KnapsackManager.GetInstance().GetItemNum(KnapsackType.StepStone1);
+        GameRun.Click(step + "OnMoveStep");
+        GameRun.Until(() => Label(step + "levelTrans") == "+1");
+        Assert.Equal(stones - 1, KnapsackManager.GetInstance().GetItemNum(KnapsackType.StepStone1));
+        GameRun.Run(2);
         GameRun.Click(Anchor + "ArmamentTabPanel(Clone)/OnClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
@@ -180,22 +190,6 @@ public class JobsFTests
         Tap(exchange + "OnClose");
         GameRun.Run(1);
         Tap(slot + "OnClose");
-        GameRun.Run(1);
-        Assert.Equal(1, UIManager.GetInstance().GetUICount());
-    }
-
-    [Fact]
-    public void Job64ArmamentStepUp()
-    {
-        string tabs = Open("OnArmament", "ArmamentTabPanel"), step = tabs + "ArmamentStepPanel(Clone)/";
-        // The step tab's own button; the step-up (22401) starts the item's next step at level 1.
-        GameRun.Click(tabs + "stepObj");
-        GameRun.Run(1);
-        Assert.Contains(step + "stepButtonTrans label=\"Step up\"", GameRun.Screen());
-        GameRun.Click(step + "OnMoveStep");
-        GameRun.Until(() => Label(step + "levelTrans") == "+1");
-        GameRun.Run(2);
-        GameRun.Click(tabs + "OnClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
