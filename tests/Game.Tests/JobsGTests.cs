@@ -91,7 +91,7 @@ public class JobsGTests
     }
 
     [Fact]
-    public void SignInRewardIsClaimed()
+    public void SignInRewardAndFriendsEnergyAreClaimed()
     {
         Open("OnAllRewardPackage", "AllRewardPackagePanel(Clone)");
         string page = Anchor + "AllRewardPackagePanel(Clone)/SignInTaskPanel(Clone)/";
@@ -99,6 +99,11 @@ public class JobsGTests
         Assert.Contains(page + "uiGrid/preObj(Clone)/rewardObj_0/preTaskRewardItem(Clone)/numTrans label=\"300\"", GameRun.Screen());
         GameRun.Click(page + "uiGrid/preObj(Clone)/OnHunt");
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 300);
+        // The energy tab: a friend's energy, once received (22911), shows in the HUD.
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/receivePPButton");
+        GameRun.Until(() => GameRun.Screen().Contains("ReceivePPPanel(Clone)/table/preObj(Clone)/nameTrans label=\"Grace O'Malley\""));
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/ReceivePPPanel(Clone)/table/preObj(Clone)#0/OnReceiveOnePP");
+        GameRun.Until(() => GameRun.Screen().Contains(Hud + "powerText label=\"85/100\""));
         Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
     }
 
