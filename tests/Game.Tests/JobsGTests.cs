@@ -178,8 +178,12 @@ public class JobsGTests
         GameRun.Click(option + "OnItemB");
         GameRun.Run(1);
         string cdKey = Anchor + "InputCDKeyPanel(Clone)/";
+        // With no code typed, the panel's own check answers; a typed code is redeemed (21803) with the success tip.
+        GameRun.Click(cdKey + "OnConfirm");
+        Assert.Contains("WeakTipPanel(Clone)/labelTrans label=\"Input cd key tip\"", GameRun.Screen());
         Assert.Null(TouchScreen.Type(cdKey + "nameUIInput", "CAPTAIN2026"));
         GameRun.Click(cdKey + "OnConfirm");
+        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Cd key exchange success\""));
         GameRun.Until(() => !GameRun.Screen().Contains(cdKey));
         GameRun.Run(1);
         Close(option + "OnClose");
