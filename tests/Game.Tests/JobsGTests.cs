@@ -133,7 +133,7 @@ public class JobsGTests
             GameRun.Run(1);
             int coin = PlayerInfo.GetInstance().GetCoin();
             GameRun.Click(Anchor + "CheatPanel(Clone)/OnAddCoin");
-            GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() > coin);
+            GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 10000);
             Close(Anchor + "CheatPanel(Clone)/OnClose");
         }
         finally { SystemConstant.DEVELOP_MODE = false; }
