@@ -280,7 +280,9 @@ public class JobsFTests
         GameRun.Until(() => !HTSceneManager.GetInstance().IsLoadingSubScene() && CabinManager.GetInstance().IsLoaded());
         GameRun.Run(1);
         // A tap on the cannon cabin opens its panel; its crystal button opens the crystal panel on the inlay page.
-        GameRun.Click("_ShipInside(Clone)/preCabinGroup(Clone)/Cannon_1(Clone)");
+        string cannon = "_ShipInside(Clone)/preCabinGroup(Clone)/Cannon_1(Clone)";
+        GameRun.Until(() => TouchScreen.Find(cannon) != null);
+        GameRun.Click(cannon);
         GameRun.Until(() => Shows(Anchor + "MilitaryCabinPanel(Clone)"));
         GameRun.Click(Anchor + "MilitaryCabinPanel(Clone)/OnExtraInfo");
         string tabs = Anchor + "CrystalTabPanel(Clone)/", inlay = tabs + "CrystalInlayPanel(Clone)/";
