@@ -346,6 +346,15 @@ public static class Scenes
                 UnityEngine.Object.DestroyImmediate(c.selectedObj);
                 c.selectedObj = null;
             });
+        // The inlay page's four crystal slots of a cabin and their four attribute rows.
+        Engine.RegisterPrefab("GUI/Crystal/CrystalInlayPanel", p =>
+        {
+            CrystalInlayController inlay = p.AddComponent<CrystalInlayController>();
+            for (int i = 4; i < inlay.selectedItems.Length; i++) UnityEngine.Object.DestroyImmediate(inlay.selectedItems[i].gameObject);
+            for (int i = 4; i < inlay.attrItems.Length; i++) UnityEngine.Object.DestroyImmediate(inlay.attrItems[i]);
+            Array.Resize(ref inlay.selectedItems, 4);
+            Array.Resize(ref inlay.attrItems, 4);
+        });
         // The pet page's info and star-up pages are their own kinds of page (PetOptionPage order).
         Engine.RegisterPrefab("GUI/Pet/PetOptionPanel", p =>
         {
@@ -559,11 +568,13 @@ public static class Scenes
     }
 
     // The warship models (GameConfigShipClient paths): each sail's renderer draws with the sail's material; the sail
-    // factory has no sail pattern textures here (mesh, logo, badge), so sails keep their own look.
+    // factory has a blank base texture, a blank logo texture per sail-logo config and no mesh or badge textures.
     static void ShipModels()
     {
         SailFactory sails = SailFactory.GetInstance();
-        sails.sailMeshParts_ = sails.sailLogoParts_ = sails.sailBadgeParts_ = new SailPartType[0];
+        sails.sailBaseParts_[0].texturePath_ = "Sail/sail_base";
+        sails.sailMeshParts_ = sails.sailBadgeParts_ = new SailPartType[0];
+        sails.sailLogoParts_ = Array.ConvertAll(SuitManager.GetInstance().GetSailLogoConfigArray(), c => new SailPartType { id_ = c.id_, texturePath_ = "Sail/Logo/" + c.id_ });
         MiniJson.JsonValue models = HTUtility.LoadJsonConfig("GameConfigShipClient").Get("root");
         for (int i = 0; i < models.GetLength(); i++)
             Engine.RegisterPrefab(models.Get(i).Get("path").GetString(), p =>

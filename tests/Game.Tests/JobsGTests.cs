@@ -91,7 +91,7 @@ public class JobsGTests
     }
 
     [Fact]
-    public void SignInRewardIsClaimed()
+    public void SignInRewardAndFriendsEnergyAreClaimed()
     {
         Open("OnAllRewardPackage", "AllRewardPackagePanel(Clone)");
         string page = Anchor + "AllRewardPackagePanel(Clone)/SignInTaskPanel(Clone)/";
@@ -99,6 +99,11 @@ public class JobsGTests
         Assert.Contains(page + "uiGrid/preObj(Clone)/rewardObj_0/preTaskRewardItem(Clone)/numTrans label=\"300\"", GameRun.Screen());
         GameRun.Click(page + "uiGrid/preObj(Clone)/OnHunt");
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 300);
+        // The energy tab: a friend's energy, once received (22911), shows in the HUD.
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/receivePPButton");
+        GameRun.Until(() => GameRun.Screen().Contains("ReceivePPPanel(Clone)/table/preObj(Clone)/nameTrans label=\"Grace O'Malley\""));
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/ReceivePPPanel(Clone)/table/preObj(Clone)#0/OnReceiveOnePP");
+        GameRun.Until(() => GameRun.Screen().Contains(Hud + "powerText label=\"85/100\""));
         Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
     }
 
@@ -128,7 +133,7 @@ public class JobsGTests
             GameRun.Run(1);
             int coin = PlayerInfo.GetInstance().GetCoin();
             GameRun.Click(Anchor + "CheatPanel(Clone)/OnAddCoin");
-            GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() > coin);
+            GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 10000);
             Close(Anchor + "CheatPanel(Clone)/OnClose");
         }
         finally { SystemConstant.DEVELOP_MODE = false; }
@@ -173,8 +178,12 @@ public class JobsGTests
         GameRun.Click(option + "OnItemB");
         GameRun.Run(1);
         string cdKey = Anchor + "InputCDKeyPanel(Clone)/";
+        // With no code typed, the panel's own check answers; a typed code is redeemed (21803) with the success tip.
+        GameRun.Click(cdKey + "OnConfirm");
+        Assert.Contains("WeakTipPanel(Clone)/labelTrans label=\"Input cd key tip\"", GameRun.Screen());
         Assert.Null(TouchScreen.Type(cdKey + "nameUIInput", "CAPTAIN2026"));
         GameRun.Click(cdKey + "OnConfirm");
+        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Cd key exchange success\""));
         GameRun.Until(() => !GameRun.Screen().Contains(cdKey));
         GameRun.Run(1);
         Close(option + "OnClose");
