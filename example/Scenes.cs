@@ -13,6 +13,8 @@ public static class Scenes
         Engine.AssetsDirectory = assets;
         Engine.RegisterLevel(HTSceneManager.SCENE_STARTUP, Startup);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOAD_SCENE, Login);
+        Engine.RegisterPrefab("Gui/GameCreate/GameCreatePanel", p => p.AddComponent<GameCreateUI>());
+        Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_DECK, ShipDeck);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOADING, Loading);
         Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_INSIDE, ShipInside);
         BattleLevels();
@@ -20,6 +22,8 @@ public static class Scenes
         TabPanels();
         CrewTabPanels();
         RewardTabPanels();
+        SocialPanels();
+        MessagePanels();
         Engine.RegisterLevel("Fish", Fish);
         Engine.RegisterLevel(HTSceneManager.SCENE_FRIEND_PEEP, FriendPeep);
         Engine.RegisterPrefab(NavigatorManager.UI_MAZE_PATH, p => { p.AddComponent<UIRootComponent>(); p.AddComponent<UIMazePanel>(); });
@@ -58,15 +62,25 @@ public static class Scenes
             typeof(SocietySkillManager), typeof(SuitManager), typeof(BudoManager), typeof(ScreenshotManager), typeof(SocietyManager),
             typeof(SignInInitManager), typeof(ShipFactoryImpl));
         Make("StartUpManager", typeof(StartUpManager));
-        Login();
+        // The first scene goes on to the login level as the logout does.
+        HTScene login = new LoadScene();
+        login.Init();
+        HTSceneManager.GetInstance().LoadScene(login);
     }
 
-    // The login screen: LoginManager and EnterGamePanelUI on one object under the scene's UI root.
+    // The login screen: LoginManager and EnterGamePanelUI on one object under the scene's UI root, the base of its UI stack.
     static void Login()
     {
         GameObject root = UIRoot();
-        GameObject panel = Make("EnterGamePanel", typeof(LoginManager), typeof(EnterGamePanelUI));
+        GameObject panel = Make("EnterGamePanel", typeof(UIComponent), typeof(LoginManager), typeof(EnterGamePanelUI));
         panel.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
+    }
+
+    // The intro on the ship's deck: its scene manager plays the opening and then starts the tutorial battle.
+    static void ShipDeck()
+    {
+        UIRoot();
+        Make("BaseScene", typeof(BaseSceneManager));
     }
 
     static void Loading()
@@ -163,6 +177,39 @@ public static class Scenes
         Cabins(CabinFactory.GetInstance());
         GameObject hud = Make("FriendPeepUIPanel", typeof(FriendPeepUIPanelController), typeof(FriendPlayerInfoController));
         hud.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
+    }
+
+    // The profile's and the friends' panels that hold their component as their prefabs do.
+    static void SocialPanels()
+    {
+        Engine.RegisterPrefab("GUI/User/BattleInfoCollectPanel", p => p.AddComponent<BattleInfoCollectPanel>());
+        Engine.RegisterPrefab("GUI/User/PropertyExplainPanel", p => p.AddComponent<PropertyExplainPanel>());
+        // A recommended player's row belongs to the panel it lies in.
+        Engine.RegisterPrefab("GUI/Friend/FriendRecommendPanel", p =>
+        {
+            FriendRecommendPanel panel = p.AddComponent<FriendRecommendPanel>();
+            FriendRecommendItem row = panel.memberObj.GetComponent<FriendRecommendItem>();
+            UnityEngine.Object.DestroyImmediate(row.paretContr.gameObject);
+            row.paretContr = panel;
+        });
+        // A friend's two popups: the help one (energy, the drift box), whose owner refreshes the friendship points, and the
+        // friend-actions one (visit, message, duel, shop, delete), whose owner drops a deleted friend.
+        Engine.RegisterPrefab("GUI/Friend/FriendPanel", p =>
+        {
+            FriendController friends = p.AddComponent<FriendController>();
+            FriendItemPopupDlg help = friends.helpDialogObj.GetComponent<FriendItemPopupDlg>(), actions = friends.communionDialogObj.GetComponent<FriendItemPopupDlg>();
+            foreach (GameObject button in new[] { help.btnVisit, help.btnSendMsg, help.btnBattle, help.btnFriendShop, help.btnDeleteFriend, actions.btnDriftBox, actions.btnSendPP, actions.btnSendedPP })
+                UnityEngine.Object.DestroyImmediate(button);
+        });
+        // A visited friend's social panel: the prefabs of its tabs, his tributes (to help) and his store.
+        Engine.RegisterPrefab("GUI/Friend/FriendSocialTabpanel", p =>
+        {
+            FriendSocialTabsComponent tabs = p.AddComponent<FriendSocialTabsComponent>();
+            UnityEngine.Object.DestroyImmediate(tabs.preSocialItem);
+            UnityEngine.Object.DestroyImmediate(tabs.preStoreItem);
+            tabs.preSocialItem = Page("GUI/Friend/FriendTributePanel", typeof(FriendTributeController));
+            tabs.preStoreItem = Page("GUI/Store/StorePanel", typeof(StoreController));
+        });
     }
 
     // The fishing level: the game's FishManager and its in-game panel under the UI root.
@@ -370,6 +417,15 @@ public static class Scenes
                 UnityEngine.Object.DestroyImmediate(c.selectedObj);
                 c.selectedObj = null;
             });
+        // The inlay page's four crystal slots of a cabin and their four attribute rows.
+        Engine.RegisterPrefab("GUI/Crystal/CrystalInlayPanel", p =>
+        {
+            CrystalInlayController inlay = p.AddComponent<CrystalInlayController>();
+            for (int i = 4; i < inlay.selectedItems.Length; i++) UnityEngine.Object.DestroyImmediate(inlay.selectedItems[i].gameObject);
+            for (int i = 4; i < inlay.attrItems.Length; i++) UnityEngine.Object.DestroyImmediate(inlay.attrItems[i]);
+            Array.Resize(ref inlay.selectedItems, 4);
+            Array.Resize(ref inlay.attrItems, 4);
+        });
         // The pet page's info and star-up pages are their own kinds of page (PetOptionPage order).
         Engine.RegisterPrefab("GUI/Pet/PetOptionPanel", p =>
         {
@@ -417,13 +473,21 @@ public static class Scenes
         return g.AddComponent<T>();
     }
 
-    // The bar's and the skills' tab panels (their component and, per tab, its page), and the sailor atlas's label rows.
+    // The bar's and the skills' tab panels (their component and, per tab, its page), the token switch, and the sailor atlas's label rows.
     static void CrewTabPanels()
     {
         Engine.RegisterPrefab(NavigatorManager.UI_BAR_TAB_PATH, p => p.AddComponent<BarTabsController>().tabs =
             Tabs(p, Page("GUI/Sailor/BarPanels", typeof(BarControllers)), Page("GUI/Sailor/SailorTokenPanel", typeof(SailorTokenController))));
         Engine.RegisterPrefab(NavigatorManager.UI_SKILL_TAB_PANEL_PATH, p => p.AddComponent<UITabsComponent>().tabs =
             Tabs(p, Page(SkillTabPassiveController.GUI_PATH, typeof(SkillTabPassiveController))));
+        // The token switch's light and mask sweep: their speed and range.
+        Engine.RegisterPrefab("GUI/Sailor/SailorTokenSwitchPanel", p =>
+        {
+            SailorTokenSwitchAnim anim = p.AddComponent<SailorTokenSwitchController>().tokenSwitchAnim;
+            anim.tokenLeftLight_.animTime_ = 0.5f;
+            anim.maskMoveAnim_.moveSpeed_ = 2f;
+            anim.maskMoveAnim_.nullRange_ = new Vector3(0.3f, 0.3f, 1.2f);
+        });
         Engine.RegisterPrefab("GUI/Sailor/Illustrated/SailorIllustratedPanel", p =>
         {
             SailorIllustratedController.Middle middle = p.AddComponent<SailorIllustratedController>().middle;
@@ -448,7 +512,7 @@ public static class Scenes
             c.tabs = Tabs(p, Page("GUI/AllRewardPackage/SignInTaskPanel", typeof(SignInTaskController)),
                 Page("GUI/AllRewardPackage/NewbieTaskPanel", typeof(NewbieTaskController)), Page("GUI/AllRewardPackage/LevelRewardPanel", typeof(LevelRewardController)),
                 Page("GUI/Friend/ReceivePPPanel", typeof(ReceivePPController)), Page("GUI/AllRewardPackage/LuxuryFoodPanel", typeof(LuxuryFoodController)),
-                Page("GUI/AllRewardPackage/ClickClockPanel", typeof(ClickClockController)));
+                ClickClockPage());
             GameObject[] buttons = { c.signInTaskButton, c.newbieTaskButton, c.levelRewardButton, c.receivePPButton, c.foodButton, c.clickClockButton };
             for (int i = 0; i < buttons.Length; i++) { c.tabs[i].collider = buttons[i]; c.tabs[i].titleBg = buttons[i].transform; }
         });
@@ -478,6 +542,7 @@ public static class Scenes
         // The help page, also opened alone from the HUD: its close button hides it.
         Engine.RegisterPrefab("GUI/Help/HelpPanel", p =>
         {
+            p.AddComponent<UIPanel>();
             p.AddComponent<HelpController>();
             GameObject close = p.transform.Find("closeBtn").gameObject;
             close.AddComponent<BoxCollider>();
@@ -487,6 +552,29 @@ public static class Scenes
         });
         Engine.RegisterPrefab(NavigatorManager.UI_HELP_TAB_PANEL, p => p.AddComponent<HelpTabsController>().tabs =
             Tabs(p, Page("GUI/Achieve/AchievePanel", typeof(AchieveController)), Page("GUI/Help/HelpPanel", typeof(HelpController))));
+    }
+
+    // The click-clock tab: its ring button calls the panel's OnClick.
+    static GameObject ClickClockPage()
+    {
+        GameObject page = Page("GUI/AllRewardPackage/ClickClockPanel", typeof(ClickClockController));
+        GameObject ring = page.GetComponent<ClickClockController>().clickObj;
+        ring.AddComponent<BoxCollider>();
+        UIButtonMessage message = ring.AddComponent<UIButtonMessage>();
+        message.target = page;
+        message.functionName = "OnClick";
+        return page;
+    }
+
+    // The message dialogs: the level-up dialog holds one row per value that it counts up (hp, attack, armor, motion, pp).
+    static void MessagePanels()
+    {
+        Engine.RegisterPrefab("GUI/Message/LevelUpTipPanel", p =>
+        {
+            LevelUpTipController levelUp = p.AddComponent<LevelUpTipController>();
+            for (int i = 5; i < levelUp.itemsTrans.Length; i++) UnityEngine.Object.DestroyImmediate(levelUp.itemsTrans[i].gameObject);
+            Array.Resize(ref levelUp.itemsTrans, 5);
+        });
     }
 
     // A prefab's list of [Serializable] items: the objects of item i are its children <field>_<i>/<name>.
@@ -551,14 +639,15 @@ public static class Scenes
     }
 
     // The warship models (GameConfigShipClient paths): each sail's renderer draws with the sail's material; the sail
-    // factory has no sail pattern textures here (mesh, logo), so sails keep their own look.
+    // factory has a blank base texture, a blank logo texture per sail-logo config, a blank badge per guild emblem
+    // (a guild member's sails carry the guild's badge) and no mesh textures.
     static void ShipModels()
     {
         SailFactory sails = SailFactory.GetInstance();
-        sails.sailMeshParts_ = sails.sailLogoParts_ = new SailPartType[0];
-        // A guild member's sails carry the guild's badge, drawn on a blank sail.
+        sails.sailBaseParts_[0].texturePath_ = "Sail/sail_base";
+        sails.sailMeshParts_ = new SailPartType[0];
         sails.sailBadgeParts_ = Badges();
-        sails.GetBasePart(0, 0).texturePath_ = "Sail/sail_base";
+        sails.sailLogoParts_ = Array.ConvertAll(SuitManager.GetInstance().GetSailLogoConfigArray(), c => new SailPartType { id_ = c.id_, texturePath_ = "Sail/Logo/" + c.id_ });
         MiniJson.JsonValue models = HTUtility.LoadJsonConfig("GameConfigShipClient").Get("root");
         for (int i = 0; i < models.GetLength(); i++)
             Engine.RegisterPrefab(models.Get(i).Get("path").GetString(), p =>

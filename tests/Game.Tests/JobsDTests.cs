@@ -17,6 +17,13 @@ public class JobsDTests
     {
         Open("OnUserInfo");
         Shows(User + "nameTrans label=\"" + PlayerInfo.GetInstance().GetUserName());
+        // Its sub-panels: where the stats come from, and what they mean.
+        GameRun.Click(User + "OnPropInfoPanel");
+        Shows("BattleInfoCollectPanel(Clone)/container/preItem(Clone)/nameLabel label=\"Battle info base intro\"");
+        Close("UI Root/anchor/BattleInfoCollectPanel(Clone)/OnBtnDown");
+        GameRun.Click(User + "OnPropExplain");
+        Shows("PropertyExplainPanel(Clone)/title label=\"Attributes\"");
+        Close("UI Root/anchor/PropertyExplainPanel(Clone)/OnBtnDown");
         Close(User + "OnClose");
     }
 
@@ -34,11 +41,14 @@ public class JobsDTests
         Close(User + "OnClose");
     }
 
-    [Fact] // 34: portrait 5 is bought (21703), then used (21704)
+    [Fact] // 34: portrait 4 needs a sailor the player lacks (its detail opens); portrait 5 is bought (21703), then used (21704)
     public void IconSelectUsesTheChosenPortrait()
     {
         Open("OnUserInfo");
         GameRun.Click(User + "OnIconSelect");
+        GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/4 4/OnSelectIcon");
+        Shows("preDetailPanel_(Clone)/requireLabels1__0 label=\"Needs the sailor Calico Tom\"");
+        Close("UI Root/anchor/preDetailPanel_(Clone)/OnClick");
         GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/5 5/OnSelectIcon");
         GameRun.Run(1);
         GameRun.Click("UI Root/anchor/preBuyPanel_(Clone)/OnBuy");
@@ -88,6 +98,11 @@ public class JobsDTests
     {
         Open("OnVipGift");
         Shows("VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/levelLabel label=\"2\"");
+        // Level 1 is reached: its gift (20007) shows the coins it gives.
+        GameRun.Click("UI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)#0/OnReward");
+        Shows("CurrencyTipPanel(Clone)/labelSprite label=\"+ 2000\"");
+        // The re-sync (20004) that follows names the level claimed.
+        Shows("VIPRewardListItem(Clone)/levelLabel label=\"1\"\nUI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/titleLabel label=\"VIP 1 gift\"\nUI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/buttonOffObj");
         Close("UI Root/anchor/VIPRewardPanel(Clone)/OnClose");
     }
 
@@ -114,6 +129,31 @@ public class JobsDTests
         Close(Social + "closeObj");
     }
 
+    [Fact] // 41: my tributes are fetched (22908) or friends are asked to help (22913); a friend's drift box is helped (22907)
+    public void TributesAreFetchedAndHelped()
+    {
+        Open("OnFriend");
+        GameRun.Click(Social + "tab_2");
+        string tributes = Social + "MyTributePanel(Clone)/container2/MyTributeItem(Clone)";
+        Shows(tributes + "/rewardObjNameLabel label=\"Step stone [34e23c]x1[-]\"");
+        GameRun.Click(tributes + "#0/OnClick");
+        GameRun.Until(() => GameRun.Screen().Split(tributes + "/hadReceivedObj").Length == 3);
+        GameRun.Click(tributes + "#1/OnRequestHelp");
+        Shows("NeedHelpSelectPanel(Clone)/leftTable/preObj(Clone)/nameTrans label=\"Grace O'Malley\"");
+        GameRun.Click("UI Root/anchor/NeedHelpSelectPanel(Clone)/leftTable/preObj(Clone)#0/OnButtonDown");
+        GameRun.Click("UI Root/anchor/NeedHelpSelectPanel(Clone)/OnConfrim");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Invite friends success\"");
+        GameRun.Click(Social + "tab_1");
+        Shows(Social + "FriendPanel(Clone)/scroller/item_1/nameTrans");
+        GameRun.Click(Social + "FriendPanel(Clone)/scroller/item_1/OnHelpClick");
+        GameRun.Click(Social + "FriendPanel(Clone)/helpDialogObj/btnDriftBox");
+        Shows("FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Reinforce stone [34e23c]x2[-]\"");
+        GameRun.Click("UI Root/anchor/FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)#1/OnClick");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Reinforce stone helped you\"");
+        Close("UI Root/anchor/FriendDriftBox(Clone)/OnClose");
+        Close(Social + "closeObj");
+    }
+
     [Fact] // 42
     public void ReceiveFriendEnergy()
     {
@@ -124,14 +164,17 @@ public class JobsDTests
         GameRun.Click(row + "OnReceiveOnePP");
         GameRun.Until(() => !GameRun.Screen().Contains(row + "nameTrans label=\"Grace O'Malley\""));
         Shows(row + "nameTrans label=\"Henry Every\"");
-        // Receive all (22912): no energy is left to receive.
+        Shows("BaseUIPanel/powerText label=\"85/100\"");
+        // Receive all (22912): the rest comes, and no energy is left to receive.
         GameRun.Click(Social + "ReceivePPPanel(Clone)/OnReceiveAllPP");
         Shows(Social + "ReceivePPPanel(Clone)/noDataObj");
+        Shows("BaseUIPanel/powerText label=\"90/100\"");
+        Assert.DoesNotContain(row + "nameTrans", GameRun.Screen());
         Close(Social + "closeObj");
     }
 
-    [Fact] // 43
-    public void FriendshipStoreSellsForFriendshipPoints()
+    [Fact] // 43: the friendship store, and a friend's own store (22500 for him, 22501)
+    public void FriendshipStoreAndAFriendsStoreSell()
     {
         Open("OnFriend");
         GameRun.Click(Social + "tab_1");
@@ -142,16 +185,35 @@ public class JobsDTests
         GameRun.Click(store + "uiStoreTable/preObj(Clone)/OnBuy");
         GameRun.Until(() => PlayerInfo.GetInstance().GetFriendshipPoint() == points - 10);
         Close(store + "OnClose");
+        GameRun.Click(Social + "FriendPanel(Clone)/scroller/item_1/OnCommunionClick");
+        GameRun.Click(Social + "FriendPanel(Clone)/communionDialogObj/btnFriendShop");
+        store = "UI Root/anchor/FriendStore(Clone)/";
+        Shows(store + "titleTrans label=\"Henry Every's store\"");
+        Shows(store + "uiStoreTable/preObj(Clone)/priceTrans label=\"960\"");
+        int coins = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(store + "uiStoreTable/preObj(Clone)#0/OnBuy");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coins - 960);
+        Close(store + "OnClose");
         Close(Social + "closeObj");
     }
 
-    [Fact] // 39: the list is built again on each visit of its tab and after a delete
-    public void FriendListIsRebuiltAndLosesADeletedFriend()
+    [Fact] // 39: players are recommended (22010); energy goes once a day (22909); the list is built again on each visit of its tab and after a delete
+    public void FriendsAreRecommendedGivenEnergyOnceAndDeleted()
     {
         Open("OnFriend");
         foreach (string tab in new[] { "tab_1", "tab_0", "tab_1" }) { GameRun.Click(Social + tab); GameRun.Run(1); }
         string friends = Social + "FriendPanel(Clone)/";
         Shows(friends + "scroller/item_1/nameTrans label=\"Henry Every\"");
+        GameRun.Click(friends + "OnRecommend");
+        Shows("FriendRecommendPanel(Clone)/contentsTable/memberObj(Clone)/nameTrans label=\"Anne Bonny\"");
+        Close("UI Root/anchor/FriendRecommendPanel(Clone)/OnConfirm");
+        GameRun.Until(() => !GameRun.Screen().Contains("FriendRecommendPanel(Clone)"));
+        foreach (string[] send in new[] { new[] { "btnSendPP", "Friend send pp success" }, new[] { "btnSendedPP", "Cur day had send friend pp" } })
+        {
+            GameRun.Click(friends + "scroller/item_0/OnHelpClick");
+            GameRun.Click(friends + "helpDialogObj/" + send[0]);
+            Shows("WeakTipPanel(Clone)/labelTrans label=\"" + send[1] + "\"");
+        }
         GameRun.Click(friends + "scroller/item_1/OnCommunionClick");
         GameRun.Click(friends + "communionDialogObj/btnDeleteFriend");
         GameRun.Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
@@ -161,7 +223,7 @@ public class JobsDTests
     }
 
     [Fact] // 44
-    public void VisitAFriendsShipAndReturn()
+    public void VisitAFriendsShipTakeHelpLikeAndReturn()
     {
         Open("OnFriend");
         GameRun.Click(Social + "tab_1");
@@ -172,8 +234,36 @@ public class JobsDTests
         Shows("FriendPeepUIPanel/playerNameLabel label=\"Henry Every\"");
         Assert.Equal(HTSceneManager.SCENE_FRIEND_PEEP, HTSceneManager.GetInstance().GetCurrentScene().GetName());
         GameRun.Run(2);
+        // Taps on his cabins: coins taken from his cheese shop (22905), his upgrade sped up (22904); then a like (22903).
+        int coins = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click("_ShipInside(Clone)/preCabinGroup(Clone)/Cheese_1(Clone)/cabinFrame");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coins + 300);
+        GameRun.Click("_ShipInside(Clone)/preCabinGroup(Clone)/Building(Clone)/cabinFrame");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Help success\"");
+        Close("UI Root/anchor/FriendPeepUIPanel/OnLike");
+        Shows("FriendPeepUIPanel/likeCountLabel label=\"8\"");
+        // His drift bottle opens his social panel on his tributes.
+        GameRun.Click("DriftBottle");
+        Shows("FriendSocialTabpanel(Clone)/FriendTributePanel(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Step stone");
+        Close("UI Root/anchor/FriendSocialTabpanel(Clone)/OnClose");
+        GameRun.Run(1);
         GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnReturn");
         Shows(friends + "scroller/item_0/nameTrans");
+        Close(Social + "closeObj");
+    }
+
+    [Fact] // 45: a duel with a friend (22009) plays its battle to the result and comes back to the friends list
+    public void FriendDuelPlaysToItsResult()
+    {
+        Open("OnFriend");
+        GameRun.Click(Social + "tab_1");
+        Shows(Social + "FriendPanel(Clone)/scroller/item_0/nameTrans");
+        GameRun.Click(Social + "FriendPanel(Clone)/scroller/item_0/OnCommunionClick");
+        GameRun.Click(Social + "FriendPanel(Clone)/communionDialogObj/btnBattle");
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/PublicWarPrizePanel(Clone)/winObj"), 150);
+        GameRun.Click("UI Root/anchor/PublicWarPrizePanel(Clone)/OnClose");
+        GameRun.Until(() => GameRun.Screen().Contains(Social + "FriendPanel(Clone)/scroller/item_0/nameTrans"), 60);
+        Assert.Equal(HTSceneManager.SCENE_SHIP_INSIDE, HTSceneManager.GetInstance().GetCurrentScene().GetName());
         Close(Social + "closeObj");
     }
 
@@ -195,8 +285,10 @@ public class JobsDTests
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnInvite");
         Shows("WeakTipPanel(Clone)/labelTrans label=\"Social invite friends success");
         lock (FB.Calls) Assert.Contains(FB.Calls, c => c.StartsWith("AppRequest"));
-        // The friend picked in the dialog earns the invite task (22601): its wait layer shows until the answer.
+        // The friend picked in the dialog earns the invite task (22601): its wait layer shows until the answer, which brings
+        // the energy it gives.
         Assert.Contains("LoadingMaskLayer(Clone)", GameRun.Screen());
         GameRun.Until(() => !GameRun.Screen().Contains("LoadingMaskLayer(Clone)"));
+        Shows("BaseUIPanel/powerText label=\"95/100\"");
     }
 }

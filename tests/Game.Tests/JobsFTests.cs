@@ -25,6 +25,15 @@ public class JobsFTests
         GameRun.Until(() => TouchScreen.Click(path) == null);
     }
 
+    // The buy panel's confirm; once charged, the share panel that shows the bought ship is closed.
+    static void ConfirmBuy(System.Func<bool> charged)
+    {
+        GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
+        GameRun.Until(charged);
+        GameRun.Run(3);
+        Tap(Anchor + "ShipSharePanel(Clone)/OnClose");
+    }
+
     static bool Shows(string path)
     {
         foreach (string line in GameRun.Screen().Split('\n')) if (line == path || line.StartsWith(path + " ")) return true;
@@ -32,19 +41,29 @@ public class JobsFTests
     }
 
     [Fact]
-    public void Job64ArmamentReinforce()
+    public void Job64ArmamentReinforceAndStepUp()
     {
         string level = Open("OnArmament", "ArmamentTabPanel") + "ArmamentLevelPanel(Clone)/";
         Assert.Contains(level + "nameTrans label=\"Cannons \"", GameRun.Screen());
         GameRun.Click(level + "OnReinforce");
-        GameRun.Run(2);
-        Assert.Contains(level + "levelTrans label=\"+3\"", GameRun.Screen());
-        GameRun.Click(level + "uiGrid/preArmamentItemObj(Clone)#1/OnButtonDown");
+        GameRun.Until(() => Label(level + "levelTrans") == "+3");
+        // The second item reinforced shows its own next level.
+        Tap(level + "uiGrid/preArmamentItemObj(Clone)#1/OnButtonDown");
         GameRun.Run(1);
-        GameRun.Click(level + "OnReinforce");
-        GameRun.Run(2);
         Assert.Contains(level + "nameTrans label=\"Hull plating \"", GameRun.Screen());
-        Assert.Contains(level + "levelTrans label=\"+2\"", GameRun.Screen());
+        Tap(level + "OnReinforce");
+        GameRun.Until(() => Label(level + "levelTrans") == "+2");
+        GameRun.Run(2);
+        // The step tab's own button; the step-up (22401) takes a step stone and starts the item's next step at level 1.
+        string step = Anchor + "ArmamentTabPanel(Clone)/ArmamentStepPanel(Clone)/";
+        GameRun.Click(Anchor + "ArmamentTabPanel(Clone)/stepObj");
+        GameRun.Run(1);
+        Assert.Contains(step + "stepButtonTrans label=\"Step up\"", GameRun.Screen());
+        int stones = KnapsackManager.GetInstance().GetItemNum(KnapsackType.StepStone1);
+        GameRun.Click(step + "OnMoveStep");
+        GameRun.Until(() => Label(step + "levelTrans") == "+1");
+        Assert.Equal(stones - 1, KnapsackManager.GetInstance().GetItemNum(KnapsackType.StepStone1));
+        GameRun.Run(2);
         GameRun.Click(Anchor + "ArmamentTabPanel(Clone)/OnClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
@@ -77,22 +96,35 @@ public class JobsFTests
     }
 
     [Fact]
-    public void Job69PetHatch()
+    public void Job69PetHatchFightAndStarUp()
     {
-        string egg = Open("OnPet", "PetPanel") + "pageOffset/PetHatchPanel/petEggControllers_0";
-        Assert.Contains(egg + "/titleLabel label=\"Pet egg\"", GameRun.Screen());
-        GameRun.Click(egg);
-        GameRun.Run(4);
-        Assert.Contains("SharePetPanel(Clone)/titleTrans label=\"You got Parrot!\"", GameRun.Screen());
-        GameRun.Click(Anchor + "SharePetPanel(Clone)/OnClose");
-        GameRun.Run(2);
+        string egg = Open("OnPet", "PetPanel") + "pageOffset/PetHatchPanel/petEggControllers_0/";
+        int eggs = int.Parse(Label(egg + "countLabel").TrimStart('x'));
+        // Two eggs hatch (23400), each one fewer in the bag.
+        for (int i = 1; i <= 2; i++)
+        {
+            Tap(egg.TrimEnd('/'));
+            GameRun.Until(() => GameRun.Screen().Contains("SharePetPanel(Clone)/titleTrans label=\"You got Parrot!\""));
+            Assert.Equal("x" + (eggs - i), Label(egg + "countLabel"));
+            GameRun.Run(3);
+            Tap(Anchor + "SharePetPanel(Clone)/OnClose");
+            GameRun.Run(3);
+        }
         // The pet page's info page: its button sets the pet to fight or rest (23405).
-        GameRun.Click(Anchor + "PetPanel(Clone)/OnPet");
+        string pets = Anchor + "PetPanel(Clone)/pageOffset/PetOptionPanel/", info = pets + "petPages__0/";
+        Tap(Anchor + "PetPanel(Clone)/OnPet");
         GameRun.Run(2);
-        string info = Anchor + "PetPanel(Clone)/pageOffset/PetOptionPanel/petPages__0/";
         string fight = Label(info + "fightLabel");
         GameRun.Click(info + "OnRequest");
         GameRun.Until(() => Label(info + "fightLabel") != fight);
+        // The star-up page: the other parrot is given up for a second star (23404).
+        GameRun.Click(pets + "OnStarUp");
+        GameRun.Click(pets + "petPages__2/OnGoStarUpPage");
+        GameRun.Run(1);
+        GameRun.Click(Anchor + "PetUpStarPanel(Clone)/uiGrid/PetOptionItem/OnSelectItem");
+        GameRun.Click(Anchor + "PetUpStarPanel(Clone)/OnStarUp");
+        GameRun.Until(() => Shows(pets + "starNode/PetStar2"));
+        Assert.Single(PetManager.GetInstance().GetPets());
         // The pet panel's close button (its End), as the prefab wires it.
         GameRun.ClosePanels();
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
@@ -108,10 +140,7 @@ public class JobsFTests
         GameRun.Run(2);
         GameRun.Click(ship + "useOrBuyButton");
         GameRun.Run(1);
-        GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
-        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 10000);
-        GameRun.Run(3);
-        Tap(Anchor + "ShipSharePanel(Clone)/OnClose");
+        ConfirmBuy(() => PlayerInfo.GetInstance().GetCoin() == coin - 10000);
         GameRun.Run(1);
         Tap(tabs + "OnBuildShip");
         GameRun.Run(2);
@@ -166,22 +195,6 @@ public class JobsFTests
     }
 
     [Fact]
-    public void Job64ArmamentStepUp()
-    {
-        string tabs = Open("OnArmament", "ArmamentTabPanel"), step = tabs + "ArmamentStepPanel(Clone)/";
-        // The step tab's own button; the step-up (22401) starts the item's next step at level 1.
-        GameRun.Click(tabs + "stepObj");
-        GameRun.Run(1);
-        Assert.Contains(step + "stepButtonTrans label=\"Step up\"", GameRun.Screen());
-        GameRun.Click(step + "OnMoveStep");
-        GameRun.Until(() => Label(step + "levelTrans") == "+1");
-        GameRun.Run(2);
-        GameRun.Click(tabs + "OnClose");
-        GameRun.Run(1);
-        Assert.Equal(1, UIManager.GetInstance().GetUICount());
-    }
-
-    [Fact]
     public void Job66ArtifactFill()
     {
         string artifact = Open("OnArtifact", "ArtifactPanel");
@@ -200,67 +213,98 @@ public class JobsFTests
     }
 
     [Fact]
-    public void Job70MetallBag()
+    public void Job70MetallDecomposeAndCompose()
     {
         string metall = Open("OnMetall", "MetalluryTabPanel");
         // The decompose page lists the bag: the reinforce stones among them.
         string page = metall + "ElementPanel(Clone)/", bag = page + "uiTable/preItem(Clone)/mountObj/preBagItem(Clone)/";
         Assert.Contains(bag + "itemIconTrans sprite=100\n", GameRun.Screen());
-        // Decompose the entry with icon 100 into the first element (23701): that element's count grows.
+        // Decompose a reinforce stone (the entry with icon 100) into the first element (23701): the stone goes, the element comes.
         string[] icons = Regex.Matches(GameRun.Screen(), Regex.Escape(bag) + "itemIconTrans sprite=(\\S+)").Select(m => m.Groups[1].Value).ToArray();
         GameRun.Click(page + "uiTable/preItem(Clone)#" + System.Array.IndexOf(icons, "100") + "/OnBtnDown");
         string air = page + "elementsMountObj_0/preElement(Clone)/";
         GameRun.Click(air + "OnBtnDown");
-        int count = int.Parse(Label(air + "numTxt"));
+        int count = int.Parse(Label(air + "numTxt")), stones = KnapsackManager.GetInstance().GetItemNum(KnapsackType.ExpBook1);
         GameRun.Click(page + "OnDecompose");
         GameRun.Until(() => Label(air + "numTxt") == (count + 1).ToString());
-        // Compose the first recipe (23702).
+        Assert.Equal(stones - 1, KnapsackManager.GetInstance().GetItemNum(KnapsackType.ExpBook1));
+        // Compose the owned recipe (23702): it takes its elements, two of air among them.
         GameRun.Click(metall + "tab_1");
         GameRun.Run(2);
         GameRun.Click(metall + "MetallCompPanel(Clone)/uiTable/0preItem(Clone)#0");
         GameRun.Run(1);
         GameRun.Click(metall + "MetallCompPanel(Clone)/OnComp");
         GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Metall comp success\""));
+        Assert.Equal(count - 1, KnapsackManager.GetInstance().GetItemNum(KnapsackType.MetallAir));
         GameRun.Click(metall + "closeObj");
         GameRun.Run(2);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
 
     [Fact]
-    public void Job68TailorClothes()
+    public void Job68TailorOutfitAndSailLogo()
     {
         string cloth = Open("OnTailor", "NewSuitPanel") + "WarshipClothPanel(Clone)/";
-        // The outfits on sale, the first one selected with its price in blueprints or diamonds.
-        Assert.Contains(cloth + "uiGrid/ShipClothItem(Clone)/shipClothTrans sprite=2", GameRun.Screen());
         Assert.Contains(cloth + "designNumTrans label=\"0/50\"", GameRun.Screen());
-        Assert.Contains(cloth + "useOrBuyLabel label=\"Build\"", GameRun.Screen());
-        // The sail-logo page: a colour of the palette takes the colour mark.
+        // The first outfit, bought with diamonds (23601), costs its 50 diamonds.
+        int money = PlayerInfo.GetInstance().GetMoney();
+        GameRun.Click(cloth + "OnMoney");
+        GameRun.Click(cloth + "buyOrUseBtn");
+        GameRun.Run(1);
+        ConfirmBuy(() => PlayerInfo.GetInstance().GetMoney() == money - 50);
+        // The sail-logo page lists the logos: the locked second one is bought (21705), then used in a colour of the palette (21706).
         GameRun.Click(Anchor + "NewSuitPanel(Clone)/tab_1");
         GameRun.Run(2);
-        string palette = Anchor + "NewSuitPanel(Clone)/WarshipLogoPanel(Clone)/palette/colorIds_2";
-        Assert.False(Shows(palette + "/preColorUseFlag(Clone)"));
-        GameRun.Click(palette);
-        Assert.True(Shows(palette + "/preColorUseFlag(Clone)"));
+        string logos = Anchor + "NewSuitPanel(Clone)/WarshipLogoPanel(Clone)/";
+        GameRun.Click(logos + "container/preLogoItem#2");
+        GameRun.Run(1);
+        GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - 70);
+        GameRun.Run(1);
+        GameRun.Click(logos + "container/preLogoItem#2");
+        GameRun.Click(logos + "palette/colorIds_2");
+        Assert.True(Shows(logos + "palette/colorIds_2/preColorUseFlag(Clone)"));
+        GameRun.Click(logos + "equipBtnObj");
+        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Suit confirm use\""));
+        Assert.Equal(2, WarShipManager.GetInstance().GetSelectedShipInfo().GetLogoId());
         GameRun.Click(Anchor + "NewSuitPanel(Clone)/closeObj");
         GameRun.Run(2);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
 
     [Fact]
-    public void Job65CrystalsFromTheCannonCabin()
+    public void Job65CrystalsInlaidAndSynthesized()
     {
         GameRun.Ship();
         if (!HTSceneManager.GetInstance().IsShipInside()) GameRun.Click(Anchor + "BaseUIPanel/OnExtend");
         GameRun.Until(() => !HTSceneManager.GetInstance().IsLoadingSubScene() && CabinManager.GetInstance().IsLoaded());
-        // A tap on the cannon cabin, as CabinCamera.GameSelect delivers it.
-        UnityEngine.GameObject cabin = CabinManager.GetInstance().GetCabin(301).gameObject;
-        CabinManager.GetInstance().activeCabin = cabin;
-        cabin.SendMessage("Select");
-        GameRun.Run(2);
+        GameRun.Run(1);
+        // A tap on the cannon cabin opens its panel; its crystal button opens the crystal panel on the inlay page.
+        string cannon = "_ShipInside(Clone)/preCabinGroup(Clone)/Cannon_1(Clone)";
+        GameRun.Until(() => TouchScreen.Find(cannon) != null);
+        GameRun.Click(cannon);
+        GameRun.Until(() => Shows(Anchor + "MilitaryCabinPanel(Clone)"));
         GameRun.Click(Anchor + "MilitaryCabinPanel(Clone)/OnExtraInfo");
+        string tabs = Anchor + "CrystalTabPanel(Clone)/", inlay = tabs + "CrystalInlayPanel(Clone)/";
+        GameRun.Until(() => Shows(inlay + "uiTable/CrystalInlayListItem(Clone)/numTrans"));
+        // The crit crystal goes into the cabin's open slot (21109) and leaves the bag.
+        int crit = KnapsackManager.GetInstance().GetItemNum(KnapsackType.CritCrystal1);
+        GameRun.Click(inlay + "uiTable/CrystalInlayListItem(Clone)");
+        GameRun.Until(() => Label(inlay + "uiTable/CrystalInlayListItem(Clone)/numTrans") == (crit - 1).ToString());
+        Assert.Equal("+10", Label(inlay + "attrItems_0/Value"));
+        // Three of the rest make one crystal of the next level, for the level's coins (21110).
+        GameRun.Run(2);
+        GameRun.Click(tabs + "secObj");
+        string synthetic = tabs + "CrystalSyntheticPanel(Clone)/";
+        GameRun.Until(() => Shows(synthetic + "uiGrid/CrystalSyntheticListItem(Clone)"));
+        GameRun.Click(synthetic + "uiGrid/CrystalSyntheticListItem(Clone)/OnButtonDown");
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(synthetic + "OnSynthetic");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 100);
+        Assert.Equal(crit - 4, KnapsackManager.GetInstance().GetItemNum(KnapsackType.CritCrystal1));
+        Assert.Contains(synthetic + "uiGrid/CrystalSyntheticListItem(Clone)/lbName label=\"Crit crystal II\"", GameRun.Screen());
         GameRun.Run(3);
-        Assert.Contains(Anchor + "CrystalTabPanel(Clone)/firstObj/Label label=\"Crystal inlay\"", GameRun.Screen());
-        GameRun.Click(Anchor + "CrystalTabPanel(Clone)/OnClose");
+        GameRun.Click(tabs + "OnClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }

@@ -71,10 +71,27 @@ public class JobsGTests
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 5000);
         Assert.Contains(gift + "button03LabelTrans label=\"Got reward\"", GameRun.Screen());
         Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
+        // The main task: "go" leads to the slot, a spin finishes it, and its claim (28000) brings the next task.
+        Open("OnMainTask", "MainTaskPanel(Clone)");
+        string task = Anchor + "MainTaskPanel(Clone)/";
+        if (GameRun.Screen().Contains("Set sail[0/1]"))
+        {
+            GameRun.Click(task + "skipObj/OnSkip");
+            GameRun.Until(() => GameRun.Screen().Contains(Anchor + "SlotPanel(Clone)/OnSpin\n"));
+            GameRun.Click(Anchor + "SlotPanel(Clone)/OnSpin");
+            GameRun.Until(() => MainTaskManager.GetInstance().GetMainTaskState() == MainTaskState.Finish);
+            Ship();
+            Open("OnMainTask", "MainTaskPanel(Clone)");
+        }
+        coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(task + "hasFinishObj/OnHunt");
+        GameRun.Until(() => GameRun.Screen().Contains("Crew up[0/3]"));
+        Assert.Equal(coin + 500, PlayerInfo.GetInstance().GetCoin());
+        Close(task + "OnClose");
     }
 
     [Fact]
-    public void SignInRewardIsClaimed()
+    public void SignInRewardAndFriendsEnergyAreClaimed()
     {
         Open("OnAllRewardPackage", "AllRewardPackagePanel(Clone)");
         string page = Anchor + "AllRewardPackagePanel(Clone)/SignInTaskPanel(Clone)/";
@@ -82,6 +99,11 @@ public class JobsGTests
         Assert.Contains(page + "uiGrid/preObj(Clone)/rewardObj_0/preTaskRewardItem(Clone)/numTrans label=\"300\"", GameRun.Screen());
         GameRun.Click(page + "uiGrid/preObj(Clone)/OnHunt");
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 300);
+        // The energy tab: a friend's energy, once received (22911), shows in the HUD.
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/receivePPButton");
+        GameRun.Until(() => GameRun.Screen().Contains("ReceivePPPanel(Clone)/table/preObj(Clone)/nameTrans label=\"Grace O'Malley\""));
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/ReceivePPPanel(Clone)/table/preObj(Clone)#0/OnReceiveOnePP");
+        GameRun.Until(() => GameRun.Screen().Contains(Hud + "powerText label=\"85/100\""));
         Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
     }
 
@@ -111,7 +133,7 @@ public class JobsGTests
             GameRun.Run(1);
             int coin = PlayerInfo.GetInstance().GetCoin();
             GameRun.Click(Anchor + "CheatPanel(Clone)/OnAddCoin");
-            GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() > coin);
+            GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 10000);
             Close(Anchor + "CheatPanel(Clone)/OnClose");
         }
         finally { SystemConstant.DEVELOP_MODE = false; }
@@ -156,8 +178,12 @@ public class JobsGTests
         GameRun.Click(option + "OnItemB");
         GameRun.Run(1);
         string cdKey = Anchor + "InputCDKeyPanel(Clone)/";
+        // With no code typed, the panel's own check answers; a typed code is redeemed (21803) with the success tip.
+        GameRun.Click(cdKey + "OnConfirm");
+        Assert.Contains("WeakTipPanel(Clone)/labelTrans label=\"Input cd key tip\"", GameRun.Screen());
         Assert.Null(TouchScreen.Type(cdKey + "nameUIInput", "CAPTAIN2026"));
         GameRun.Click(cdKey + "OnConfirm");
+        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Cd key exchange success\""));
         GameRun.Until(() => !GameRun.Screen().Contains(cdKey));
         GameRun.Run(1);
         Close(option + "OnClose");
@@ -225,8 +251,13 @@ public class JobsGTests
         Open("OnOption", "VelneviaOptionPanel(Clone)");
         string option = Anchor + "VelneviaOptionPanel(Clone)/";
         Assert.Contains(option + "timeLabel label=\"Game time: ", GameRun.Screen());
+        // The like item asks the server once (22801) before its link opens.
+        GameRun.Click(option + "OnItemD");
+        GameRun.Until(() => PlayerInfo.GetInstance().IsAppLike());
+        GameRun.ClosePanels();
+        Open("OnOption", "VelneviaOptionPanel(Clone)");
         GameRun.Click(option + "OnItemC");
-        GameRun.Until(() => UniWebView.LoadedUrls.Contains("https://example.com/support"));
+        GameRun.Until(() => UniWebView.LoadedUrls.Exists(u => u.StartsWith("https://example.com/support?game=")));
         GameRun.ClosePanels();
         // Spanish, then back: each choice logs out and the login screen speaks it.
         foreach (string[] choice in new[] { new[] { "1", "Usuario" }, new[] { "0", "User" } })
