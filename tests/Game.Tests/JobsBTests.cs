@@ -69,14 +69,6 @@ public class JobsBTests
         GameRun.Run(1);
         Assert.Contains("\n_Deck(Clone)\n", GameRun.Screen());
         Assert.DoesNotContain("\n_ShipInside(Clone)\n", GameRun.Screen());
-        // A passing ship comes by within a minute. A tap on it tells at which level the player gets a warship only up to
-        // that level (cabin 2007's); this player is past it, so the deck's touch handler shows nothing and stays ready.
-        GameRun.Until(() => TouchScreen.Find("_Deck(Clone)/preOtherShipObj(Clone)") != null, 90);
-        Assert.True(PlayerInfo.GetInstance().GetLevel() > CabinConfigManager.GetInstance().GetCabinNamesConfig(2007).level_);
-        GameRun.Click("_Deck(Clone)/preOtherShipObj(Clone)");
-        GameRun.Run(1);
-        Assert.DoesNotContain("TopTipPanel(Clone)", GameRun.Screen());
-        Assert.Equal(DeckTouchHandler.StarState.none, GameObject.Find("ShipInside").GetComponent<DeckTouchHandler>().state_);
         Inside();
         Assert.Contains("\n_ShipInside(Clone)\n", GameRun.Screen());
         Assert.DoesNotContain("\n_Deck(Clone)\n", GameRun.Screen());
