@@ -17,6 +17,7 @@ public static class Scenes
         Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_INSIDE, ShipInside);
         BattleLevels();
         StoryNodes();
+        ModePanels();
         TabPanels();
         CrewTabPanels();
         RewardTabPanels();
@@ -473,6 +474,21 @@ public static class Scenes
         }
     }
 
+    // The story, battle-mode and sea-chart panels' content that the code can't ask for: the buttons that sit in the
+    // objects that the code shows and hides.
+    static void ModePanels()
+    {
+        // A chapter chest's tier: its claim button is the one that the row shows while the tier can be claimed.
+        Engine.RegisterPrefab("GUI/Transcript/StoryTreasureRewardItem", p => Into(p.AddComponent<StoryTreasureRewardItem>().getRewardBtn, "OnReward"));
+    }
+
+    // The handler buttons of the prefab's root that sit in that object.
+    static void Into(GameObject holder, params string[] buttons)
+    {
+        Transform root = holder.transform.root;
+        foreach (string button in buttons) root.Find(button).SetParent(holder.transform, false);
+    }
+
     // The story map's stage nodes that can be played: a click on one selects it on the chapter's map.
     static void StoryNodes()
     {
@@ -494,9 +510,26 @@ public static class Scenes
             });
     }
 
+    // The skills' performances (Skill<id>, and a ship's normal attack Skill0_Ship<id>_Level<level> or Skill0_Cloth<id>): the
+    // skill's player with its hit, which takes the damage off the target's health bar and shows its tip.
+    static void BattleSkills()
+    {
+        Action<GameObject> hit = p =>
+            p.AddComponent<TBShipSkillPlayer>().skillPlayers = new TBShipSkillItemPlayer[] { p.transform.Find("hit").gameObject.AddComponent<TBShipUnderattackItemPlayer>() };
+        MiniJson.JsonValue ships = HTUtility.LoadJsonConfig("GameConfigShipClient").Get("root"), skills = HTUtility.LoadJsonConfig("GameConfigSkill").Get("root");
+        for (int i = 0; i < ships.GetLength(); i++)
+        {
+            MiniJson.JsonValue ship = ships.Get(i);
+            string name = ship.Get("isCloth").GetInt() > 0 ? "Cloth" + ship.Get("id").GetInt() : "Ship" + ship.Get("id").GetInt() + "_Level" + ship.Get("level").GetInt();
+            Engine.RegisterPrefab("TBShipBattle/Skill/Skill0_" + name, hit);
+        }
+        for (int i = 0; i < skills.GetLength(); i++) Engine.RegisterPrefab("TBShipBattle/Skill/Skill" + skills.Get(i).Get("id").GetInt(), hit);
+    }
+
     static void Battle()
     {
         ShipModels();
+        BattleSkills();
         UIRoot();
         Transform anchor = UIManager.GetInstance().GetUIAnchor().transform;
         GameObject mid = Make("BattleMidInfo");
