@@ -480,6 +480,28 @@ public static class Scenes
     {
         // A chapter chest's tier: its claim button is the one that the row shows while the tier can be claimed.
         Engine.RegisterPrefab("GUI/Transcript/StoryTreasureRewardItem", p => Into(p.AddComponent<StoryTreasureRewardItem>().getRewardBtn, "OnReward"));
+        // An elite chapter's row: its fight button (disabled while the chapter is locked) and its sweep button (shown once cleared).
+        Engine.RegisterPrefab("GUI/Transcript/EliteSelectItemPanel", p =>
+        {
+            EliteSelectItemController row = p.AddComponent<EliteSelectItemController>();
+            Button(row.fightObj, "OnFight");
+            Button(row.sweepObj, "OnSweep");
+        });
+        // A story battle's result: its next and again buttons, which the panel shows by the stories passed.
+        Engine.RegisterPrefab("GUI/Warfare/WarPrizePanel", p =>
+        {
+            WarPrizeController prize = p.AddComponent<WarPrizeController>();
+            Into(prize.nextObj, "OnNext");
+            Into(prize.againObj, "OnAgain");
+        });
+    }
+
+    // The object that is the button of a handler of the prefab's root (instead of the handler's own button).
+    static void Button(GameObject button, string handler)
+    {
+        GameObject root = button.transform.root.gameObject;
+        UnityEngine.Object.DestroyImmediate(root.transform.Find(handler).gameObject);
+        Buttons(root, handler, button);
     }
 
     // The handler buttons of the prefab's root that sit in that object.
