@@ -29,8 +29,8 @@ public class SignInInitManager : MonoBehaviour
 	/// <summary>
 	/// The level is derived from the new exp right after the profile, so callers comparing the
 	/// level before and after this call see the change. The profile also carries the player's
-	/// equipment, fleet, knapsack and artifacts, each a full snapshot, the main task it is on and the
-	/// level gifts it has taken.
+	/// equipment, fleet, knapsack and artifacts, each a full snapshot, the main task it is on, the
+	/// level gifts it has taken and the treasure hunts left today.
 	/// </summary>
 	public void LoadBasicData(JsonValue json)
 	{
@@ -44,6 +44,7 @@ public class SignInInitManager : MonoBehaviour
 		ArtifactManager.GetInstance().Load(profile);
 		MainTaskManager.GetInstance().Load();
 		TaskManager.GetInstance().LoadLevelReward(profile.Get("levelRewardInfo"));
+		TranscriptManager.GetInstance().FetchTreasureCount(profile);
 	}
 
 	/// <summary>
