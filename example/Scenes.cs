@@ -487,6 +487,15 @@ public static class Scenes
             Button(row.fightObj, "OnFight");
             Button(row.sweepObj, "OnSweep");
         });
+        // The rob page: its shield button (shown while no shield is up) and the shield picker, a prefab of its own.
+        Engine.RegisterPrefab("GUI/Warfare/Pirate/RobShieldSelectPanel", p => p.AddComponent<RobShieldSelectPanel>());
+        Engine.RegisterPrefab("GUI/Warfare/Pirate/RobPanel", p =>
+        {
+            RobController rob = p.AddComponent<RobController>();
+            Into(rob.robShieldBtnObj_, "OnUseShield");
+            UnityEngine.Object.DestroyImmediate(rob.preShieldPanel);
+            rob.preShieldPanel = (GameObject)Resources.Load("GUI/Warfare/Pirate/RobShieldSelectPanel");
+        });
         // A story battle's result: its next and again buttons, which the panel shows by the stories passed.
         Engine.RegisterPrefab("GUI/Warfare/WarPrizePanel", p =>
         {
