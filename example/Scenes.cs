@@ -496,6 +496,16 @@ public static class Scenes
             UnityEngine.Object.DestroyImmediate(rob.preShieldPanel);
             rob.preShieldPanel = (GameObject)Resources.Load("GUI/Warfare/Pirate/RobShieldSelectPanel");
         });
+        // The divine page opens a sign's star map itself (its map field stays empty); the sign's counters pulse their icons.
+        Engine.RegisterPrefab("Divine/DivinePanel", p =>
+        {
+            DivineController divine = p.AddComponent<DivineController>();
+            UnityEngine.Object.DestroyImmediate(divine.mapController.gameObject);
+            divine.mapController = null;
+            foreach (int sign in DivineManager.GetInstance().GetSigns().Keys) Engine.RegisterPrefab("Divine/Sign_" + sign, SignMap);
+        });
+        foreach (string effect in new[] { "DivinePropView.astrologyAnimEffect", "DivinePropView.progressAnimEffect" })
+            Engine.RegisterPrefab(effect, e => e.GetComponent<CurrencyAnimEffect>().targetIcon = e.transform.Find("icon"));
         // A story battle's result: its next and again buttons, which the panel shows by the stories passed.
         Engine.RegisterPrefab("GUI/Warfare/WarPrizePanel", p =>
         {
@@ -505,12 +515,27 @@ public static class Scenes
         });
     }
 
-    // The object that is the button of a handler of the prefab's root (instead of the handler's own button).
-    static void Button(GameObject button, string handler)
+    // The object that is the button of a handler of the prefab's root or another owner (instead of the handler's own button).
+    static void Button(GameObject button, string handler) => Button(button.transform.root.gameObject, button, handler);
+    static void Button(GameObject owner, GameObject button, string handler)
     {
-        GameObject root = button.transform.root.gameObject;
-        UnityEngine.Object.DestroyImmediate(root.transform.Find(handler).gameObject);
-        Buttons(root, handler, button);
+        UnityEngine.Object.DestroyImmediate(owner.transform.Find(handler).gameObject);
+        Buttons(owner, handler, button);
+    }
+
+    // A sign's map: star i's slot (the star map names it after the star) holds its normal and passed node, and takes the
+    // touch that selects it (its touch handler, a button to itself).
+    static void SignMap(GameObject p)
+    {
+        SignMapNodes map = p.AddComponent<SignMapNodes>();
+        for (int i = 0; i < map.normalNodes.Length; i++)
+        {
+            Transform slot = p.transform.Find("node_" + i);
+            map.normalNodes[i].transform.SetParent(slot, false);
+            map.passNodes[i].transform.SetParent(slot, false);
+            slot.gameObject.AddComponent<TouchHandler>();
+            Button(slot.gameObject, slot.gameObject, "OnSelectNode");
+        }
     }
 
     // The handler buttons of the prefab's root that sit in that object.
