@@ -506,6 +506,14 @@ public static class Scenes
         });
         foreach (string effect in new[] { "DivinePropView.astrologyAnimEffect", "DivinePropView.progressAnimEffect" })
             Engine.RegisterPrefab(effect, e => e.GetComponent<CurrencyAnimEffect>().targetIcon = e.transform.Find("icon"));
+        // The endless sea's six skill icons, each in its own slot with its box (an empty skill hides its slot).
+        Engine.RegisterPrefab("GUI/EndlessSea/EndlessSeaPanel", p =>
+        {
+            EndlessSeaController sea = p.AddComponent<EndlessSeaController>();
+            for (int i = 6; i < sea.skillsTrans.Length; i++) UnityEngine.Object.DestroyImmediate(sea.skillsTrans[i].gameObject);
+            Array.Resize(ref sea.skillsTrans, 6);
+            for (int i = 0; i < sea.skillsTrans.Length; i++) sea.skillsTrans[i].SetParent(sea.uiTable.transform.Find("skill_" + i), false);
+        });
         // A story battle's result: its next and again buttons, which the panel shows by the stories passed.
         Engine.RegisterPrefab("GUI/Warfare/WarPrizePanel", p =>
         {
