@@ -8,51 +8,131 @@ public class JobsE1Tests
     const string Map = "UI Root/anchor/MapController(Clone)/";
     const string Chapter = "UI Root/anchor/MapStoryController(Clone)/";
     const string Story = "UI Root/anchor/StoryPanel(Clone)/";
+    const string Confirm = "UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm";
+    const string MoneyConfirm = "UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm";
+    const string DlgConfirm = "UI Root/anchor/ConfirmDlg(Clone)/confirmBtn";
+
+    static PlayerInfo Player { get { return PlayerInfo.GetInstance(); } }
+
+    // A touch on an object once it is there and takes touches (panels block them while they open and close).
+    static void Tap(string path)
+    {
+        GameRun.Until(() => TouchScreen.Click(path) == null);
+    }
 
     // The story map (21513), a chapter's stages with their stars (21515), and one stage's panel: chapter 100 is cleared,
     // chapter 200 (the second node) is the one being fought.
     static void OpenStage(int chapter, int stage)
     {
         GameRun.Ship();
-        GameRun.Click("UI Root/anchor/BaseUIPanel/OnStory");
-        GameRun.Run(1);
-        GameRun.Click(Map + "nodeHolder/ChapterNode(Clone)" + (chapter == 100 ? "" : "#1") + "/OnButtonDown");
-        GameRun.Run(1);
-        GameRun.Click(Chapter + "mapLayer/StoryNode_" + chapter + "_" + stage);
+        Tap("UI Root/anchor/BaseUIPanel/OnStory");
+        Tap(Map + "nodeHolder/ChapterNode(Clone)" + (chapter == 100 ? "" : "#1") + "/OnButtonDown");
+        Tap(Chapter + "mapLayer/StoryNode_" + chapter + "_" + stage);
         GameRun.Run(1);
     }
 
-    // Stage 101 has 3 stars: its sweep (21502) is paid with diamonds and sets the power that the server gives.
+    // A panel of the sea chart, opened from the navigation panel.
+    static void Navigate(string feature)
+    {
+        GameRun.Ship();
+        Tap("UI Root/anchor/BaseUIPanel/OnNavigation");
+        Tap("UI Root/anchor/NavigationPanel(Clone)/" + feature);
+    }
+
+    // Waits for a battle's result panel and closes it, back to the ship.
+    static void CloseResult(string panel)
+    {
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/" + panel + "/OnClose"), 150);
+        Tap("UI Root/anchor/" + panel + "/OnClose");
+        GameRun.Until(() => Application.loadedLevelName == HTSceneManager.SCENE_SHIP_INSIDE && GameManager.GetInstance().IsModelFinishedImpl(), 30);
+        GameRun.Run(3);
+    }
+
+    // Stage 101 has 3 stars: its sweep (21502) is paid with diamonds, gives the stage's coins and sets the power that the
+    // server gives. The chapter's 8 stars reach its first chest tier, whose claim (21516) gives its coins and marks it taken.
     [Fact]
-    public void StoryCampaignSweepsAStage()
+    public void StoryCampaignSweepsAStageAndOpensItsChest()
     {
         OpenStage(100, 101);
         Assert.Contains(Chapter + "mapLayer/StoryNode_100_101/StarPoint/SailorStar3(Clone)", GameRun.Screen());
         Assert.Contains(Story + "coinTrans label=\"300\"", GameRun.Screen());
-        GameRun.Click(Story + "OnQuickBattle");
-        GameRun.Run(1);
-        GameRun.Click("UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm");
-        GameRun.Run(3);
-        Assert.Equal(54, PlayerInfo.GetInstance().GetPhysicalPower());
+        int coin = Player.GetCoin();
+        Tap(Story + "OnQuickBattle");
+        Tap(MoneyConfirm);
+        GameRun.Until(() => Player.GetCoin() == coin + 300); // the sweep's rewards, once its list has played
+        Assert.Equal(54, Player.GetPhysicalPower());
+        Tap("UI Root/anchor/StorySweepRewardPanel(Clone)/OnClose");
+        Tap(Story + "OnClose");
+        Tap(Chapter + "OnReward");
+        Tap("UI Root/anchor/StoryTreasureReward(Clone)/uiGrid/StoryTreasureRewardItem(Clone)/getRewardBtn/OnReward");
+        GameRun.Until(() => Player.GetCoin() == coin + 800);
+        Assert.Contains("(" + LanguageManager.GetInstance().GetText("dialog_label_got_reward") + ")", GameRun.Screen());
         GameRun.ClosePanels();
     }
 
     // A story fight on a cleared stage of the chapter being fought (201; 203 is still locked): 29100 starts the battle
-    // level, the battle plays to its end, 29101 brings the prize panel with its three stars, and its close goes back to the ship.
+    // level, both enemy ships are hit and sunk, 29101 brings the prize panel with its three stars and its next button
+    // (202 is not passed yet), and its close goes back to the ship.
     [Fact]
     public void BattlePlaysToItsResultAndBack()
     {
         OpenStage(200, 201);
         Assert.DoesNotContain("StoryNode_200_203", GameRun.Screen());
-        int coin = PlayerInfo.GetInstance().GetCoin();
-        GameRun.Click(Story + "OnBattle");
+        int coin = Player.GetCoin();
+        Tap(Story + "OnBattle");
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/parentNode/StoryMiddleInfo/titleLabel label=\"2-1\""), 30);
-        GameRun.Until(() => GameRun.Screen().Contains("WarPrizePanel(Clone)"), 150);
-        GameRun.Until(() => GameRun.Screen().Split("WarPrizePanel(Clone)/startItemObj(Clone) ").Length == 4, 10);
-        Assert.Equal(coin + 300, PlayerInfo.GetInstance().GetCoin());
-        GameRun.Click("UI Root/anchor/WarPrizePanel(Clone)/OnClose");
-        GameRun.Until(() => Application.loadedLevelName == HTSceneManager.SCENE_SHIP_INSIDE && GameManager.GetInstance().IsModelFinishedImpl(), 30);
-        GameRun.Run(3);
+        GameRun.Until(() => GameRun.Screen().Contains("enemyShipBase/hpText label=\"0/3500\""), 150);
+        GameRun.Until(() => GameRun.Screen().Split("WarPrizePanel(Clone)/startItemObj(Clone) ").Length == 4, 30);
+        Assert.Equal(coin + 300, Player.GetCoin());
+        Assert.Contains("UI Root/anchor/WarPrizePanel(Clone)/nextObj/OnNext", GameRun.Screen());
+        CloseResult("WarPrizePanel(Clone)");
+        GameRun.ClosePanels();
+    }
+
+    // Elite chapter 100 is cleared, 200 locked: 100's sweep (21514) costs its diamonds and shows its rewards; its fight
+    // panel lists the teammates (22300), one joins, and the fight (29100) plays to the elite result.
+    [Fact]
+    public void EliteStorySweepsAndFightsWithATeammate()
+    {
+        GameRun.Ship();
+        Tap("UI Root/anchor/BaseUIPanel/OnStory");
+        Tap(Map + "OnEliteStory");
+        GameRun.Run(2);
+        string grid = "UI Root/anchor/EliteSelectPanel(Clone)/uiStoryGrid/";
+        Assert.Contains(grid + "200/fightLabel label=\"" + LanguageManager.GetInstance().GetText("dialog_elite_story_challenge_btn_disabled"), GameRun.Screen());
+        int money = Player.GetMoney();
+        Tap(grid + "100/sweepObj");
+        Tap(MoneyConfirm);
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleSweepRewardPanel(Clone)/slotObjs_0/numTrans label=\"5\""));
+        Assert.Equal(money - 5, Player.GetMoney());
+        Tap("UI Root/anchor/BattleSweepRewardPanel(Clone)/OnClose");
+        Tap(grid + "100/fightObj");
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/ElitePanel(Clone)/right_/slotObjs_0/numTrans label="));
+        Tap("UI Root/anchor/ElitePanel(Clone)/playerSlots__1/preAddPlayerObject(Clone)/OnButtonDown");
+        Tap("UI Root/anchor/EliteMemberPanel(Clone)/endlessList/itemPrefab/OnButtonDown");
+        Tap("UI Root/anchor/EliteMemberPanel(Clone)/OnClose");
+        GameRun.Run(1);
+        Assert.Contains("playerSlots__1/prePlayerObject(Clone)/nameTrans label=\"Grace O'Malley\"", GameRun.Screen());
+        Tap("UI Root/anchor/ElitePanel(Clone)/OnFight");
+        CloseResult("EliteStoryWarPrizePanel(Clone)");
+        GameRun.ClosePanels();
+    }
+
+    // The hunts left come with the login data; a treasure map of the bag starts its hunt (22700, after the code's
+    // coin warning), the battle plays, and its result (29101) gives the boxes' rewards and the hunts left.
+    [Fact]
+    public void TreasureHuntPlaysAMap()
+    {
+        GameRun.Ship();
+        Tap("UI Root/anchor/BaseUIPanel/OnStory");
+        Tap(Map + "OnTreasure");
+        GameRun.Until(() => GameRun.Screen().Contains("TreasurePanel(Clone)/uiGrid/TreasureListItem(Clone)/numTrans label=\"x 2\""));
+        Assert.Equal(3, TranscriptManager.GetInstance().GetAvailableTreasureCount());
+        Tap("UI Root/anchor/TreasurePanel(Clone)/uiGrid/TreasureListItem(Clone)/OnButtonDown");
+        Tap(Confirm);
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/PublicWarPrizePanel(Clone)/uiGrid/storyItem(Clone)"), 150);
+        Assert.Equal(2, TranscriptManager.GetInstance().GetAvailableTreasureCount());
+        CloseResult("PublicWarPrizePanel(Clone)");
         GameRun.ClosePanels();
     }
 
@@ -61,92 +141,94 @@ public class JobsE1Tests
     public void ArenaFightsAnEnemy()
     {
         GameRun.Ship();
-        GameRun.Click("UI Root/anchor/BaseUIPanel/OnEnterArena");
+        Tap("UI Root/anchor/BaseUIPanel/OnEnterArena");
         GameRun.Run(2);
         Assert.Contains("UI Root/anchor/ArenaPanel(Clone)/enemyGrid/preArenaEnemyItem(Clone)/nameTxt_ label=\"Blackbeard\"", GameRun.Screen());
-        GameRun.Click("UI Root/anchor/ArenaPanel(Clone)/enemyGrid/preArenaEnemyItem(Clone)/OnBattle");
-        GameRun.Run(1);
-        GameRun.Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        Tap("UI Root/anchor/ArenaPanel(Clone)/enemyGrid/preArenaEnemyItem(Clone)/OnBattle");
+        Tap(Confirm);
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/parentNode/ArenaMiddleInfo/titleLabel"), 30);
-        Assert.Equal(1, PlayerInfo.GetInstance().GetArenaTodayNum());
-        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/PublicWarPrizePanel(Clone)/OnClose"), 150);
-        GameRun.Click("UI Root/anchor/PublicWarPrizePanel(Clone)/OnClose");
-        GameRun.Until(() => Application.loadedLevelName == HTSceneManager.SCENE_SHIP_INSIDE && GameManager.GetInstance().IsModelFinishedImpl(), 30);
-        GameRun.Run(3);
+        Assert.Equal(1, Player.GetArenaTodayNum());
+        CloseResult("PublicWarPrizePanel(Clone)");
         GameRun.ClosePanels();
     }
 
-    // Rob: 21904's own rank and fame, and a search (21901) that shows the enemy found and costs its coins.
-    // An elite chapter's fight panel shows the chapter's rewards in its slots.
+    // Rob: 21904's own rank, a search (21901) that costs its coins, the rob (21902, after the code's coin warning) whose
+    // battle is won for its coins; back on the rob page, a shield from the bag (21912) puts the shield up.
     [Fact]
-    public void EliteStoryOpensAChapterToFight()
+    public void RobSearchesRobsAndRaisesAShield()
     {
         GameRun.Ship();
-        GameRun.Click("UI Root/anchor/BaseUIPanel/OnStory");
-        GameRun.Run(1);
-        GameRun.Click(Map + "OnEliteStory");
+        int coin = Player.GetCoin();
+        Tap("UI Root/anchor/BaseUIPanel/OnRob");
         GameRun.Run(2);
-        string grid = "UI Root/anchor/EliteSelectPanel(Clone)/uiStoryGrid";
-        GameRun.Click(grid + "/" + TouchScreen.Find(grid).transform.GetChild(0).name + "/OnFight");
-        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/ElitePanel(Clone)/right_/slotObjs_0/numTrans label="));
-        GameRun.ClosePanels();
-    }
-
-    [Fact]
-    public void RobSearchesAnEnemy()
-    {
-        GameRun.Ship();
-        int coin = PlayerInfo.GetInstance().GetCoin();
-        GameRun.Click("UI Root/anchor/BaseUIPanel/OnRob");
-        GameRun.Run(2);
-        Assert.Contains("RobPanel(Clone)/myRobPlayerView_/areaValue label=\"Tortuga\"", GameRun.Screen());
-        GameRun.Click("UI Root/anchor/RobTabPanel(Clone)/RobPanel(Clone)/OnRequest");
+        string rob = "UI Root/anchor/RobTabPanel(Clone)/RobPanel(Clone)/";
+        Assert.Contains(rob + "myRobPlayerView_/areaValue label=\"Tortuga\"", GameRun.Screen());
+        Tap(rob + "OnRequest");
         GameRun.Run(2);
         Assert.Contains("label=\"Anne Bonny\"", GameRun.Screen());
-        Assert.Equal(coin - 100, PlayerInfo.GetInstance().GetCoin());
-        GameRun.Click("UI Root/anchor/RobTabPanel(Clone)/OnClose");
-        GameRun.Run(1);
-    }
-
-    // Elite story: the map's elite button opens the chapters' elite stages from the config.
-    [Fact]
-    public void EliteStoryListsItsStages()
-    {
-        GameRun.Ship();
-        GameRun.Click("UI Root/anchor/BaseUIPanel/OnStory");
-        GameRun.Run(1);
-        GameRun.Click(Map + "OnEliteStory");
-        GameRun.Run(2);
-        Assert.Contains("UI Root/anchor/EliteSelectPanel(Clone)/uiStoryGrid/100/fightLabel", GameRun.Screen());
-        Assert.Contains("uiStoryGrid/200/fightLabel label=\"" + LanguageManager.GetInstance().GetText("dialog_elite_story_challenge_btn_disabled"), GameRun.Screen());
-        GameRun.Click("UI Root/anchor/EliteSelectPanel(Clone)/OnClose");
-        GameRun.Run(1);
-    }
-
-    // The player's level (20) opens treasure hunts from the story map, and divine (23802) and the endless sea (29000)
-    // from the sea chart.
-    [Fact]
-    public void LevelGatedFeaturesOpen()
-    {
-        GameRun.Ship();
-        GameRun.Click("UI Root/anchor/BaseUIPanel/OnStory");
-        GameRun.Run(1);
-        GameRun.Click(Map + "OnTreasure");
-        GameRun.Until(() => TouchScreen.Find("UI Root/anchor/TreasurePanel(Clone)") != null);
+        Assert.Equal(coin - 100, Player.GetCoin());
+        Tap(rob + "OnRob");
+        Tap(Confirm);
+        CloseResult("PublicWarPrizePanel(Clone)");
+        Assert.Equal(coin + 300, Player.GetCoin());
+        GameRun.Until(() => TouchScreen.Find(rob + "robShieldBtnObj_/OnUseShield") != null);
+        Tap(rob + "robShieldBtnObj_/OnUseShield");
+        Tap("UI Root/anchor/RobShieldSelectPanel(Clone)/confirmObj");
+        GameRun.Until(() => Player.GetShiledTime() > GameManager.GetInstance().GetCurrentTime());
         GameRun.ClosePanels();
-        foreach (string feature in new[] { "OnDivine", "OnEndlessSea" })
-        {
-            GameRun.Click("UI Root/anchor/BaseUIPanel/OnNavigation");
-            GameRun.Run(1);
-            GameRun.Click("UI Root/anchor/NavigationPanel(Clone)/" + feature);
-            GameRun.Until(() => UIManager.GetInstance().PeakUIComponent() is DivineController || UIManager.GetInstance().PeakUIComponent() is EndlessSeaController);
-            GameRun.Run(2);
-            for (int i = 0; i < 3 && UIManager.GetInstance().PeakUIComponent() != UIManager.GetInstance().GetBasePanel(); i++)
-            {
-                UnityEngine.StandIn.Engine.PressKey(KeyCode.Escape);
-                GameRun.Run(1);
-            }
-        }
+    }
+
+    // Divine: a sign's star map (23802), its current star's fight (29100) won to the star result, whose inspire (23801)
+    // costs its diamonds; the star now passed is swept (23804) and, its fights used, reset (23803).
+    [Fact]
+    public void DivineFightsSweepsAndResetsAStar()
+    {
+        Navigate("OnDivine");
+        GameRun.Until(() => UIManager.GetInstance().PeakUIComponent() is DivineController);
+        Tap("UI Root/anchor/DivinePanel(Clone)/uiGrid/100");
+        GameRun.Run(1);
+        string star = "UI Root/anchor/MapStarPanel(Clone)/Sign_100(Clone)/StarNode_101";
+        Tap(star);
+        Tap("UI Root/anchor/PublicStarPanel(Clone)/OnBattle");
+        GameRun.Until(() => TouchScreen.Find("UI Root/anchor/StarWarPrizePanel(Clone)/OnInspire") != null, 150);
+        Assert.Equal(102, Player.GetStarId());
+        int money = Player.GetMoney();
+        Tap("UI Root/anchor/StarWarPrizePanel(Clone)/OnInspire");
+        Tap(DlgConfirm);
+        GameRun.Until(() => Player.GetMoney() == money - 50);
+        Tap("UI Root/anchor/StarWarPrizePanel(Clone)/OnClose");
+        GameRun.Until(() => TouchScreen.Find(star) != null, 60);
+        Tap(star);
+        Tap("UI Root/anchor/PublicStarPanel(Clone)/OnSweep");
+        Tap(MoneyConfirm);
+        GameRun.Until(() => TouchScreen.Find("UI Root/anchor/BattleSweepRewardPanel(Clone)/OnClose") != null);
+        Tap("UI Root/anchor/BattleSweepRewardPanel(Clone)/OnClose");
+        Tap("UI Root/anchor/PublicStarPanel(Clone)/OnReset");
+        Tap(DlgConfirm);
+        GameRun.Until(() => Player.GetMoney() == money - 65);
+        GameRun.ClosePanels();
+    }
+
+    // Endless sea: the panel (29000) with the selected skills in their slots; a sweep started (29009) and cancelled (29010);
+    // a tap on the floor's ship starts its fight (29100), played to the endless result; the panel's close shows the HUD.
+    [Fact]
+    public void EndlessSeaSweepsAndFightsAFloor()
+    {
+        Navigate("OnEndlessSea");
+        GameRun.Until(() => GameRun.Screen().Contains("EndlessSeaPanel(Clone)/uiTable/skill_1/skillsTrans_1 sprite=skill_102"));
+        Assert.DoesNotContain("uiTable/skill_2/", GameRun.Screen());
+        string sea = "UI Root/anchor/EndlessSeaPanel(Clone)/";
+        string sweep = sea + "sweepTrans label=\"";
+        Tap(sea + "OnSweep");
+        GameRun.Until(() => GameRun.Screen().Contains(sweep + LanguageManager.GetInstance().GetText("endless_sea_cancel_sweep") + "\""));
+        Tap(sea + "OnSweep");
+        GameRun.Until(() => GameRun.Screen().Contains(sweep + LanguageManager.GetInstance().GetText("endless_sea_start_sweep") + "\""));
+        GameRun.Until(() => TouchScreen.Find(sea + "shipOrBossObj").transform.localPosition.z == 0); // the ship has sailed in
+        Tap(sea + "OnShipClick");
+        CloseResult("EndlessWarPrizePanel(Clone)");
+        GameRun.Until(() => TouchScreen.Find(sea + "OnClose") != null);
+        Tap(sea + "OnClose");
+        GameRun.Run(1);
         Assert.NotNull(TouchScreen.Find("UI Root/anchor/BaseUIPanel/OnStory"));
     }
 }
