@@ -119,7 +119,7 @@ public class JobsE1Tests
     }
 
     // The hunts left come with the login data; a treasure map of the bag starts its hunt (22700, after the code's
-    // coin warning), the battle plays, and its result (29101) gives the boxes' rewards and the hunts left.
+    // warning when the coins may fill the chest), the battle plays, and its result (29101) gives the boxes' rewards and the hunts left.
     [Fact]
     public void TreasureHuntPlaysAMap()
     {
@@ -129,7 +129,7 @@ public class JobsE1Tests
         GameRun.Until(() => GameRun.Screen().Contains("TreasurePanel(Clone)/uiGrid/TreasureListItem(Clone)/numTrans label=\"x 2\""));
         Assert.Equal(3, TranscriptManager.GetInstance().GetAvailableTreasureCount());
         Tap("UI Root/anchor/TreasurePanel(Clone)/uiGrid/TreasureListItem(Clone)/OnButtonDown");
-        Tap(Confirm);
+        if (Player.IsCoinWillFull(GlobalConfigManager.TreasureFullCoinDiff)) Tap(Confirm);
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/PublicWarPrizePanel(Clone)/uiGrid/storyItem(Clone)"), 150);
         Assert.Equal(2, TranscriptManager.GetInstance().GetAvailableTreasureCount());
         CloseResult("PublicWarPrizePanel(Clone)");
@@ -152,7 +152,7 @@ public class JobsE1Tests
         GameRun.ClosePanels();
     }
 
-    // Rob: 21904's own rank, a search (21901) that costs its coins, the rob (21902, after the code's coin warning) whose
+    // Rob: 21904's own rank, a search (21901) that costs its coins, the rob (21902, after the code's coin warning if due) whose
     // battle is won for its coins; back on the rob page, a shield from the bag (21912) puts the shield up.
     [Fact]
     public void RobSearchesRobsAndRaisesAShield()
@@ -168,7 +168,7 @@ public class JobsE1Tests
         Assert.Contains("label=\"Anne Bonny\"", GameRun.Screen());
         Assert.Equal(coin - 100, Player.GetCoin());
         Tap(rob + "OnRob");
-        Tap(Confirm);
+        if (Player.IsCoinWillFull(GlobalConfigManager.FullCoinDiff)) Tap(Confirm);
         CloseResult("PublicWarPrizePanel(Clone)");
         Assert.Equal(coin + 300, Player.GetCoin());
         GameRun.Until(() => TouchScreen.Find(rob + "robShieldBtnObj_/OnUseShield") != null);
