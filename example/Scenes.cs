@@ -19,6 +19,7 @@ public static class Scenes
         Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_INSIDE, ShipInside);
         BattleLevels();
         StoryNodes();
+        ModePanels();
         TabPanels();
         CrewTabPanels();
         RewardTabPanels();
@@ -631,6 +632,85 @@ public static class Scenes
         }
     }
 
+    // The story, battle-mode and sea-chart panels' content that the code can't ask for: the buttons that sit in the
+    // objects that the code shows and hides.
+    static void ModePanels()
+    {
+        // A chapter chest's tier: its claim button is the one that the row shows while the tier can be claimed.
+        Engine.RegisterPrefab("GUI/Transcript/StoryTreasureRewardItem", p => Into(p.AddComponent<StoryTreasureRewardItem>().getRewardBtn, "OnReward"));
+        // An elite chapter's row: its fight button (disabled while the chapter is locked) and its sweep button (shown once cleared).
+        Engine.RegisterPrefab("GUI/Transcript/EliteSelectItemPanel", p =>
+        {
+            EliteSelectItemController row = p.AddComponent<EliteSelectItemController>();
+            Button(row.fightObj, "OnFight");
+            Button(row.sweepObj, "OnSweep");
+        });
+        // The rob page: its shield button (shown while no shield is up) and the shield picker, a prefab of its own.
+        Engine.RegisterPrefab("GUI/Warfare/Pirate/RobShieldSelectPanel", p => p.AddComponent<RobShieldSelectPanel>());
+        Engine.RegisterPrefab("GUI/Warfare/Pirate/RobPanel", p =>
+        {
+            RobController rob = p.AddComponent<RobController>();
+            Into(rob.robShieldBtnObj_, "OnUseShield");
+            UnityEngine.Object.DestroyImmediate(rob.preShieldPanel);
+            rob.preShieldPanel = (GameObject)Resources.Load("GUI/Warfare/Pirate/RobShieldSelectPanel");
+        });
+        // The divine page opens a sign's star map itself (its map field stays empty); the sign's counters pulse their icons.
+        Engine.RegisterPrefab("Divine/DivinePanel", p =>
+        {
+            DivineController divine = p.AddComponent<DivineController>();
+            UnityEngine.Object.DestroyImmediate(divine.mapController.gameObject);
+            divine.mapController = null;
+            foreach (int sign in DivineManager.GetInstance().GetSigns().Keys) Engine.RegisterPrefab("Divine/Sign_" + sign, SignMap);
+        });
+        foreach (string effect in new[] { "DivinePropView.astrologyAnimEffect", "DivinePropView.progressAnimEffect" })
+            Engine.RegisterPrefab(effect, e => e.GetComponent<CurrencyAnimEffect>().targetIcon = e.transform.Find("icon"));
+        // The endless sea's six skill icons, each in its own slot with its box (an empty skill hides its slot).
+        Engine.RegisterPrefab("GUI/EndlessSea/EndlessSeaPanel", p =>
+        {
+            EndlessSeaController sea = p.AddComponent<EndlessSeaController>();
+            for (int i = 6; i < sea.skillsTrans.Length; i++) UnityEngine.Object.DestroyImmediate(sea.skillsTrans[i].gameObject);
+            Array.Resize(ref sea.skillsTrans, 6);
+            for (int i = 0; i < sea.skillsTrans.Length; i++) sea.skillsTrans[i].SetParent(sea.uiTable.transform.Find("skill_" + i), false);
+        });
+        // A story battle's result: its next and again buttons, which the panel shows by the stories passed.
+        Engine.RegisterPrefab("GUI/Warfare/WarPrizePanel", p =>
+        {
+            WarPrizeController prize = p.AddComponent<WarPrizeController>();
+            Into(prize.nextObj, "OnNext");
+            Into(prize.againObj, "OnAgain");
+        });
+    }
+
+    // The object that is the button of a handler of the prefab's root or another owner (instead of the handler's own button).
+    static void Button(GameObject button, string handler) => Button(button.transform.root.gameObject, button, handler);
+    static void Button(GameObject owner, GameObject button, string handler)
+    {
+        UnityEngine.Object.DestroyImmediate(owner.transform.Find(handler).gameObject);
+        Buttons(owner, handler, button);
+    }
+
+    // A sign's map: star i's slot (the star map names it after the star) holds its normal and passed node, and takes the
+    // touch that selects it (its touch handler, a button to itself).
+    static void SignMap(GameObject p)
+    {
+        SignMapNodes map = p.AddComponent<SignMapNodes>();
+        for (int i = 0; i < map.normalNodes.Length; i++)
+        {
+            Transform slot = p.transform.Find("node_" + i);
+            map.normalNodes[i].transform.SetParent(slot, false);
+            map.passNodes[i].transform.SetParent(slot, false);
+            slot.gameObject.AddComponent<TouchHandler>();
+            Button(slot.gameObject, slot.gameObject, "OnSelectNode");
+        }
+    }
+
+    // The handler buttons of the prefab's root that sit in that object.
+    static void Into(GameObject holder, params string[] buttons)
+    {
+        Transform root = holder.transform.root;
+        foreach (string button in buttons) root.Find(button).SetParent(holder.transform, false);
+    }
+
     // The story map's stage nodes that can be played: a click on one selects it on the chapter's map.
     static void StoryNodes()
     {
@@ -656,9 +736,26 @@ public static class Scenes
             });
     }
 
+    // The skills' performances (Skill<id>, and a ship's normal attack Skill0_Ship<id>_Level<level> or Skill0_Cloth<id>): the
+    // skill's player with its hit, which takes the damage off the target's health bar and shows its tip.
+    static void BattleSkills()
+    {
+        Action<GameObject> hit = p =>
+            p.AddComponent<TBShipSkillPlayer>().skillPlayers = new TBShipSkillItemPlayer[] { p.transform.Find("hit").gameObject.AddComponent<TBShipUnderattackItemPlayer>() };
+        MiniJson.JsonValue ships = HTUtility.LoadJsonConfig("GameConfigShipClient").Get("root"), skills = HTUtility.LoadJsonConfig("GameConfigSkill").Get("root");
+        for (int i = 0; i < ships.GetLength(); i++)
+        {
+            MiniJson.JsonValue ship = ships.Get(i);
+            string name = ship.Get("isCloth").GetInt() > 0 ? "Cloth" + ship.Get("id").GetInt() : "Ship" + ship.Get("id").GetInt() + "_Level" + ship.Get("level").GetInt();
+            Engine.RegisterPrefab("TBShipBattle/Skill/Skill0_" + name, hit);
+        }
+        for (int i = 0; i < skills.GetLength(); i++) Engine.RegisterPrefab("TBShipBattle/Skill/Skill" + skills.Get(i).Get("id").GetInt(), hit);
+    }
+
     static void Battle()
     {
         ShipModels();
+        BattleSkills();
         UIRoot();
         Transform anchor = UIManager.GetInstance().GetUIAnchor().transform;
         GameObject mid = Make("BattleMidInfo");

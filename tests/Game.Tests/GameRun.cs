@@ -73,9 +73,13 @@ public static class GameRun
         return UIManager.HasInstance() && UIManager.GetInstance() ? UIManager.GetInstance().GetBasePanel() as BaseUIPanelController : null;
     }
 
+    // A tap, once the object takes touches (a user waits while a panel opens or a loading screen covers it).
     public static void Click(string path)
     {
-        Assert.Null(TouchScreen.Click(path));
+        string refused = null;
+        DateTime end = DateTime.UtcNow.AddSeconds(30);
+        while ((refused = TouchScreen.Click(path)) != null && !refused.StartsWith("nothing to touch") && DateTime.UtcNow < end) { Engine.Step(); Thread.Sleep(2); }
+        Assert.True(refused == null, refused + (refused != null && UIManager.HasInstance() ? " under " + UIManager.GetInstance().PeakUIComponent() : ""));
         Engine.Step();
     }
 
