@@ -1,9 +1,23 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine.StandIn;
 using Xunit;
+using Xunit.Abstractions;
+
+// The classes run in the order of their names wherever the tests are checked out, as each goes on from the game that
+// the one before left.
+[assembly: TestCollectionOrderer("ByName", "Game.Jobs.Tests")]
+public class ByName : ITestCollectionOrderer
+{
+    public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+    {
+        return collections.OrderBy(c => c.DisplayName, StringComparer.Ordinal);
+    }
+}
 
 // Runs the program as a user does: the stand-in game server (in this process, on a free port), the start's first
 // scene, frames, and typed touches through the touch screen. One launch per test process, as on a device: later

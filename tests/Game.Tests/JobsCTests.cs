@@ -120,11 +120,11 @@ public class JobsCTests
         Step(Bar + "tab_1", 2);
         // A sailor not yet on the ship: his tokens invite him (21210).
         string item = Bar + "SailorTokenPanel(Clone)/uiGrid/SailorTokenItem(Clone)/";
-        Assert.Equal("Calico Tom", Label(item + "titleTrans"));
+        Assert.Equal("Edward Low", Label(item + "titleTrans"));
         Assert.Equal("Invite", Label(item + "exchangeTrans"));
         Step(item + "exechangeBtn", 2);
-        Assert.Equal("Congratulations, you got Calico Tom!", Label("UI Root/anchor/BarHeroPanel(Clone)/titleTrans"));
-        Assert.NotNull(PlayerInfo.GetInstance().GetCurShip().GetSailor(1004));
+        Assert.Equal("Congratulations, you got Edward Low!", Label("UI Root/anchor/BarHeroPanel(Clone)/titleTrans"));
+        Assert.NotNull(PlayerInfo.GetInstance().GetCurShip().GetSailor(1007));
         Step("UI Root/anchor/BarHeroPanel(Clone)/OnClose");
         Assert.Equal("Mary Read", Label(item + "titleTrans"));
         Step(item + "OnSwitch", 2);
