@@ -118,6 +118,10 @@ public class JobsBTests
     {
         Inside();
         int coin = Number(Hud + "coinText");
+        // A slot above the player's level names its level, and a tap on it builds nothing.
+        Assert.Contains("Closed(Clone)/Brand(Clone)/nameLabel label=\"Opens at level 25\"", GameRun.Screen());
+        Tap(303);
+        Assert.Null(TouchScreen.Find("UI Root/anchor/CabinBuildListPanel(Clone)"));
         Tap(300);
         GameRun.Click("UI Root/anchor/CabinBuildListPanel(Clone)/OnBuildFirst");
         GameRun.Until(() => CabinManager.GetInstance().GetCabin(300) is EmptyCabinBehavior);
