@@ -60,6 +60,7 @@ public class JobsBTests
         Assert.Equal("Cabin Bar", Label("_ShipInside(Clone)/preCabinGroup(Clone)/Bar_3(Clone)/Brand(Clone)/nameLabel"));
     }
 
+    // The deck and the inside views; on the deck, a passing ship's tap.
     [Fact]
     public void Job14_DeckAndShipViews()
     {
@@ -69,6 +70,10 @@ public class JobsBTests
         GameRun.Run(1);
         Assert.Contains("\n_Deck(Clone)\n", GameRun.Screen());
         Assert.DoesNotContain("\n_ShipInside(Clone)\n", GameRun.Screen());
+        // A ship passes by once a minute; a tap on it tells the level of the fishing deck's warship.
+        GameRun.Until(() => TouchScreen.Find("_Deck(Clone)/preOtherShipObj(Clone)") != null, 60);
+        GameRun.Click("_Deck(Clone)/preOtherShipObj(Clone)/otherShipParent");
+        GameRun.Until(() => GameRun.Screen().Contains("TopTipPanel(Clone)/labelTrans label=\"Get a warship at level 20\""));
         Inside();
         Assert.Contains("\n_ShipInside(Clone)\n", GameRun.Screen());
         Assert.DoesNotContain("\n_Deck(Clone)\n", GameRun.Screen());
