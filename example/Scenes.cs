@@ -532,14 +532,7 @@ public static class Scenes
             p.transform.Find("OnSkip").SetParent(c.skipObj.transform, false);
             c.skipObj.SetActive(false);
         });
-        Engine.RegisterPrefab("GUI/Task/LevelRewardListItem", p =>
-        {
-            GameObject claim = p.AddComponent<LevelRewardListItemController>().buttonObj;
-            claim.AddComponent<BoxCollider>();
-            UIButtonMessage message = claim.AddComponent<UIButtonMessage>();
-            message.target = p;
-            message.functionName = "RequestReward";
-        });
+        Engine.RegisterPrefab("GUI/Task/LevelRewardListItem", p => Buttons(p, "RequestReward", p.AddComponent<LevelRewardListItemController>().buttonObj));
         // The help page, also opened alone from the HUD: its close button hides it.
         Engine.RegisterPrefab("GUI/Help/HelpPanel", p =>
         {
@@ -559,11 +552,7 @@ public static class Scenes
     static GameObject ClickClockPage()
     {
         GameObject page = Page("GUI/AllRewardPackage/ClickClockPanel", typeof(ClickClockController));
-        GameObject ring = page.GetComponent<ClickClockController>().clickObj;
-        ring.AddComponent<BoxCollider>();
-        UIButtonMessage message = ring.AddComponent<UIButtonMessage>();
-        message.target = page;
-        message.functionName = "OnClick";
+        Buttons(page, "OnClick", page.GetComponent<ClickClockController>().clickObj);
         return page;
     }
 

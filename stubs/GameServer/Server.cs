@@ -37,11 +37,11 @@ public class Server
     private readonly string playersFile_;
     private readonly TcpListener listener_;
     private readonly object lock_ = new object();
-    // How many times each command was asked with each value of a field ("${#field}"); the login id each device uses;
-    // the players created through 20005 by login id (their 20005 answer).
+    // How many times each command was asked with each value of a field ("${#field}").
     private readonly Dictionary<string, int> asked_ = new Dictionary<string, int>();
     // The values each command's fields were asked with, by "code.field" ("${@code.field}": what was claimed so far).
     private readonly Dictionary<string, JsonArray> values_ = new Dictionary<string, JsonArray>();
+    // The login id each device uses; the players created through 20005 by login id (their 20005 answer).
     private readonly Dictionary<string, string> devices_ = new Dictionary<string, string>();
     private readonly JsonObject players_;
 

@@ -93,7 +93,7 @@ public static class GameRun
         string refused = null;
         DateTime end = DateTime.UtcNow.AddSeconds(30);
         while ((refused = TouchScreen.Click(path)) != null && !refused.StartsWith("nothing to touch") && DateTime.UtcNow < end) { Engine.Step(); Thread.Sleep(2); }
-        Assert.True(refused == null, refused + (refused != null && UIManager.HasInstance() ? " under " + UIManager.GetInstance().PeakUIComponent() : ""));
+        Assert.True(refused == null, refused);
         Engine.Step();
     }
 

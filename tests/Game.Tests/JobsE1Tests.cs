@@ -14,20 +14,14 @@ public class JobsE1Tests
 
     static PlayerInfo Player { get { return PlayerInfo.GetInstance(); } }
 
-    // A touch on an object once it is there and takes touches (panels block them while they open and close).
-    static void Tap(string path)
-    {
-        GameRun.Until(() => TouchScreen.Click(path) == null);
-    }
-
     // The story map (21513), a chapter's stages with their stars (21515), and one stage's panel: chapter 100 is cleared,
     // chapter 200 (the second node) is the one being fought.
     static void OpenStage(int chapter, int stage)
     {
         GameRun.Ship();
-        Tap("UI Root/anchor/BaseUIPanel/OnStory");
-        Tap(Map + "nodeHolder/ChapterNode(Clone)" + (chapter == 100 ? "" : "#1") + "/OnButtonDown");
-        Tap(Chapter + "mapLayer/StoryNode_" + chapter + "_" + stage);
+        GameRun.Click("UI Root/anchor/BaseUIPanel/OnStory");
+        GameRun.Click(Map + "nodeHolder/ChapterNode(Clone)" + (chapter == 100 ? "" : "#1") + "/OnButtonDown");
+        GameRun.Click(Chapter + "mapLayer/StoryNode_" + chapter + "_" + stage);
         GameRun.Run(1);
     }
 
@@ -35,15 +29,15 @@ public class JobsE1Tests
     static void Navigate(string feature)
     {
         GameRun.Ship();
-        Tap("UI Root/anchor/BaseUIPanel/OnNavigation");
-        Tap("UI Root/anchor/NavigationPanel(Clone)/" + feature);
+        GameRun.Click("UI Root/anchor/BaseUIPanel/OnNavigation");
+        GameRun.Click("UI Root/anchor/NavigationPanel(Clone)/" + feature);
     }
 
     // Waits for a battle's result panel and closes it, back to the ship.
     static void CloseResult(string panel)
     {
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/" + panel + "/OnClose"), 150);
-        Tap("UI Root/anchor/" + panel + "/OnClose");
+        GameRun.Click("UI Root/anchor/" + panel + "/OnClose");
         GameRun.Until(() => Application.loadedLevelName == HTSceneManager.SCENE_SHIP_INSIDE && GameManager.GetInstance().IsModelFinishedImpl(), 30);
         GameRun.Run(3);
     }
@@ -57,14 +51,14 @@ public class JobsE1Tests
         Assert.Contains(Chapter + "mapLayer/StoryNode_100_101/StarPoint/SailorStar3(Clone)", GameRun.Screen());
         Assert.Contains(Story + "coinTrans label=\"300\"", GameRun.Screen());
         int coin = Player.GetCoin();
-        Tap(Story + "OnQuickBattle");
-        Tap(MoneyConfirm);
+        GameRun.Click(Story + "OnQuickBattle");
+        GameRun.Click(MoneyConfirm);
         GameRun.Until(() => Player.GetCoin() == coin + 300); // the sweep's rewards, once its list has played
         Assert.Equal(54, Player.GetPhysicalPower());
-        Tap("UI Root/anchor/StorySweepRewardPanel(Clone)/OnClose");
-        Tap(Story + "OnClose");
-        Tap(Chapter + "OnReward");
-        Tap("UI Root/anchor/StoryTreasureReward(Clone)/uiGrid/StoryTreasureRewardItem(Clone)/getRewardBtn/OnReward");
+        GameRun.Click("UI Root/anchor/StorySweepRewardPanel(Clone)/OnClose");
+        GameRun.Click(Story + "OnClose");
+        GameRun.Click(Chapter + "OnReward");
+        GameRun.Click("UI Root/anchor/StoryTreasureReward(Clone)/uiGrid/StoryTreasureRewardItem(Clone)/getRewardBtn/OnReward");
         GameRun.Until(() => Player.GetCoin() == coin + 800);
         Assert.Contains("(" + LanguageManager.GetInstance().GetText("dialog_label_got_reward") + ")", GameRun.Screen());
         GameRun.ClosePanels();
@@ -79,7 +73,7 @@ public class JobsE1Tests
         OpenStage(200, 201);
         Assert.DoesNotContain("StoryNode_200_203", GameRun.Screen());
         int coin = Player.GetCoin();
-        Tap(Story + "OnBattle");
+        GameRun.Click(Story + "OnBattle");
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/parentNode/StoryMiddleInfo/titleLabel label=\"2-1\""), 30);
         GameRun.Until(() => GameRun.Screen().Contains("enemyShipBase/hpText label=\"0/3500\""), 150);
         GameRun.Until(() => GameRun.Screen().Split("WarPrizePanel(Clone)/startItemObj(Clone) ").Length == 4, 30);
@@ -95,25 +89,25 @@ public class JobsE1Tests
     public void EliteStorySweepsAndFightsWithATeammate()
     {
         GameRun.Ship();
-        Tap("UI Root/anchor/BaseUIPanel/OnStory");
-        Tap(Map + "OnEliteStory");
+        GameRun.Click("UI Root/anchor/BaseUIPanel/OnStory");
+        GameRun.Click(Map + "OnEliteStory");
         GameRun.Run(2);
         string grid = "UI Root/anchor/EliteSelectPanel(Clone)/uiStoryGrid/";
         Assert.Contains(grid + "200/fightLabel label=\"" + LanguageManager.GetInstance().GetText("dialog_elite_story_challenge_btn_disabled"), GameRun.Screen());
         int money = Player.GetMoney();
-        Tap(grid + "100/sweepObj");
-        Tap(MoneyConfirm);
+        GameRun.Click(grid + "100/sweepObj");
+        GameRun.Click(MoneyConfirm);
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleSweepRewardPanel(Clone)/slotObjs_0/numTrans label=\"5\""));
         Assert.Equal(money - 5, Player.GetMoney());
-        Tap("UI Root/anchor/BattleSweepRewardPanel(Clone)/OnClose");
-        Tap(grid + "100/fightObj");
+        GameRun.Click("UI Root/anchor/BattleSweepRewardPanel(Clone)/OnClose");
+        GameRun.Click(grid + "100/fightObj");
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/ElitePanel(Clone)/right_/slotObjs_0/numTrans label="));
-        Tap("UI Root/anchor/ElitePanel(Clone)/playerSlots__1/preAddPlayerObject(Clone)/OnButtonDown");
-        Tap("UI Root/anchor/EliteMemberPanel(Clone)/endlessList/itemPrefab/OnButtonDown");
-        Tap("UI Root/anchor/EliteMemberPanel(Clone)/OnClose");
+        GameRun.Click("UI Root/anchor/ElitePanel(Clone)/playerSlots__1/preAddPlayerObject(Clone)/OnButtonDown");
+        GameRun.Click("UI Root/anchor/EliteMemberPanel(Clone)/endlessList/itemPrefab/OnButtonDown");
+        GameRun.Click("UI Root/anchor/EliteMemberPanel(Clone)/OnClose");
         GameRun.Run(1);
         Assert.Contains("playerSlots__1/prePlayerObject(Clone)/nameTrans label=\"Grace O'Malley\"", GameRun.Screen());
-        Tap("UI Root/anchor/ElitePanel(Clone)/OnFight");
+        GameRun.Click("UI Root/anchor/ElitePanel(Clone)/OnFight");
         CloseResult("EliteStoryWarPrizePanel(Clone)");
         GameRun.ClosePanels();
     }
@@ -124,12 +118,12 @@ public class JobsE1Tests
     public void TreasureHuntPlaysAMap()
     {
         GameRun.Ship();
-        Tap("UI Root/anchor/BaseUIPanel/OnStory");
-        Tap(Map + "OnTreasure");
+        GameRun.Click("UI Root/anchor/BaseUIPanel/OnStory");
+        GameRun.Click(Map + "OnTreasure");
         GameRun.Until(() => GameRun.Screen().Contains("TreasurePanel(Clone)/uiGrid/TreasureListItem(Clone)/numTrans label=\"x 2\""));
         Assert.Equal(3, TranscriptManager.GetInstance().GetAvailableTreasureCount());
-        Tap("UI Root/anchor/TreasurePanel(Clone)/uiGrid/TreasureListItem(Clone)/OnButtonDown");
-        if (Player.IsCoinWillFull(GlobalConfigManager.TreasureFullCoinDiff)) Tap(Confirm);
+        GameRun.Click("UI Root/anchor/TreasurePanel(Clone)/uiGrid/TreasureListItem(Clone)/OnButtonDown");
+        if (Player.IsCoinWillFull(GlobalConfigManager.TreasureFullCoinDiff)) GameRun.Click(Confirm);
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/PublicWarPrizePanel(Clone)/uiGrid/storyItem(Clone)"), 150);
         Assert.Equal(2, TranscriptManager.GetInstance().GetAvailableTreasureCount());
         CloseResult("PublicWarPrizePanel(Clone)");
@@ -141,11 +135,11 @@ public class JobsE1Tests
     public void ArenaFightsAnEnemy()
     {
         GameRun.Ship();
-        Tap("UI Root/anchor/BaseUIPanel/OnEnterArena");
+        GameRun.Click("UI Root/anchor/BaseUIPanel/OnEnterArena");
         GameRun.Run(2);
         Assert.Contains("UI Root/anchor/ArenaPanel(Clone)/enemyGrid/preArenaEnemyItem(Clone)/nameTxt_ label=\"Blackbeard\"", GameRun.Screen());
-        Tap("UI Root/anchor/ArenaPanel(Clone)/enemyGrid/preArenaEnemyItem(Clone)/OnBattle");
-        Tap(Confirm);
+        GameRun.Click("UI Root/anchor/ArenaPanel(Clone)/enemyGrid/preArenaEnemyItem(Clone)/OnBattle");
+        GameRun.Click(Confirm);
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/parentNode/ArenaMiddleInfo/titleLabel"), 30);
         Assert.Equal(1, Player.GetArenaTodayNum());
         CloseResult("PublicWarPrizePanel(Clone)");
@@ -159,21 +153,21 @@ public class JobsE1Tests
     {
         GameRun.Ship();
         int coin = Player.GetCoin();
-        Tap("UI Root/anchor/BaseUIPanel/OnRob");
+        GameRun.Click("UI Root/anchor/BaseUIPanel/OnRob");
         GameRun.Run(2);
         string rob = "UI Root/anchor/RobTabPanel(Clone)/RobPanel(Clone)/";
         Assert.Contains(rob + "myRobPlayerView_/areaValue label=\"Tortuga\"", GameRun.Screen());
-        Tap(rob + "OnRequest");
+        GameRun.Click(rob + "OnRequest");
         GameRun.Run(2);
         Assert.Contains("label=\"Anne Bonny\"", GameRun.Screen());
         Assert.Equal(coin - 100, Player.GetCoin());
-        Tap(rob + "OnRob");
-        if (Player.IsCoinWillFull(GlobalConfigManager.FullCoinDiff)) Tap(Confirm);
+        GameRun.Click(rob + "OnRob");
+        if (Player.IsCoinWillFull(GlobalConfigManager.FullCoinDiff)) GameRun.Click(Confirm);
         CloseResult("PublicWarPrizePanel(Clone)");
         Assert.Equal(coin + 300, Player.GetCoin());
         GameRun.Until(() => TouchScreen.Find(rob + "robShieldBtnObj_/OnUseShield") != null);
-        Tap(rob + "robShieldBtnObj_/OnUseShield");
-        Tap("UI Root/anchor/RobShieldSelectPanel(Clone)/confirmObj");
+        GameRun.Click(rob + "robShieldBtnObj_/OnUseShield");
+        GameRun.Click("UI Root/anchor/RobShieldSelectPanel(Clone)/confirmObj");
         GameRun.Until(() => Player.GetShiledTime() > GameManager.GetInstance().GetCurrentTime());
         GameRun.ClosePanels();
     }
@@ -185,26 +179,26 @@ public class JobsE1Tests
     {
         Navigate("OnDivine");
         GameRun.Until(() => UIManager.GetInstance().PeakUIComponent() is DivineController);
-        Tap("UI Root/anchor/DivinePanel(Clone)/uiGrid/100");
+        GameRun.Click("UI Root/anchor/DivinePanel(Clone)/uiGrid/100");
         GameRun.Run(1);
         string star = "UI Root/anchor/MapStarPanel(Clone)/Sign_100(Clone)/StarNode_101";
-        Tap(star);
-        Tap("UI Root/anchor/PublicStarPanel(Clone)/OnBattle");
+        GameRun.Click(star);
+        GameRun.Click("UI Root/anchor/PublicStarPanel(Clone)/OnBattle");
         GameRun.Until(() => TouchScreen.Find("UI Root/anchor/StarWarPrizePanel(Clone)/OnInspire") != null, 150);
         Assert.Equal(102, Player.GetStarId());
         int money = Player.GetMoney();
-        Tap("UI Root/anchor/StarWarPrizePanel(Clone)/OnInspire");
-        Tap(DlgConfirm);
+        GameRun.Click("UI Root/anchor/StarWarPrizePanel(Clone)/OnInspire");
+        GameRun.Click(DlgConfirm);
         GameRun.Until(() => Player.GetMoney() == money - 50);
-        Tap("UI Root/anchor/StarWarPrizePanel(Clone)/OnClose");
+        GameRun.Click("UI Root/anchor/StarWarPrizePanel(Clone)/OnClose");
         GameRun.Until(() => TouchScreen.Find(star) != null, 60);
-        Tap(star);
-        Tap("UI Root/anchor/PublicStarPanel(Clone)/OnSweep");
-        Tap(MoneyConfirm);
+        GameRun.Click(star);
+        GameRun.Click("UI Root/anchor/PublicStarPanel(Clone)/OnSweep");
+        GameRun.Click(MoneyConfirm);
         GameRun.Until(() => TouchScreen.Find("UI Root/anchor/BattleSweepRewardPanel(Clone)/OnClose") != null);
-        Tap("UI Root/anchor/BattleSweepRewardPanel(Clone)/OnClose");
-        Tap("UI Root/anchor/PublicStarPanel(Clone)/OnReset");
-        Tap(DlgConfirm);
+        GameRun.Click("UI Root/anchor/BattleSweepRewardPanel(Clone)/OnClose");
+        GameRun.Click("UI Root/anchor/PublicStarPanel(Clone)/OnReset");
+        GameRun.Click(DlgConfirm);
         GameRun.Until(() => Player.GetMoney() == money - 65);
         GameRun.ClosePanels();
     }
@@ -219,15 +213,15 @@ public class JobsE1Tests
         Assert.DoesNotContain("uiTable/skill_2/", GameRun.Screen());
         string sea = "UI Root/anchor/EndlessSeaPanel(Clone)/";
         string sweep = sea + "sweepTrans label=\"";
-        Tap(sea + "OnSweep");
+        GameRun.Click(sea + "OnSweep");
         GameRun.Until(() => GameRun.Screen().Contains(sweep + LanguageManager.GetInstance().GetText("endless_sea_cancel_sweep") + "\""));
-        Tap(sea + "OnSweep");
+        GameRun.Click(sea + "OnSweep");
         GameRun.Until(() => GameRun.Screen().Contains(sweep + LanguageManager.GetInstance().GetText("endless_sea_start_sweep") + "\""));
         GameRun.Until(() => TouchScreen.Find(sea + "shipOrBossObj").transform.localPosition.z == 0); // the ship has sailed in
-        Tap(sea + "OnShipClick");
+        GameRun.Click(sea + "OnShipClick");
         CloseResult("EndlessWarPrizePanel(Clone)");
         GameRun.Until(() => TouchScreen.Find(sea + "OnClose") != null);
-        Tap(sea + "OnClose");
+        GameRun.Click(sea + "OnClose");
         GameRun.Run(1);
         Assert.NotNull(TouchScreen.Find("UI Root/anchor/BaseUIPanel/OnStory"));
     }

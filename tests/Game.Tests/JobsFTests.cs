@@ -19,19 +19,13 @@ public class JobsFTests
 
     static string Label(string path) => Regex.Match(GameRun.Screen(), "^" + Regex.Escape(path) + " label=\"([^\"]*)\"", RegexOptions.Multiline).Groups[1].Value;
 
-    // A tap once the button takes touches again (the game locks them while a request is out).
-    static void Tap(string path)
-    {
-        GameRun.Until(() => TouchScreen.Click(path) == null);
-    }
-
     // The buy panel's confirm; once charged, the share panel that shows the bought ship is closed.
     static void ConfirmBuy(System.Func<bool> charged)
     {
         GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
         GameRun.Until(charged);
         GameRun.Run(3);
-        Tap(Anchor + "ShipSharePanel(Clone)/OnClose");
+        GameRun.Click(Anchor + "ShipSharePanel(Clone)/OnClose");
     }
 
     static bool Shows(string path)
@@ -48,10 +42,10 @@ public class JobsFTests
         GameRun.Click(level + "OnReinforce");
         GameRun.Until(() => Label(level + "levelTrans") == "+3");
         // The second item reinforced shows its own next level.
-        Tap(level + "uiGrid/preArmamentItemObj(Clone)#1/OnButtonDown");
+        GameRun.Click(level + "uiGrid/preArmamentItemObj(Clone)#1/OnButtonDown");
         GameRun.Run(1);
         Assert.Contains(level + "nameTrans label=\"Hull plating \"", GameRun.Screen());
-        Tap(level + "OnReinforce");
+        GameRun.Click(level + "OnReinforce");
         GameRun.Until(() => Label(level + "levelTrans") == "+2");
         GameRun.Run(2);
         // The step tab's own button; the step-up (22401) takes a step stone and starts the item's next step at level 1.
@@ -79,18 +73,18 @@ public class JobsFTests
         GameRun.Until(() => GameRun.Screen().Contains(item + "boughtLabelTrans label=\"Has bought\""));
         // The second good is charged and logged as itself.
         int coin = PlayerInfo.GetInstance().GetCoin();
-        Tap(store + "uiStoreTable/preObj(Clone)#1/OnBuy");
+        GameRun.Click(store + "uiStoreTable/preObj(Clone)#1/OnBuy");
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 1500);
         Assert.Contains(" bought Step stone\"", GameRun.Screen());
         // A paid refresh brings new goods and counts itself.
         int money = PlayerInfo.GetInstance().GetMoney();
-        Tap(store + "OnRefresh");
+        GameRun.Click(store + "OnRefresh");
         GameRun.Run(1);
         GameRun.Click(Anchor + "UIMoneyConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => GameRun.Screen().Contains(item + "nameTrans label=\"Step stone [34e23c]x2[-]\""));
         Assert.Equal(money - 10, PlayerInfo.GetInstance().GetMoney());
         Assert.Equal(1, PlayerInfo.GetInstance().GetRefreshStoreCount());
-        Tap(Anchor + "StoreTabPanel(Clone)/closeObj");
+        GameRun.Click(Anchor + "StoreTabPanel(Clone)/closeObj");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
@@ -103,16 +97,16 @@ public class JobsFTests
         // Two eggs hatch (23400), each one fewer in the bag.
         for (int i = 1; i <= 2; i++)
         {
-            Tap(egg.TrimEnd('/'));
+            GameRun.Click(egg.TrimEnd('/'));
             GameRun.Until(() => GameRun.Screen().Contains("SharePetPanel(Clone)/titleTrans label=\"You got Parrot!\""));
             Assert.Equal("x" + (eggs - i), Label(egg + "countLabel"));
             GameRun.Run(3);
-            Tap(Anchor + "SharePetPanel(Clone)/OnClose");
+            GameRun.Click(Anchor + "SharePetPanel(Clone)/OnClose");
             GameRun.Run(3);
         }
         // The pet page's info page: its button sets the pet to fight or rest (23405).
         string pets = Anchor + "PetPanel(Clone)/pageOffset/PetOptionPanel/", info = pets + "petPages__0/";
-        Tap(Anchor + "PetPanel(Clone)/OnPet");
+        GameRun.Click(Anchor + "PetPanel(Clone)/OnPet");
         GameRun.Run(2);
         string fight = Label(info + "fightLabel");
         GameRun.Click(info + "OnRequest");
@@ -142,7 +136,7 @@ public class JobsFTests
         GameRun.Run(1);
         ConfirmBuy(() => PlayerInfo.GetInstance().GetCoin() == coin - 10000);
         GameRun.Run(1);
-        Tap(tabs + "OnBuildShip");
+        GameRun.Click(tabs + "OnBuildShip");
         GameRun.Run(2);
         // A fill takes the first step's material (a reinforce stone).
         string build = tabs + "WarShipBuildController/";
@@ -150,13 +144,13 @@ public class JobsFTests
         GameRun.Click(build + "fillBtnObj");
         GameRun.Until(() => GameRun.Screen().Contains(build + "knapsackItemObjs_0/numTrans label=\"1/1\""));
         Assert.Equal(stones - 1, KnapsackManager.GetInstance().GetItemNum(KnapsackType.ExpBook1));
-        Tap(tabs + "OnDisassemblyShip");
+        GameRun.Click(tabs + "OnDisassemblyShip");
         GameRun.Run(2);
         GameRun.Click(tabs + "WarShipDisassemblyController/OnDisassembly");
         GameRun.Run(1);
         GameRun.Click(Anchor + "ConfirmDlg(Clone)/confirmBtn");
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 11000);
-        Tap(tabs + "OnClose");
+        GameRun.Click(tabs + "OnClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
@@ -181,15 +175,15 @@ public class JobsFTests
         string exchange = Anchor + "SlotExchangePanel(Clone)/";
         for (int left = score + 100; left >= 0; left -= 100)
         {
-            Tap(exchange + "exchangeTable/preSlotExchangeItem(Clone)/OnExchange");
+            GameRun.Click(exchange + "exchangeTable/preSlotExchangeItem(Clone)/OnExchange");
             GameRun.Until(() => GameRun.Screen().Contains(exchange + "scoreLabel label=\"" + left + "\""));
         }
-        Tap(exchange + "exchangeTable/preSlotExchangeItem(Clone)/OnExchange");
+        GameRun.Click(exchange + "exchangeTable/preSlotExchangeItem(Clone)/OnExchange");
         GameRun.Run(0.3f);
         Assert.Contains("WeakTipPanel(Clone)/labelTrans label=\"Slot exchange no enough score\"", GameRun.Screen());
-        Tap(exchange + "OnClose");
+        GameRun.Click(exchange + "OnClose");
         GameRun.Run(1);
-        Tap(slot + "OnClose");
+        GameRun.Click(slot + "OnClose");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
