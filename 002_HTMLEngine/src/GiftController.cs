@@ -111,8 +111,7 @@ public class GiftController : UIRootComponent
     /// </summary>
     public void RefreshUIGrid()
     {
-        // This keeps a reference to the manager's own list rather than a copy, unlike RefreshUI.
-        currentAllGifts_ = GiftManager.GetInstance().GetAllGifts();
+        currentAllGifts_ = new List<GiftTaskInfo>(GiftManager.GetInstance().GetAllGifts());
         endlessList.Init(OnInitGiftItem, currentAllGifts_.Count);
     }
     #endregion

@@ -166,6 +166,11 @@ public class JobsGTests
         GameRun.Until(() => !GameRun.Screen().Contains("label=\"Welcome gift\""));
         Assert.Contains("label=\"Daily diamonds\"", GameRun.Screen());
         Assert.Equal(coin + 5000, PlayerInfo.GetInstance().GetCoin());
+        // The refresh lists what the server answers (21800: both gifts again).
+        GameRun.Click(Anchor + "GiftPanel(Clone)/OnRequset");
+        GameRun.Until(() => GameRun.Screen().Contains("label=\"Welcome gift\""));
+        Assert.Contains("label=\"Daily diamonds\"", GameRun.Screen());
+        Assert.DoesNotContain("NoDataPanel", GameRun.Screen());
         Close(Anchor + "GiftPanel(Clone)/OnClose");
     }
 
