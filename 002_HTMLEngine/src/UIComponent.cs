@@ -22,7 +22,7 @@ public class UIComponent : MonoBehaviour
 	private UIAniAction openAction_;
 	private UIAniAction closeAction_;
 	private NoDataController noDataController_;
-	private List<Collider> disabledColliders_;
+	private List<Collider> offColliders_;
 	private bool isAwake_;
 	private bool isOpenAnim_ = true;
 	private bool isCloseAnim_ = true;
@@ -233,27 +233,27 @@ public class UIComponent : MonoBehaviour
 		return isWith3D;
 	}
 
-	// Turns off the colliders under the panel (while another panel is over it); EnableTouch turns the same ones on again.
+	// Turns off the colliders under the panel (while another panel is over it); EnableTouch turns them on again, rows made
+	// meanwhile included, all but those that were already off.
 	public void DisableTouch()
 	{
-		if (disabledColliders_ != null) return;
-		disabledColliders_ = new List<Collider>();
+		if (offColliders_ != null) return;
+		offColliders_ = new List<Collider>();
 		foreach (Collider c in GetComponentsInChildren<Collider>(true))
 		{
-			if (!c.enabled) continue;
+			if (!c.enabled) offColliders_.Add(c);
 			c.enabled = false;
-			disabledColliders_.Add(c);
 		}
 	}
 
 	public void EnableTouch()
 	{
-		if (disabledColliders_ == null) return;
-		foreach (Collider c in disabledColliders_)
+		if (offColliders_ == null) return;
+		foreach (Collider c in GetComponentsInChildren<Collider>(true))
 		{
-			if (c != null) c.enabled = true;
+			if (!offColliders_.Contains(c)) c.enabled = true;
 		}
-		disabledColliders_ = null;
+		offColliders_ = null;
 	}
 
 	protected void SetIsMaskInput(bool isMask)

@@ -206,6 +206,9 @@ public class JobsDTests
         Shows(friends + "scroller/item_1/nameTrans label=\"Henry Every\"");
         GameRun.Click(friends + "OnRecommend");
         Shows("FriendRecommendPanel(Clone)/contentsTable/memberObj(Clone)/nameTrans label=\"Anne Bonny\"");
+        // A recommended player's Add (22003), on a row made while the panel waited for 22010.
+        GameRun.Click("UI Root/anchor/FriendRecommendPanel(Clone)/contentsTable/memberObj(Clone)#1/OnAddBtn");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend request sent to Samuel Bellamy\"");
         Close("UI Root/anchor/FriendRecommendPanel(Clone)/OnConfirm");
         GameRun.Until(() => !GameRun.Screen().Contains("FriendRecommendPanel(Clone)"));
         foreach (string[] send in new[] { new[] { "btnSendPP", "Friend send pp success" }, new[] { "btnSendedPP", "Cur day had send friend pp" } })
