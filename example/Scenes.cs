@@ -427,15 +427,27 @@ public static class Scenes
             Array.Resize(ref inlay.selectedItems, 4);
             Array.Resize(ref inlay.attrItems, 4);
         });
-        // The pet page's info and star-up pages are their own kinds of page (PetOptionPage order).
+        // The pet page's info, train and star-up pages are their own kinds of page (PetOptionPage order).
         Engine.RegisterPrefab("GUI/Pet/PetOptionPanel", p =>
         {
             PetOptionController pets = p.AddComponent<PetOptionController>();
             for (int i = 3; i < pets.petPages_.Length; i++) UnityEngine.Object.DestroyImmediate(pets.petPages_[i].gameObject);
             Array.Resize(ref pets.petPages_, 3);
             pets.petPages_[(int)PetOptionPage.Info] = Kind<PetInfoPageController>(pets.petPages_[(int)PetOptionPage.Info]);
+            pets.petPages_[(int)PetOptionPage.Train] = Kind<PetTrainPageController>(pets.petPages_[(int)PetOptionPage.Train]);
             pets.petPages_[(int)PetOptionPage.StarUp] = Kind<PetStarUpPageController>(pets.petPages_[(int)PetOptionPage.StarUp]);
         });
+        // The training panel's stat buttons, each holding its label and its check mark: a click passes the button itself.
+        Engine.RegisterPrefab("GUI/Pet/PetTrainPanel", p =>
+        {
+            PetTrainController train = p.AddComponent<PetTrainController>();
+            for (int i = 0; i < train.propSelectBtnObjs.Length; i++)
+                train.propLabels[i].transform.parent = train.propSelectObjs[i].transform.parent = train.propSelectBtnObjs[i].transform;
+            Buttons(p, "OnSelectProps", train.propSelectBtnObjs);
+        });
+        // The training show's result rows (the last one its summary).
+        Engine.RegisterPrefab("PetOnTrainingController.prePetTrainItem", t => RowColors(t.AddComponent<PetTrainItem>()));
+        Engine.RegisterPrefab("PetOnTrainingController.preSpecialPetTrainItem", t => RowColors(t.AddComponent<PetSpecialTrainItem>()));
         // The sail-logo page's palette: colour i of the sail colour factory, each its own button.
         Engine.RegisterPrefab("GUI/Suit/WarshipLogoPanel", p =>
         {
@@ -464,6 +476,13 @@ public static class Scenes
             message.target = root;
             message.functionName = handler;
         }
+    }
+
+    // A training result row's colours: a gain in green, a loss in red.
+    static void RowColors(PetTrainItem row)
+    {
+        row.addColor_ = new Color(0f, 1f, 0f);
+        row.minueColor_ = Color.red;
     }
 
     // The object of a blank component holds the concrete kind that the prefab has there instead.

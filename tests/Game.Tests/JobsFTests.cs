@@ -111,6 +111,18 @@ public class JobsFTests
         string fight = Label(info + "fightLabel");
         GameRun.Click(info + "OnRequest");
         GameRun.Until(() => Label(info + "fightLabel") != fight);
+        // The train page opens the training panel: attack picked, one general training (23402, 1000 coins) is shown.
+        GameRun.Click(pets + "OnTrain");
+        GameRun.Click(pets + "petPages__1/OnGoTrainPage");
+        GameRun.Run(1);
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(Anchor + "PetTrainPanel(Clone)/propSelectBtnObjs_0");
+        GameRun.Click(Anchor + "PetTrainPanel(Clone)/OnTrain");
+        GameRun.Until(() => GameRun.Screen().Contains("PetOnTrainingPanel(Clone)/itemParentObj/preSpecialPetTrainItem(Clone)/propAddNum_0 label=\"(12)\""));
+        Assert.Equal(coin - 1000, PlayerInfo.GetInstance().GetCoin());
+        GameRun.Click(Anchor + "PetOnTrainingPanel(Clone)/OnClose");
+        GameRun.Click(pets + "OnInfo");
+        GameRun.Until(() => Label(info + "trainLabels_0") == "+ 12");
         // The star-up page: the other parrot is given up for a second star (23404).
         GameRun.Click(pets + "OnStarUp");
         GameRun.Click(pets + "petPages__2/OnGoStarUpPage");

@@ -228,7 +228,8 @@ namespace MiniJson
 		internal List<JsonValue> RawArray() { return array_; }
 		internal OrderedDictionary<string, JsonValue> RawObject() { return object_; }
 
-		public override string ToString() { return JsonUtility.ToString(this); }
+		// A string as its text (a config value holding JSON reads back through ToObjectFromJS), anything else as JSON text.
+		public override string ToString() { return type_ == JsonType.String ? text_ : JsonUtility.ToString(this); }
 	}
 
 	// The shared null value: what a missing key gives. It never changes.
