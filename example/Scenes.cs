@@ -50,7 +50,7 @@ public static class Scenes
     {
         Make("SceneManager", typeof(HTSceneManager)).GetComponent<HTSceneManager>().isPeepMode = true; // friend visits are on
         Make("AudioObject", typeof(AudioManager));
-        Make("SailRenderCamera", typeof(SailRenderCamera), typeof(SailFactory));
+        Make("SailRenderCamera", typeof(SailRenderCamera), typeof(SailFactory), typeof(SailColorFactory)); // the sails' colours, for every level
         Make("MobileSDKPlatformMsgHandler", typeof(MobileSDKPlatformMsgHandler));
         Make("_Main", typeof(Main), typeof(GamePlatform), typeof(SocketManager), typeof(LanguageManager),
             typeof(LanguagePngManager), typeof(FontChangeManager), typeof(GUIHelpManager), typeof(WeakTipManager),
@@ -95,7 +95,7 @@ public static class Scenes
     {
         UIRoot();
         Make("ShipInside", typeof(CameraManager), typeof(DeckManager), typeof(CabinFactory),
-            typeof(SailColorFactory), typeof(SailorModelFactory), typeof(PetFactory),
+            typeof(SailorModelFactory), typeof(PetFactory),
             typeof(ColorsFactory), typeof(BossFactory), typeof(ShipInsideController), typeof(DeckTouchHandler));
         ShipTouches();
         // The artifact factory's model per artifact id, as the scene holds it (read in its Awake).
@@ -172,7 +172,7 @@ public static class Scenes
     static void FriendPeep()
     {
         UIRoot();
-        Make("FriendPeep", typeof(CameraManager), typeof(DeckManager), typeof(CabinFactory), typeof(SailColorFactory),
+        Make("FriendPeep", typeof(CameraManager), typeof(DeckManager), typeof(CabinFactory),
             typeof(SailorModelFactory), typeof(PetFactory), typeof(ArtifactFactory), typeof(ColorsFactory), typeof(BossFactory));
         ShipTouches();
         Cabins(CabinFactory.GetInstance());
