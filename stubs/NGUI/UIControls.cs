@@ -3,14 +3,15 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-    /// <summary>As in NGUI: a button with a collider is enabled through its collider, one without through itself.</summary>
+    /// <summary>As in NGUI: a button is enabled through its collider (one without a collider takes no touch); set on one
+    /// without a collider, it enables itself.</summary>
     public bool isEnabled
     {
         get
         {
             if (!enabled) return false;
             foreach (Collider c in GetComponents<Collider>()) return c.enabled;
-            return true;
+            return false;
         }
         set
         {
