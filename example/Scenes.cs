@@ -14,6 +14,7 @@ public static class Scenes
         Engine.RegisterLevel(HTSceneManager.SCENE_STARTUP, Startup);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOAD_SCENE, Login);
         Engine.RegisterPrefab("Gui/GameCreate/GameCreatePanel", p => p.AddComponent<GameCreateUI>());
+        Engine.RegisterPrefab("GUI/Init/WebPanel", WebPanel);
         Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_DECK, ShipDeck);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOADING, Loading);
         Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_INSIDE, ShipInside);
@@ -75,6 +76,15 @@ public static class Scenes
         GameObject root = UIRoot();
         GameObject panel = Make("EnterGamePanel", typeof(UIComponent), typeof(LoginManager), typeof(EnterGamePanelUI));
         panel.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
+    }
+
+    // The web page's panel: its root holds the panel's script only; the web view is the one that the script adds itself.
+    static void WebPanel(GameObject p)
+    {
+        WebController web = p.AddComponent<WebController>();
+        UnityEngine.Object.DestroyImmediate(web._webView.gameObject);
+        web._webView = null;
+        Engine.Complete(p);
     }
 
     // The intro on the ship's deck: its scene manager plays the opening and then starts the tutorial battle.

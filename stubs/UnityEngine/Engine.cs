@@ -21,6 +21,8 @@ namespace UnityEngine.StandIn
         // A prefab's content that the code needs and can't ask for (e.g. which tabs a tab panel has): built once on the blank prefab.
         // A path "<Component>.<field>" names the object that this field of the component holds, in every prefab that has it.
         public static void RegisterPrefab(string path, Action<GameObject> build) => Placeholders.prefabs[path] = build;
+        // A prefab object whose components are all given (the code adds any other itself): nothing more comes into being on it.
+        public static void Complete(GameObject prefab) => prefab.placeholder = false;
         public static void Step() => PlayerLoop.Step();
         public static void Run(float seconds)
         {
