@@ -377,8 +377,9 @@ public static class Scenes
     {
         Engine.RegisterPrefab(NavigatorManager.UI_STORE_TAB_PATH, p => p.AddComponent<StoreTabsComponent>().tabs =
             Tabs(p, Page("GUI/Store/StorePanel", typeof(StoreController)), Page("GUI/Store/KnapsackInfoPanel", typeof(TabItemController))));
-        Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p => p.AddComponent<MetallTabPanel>().tabs =
-            Tabs(p, Page("GUI/Metallurgy/ElementPanel", typeof(ElementPanel)), Page("GUI/Metallurgy/MetallCompPanel", typeof(MetallCompPanel))));
+        // The metallurgy panel's "?" opens its own contextual help.
+        Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p => { MetallTabPanel c = p.AddComponent<MetallTabPanel>(); c.key = WidgetHelperKey.PAGE_METALLURY;
+            c.tabs = Tabs(p, Page("GUI/Metallurgy/ElementPanel", typeof(ElementPanel)), Page("GUI/Metallurgy/MetallCompPanel", typeof(MetallCompPanel))); });
         // The decompose page's exchange row: a table laid out around its two amounts.
         Engine.RegisterPrefab("GUI/Metallurgy/ElementPanel", p =>
         {
