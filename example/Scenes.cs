@@ -492,6 +492,18 @@ public static class Scenes
             Tabs(p, Page("GUI/Sailor/BarPanels", typeof(BarControllers)), Page("GUI/Sailor/SailorTokenPanel", typeof(SailorTokenController))));
         Engine.RegisterPrefab(NavigatorManager.UI_SKILL_TAB_PANEL_PATH, p => p.AddComponent<UITabsComponent>().tabs =
             Tabs(p, Page(SkillTabPassiveController.GUI_PATH, typeof(SkillTabPassiveController))));
+        // The cabin panel's sailor item: its data view holds the sailor's details, each field an object of its own.
+        Engine.RegisterPrefab("WorkCabinController.sailorItem_", p =>
+        {
+            Transform detail = p.GetComponent<CabinSailorItemController>().dataObj.transform.Find("SailorDetail");
+            SailorDetailController c = detail.GetComponent<SailorDetailController>();
+            foreach (FieldInfo f in typeof(SailorDetailController).GetFields())
+                if (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))
+                {
+                    Transform t = detail.Find(f.Name);
+                    f.SetValue(c, f.FieldType == typeof(GameObject) ? t.gameObject : f.FieldType == typeof(Transform) ? t : (object)t.GetComponent(f.FieldType));
+                }
+        });
         // The token switch's light and mask sweep: their speed and range.
         Engine.RegisterPrefab("GUI/Sailor/SailorTokenSwitchPanel", p =>
         {
