@@ -179,6 +179,7 @@ public class JobsBTests
         GameRun.Until(() => !GameRun.Screen().Contains("EmploySailorPanel(Clone)"));
         Assert.Equal(203, PlayerInfo.GetInstance().GetCurShip().GetSailor(1003).GetWorkCabinId());
         Assert.Equal("Sailor fire verb", Label(panel + "sailorItem_/expelButtonTrans"));
+        Assert.Equal("Mary Read", Label(panel + "sailorItem_/dataObj/SailorDetail/nameTrans"));
         GameRun.Click(panel + "sailorItem_/OnSelectSailor");
         GameRun.Until(() => !PlayerInfo.GetInstance().GetCurShip().GetSailor(1003).IsWorking());
         GameRun.Click(panel + "OnClose");

@@ -83,8 +83,9 @@ public class JobsE1Tests
         GameRun.ClosePanels();
     }
 
-    // Elite chapter 100 is cleared, 200 locked: 100's sweep (21514) costs its diamonds and shows its rewards; its fight
-    // panel lists the teammates (22300), one joins, and the fight (29100) plays to the elite result.
+    // Elite chapter 100 is cleared, 200 locked (its fight button takes no tap): 100's sweep (21514) costs its diamonds and
+    // shows its rewards; its fight panel shows its row's energy, coins and exp and lists the teammates (22300), one joins,
+    // and the fight (29100) plays to the elite result.
     [Fact]
     public void EliteStorySweepsAndFightsWithATeammate()
     {
@@ -94,6 +95,9 @@ public class JobsE1Tests
         GameRun.Run(2);
         string grid = "UI Root/anchor/EliteSelectPanel(Clone)/uiStoryGrid/";
         Assert.Contains(grid + "200/fightLabel label=\"" + LanguageManager.GetInstance().GetText("dialog_elite_story_challenge_btn_disabled"), GameRun.Screen());
+        Assert.Equal("button disabled: " + grid + "200/fightObj", TouchScreen.Click(grid + "200/fightObj"));
+        GameRun.Run(1);
+        Assert.Null(TouchScreen.Find("UI Root/anchor/ElitePanel(Clone)"));
         int money = Player.GetMoney();
         GameRun.Click(grid + "100/sweepObj");
         GameRun.Click(MoneyConfirm);
@@ -102,6 +106,8 @@ public class JobsE1Tests
         GameRun.Click("UI Root/anchor/BattleSweepRewardPanel(Clone)/OnClose");
         GameRun.Click(grid + "100/fightObj");
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/ElitePanel(Clone)/right_/slotObjs_0/numTrans label="));
+        foreach (string shown in new[] { "ppTxt label=\"10\"", "coinTxt label=\"300\"", "expTxt label=\"50\"" }) // chapter 100's row
+            Assert.Contains("UI Root/anchor/ElitePanel(Clone)/right_/" + shown, GameRun.Screen());
         GameRun.Click("UI Root/anchor/ElitePanel(Clone)/playerSlots__1/preAddPlayerObject(Clone)/OnButtonDown");
         GameRun.Click("UI Root/anchor/EliteMemberPanel(Clone)/endlessList/itemPrefab/OnButtonDown");
         GameRun.Click("UI Root/anchor/EliteMemberPanel(Clone)/OnClose");

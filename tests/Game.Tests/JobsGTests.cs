@@ -243,6 +243,15 @@ public class JobsGTests
         GameRun.Click("HelpPanel(Clone)/closeBtn");
         GameRun.Run(1);
         Assert.DoesNotContain("HelpPanel(Clone)", GameRun.Screen());
+        // The metallurgy panel's "?" (from the sea chart) opens its own contextual help.
+        Open("OnNavigation", "NavigationPanel(Clone)");
+        GameRun.Click(Anchor + "NavigationPanel(Clone)/OnMetall");
+        GameRun.Click(Anchor + "MetalluryTabPanel(Clone)/OnHelp");
+        GameRun.Run(1);
+        string help = Anchor + "WidgetHelperPanel(Clone)/";
+        Assert.Contains(help + "lbTitle label=\"[eea642]Metallurgy[-]\"", GameRun.Screen());
+        Assert.Contains(help + "uiTable/WidgetHelperItem(Clone)/lbContent label=\"[d1c1b8]Melt an item of your bag down into elements.[-]\\n\"", GameRun.Screen());
+        GameRun.ClosePanels();
     }
 
     [Fact]
@@ -258,6 +267,9 @@ public class JobsGTests
         Open("OnOption", "VelneviaOptionPanel(Clone)");
         GameRun.Click(option + "OnItemC");
         GameRun.Until(() => UniWebView.LoadedUrls.Exists(u => u.StartsWith("https://example.com/support?game=")));
+        GameRun.Until(() => TouchScreen.Find(Anchor + "WebPanel(Clone)") != null && TouchScreen.Find(Anchor + "WebPanel(Clone)/loadLab_") == null); // loaded
+        Assert.True(TouchScreen.Find(Anchor + "WebPanel(Clone)").GetComponent<UniWebView>().visible);
+        GameRun.Click(Anchor + "WebPanel(Clone)/OnClose");
         GameRun.ClosePanels();
         // Spanish, then back: each choice logs out and the login screen speaks it.
         foreach (string[] choice in new[] { new[] { "1", "Usuario" }, new[] { "0", "User" } })
