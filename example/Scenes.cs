@@ -14,6 +14,7 @@ public static class Scenes
         Engine.RegisterLevel(HTSceneManager.SCENE_STARTUP, Startup);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOAD_SCENE, Login);
         Engine.RegisterPrefab("Gui/GameCreate/GameCreatePanel", p => p.AddComponent<GameCreateUI>());
+        Engine.RegisterPrefab("GUI/Init/WebPanel", WebPanel);
         Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_DECK, ShipDeck);
         Engine.RegisterLevel(HTSceneManager.SCENE_LOADING, Loading);
         Engine.RegisterLevel(HTSceneManager.SCENE_SHIP_INSIDE, ShipInside);
@@ -50,7 +51,7 @@ public static class Scenes
     {
         Make("SceneManager", typeof(HTSceneManager)).GetComponent<HTSceneManager>().isPeepMode = true; // friend visits are on
         Make("AudioObject", typeof(AudioManager));
-        Make("SailRenderCamera", typeof(SailRenderCamera), typeof(SailFactory));
+        Make("SailRenderCamera", typeof(SailRenderCamera), typeof(SailFactory), typeof(SailColorFactory)); // the sails' colours, for every level
         Make("MobileSDKPlatformMsgHandler", typeof(MobileSDKPlatformMsgHandler));
         Make("_Main", typeof(Main), typeof(GamePlatform), typeof(SocketManager), typeof(LanguageManager),
             typeof(LanguagePngManager), typeof(FontChangeManager), typeof(GUIHelpManager), typeof(WeakTipManager),
@@ -77,6 +78,15 @@ public static class Scenes
         panel.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
     }
 
+    // The web page's panel: its root holds the panel's script only; the web view is the one that the script adds itself.
+    static void WebPanel(GameObject p)
+    {
+        WebController web = p.AddComponent<WebController>();
+        UnityEngine.Object.DestroyImmediate(web._webView.gameObject);
+        web._webView = null;
+        Engine.Complete(p);
+    }
+
     // The intro on the ship's deck: its scene manager plays the opening and then starts the tutorial battle.
     static void ShipDeck()
     {
@@ -95,7 +105,7 @@ public static class Scenes
     {
         UIRoot();
         Make("ShipInside", typeof(CameraManager), typeof(DeckManager), typeof(CabinFactory),
-            typeof(SailColorFactory), typeof(SailorModelFactory), typeof(PetFactory),
+            typeof(SailorModelFactory), typeof(PetFactory),
             typeof(ColorsFactory), typeof(BossFactory), typeof(ShipInsideController), typeof(DeckTouchHandler));
         ShipTouches();
         // The artifact factory's model per artifact id, as the scene holds it (read in its Awake).
@@ -172,7 +182,7 @@ public static class Scenes
     static void FriendPeep()
     {
         UIRoot();
-        Make("FriendPeep", typeof(CameraManager), typeof(DeckManager), typeof(CabinFactory), typeof(SailColorFactory),
+        Make("FriendPeep", typeof(CameraManager), typeof(DeckManager), typeof(CabinFactory),
             typeof(SailorModelFactory), typeof(PetFactory), typeof(ArtifactFactory), typeof(ColorsFactory), typeof(BossFactory));
         ShipTouches();
         Cabins(CabinFactory.GetInstance());
@@ -367,8 +377,9 @@ public static class Scenes
     {
         Engine.RegisterPrefab(NavigatorManager.UI_STORE_TAB_PATH, p => p.AddComponent<StoreTabsComponent>().tabs =
             Tabs(p, Page("GUI/Store/StorePanel", typeof(StoreController)), Page("GUI/Store/KnapsackInfoPanel", typeof(TabItemController))));
-        Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p => p.AddComponent<MetallTabPanel>().tabs =
-            Tabs(p, Page("GUI/Metallurgy/ElementPanel", typeof(ElementPanel)), Page("GUI/Metallurgy/MetallCompPanel", typeof(MetallCompPanel))));
+        // The metallurgy panel's "?" opens its own contextual help.
+        Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p => { MetallTabPanel c = p.AddComponent<MetallTabPanel>(); c.key = WidgetHelperKey.PAGE_METALLURY;
+            c.tabs = Tabs(p, Page("GUI/Metallurgy/ElementPanel", typeof(ElementPanel)), Page("GUI/Metallurgy/MetallCompPanel", typeof(MetallCompPanel))); });
         // The decompose page's exchange row: a table laid out around its two amounts.
         Engine.RegisterPrefab("GUI/Metallurgy/ElementPanel", p =>
         {
@@ -500,6 +511,18 @@ public static class Scenes
             Tabs(p, Page("GUI/Sailor/BarPanels", typeof(BarControllers)), Page("GUI/Sailor/SailorTokenPanel", typeof(SailorTokenController))));
         Engine.RegisterPrefab(NavigatorManager.UI_SKILL_TAB_PANEL_PATH, p => p.AddComponent<UITabsComponent>().tabs =
             Tabs(p, Page(SkillTabPassiveController.GUI_PATH, typeof(SkillTabPassiveController))));
+        // The cabin panel's sailor item: its data view holds the sailor's details, each field an object of its own.
+        Engine.RegisterPrefab("WorkCabinController.sailorItem_", p =>
+        {
+            Transform detail = p.GetComponent<CabinSailorItemController>().dataObj.transform.Find("SailorDetail");
+            SailorDetailController c = detail.GetComponent<SailorDetailController>();
+            foreach (FieldInfo f in typeof(SailorDetailController).GetFields())
+                if (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))
+                {
+                    Transform t = detail.Find(f.Name);
+                    f.SetValue(c, f.FieldType == typeof(GameObject) ? t.gameObject : f.FieldType == typeof(Transform) ? t : (object)t.GetComponent(f.FieldType));
+                }
+        });
         // The token switch's light and mask sweep: their speed and range.
         Engine.RegisterPrefab("GUI/Sailor/SailorTokenSwitchPanel", p =>
         {
