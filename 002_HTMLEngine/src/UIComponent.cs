@@ -233,12 +233,13 @@ public class UIComponent : MonoBehaviour
 		return isWith3D;
 	}
 
-	// Turns off the colliders under the panel (while another panel is over it); EnableTouch turns the same ones on again.
+	// Turns off the shown colliders under the panel (while another panel is over it); EnableTouch turns the same ones on
+	// again. A hidden list-row template keeps its own, so the rows copied from it meanwhile take touches.
 	public void DisableTouch()
 	{
 		if (disabledColliders_ != null) return;
 		disabledColliders_ = new List<Collider>();
-		foreach (Collider c in GetComponentsInChildren<Collider>(true))
+		foreach (Collider c in GetComponentsInChildren<Collider>())
 		{
 			if (!c.enabled) continue;
 			c.enabled = false;
