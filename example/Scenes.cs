@@ -185,6 +185,20 @@ public static class Scenes
     {
         Engine.RegisterPrefab("GUI/User/BattleInfoCollectPanel", p => p.AddComponent<BattleInfoCollectPanel>());
         Engine.RegisterPrefab("GUI/User/PropertyExplainPanel", p => p.AddComponent<PropertyExplainPanel>());
+        // The profile's "Knapsack info" link opens the knapsack.
+        Engine.RegisterPrefab("GUI/User/UserInfoPanel", p => Buttons(p, "OpenPackage", p.AddComponent<UserInfoController>().packageTrans.gameObject));
+        // A message row (a hidden template): its reply, delete and accept buttons, which the row shows by the message's
+        // type (its confirm callbacks are no buttons).
+        Engine.RegisterPrefab("FriendMsgController.preMsgObj", row =>
+        {
+            row.SetActive(false);
+            FriendMsgListItemController c = row.AddComponent<FriendMsgListItemController>();
+            Button(row, c.replyObj, "OnReply");
+            Button(row, c.deleteObj, "OnDelete");
+            Button(row, c.acceptObj, "OnAccept");
+            UnityEngine.Object.DestroyImmediate(row.transform.Find("OnDeleteConfirm").gameObject);
+            UnityEngine.Object.DestroyImmediate(row.transform.Find("OnAcceptRequest").gameObject);
+        });
         // A recommended player's row belongs to the panel it lies in.
         Engine.RegisterPrefab("GUI/Friend/FriendRecommendPanel", p =>
         {
@@ -367,6 +381,12 @@ public static class Scenes
     {
         Engine.RegisterPrefab(NavigatorManager.UI_STORE_TAB_PATH, p => p.AddComponent<StoreTabsComponent>().tabs =
             Tabs(p, Page("GUI/Store/StorePanel", typeof(StoreController)), Page("GUI/Store/KnapsackInfoPanel", typeof(TabItemController))));
+        // A store row (a hidden template): its buy button, which the row hides once its good is bought.
+        Engine.RegisterPrefab("StoreController.preObj", row =>
+        {
+            row.SetActive(false);
+            Button(row, row.AddComponent<StoreListItemController>().buyButtonObj, "OnBuy");
+        });
         Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p => p.AddComponent<MetallTabPanel>().tabs =
             Tabs(p, Page("GUI/Metallurgy/ElementPanel", typeof(ElementPanel)), Page("GUI/Metallurgy/MetallCompPanel", typeof(MetallCompPanel))));
         // The decompose page's exchange row: a table laid out around its two amounts.
@@ -391,6 +411,7 @@ public static class Scenes
         {
             SlotController slot = p.AddComponent<SlotController>();
             slot.scalePairs = Items<SlotController.ScalePair>(p, "scalePairs", 3);
+            Buttons(p, "OnScale", Array.ConvertAll(slot.scalePairs, pair => pair.scaleObject)); // each multiplier is its own button
             slot.costCoinTxt.slotKey = LanguageSlotKey.slot_dialog_play_fee; // the spin's price
             Array.Resize(ref slot.slotGroups, 3);
             slot.slotLightController.rotatingAnimParam.time = 0.05f;
@@ -481,6 +502,13 @@ public static class Scenes
             Tabs(p, Page("GUI/Sailor/BarPanels", typeof(BarControllers)), Page("GUI/Sailor/SailorTokenPanel", typeof(SailorTokenController))));
         Engine.RegisterPrefab(NavigatorManager.UI_SKILL_TAB_PANEL_PATH, p => p.AddComponent<UITabsComponent>().tabs =
             Tabs(p, Page(SkillTabPassiveController.GUI_PATH, typeof(SkillTabPassiveController))));
+        // The upgrade tab's small and large exp books, each a button that selects it.
+        Engine.RegisterPrefab("GUI/Sailor/SailorUpgradePanel", p =>
+        {
+            SailorUpgradeController c = p.AddComponent<SailorUpgradeController>();
+            Buttons(p, "SelectBook1", c.book1Select.gameObject);
+            Buttons(p, "SelectBook3", c.book3Select.gameObject);
+        });
         // The token switch's light and mask sweep: their speed and range.
         Engine.RegisterPrefab("GUI/Sailor/SailorTokenSwitchPanel", p =>
         {
@@ -523,6 +551,8 @@ public static class Scenes
             events.GetComponent<PayActivityController>().uiTable.columns = 2; // the discount lines, two a row
             p.AddComponent<UITabsComponent>().tabs = Tabs(p, events);
         });
+        // The promotion's cost button buys it.
+        Engine.RegisterPrefab("GUI/Promotion/NewPromotionPanel", p => Buttons(p, "BuyItem", p.AddComponent<NewPromotionController>().costBtnTrans.gameObject));
         // The main task: its claim button sits on the finished view, its "leave for" link on the unfinished one, which
         // the panel shows only while a task is open.
         Engine.RegisterPrefab("GUI/MainTask/MainTaskPanel", p =>
@@ -627,6 +657,13 @@ public static class Scenes
     {
         // A chapter chest's tier: its claim button is the one that the row shows while the tier can be claimed.
         Engine.RegisterPrefab("GUI/Transcript/StoryTreasureRewardItem", p => Into(p.AddComponent<StoryTreasureRewardItem>().getRewardBtn, "OnReward"));
+        // A stage: its sweep buttons, which the panel shows only once the stage is passed.
+        Engine.RegisterPrefab("GUI/Transcript/StoryPanel", p =>
+        {
+            StoryController story = p.AddComponent<StoryController>();
+            Into(story.quickAttackObj, "OnQuickBattle");
+            Into(story.quick5AttackObj, "OnQuick5Battle");
+        });
         // An elite chapter's row: its fight button (disabled while the chapter is locked) and its sweep button (shown once cleared).
         Engine.RegisterPrefab("GUI/Transcript/EliteSelectItemPanel", p =>
         {

@@ -78,6 +78,13 @@ public class JobsCTests
         Assert.Contains("SailorUpgradePanel(Clone)/expTrans label=\"200/300\"", screen);
         Assert.Equal("x" + (int.Parse(books.Substring(1)) - 1), Label(Crew + "SailorUpgradePanel(Clone)/smallBookNumTrans"));
         Assert.Contains(Crew + "sailorLevelTrans label=\"2\"", screen);
+        // The large book, picked by its own tap while small books remain, gives its exp (2000 a book).
+        int large = PlayerInfo.GetInstance().GetLargeExpBook();
+        Step(Crew + "SailorUpgradePanel(Clone)/book3Select");
+        Assert.Contains("SailorUpgradePanel(Clone)/book3Select sprite=y3", GameRun.Screen());
+        Step(Crew + "SailorUpgradePanel(Clone)/OnUpgradeA", 2);
+        Assert.Equal(large - 1, PlayerInfo.GetInstance().GetLargeExpBook());
+        Assert.Contains("SailorUpgradePanel(Clone)/expTrans label=\"2200/", GameRun.Screen());
         Step(Crew + "OnClose");
         Closed("SailorTabPanel(Clone)");
     }

@@ -24,6 +24,10 @@ public class JobsDTests
         GameRun.Click(User + "OnPropExplain");
         Shows("PropertyExplainPanel(Clone)/title label=\"Attributes\"");
         Close("UI Root/anchor/PropertyExplainPanel(Clone)/OnBtnDown");
+        // The "Knapsack info" link opens the knapsack.
+        GameRun.Click(User + "packageTrans");
+        Shows("PackageInfoPanel(Clone)/uiTable/preInfoObj/nameLabel label=\"Crit crystal I\"");
+        Close("UI Root/anchor/PackageInfoPanel(Clone)/OnClose");
         Close(User + "OnClose");
     }
 
@@ -114,6 +118,23 @@ public class JobsDTests
         Shows(row + "nameTrans label=\"Bartholomew\"");
         GameRun.Click(row + "OnEnter");
         GameRun.Until(() => !GameRun.Screen().Contains(row + "nameTrans"));
+        // Henry's help request (the newest) shows accept, not reply; Grace's message shows reply, not accept.
+        string msg = Social + "FriendMsgPanel(Clone)/uiGrid/preMsgObj(Clone)";
+        Shows(msg + "/contentTrans label=\"Request drift reward\"");
+        Assert.StartsWith("no active object", TouchScreen.Click(msg + "#0/replyObj"));
+        Assert.StartsWith("no active object", TouchScreen.Click(msg + "#1/acceptObj"));
+        // Accepting pays the help's 100 coins (22907) and drops the request.
+        int coins = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(msg + "#0/acceptObj");
+        GameRun.Click("UI Root/anchor/ConfirmDlg(Clone)/confirmBtn");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coins - 100 && !GameRun.Screen().Contains("Request drift reward"));
+        GameRun.Click(msg + "/replyObj");
+        Shows("FriendSendMsgPanel(Clone)/titleTrans label=\"Receiver: Grace O'Malley\"");
+        Close("UI Root/anchor/FriendSendMsgPanel(Clone)/OnClose");
+        // Deleting a friend's message asks first, then deletes it on the server (22102).
+        GameRun.Click(msg + "/deleteObj");
+        GameRun.Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => !GameRun.Screen().Contains(msg));
         Close(Social + "closeObj");
     }
 

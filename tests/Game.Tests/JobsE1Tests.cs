@@ -50,11 +50,12 @@ public class JobsE1Tests
         OpenStage(100, 101);
         Assert.Contains(Chapter + "mapLayer/StoryNode_100_101/StarPoint/SailorStar3(Clone)", GameRun.Screen());
         Assert.Contains(Story + "coinTrans label=\"300\"", GameRun.Screen());
-        int coin = Player.GetCoin();
-        GameRun.Click(Story + "OnQuickBattle");
+        int coin = Player.GetCoin(), money = Player.GetMoney();
+        GameRun.Click(Story + "quickAttackObj/OnQuickBattle");
         GameRun.Click(MoneyConfirm);
         GameRun.Until(() => Player.GetCoin() == coin + 300); // the sweep's rewards, once its list has played
-        Assert.Equal(54, Player.GetPhysicalPower());
+        Assert.Equal(money - GlobalConfigManager.QuickBattleStoryMoneyNum, Player.GetMoney());
+        Assert.Equal(80 - 6, Player.GetPhysicalPower()); // the login's power less the stage's cost, as the server counts it
         GameRun.Click("UI Root/anchor/StorySweepRewardPanel(Clone)/OnClose");
         GameRun.Click(Story + "OnClose");
         GameRun.Click(Chapter + "OnReward");

@@ -69,11 +69,13 @@ public class JobsFTests
         string store = Open("OnShop", "StoreTabPanel") + "StorePanel(Clone)/";
         string item = store + "uiStoreTable/preObj(Clone)/";
         Assert.Contains(item + "nameTrans label=\"Reinforce stone [34e23c]x2[-]\"", GameRun.Screen());
-        GameRun.Click(item + "OnBuy");
+        GameRun.Click(item + "buyButtonObj");
         GameRun.Until(() => GameRun.Screen().Contains(item + "boughtLabelTrans label=\"Has bought\""));
+        // A bought good's buy button is gone.
+        Assert.StartsWith("no active object", TouchScreen.Click(store + "uiStoreTable/preObj(Clone)#0/buyButtonObj"));
         // The second good is charged and logged as itself.
         int coin = PlayerInfo.GetInstance().GetCoin();
-        GameRun.Click(store + "uiStoreTable/preObj(Clone)#1/OnBuy");
+        GameRun.Click(store + "uiStoreTable/preObj(Clone)#1/buyButtonObj");
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 1500);
         Assert.Contains(" bought Step stone\"", GameRun.Screen());
         // A paid refresh brings new goods and counts itself.
@@ -84,6 +86,11 @@ public class JobsFTests
         GameRun.Until(() => GameRun.Screen().Contains(item + "nameTrans label=\"Step stone [34e23c]x2[-]\""));
         Assert.Equal(money - 10, PlayerInfo.GetInstance().GetMoney());
         Assert.Equal(1, PlayerInfo.GetInstance().GetRefreshStoreCount());
+        // A refreshed good is charged its shown price.
+        coin = PlayerInfo.GetInstance().GetCoin();
+        int price = int.Parse(Label(item + "priceTrans"));
+        GameRun.Click(item + "buyButtonObj");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - price);
         GameRun.Click(Anchor + "StoreTabPanel(Clone)/closeObj");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
@@ -160,15 +167,17 @@ public class JobsFTests
     {
         string slot = Open("OnCasinoIcon", "SlotPanel");
         Assert.Contains(slot + "rewardsContainer/preRewardItem(Clone)/scoreLabel label=\"x100\"", GameRun.Screen());
-        // No free spin is left: each spin costs its coins and wins 1000 coins and 100 score.
+        // No free spin is left: each spin costs its price times the bet (x1, then x5 by its own button) and wins 1000 coins
+        // and 100 score.
         int coin = PlayerInfo.GetInstance().GetCoin(), score = PlayerInfo.GetInstance().GetSlotScore();
         for (int i = 1; i <= 2; i++)
         {
+            if (i == 2) GameRun.Click(slot + "scalePairs_2/scaleObject");
             GameRun.Click(slot + "OnSpin");
             GameRun.Until(() => PlayerInfo.GetInstance().GetSlotScore() == score + 100 * i);
             GameRun.Run(8);
         }
-        Assert.Equal(coin + 1000, PlayerInfo.GetInstance().GetCoin());
+        Assert.Equal(coin + 2000 - 6 * GlobalConfigManager.CostCoinOfSlotMachine, PlayerInfo.GetInstance().GetCoin());
         // Each exchange costs 100 score, until the code's own check refuses one.
         GameRun.Click(slot + "OnExchange");
         GameRun.Run(3);

@@ -230,6 +230,14 @@ public class JobsGTests
         GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - 100);
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
+        // The promotion's cost button orders its good (302) and pays through the store, which answers unpaid.
+        Open("OnPromotion", "NewPromotionPanel(Clone)");
+        GameRun.Until(() => GameRun.Screen().Contains(Anchor + "NewPromotionPanel(Clone)/costBtnTrans label=\"US$ 1.99\""));
+        GameRun.Click(Anchor + "NewPromotionPanel(Clone)/costBtnTrans");
+        GameRun.Until(() => PhoneSDK.Calls.Contains("Pay order-1 promotion_1001 unpaid"));
+        GameRun.Run(1);
+        Assert.Equal(1, UIManager.GetInstance().GetUICount());
+        Assert.Equal(money - 100, PlayerInfo.GetInstance().GetMoney());
     }
 
     [Fact]
