@@ -152,9 +152,20 @@ public class JobsBTests
         GameRun.Click(panel + "OnShowSpeedUpDialog");
         GameRun.Until(() => Label(panel + "infoTitleLabel_") == "Cabin info title level 3");
         int money = Number(Hud + "moneyText");
-        GameRun.Until(() => TouchScreen.Click(panel + "OnOnceFinish") == null); // once the finished build is reported (21103)
+        GameRun.Until(() => GameRun.Screen().Contains("/Cannon_3(Clone)/Brand(Clone)/levelLabel label=\"3\"")); // the finished build reported (21103)
+        GameRun.Click(panel + "OnOnceFinish");
+        Assert.Equal("Finish now for 32 diamonds?", Label("UI Root/anchor/UIMoneyConfirmPanel(Clone)/contentTrans"));
+        GameRun.Click("UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => Label(panel + "infoTitleLabel_") == "Cabin info title level 4");
         Assert.Equal(money - 32, Number(Hud + "moneyText"));
+        Assert.Contains("/Cannon_3(Clone)/Brand(Clone)/levelLabel label=\"4\"", GameRun.Screen());
+        // The rebuild (21102) turns the gun deck into the list's first cabin at its level, for the row's diamonds.
+        GameRun.Click(panel + "OnResetCabin");
+        GameRun.Click("UI Root/anchor/CabinBuildListPanel(Clone)/uiGrid/CabinBuildListItem(Clone)#0/OnButtonDown");
+        GameRun.Click("UI Root/anchor/ConfirmDlg(Clone)/confirmBtn");
+        GameRun.Until(() => GameRun.Screen().Contains("/Armor_3(Clone)/Brand(Clone)/levelLabel label=\"4\""));
+        Assert.Equal(money - 32 - 40, Number(Hud + "moneyText"));
+        Assert.Equal("Cabin info title level 4", Label(panel + "infoTitleLabel_"));
         GameRun.Click(panel + "OnClose");
     }
 
