@@ -47,7 +47,15 @@ public class JobsCTests
         Step(Bar + "BarPanels(Clone)/OnSecondBuyButton", 3);
         Assert.Equal("Bar buy one senior", Label("UI Root/anchor/BarBuyPanel(Clone)/titleTrans"));
         Assert.Equal(tokens + 10, SailorTokenManager.GetInstance().GetTokenNumById(1003));
+        // The next draw is paid with the single draw's diamonds; the free draw comes back after a day's countdown.
+        int money = PlayerInfo.GetInstance().GetMoney();
+        GameRun.Until(() => BarManager.GetInstance().GetIsCurAniStop()); // the draw's reveal has played
+        GameRun.Click("UI Root/anchor/BarBuyPanel(Clone)/OnBuyAgain");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - GlobalConfigManager.BarMoneyCostValue);
+        GameRun.Until(() => BarManager.GetInstance().GetIsCurAniStop());
+        Assert.Equal(tokens + 20, SailorTokenManager.GetInstance().GetTokenNumById(1003));
         Step("UI Root/anchor/BarBuyPanel(Clone)/OnConfirm");
+        Assert.Matches("rightSide/timeTxtTrans label=\"Free in 2[34]:", GameRun.Screen());
         Step(Bar + "closeObj");
         Closed("BarTabPanel(Clone)");
     }
