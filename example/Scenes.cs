@@ -502,6 +502,8 @@ public static class Scenes
                 middle.icons[i] = icon.GetComponent<SailorIllustratedIconItem>();
             }
         });
+        // The star-up's rows: the sailor's two military stats.
+        Engine.RegisterPrefab("GUI/Sailor/SailorStarUp", p => Array.Resize(ref p.AddComponent<SailorStarUpController>().attr, 2));
     }
 
     // The reward package's, the events' and the log/help tab panels: their component and, per tab, its page.

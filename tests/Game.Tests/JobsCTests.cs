@@ -103,6 +103,15 @@ public class JobsCTests
         Assert.Equal("Mary Read token [9fd537]X" + (tokens - 1) + "[-]", Label(Crew + "SailorTrainPanel(Clone)/haveLabelTrans"));
         Step(Crew + "SailorTrainPanel(Clone)/OnTrain", 2);
         Assert.Equal("2/5", Label(Crew + "SailorTrainPanel(Clone)/trainCountTrans"));
+        for (int i = 3; i <= 5; i++) Step(Crew + "SailorTrainPanel(Clone)/OnTrain", 2);
+        Assert.Equal("Can add star", Label(Crew + "SailorTrainPanel(Clone)/needTrainLeftTimesLabel"));
+        // At the full count the next training is the star-up: a star more, the count from 0, the new star's stats.
+        Step(Crew + "SailorTrainPanel(Clone)/OnTrain", 2);
+        Assert.Equal("Mary Read reached 4 stars", Label("UI Root/anchor/SailorStarUp(Clone)/titleTrans"));
+        Assert.Equal("20", Label("UI Root/anchor/SailorStarUp(Clone)/attr_0/targetLabel"));
+        Step("UI Root/anchor/SailorStarUp(Clone)/OnClose");
+        Assert.Equal("0/5", Label(Crew + "SailorTrainPanel(Clone)/trainCountTrans"));
+        Assert.Equal("Mary Read token [9fd537]X" + (tokens - 5) + "[-]", Label(Crew + "SailorTrainPanel(Clone)/haveLabelTrans"));
         Step(Crew + "OnClose");
         Closed("SailorTabPanel(Clone)");
     }
