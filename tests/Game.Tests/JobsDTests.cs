@@ -184,6 +184,12 @@ public class JobsDTests
         int points = PlayerInfo.GetInstance().GetFriendshipPoint();
         GameRun.Click(store + "uiStoreTable/preObj(Clone)/OnBuy");
         GameRun.Until(() => PlayerInfo.GetInstance().GetFriendshipPoint() == points - 10);
+        // A refresh (22505) brings other goods for the price its dialog names.
+        int price = GlobalConfigManager.GetStoreRefreshDiamod(PlayerInfo.GetInstance().GetRefreshStoreCount());
+        GameRun.Click(store + "OnRefresh");
+        GameRun.Click("UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm");
+        Shows(store + "uiStoreTable/preObj(Clone)/nameTrans label=\"Step stone [34e23c]x2[-]\"");
+        Assert.Equal(points - 10 - price, PlayerInfo.GetInstance().GetFriendshipPoint());
         Close(store + "OnClose");
         GameRun.Click(Social + "FriendPanel(Clone)/scroller/item_1/OnCommunionClick");
         GameRun.Click(Social + "FriendPanel(Clone)/communionDialogObj/btnFriendShop");
