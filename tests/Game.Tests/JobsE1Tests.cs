@@ -130,18 +130,27 @@ public class JobsE1Tests
         GameRun.ClosePanels();
     }
 
-    // The arena: 21300's rank and enemies, a fight against the first enemy (21301), its battle and prize panel, back to the ship.
+    // The arena: 21300's rank and enemies, the rank list (21303), a fight against the chosen enemy (21301), its battle
+    // and prize panel, back to the ship.
     [Fact]
     public void ArenaFightsAnEnemy()
     {
         GameRun.Ship();
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnEnterArena");
         GameRun.Run(2);
-        Assert.Contains("UI Root/anchor/ArenaPanel(Clone)/enemyGrid/preArenaEnemyItem(Clone)/nameTxt_ label=\"Blackbeard\"", GameRun.Screen());
-        GameRun.Click("UI Root/anchor/ArenaPanel(Clone)/enemyGrid/preArenaEnemyItem(Clone)/OnBattle");
+        string arena = "UI Root/anchor/ArenaPanel(Clone)/";
+        Assert.Contains(arena + "enemyGrid/preArenaEnemyItem(Clone)/nameTxt_ label=\"Blackbeard\"", GameRun.Screen());
+        GameRun.Click(arena + "OnRank");
+        GameRun.Until(() => GameRun.Screen().Contains("/podiumRankListItems_0/nameTxt_ label=\"Charles Vane\""));
+        GameRun.Click("UI Root/anchor/RankListPanel(Clone)/OnConfirm");
+        GameRun.Run(1);
+        int fights = Player.GetArenaTodayNum();
+        GameRun.Click(arena + "enemyGrid/preArenaEnemyItem(Clone)#2/OnBattle");
         GameRun.Click(Confirm);
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/parentNode/ArenaMiddleInfo/titleLabel"), 30);
-        Assert.Equal(1, Player.GetArenaTodayNum());
+        Assert.True(Player.GetArenaTodayNum() > fights, "the fight is counted"); // the server's count of the run's fights
+        Assert.Contains("BattleMidInfo/battlePanel/enemyShipBase/nameLb label=\"Ching Shih\"", GameRun.Screen());
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/PublicWarPrizePanel(Clone)/winObj\n"), 150);
         CloseResult("PublicWarPrizePanel(Clone)");
         GameRun.ClosePanels();
     }
