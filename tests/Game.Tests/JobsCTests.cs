@@ -47,7 +47,15 @@ public class JobsCTests
         Step(Bar + "BarPanels(Clone)/OnSecondBuyButton", 3);
         Assert.Equal("Bar buy one senior", Label("UI Root/anchor/BarBuyPanel(Clone)/titleTrans"));
         Assert.Equal(tokens + 10, SailorTokenManager.GetInstance().GetTokenNumById(1003));
+        // The next draw is paid with the single draw's diamonds; the free draw comes back after a day's countdown.
+        int money = PlayerInfo.GetInstance().GetMoney();
+        GameRun.Until(() => BarManager.GetInstance().GetIsCurAniStop()); // the draw's reveal has played
+        GameRun.Click("UI Root/anchor/BarBuyPanel(Clone)/OnBuyAgain");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - GlobalConfigManager.BarMoneyCostValue);
+        GameRun.Until(() => BarManager.GetInstance().GetIsCurAniStop());
+        Assert.Equal(tokens + 20, SailorTokenManager.GetInstance().GetTokenNumById(1003));
         Step("UI Root/anchor/BarBuyPanel(Clone)/OnConfirm");
+        Assert.Matches("rightSide/timeTxtTrans label=\"Free in 2[34]:", GameRun.Screen());
         Step(Bar + "closeObj");
         Closed("BarTabPanel(Clone)");
     }
@@ -102,6 +110,15 @@ public class JobsCTests
         Assert.Equal("Mary Read token [9fd537]X" + (tokens - 1) + "[-]", Label(Crew + "SailorTrainPanel(Clone)/haveLabelTrans"));
         Step(Crew + "SailorTrainPanel(Clone)/OnTrain", 2);
         Assert.Equal("2/5", Label(Crew + "SailorTrainPanel(Clone)/trainCountTrans"));
+        for (int i = 3; i <= 5; i++) Step(Crew + "SailorTrainPanel(Clone)/OnTrain", 2);
+        Assert.Equal("Can add star", Label(Crew + "SailorTrainPanel(Clone)/needTrainLeftTimesLabel"));
+        // At the full count the next training is the star-up: a star more, the count from 0, the new star's stats.
+        Step(Crew + "SailorTrainPanel(Clone)/OnTrain", 2);
+        Assert.Equal("Mary Read reached 4 stars", Label("UI Root/anchor/SailorStarUp(Clone)/titleTrans"));
+        Assert.Equal("20", Label("UI Root/anchor/SailorStarUp(Clone)/attr_0/targetLabel"));
+        Step("UI Root/anchor/SailorStarUp(Clone)/OnClose");
+        Assert.Equal("0/5", Label(Crew + "SailorTrainPanel(Clone)/trainCountTrans"));
+        Assert.Equal("Mary Read token [9fd537]X" + (tokens - 5) + "[-]", Label(Crew + "SailorTrainPanel(Clone)/haveLabelTrans"));
         Step(Crew + "OnClose");
         Closed("SailorTabPanel(Clone)");
     }
