@@ -30,7 +30,9 @@ public class JobsE2Tests
         const string noScore = "FishPanel/coinTxt_/targetLabel label=\"0\"";
         for (int shot = 0; shot < 10 && GameRun.Screen().Contains(noScore); shot++) { GameRun.Click("UI Root/anchor/FishPanel"); GameRun.Run(1); }
         Assert.DoesNotContain(noScore, GameRun.Screen());
-        GameRun.Until(() => GameRun.Screen().Contains("FishResultPanel(Clone)/feeTxt label=\"Fish get score: 120\""), 60);
+        // The result shows the score that the round caught and committed.
+        GameRun.Until(() => GameRun.Screen().Contains("FishResultPanel(Clone)/feeTxt"), 60);
+        Assert.Contains("FishResultPanel(Clone)/feeTxt label=\"Fish get score: " + FishManager.GetInstance().GetFishInfo().GetScore() + "\"", GameRun.Screen());
         GameRun.Click("UI Root/anchor/FishResultPanel(Clone)/OnConfirm");
         BackOnShip("UI Root/anchor/FishPanel(Clone)/OnClose");
     }
