@@ -154,6 +154,21 @@ public class JobsGTests
         GameRun.Click(payEvent + "OnPay");
         GameRun.Until(() => GameRun.Screen().Contains(Anchor + "ShopPanel(Clone)\n"));
         GameRun.ClosePanels();
+        // The link event opens its page; the world top-up rank (event 39) has the rank button, whose page lists its rows.
+        Open("OnWonAct", "WonderfulActivityPanel(Clone)");
+        Assert.Contains(page + "uiGrid/PayActivityItem(Clone)/lbTile label=\"Captain's festival\"", GameRun.Screen());
+        GameRun.Click(page + "uiGrid/PayActivityItem(Clone)#2/OnButtonDown");
+        GameRun.Until(() => UniWebView.LoadedUrls.Contains("https://example.com/festival"));
+        GameRun.ClosePanels();
+        Open("OnWonAct", "WonderfulActivityPanel(Clone)");
+        GameRun.Click(page + "uiGrid/PayActivityItem(Clone)#3/OnButtonDown");
+        GameRun.Until(() => GameRun.Screen().Contains(payEvent + "titleLabelTrans label=\"World top-up rank\""));
+        Assert.Contains(payEvent + "objBtnRank\n", GameRun.Screen());
+        GameRun.Click(payEvent + "OnRank");
+        string rank = Anchor + "PayWorldRankPanel(Clone)/";
+        GameRun.Until(() => GameRun.Screen().Contains(rank + "podiumRankListItems_0/nameText label=\"Grace O'Malley\""));
+        Assert.Contains(rank + "grid/preRankListItem(Clone)/nameText label=\"Anne Bonny\"", GameRun.Screen());
+        GameRun.ClosePanels();
     }
 
     [Fact]
