@@ -201,6 +201,15 @@ public class JobsFTests
         GameRun.Run(3);
         Assert.Contains(artifact + "propView/attackTxt label=\"[7cd43b]+25[-]\"", GameRun.Screen());
         Assert.True(Shows(artifact + "energyBall/1/full"));
+        // The next artifact is locked at its price; unlocking it (26001) charges that price.
+        GameRun.Click(artifact + "rightBtnObj");
+        GameRun.Run(2);
+        Assert.Contains(artifact + "propView/nameLevelTxt label=\"Compass of fate\"", GameRun.Screen());
+        Assert.Contains(artifact + "propView/slots_0/StoryRewardItem(Clone)/numTrans label=\"2000\"", GameRun.Screen());
+        int coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(artifact + "lockBtnObj");
+        GameRun.Until(() => GameRun.Screen().Contains(artifact + "propView/nameLevelTxt label=\"Compass of fate Lv.1\""));
+        Assert.Equal(coin - 2000, PlayerInfo.GetInstance().GetCoin());
         GameRun.Click(artifact + "closeBtn");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
