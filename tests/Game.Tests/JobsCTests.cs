@@ -153,6 +153,9 @@ public class JobsCTests
         Step("UI Root/anchor/BusinessCabinPanel(Clone)/OnExtra", 2);
         Assert.Equal("+1.5%", Label("UI Root/anchor/SailorIllustratedPanel(Clone)/armorValue"));
         Assert.Contains("SailorIllustratedItem(Clone)/iconTrans sprite=player_icon_4", GameRun.Screen());
+        // Grace O'Malley (1005), in no partner group before: her group shows.
+        Step("UI Root/anchor/SailorIllustratedPanel(Clone)/uiGrid/SailorIllustratedItem(Clone)#3/OnButtonDown");
+        Assert.Equal("Sea rovers", Label("UI Root/anchor/SailorIllustratedPanel(Clone)/middle/partnerNameTxt"));
         Step("UI Root/anchor/SailorIllustratedPanel(Clone)/OnRank", 2);
         Assert.Contains("container_/preRankListItem(Clone)/nameTxt_ label=\"Anne Bonny\"", GameRun.Screen());
         Step("UI Root/anchor/SailorRankListPanel(Clone)/OnConfirm");
