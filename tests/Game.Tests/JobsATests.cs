@@ -49,6 +49,7 @@ public class JobsATests
         GameRun.Run(2);
         const string list = "UI Root/anchor/SelectServerPanel(Clone)/uiTab";
         Assert.Contains(list + "/SelectServerListItem(Clone)/nameTrans label=\"Port Royal\"", GameRun.Screen());
+        Assert.Contains(list + "/SelectServerListItem(Clone)/statusLabelTrans label=\"Recommended\"", GameRun.Screen());
         GameRun.Click(list + "/SelectServerListItem(Clone)#1/OnButtonDown");
         GameRun.Run(2);
         Assert.Contains(Enter + "/serverNameTrans label=\"Port Royal\"", GameRun.Screen());

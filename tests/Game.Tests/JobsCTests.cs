@@ -182,8 +182,19 @@ public class JobsCTests
     [Fact]
     public void Job31_KnapsackListsItems()
     {
+        // The crew screen's knapsack holds the cards.
+        Ship();
+        Step(Hud + "OnSailor", 2);
+        Step(Crew + "OnKnapsack");
+        string cards = "KnapsackDetailPanel(Clone)/uiTable/KnapsackListItem2(Clone)/nameLabelTrans label=\"";
+        Assert.Contains(cards + "Skill reset card\"", GameRun.Screen());
+        Assert.DoesNotContain(cards + "[4EABC5]", GameRun.Screen());
+        Step("UI Root/anchor/KnapsackDetailPanel(Clone)/OnClose");
+        Step(Crew + "OnClose");
         SeaChart("OnKnapScak");
-        Assert.Contains("uiTable/preInfoObj/nameLabel label=\"Reinforce stone\"", GameRun.Screen());
+        Assert.Contains("uiTable/preInfoObj/nameLabel label=\"Exp small book\"", GameRun.Screen());
+        Assert.Contains("uiTable/preInfoObj/nameLabel label=\"Step stone\"", GameRun.Screen());
+        Assert.DoesNotContain("nameLabel label=\"knapsack_item_", GameRun.Screen());
         Step("UI Root/anchor/PackageInfoPanel(Clone)/OnClose");
         Closed("PackageInfoPanel(Clone)");
     }

@@ -135,7 +135,7 @@ public class JobsDTests
         Open("OnFriend");
         GameRun.Click(Social + "tab_2");
         string tributes = Social + "MyTributePanel(Clone)/container2/MyTributeItem(Clone)";
-        Shows(tributes + "/rewardObjNameLabel label=\"Step stone [34e23c]x1[-]\"");
+        Shows(tributes + "/rewardObjNameLabel label=\"Exp large book [34e23c]x1[-]\"");
         GameRun.Click(tributes + "#0/OnClick");
         GameRun.Until(() => GameRun.Screen().Split(tributes + "/hadReceivedObj").Length == 3);
         GameRun.Click(tributes + "#1/OnRequestHelp");
@@ -147,9 +147,9 @@ public class JobsDTests
         Shows(Social + "FriendPanel(Clone)/scroller/item_1/nameTrans");
         GameRun.Click(Social + "FriendPanel(Clone)/scroller/item_1/OnHelpClick");
         GameRun.Click(Social + "FriendPanel(Clone)/helpDialogObj/btnDriftBox");
-        Shows("FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Reinforce stone [34e23c]x2[-]\"");
+        Shows("FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Exp small book [34e23c]x2[-]\"");
         GameRun.Click("UI Root/anchor/FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)#1/OnClick");
-        Shows("WeakTipPanel(Clone)/labelTrans label=\"Reinforce stone helped you\"");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Exp small book helped you\"");
         Close("UI Root/anchor/FriendDriftBox(Clone)/OnClose");
         Close(Social + "closeObj");
     }
@@ -180,7 +180,7 @@ public class JobsDTests
         GameRun.Click(Social + "tab_1");
         GameRun.Click(Social + "FriendPanel(Clone)/OnFriendshipStore");
         string store = "UI Root/anchor/FriendShipStore(Clone)/";
-        Shows(store + "uiStoreTable/preObj(Clone)/nameTrans label=\"Reinforce stone [34e23c]x2[-]\"");
+        Shows(store + "uiStoreTable/preObj(Clone)/nameTrans label=\"Exp small book [34e23c]x2[-]\"");
         int points = PlayerInfo.GetInstance().GetFriendshipPoint();
         GameRun.Click(store + "uiStoreTable/preObj(Clone)/OnBuy");
         GameRun.Until(() => PlayerInfo.GetInstance().GetFriendshipPoint() == points - 10);
@@ -244,7 +244,7 @@ public class JobsDTests
         Shows("FriendPeepUIPanel/likeCountLabel label=\"8\"");
         // His drift bottle opens his social panel on his tributes.
         GameRun.Click("DriftBottle");
-        Shows("FriendSocialTabpanel(Clone)/FriendTributePanel(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Step stone");
+        Shows("FriendSocialTabpanel(Clone)/FriendTributePanel(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Exp large book");
         Close("UI Root/anchor/FriendSocialTabpanel(Clone)/OnClose");
         GameRun.Run(1);
         GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnReturn");

@@ -249,11 +249,13 @@ public class JobsE2Tests
         const string pumpkins = "UI Root/anchor/HalloweenPumpkinPanel(Clone)/";
         Tap("UI Root/anchor/BaseUIPanel/OnHalloween");
         GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "knapsackNumTrans label=\"Pumpkins: 0\""));
+        Assert.Contains(pumpkins + "titleTrans label=\"Pumpkin carving\"", GameRun.Screen());
         Tap(pumpkins + "OnBuyPumpkin");
         Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "knapsackNumTrans label=\"Pumpkins: 1\""));
         Tap(pumpkins + "OnGetKedao");
         GameRun.Until(() => GameRun.Screen().Contains("HalloweenCollectPanel(Clone)/grid/preItem(Clone)/numTrans label=\"1/1\""));
+        Assert.Contains("HalloweenCollectPanel(Clone)/grid/preItem(Clone)/nameTrans label=\"Family token\"", GameRun.Screen());
         Tap("UI Root/anchor/HalloweenCollectPanel(Clone)/OnChange");
         GameRun.Until(() => KnapsackManager.GetInstance().HasItem(KnapsackType.HalloweenKnife));
         Tap("UI Root/anchor/HalloweenCollectPanel(Clone)/OnSure");

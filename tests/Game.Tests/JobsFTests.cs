@@ -68,20 +68,20 @@ public class JobsFTests
     {
         string store = Open("OnShop", "StoreTabPanel") + "StorePanel(Clone)/";
         string item = store + "uiStoreTable/preObj(Clone)/";
-        Assert.Contains(item + "nameTrans label=\"Reinforce stone [34e23c]x2[-]\"", GameRun.Screen());
+        Assert.Contains(item + "nameTrans label=\"Exp small book [34e23c]x2[-]\"", GameRun.Screen());
         GameRun.Click(item + "OnBuy");
         GameRun.Until(() => GameRun.Screen().Contains(item + "boughtLabelTrans label=\"Has bought\""));
         // The second good is charged and logged as itself.
         int coin = PlayerInfo.GetInstance().GetCoin();
         GameRun.Click(store + "uiStoreTable/preObj(Clone)#1/OnBuy");
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 1500);
-        Assert.Contains(" bought Step stone\"", GameRun.Screen());
+        Assert.Contains(" bought Exp large book\"", GameRun.Screen());
         // A paid refresh brings new goods and counts itself.
         int money = PlayerInfo.GetInstance().GetMoney();
         GameRun.Click(store + "OnRefresh");
         GameRun.Run(1);
         GameRun.Click(Anchor + "UIMoneyConfirmPanel(Clone)/OnConfirm");
-        GameRun.Until(() => GameRun.Screen().Contains(item + "nameTrans label=\"Step stone [34e23c]x2[-]\""));
+        GameRun.Until(() => GameRun.Screen().Contains(item + "nameTrans label=\"Exp large book [34e23c]x2[-]\""));
         Assert.Equal(money - 10, PlayerInfo.GetInstance().GetMoney());
         Assert.Equal(1, PlayerInfo.GetInstance().GetRefreshStoreCount());
         GameRun.Click(Anchor + "StoreTabPanel(Clone)/closeObj");
