@@ -78,7 +78,7 @@ public class JobsATests
     const string Unio = "UI Root/anchor/GalroTraUnioLoginPanel(Clone)";
 
     // The e-mail login of the shipped account; the new-player jobs end here, so that the next test plays the shipped player.
-    static void EmailLogin()
+    internal static void EmailLogin()
     {
         LoginScreen();
         SwitchAccount("OnGalroTraLogin");
@@ -177,7 +177,7 @@ public class JobsATests
     }
 
     // A new player named, the intro on the deck, then the tutorial battles (their dialogs tapped) to the ship.
-    static void NewPlayerToShip()
+    internal static void NewPlayerToShip()
     {
         NewAccount();
         GameRun.Click(Create + "/OnConfirm");

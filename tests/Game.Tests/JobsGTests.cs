@@ -88,6 +88,19 @@ public class JobsGTests
         GameRun.Until(() => GameRun.Screen().Contains("Crew up[0/3]"));
         Assert.Equal(coin + 500, PlayerInfo.GetInstance().GetCoin());
         Close(task + "OnClose");
+        // The task list: a new player's guide leads there, its last touch running command 30000.
+        JobsATests.NewPlayerToShip();
+        for (int step = 0; step < 3; step++)
+        {
+            GameRun.Click(Anchor + "GuideTalkPanel(Clone)/OnClose");
+            GameRun.Run(1);
+            GameRun.Click(Anchor + "GuideTouchPanel(Clone)/OnClickObject");
+            GameRun.Run(2);
+        }
+        GameRun.Until(() => GameRun.Screen().Contains("TaskPanel(Clone)/uiGrid/TaskItem(Clone)/contentTrans label=\"Clear Green Islands\""));
+        Assert.False(GuideManager.GetInstance().IsWorking());
+        GameRun.Click("TaskPanel(Clone)/OnClose");
+        JobsATests.EmailLogin();
     }
 
     [Fact]
