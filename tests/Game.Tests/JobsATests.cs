@@ -292,6 +292,10 @@ public class JobsATests
         GameRun.Click(Enter + "/OnEnterGame");
         GameRun.Until(() => TouchScreen.Find("UI Root/anchor/GameModuleLoadPanel(Clone)") != null);
         GameRun.Until(() => GameRun.Screen().Contains("GameModuleLoadPanel(Clone)/progress slider=1.00"), 60);
+        // The loading screen on the way to the ship shows a hint from the synced hints.
+        string loading = "";
+        GameRun.Until(() => (loading = GameRun.Screen()).Contains("Loading/hintLabel label="), 60);
+        Assert.DoesNotContain("Loading/hintLabel label=\"\"", loading);
         InShip();
         Assert.Equal("User", Text("dialog_label_user_name"));
     }
