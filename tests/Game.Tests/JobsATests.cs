@@ -49,6 +49,7 @@ public class JobsATests
         GameRun.Run(2);
         const string list = "UI Root/anchor/SelectServerPanel(Clone)/uiTab";
         Assert.Contains(list + "/SelectServerListItem(Clone)/nameTrans label=\"Port Royal\"", GameRun.Screen());
+        Assert.Contains(list + "/SelectServerListItem(Clone)/statusLabelTrans label=\"Recommended\"", GameRun.Screen());
         GameRun.Click(list + "/SelectServerListItem(Clone)#1/OnButtonDown");
         GameRun.Run(2);
         Assert.Contains(Enter + "/serverNameTrans label=\"Port Royal\"", GameRun.Screen());
@@ -77,7 +78,7 @@ public class JobsATests
     const string Unio = "UI Root/anchor/GalroTraUnioLoginPanel(Clone)";
 
     // The e-mail login of the shipped account; the new-player jobs end here, so that the next test plays the shipped player.
-    static void EmailLogin()
+    internal static void EmailLogin()
     {
         LoginScreen();
         SwitchAccount("OnGalroTraLogin");
@@ -176,7 +177,7 @@ public class JobsATests
     }
 
     // A new player named, the intro on the deck, then the tutorial battles (their dialogs tapped) to the ship.
-    static void NewPlayerToShip()
+    internal static void NewPlayerToShip()
     {
         NewAccount();
         GameRun.Click(Create + "/OnConfirm");
@@ -291,6 +292,10 @@ public class JobsATests
         GameRun.Click(Enter + "/OnEnterGame");
         GameRun.Until(() => TouchScreen.Find("UI Root/anchor/GameModuleLoadPanel(Clone)") != null);
         GameRun.Until(() => GameRun.Screen().Contains("GameModuleLoadPanel(Clone)/progress slider=1.00"), 60);
+        // The loading screen on the way to the ship shows a hint from the synced hints.
+        string loading = "";
+        GameRun.Until(() => (loading = GameRun.Screen()).Contains("Loading/hintLabel label="), 60);
+        Assert.DoesNotContain("Loading/hintLabel label=\"\"", loading);
         InShip();
         Assert.Equal("User", Text("dialog_label_user_name"));
     }

@@ -177,6 +177,9 @@ public class JobsCTests
         Step("UI Root/anchor/BusinessCabinPanel(Clone)/OnExtra", 2);
         Assert.Equal("+1.5%", Label("UI Root/anchor/SailorIllustratedPanel(Clone)/armorValue"));
         Assert.Contains("SailorIllustratedItem(Clone)/iconTrans sprite=player_icon_4", GameRun.Screen());
+        // Grace O'Malley (1005), in no partner group before: her group shows.
+        Step("UI Root/anchor/SailorIllustratedPanel(Clone)/uiGrid/SailorIllustratedItem(Clone)#3/OnButtonDown");
+        Assert.Equal("Sea rovers", Label("UI Root/anchor/SailorIllustratedPanel(Clone)/middle/partnerNameTxt"));
         Step("UI Root/anchor/SailorIllustratedPanel(Clone)/OnRank", 2);
         Assert.Contains("container_/preRankListItem(Clone)/nameTxt_ label=\"Anne Bonny\"", GameRun.Screen());
         Step("UI Root/anchor/SailorRankListPanel(Clone)/OnConfirm");
@@ -203,8 +206,19 @@ public class JobsCTests
     [Fact]
     public void Job31_KnapsackListsItems()
     {
+        // The crew screen's knapsack holds the cards.
+        Ship();
+        Step(Hud + "OnSailor", 2);
+        Step(Crew + "OnKnapsack");
+        string cards = "KnapsackDetailPanel(Clone)/uiTable/KnapsackListItem2(Clone)/nameLabelTrans label=\"";
+        Assert.Contains(cards + "Skill reset card\"", GameRun.Screen());
+        Assert.DoesNotContain(cards + "[4EABC5]", GameRun.Screen());
+        Step("UI Root/anchor/KnapsackDetailPanel(Clone)/OnClose");
+        Step(Crew + "OnClose");
         SeaChart("OnKnapScak");
-        Assert.Contains("uiTable/preInfoObj/nameLabel label=\"Reinforce stone\"", GameRun.Screen());
+        Assert.Contains("uiTable/preInfoObj/nameLabel label=\"Exp small book\"", GameRun.Screen());
+        Assert.Contains("uiTable/preInfoObj/nameLabel label=\"Step stone\"", GameRun.Screen());
+        Assert.DoesNotContain("nameLabel label=\"knapsack_item_", GameRun.Screen());
         Step("UI Root/anchor/PackageInfoPanel(Clone)/OnClose");
         Closed("PackageInfoPanel(Clone)");
     }
