@@ -21,7 +21,7 @@ public class ByName : ITestCollectionOrderer
 
 // Runs the program as a user does: the stand-in game server (in this process, on a free port), the start's first
 // scene, frames, and typed touches through the touch screen. One launch per test process, as on a device: later
-// tests go on from where the game is (Ship closes open panels; Login logs out through the game's own logout).
+// tests go on from where the game is (Ship closes open panels; Login logs out as a user does, from the ship's options).
 public static class GameRun
 {
     static GameServer.Server server_;
@@ -29,17 +29,26 @@ public static class GameRun
     public static string Repo { get { return Path.GetFullPath(Path.Combine(Source(), "..", "..", "..")); } }
     static string Source([CallerFilePath] string path = "") { return path; }
 
-    // The login screen, ready for the enter button.
+    // The login screen, ready for the enter button: from the ship (once it is back there), Option, Account and the
+    // confirm dialog's button.
     public static void Login()
     {
         if (ReferenceEquals(server_, null)) Launch();
-        else if (!(LoginManager.GetInstance() != null && LoginManager.GetInstance().IsIdleState()))
+        else if (!AtLogin())
         {
             ClosePanels();
-            NavigatorManager.GetInstance().Logout();
+            Until(() => AtLogin() || Hud() != null && GameManager.GetInstance().IsModelFinishedImpl(), 60);
+            if (!AtLogin())
+            {
+                Click("UI Root/anchor/BaseUIPanel/OnOption");
+                Click("UI Root/anchor/VelneviaOptionPanel(Clone)/OnAccount");
+                Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+            }
         }
-        Until(() => LoginManager.GetInstance() != null && LoginManager.GetInstance().IsIdleState(), 60);
+        Until(AtLogin, 60);
     }
+
+    static bool AtLogin() { return LoginManager.GetInstance() != null && LoginManager.GetInstance().IsIdleState(); }
 
     static void Launch()
     {

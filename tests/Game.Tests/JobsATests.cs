@@ -9,17 +9,10 @@ public class JobsATests
 
     static bool AtLogin() { return LoginManager.GetInstance() != null && LoginManager.GetInstance().IsIdleState(); }
 
-    // The login screen (the game's own logout from the ship), with the notice read and closed. GameRun.Login() is
-    // used only for the first launch: once the login level is gone it launches the game a second time.
+    // The login screen (the first launch, or the logout from the ship's options), with the notice read and closed.
     static void LoginScreen()
     {
-        if (ReferenceEquals(HTSceneManager.GetInstance(), null)) GameRun.Login();
-        else if (!AtLogin())
-        {
-            GameRun.ClosePanels();
-            NavigatorManager.GetInstance().Logout();
-            GameRun.Until(AtLogin, 60);
-        }
+        GameRun.Login();
         GameRun.Run(1);
         if (TouchScreen.Find("UI Root/anchor/PublicListPanel(Clone)") == null) return;
         Assert.Contains("PublicListPanel(Clone) label=\"Welcome aboard, captain! The seas are open.\"", GameRun.Screen());
@@ -182,6 +175,12 @@ public class JobsATests
         GameRun.Click(Create + "/OnConfirm");
         GameRun.Until(() => Application.loadedLevelName == HTSceneManager.SCENE_SHIP_DECK, 60);
         Assert.Contains("BaseScene/controller", GameRun.Screen());
+        TutorialBattles();
+    }
+
+    // The tutorial battles, their dialogs tapped, to the ship.
+    static void TutorialBattles()
+    {
         const string dialog = "UI Root/anchor/BattleMidInfo/battlePanel/BattleDialog/OnContinue";
         foreach (string level in new[] { BattleSceneFactory.GetSceneName(1), BattleSceneFactory.LIGHTING_DRAGON_BATTLESCENE })
         {
@@ -211,6 +210,7 @@ public class JobsATests
         GameRun.Until(() => Application.loadedLevelName == HTSceneManager.SCENE_SHIP_DECK, 60);
         Assert.Equal("Anne Bonny", PlayerInfo.GetInstance().GetUserName());
         GameRun.Until(() => Application.loadedLevelName.Contains("BattleScene"), 60); // the intro goes on to the tutorial battle
+        TutorialBattles();
         EmailLogin();
     }
 

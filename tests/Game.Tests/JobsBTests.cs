@@ -128,7 +128,7 @@ public class JobsBTests
         Tap(303);
         Assert.Null(TouchScreen.Find("UI Root/anchor/CabinBuildListPanel(Clone)"));
         Tap(300);
-        GameRun.Click("UI Root/anchor/CabinBuildListPanel(Clone)/OnBuildFirst");
+        GameRun.Click("UI Root/anchor/CabinBuildListPanel(Clone)/uiGrid/CabinBuildListItem(Clone)/OnButtonDown");
         GameRun.Until(() => CabinManager.GetInstance().GetCabin(300) is EmptyCabinBehavior);
         GameRun.Run(1);
         Assert.Equal(coin - 800, Number(Hud + "coinText"));
