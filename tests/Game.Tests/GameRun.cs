@@ -76,17 +76,22 @@ public static class GameRun
         return Hud();
     }
 
-    // Closes the panels over the base panel, the top one first, as their close buttons do. The dialogs of the server's
-    // messages are answered with their own button, as the game's message queue goes on from there.
+    // Closes the panels over the base panel, the top one first, with their close buttons. The dialogs of the server's
+    // messages are answered with their own button, as the game's message queue goes on from there. A panel with no
+    // close button, or one that stays open after its tap, is closed as its close would (End).
+    static readonly string[] CloseButtons = { "OnClose", "closeObj", "btnScoietyClose", "btnClose", "closeBtnObj", "closeBtn" };
     public static void ClosePanels()
     {
+        UIComponent tapped = null;
         for (int i = 0; i < 20 && UIManager.HasInstance() && UIManager.GetInstance() && UIManager.GetInstance().GetUICount() > 1; i++)
         {
             UIComponent top = UIManager.GetInstance().PeakUIComponent();
             if (top == UIManager.GetInstance().GetBasePanel()) break;
-            string answer = top is UIConfirmController ? "OnCancel" : top is BuyMoneyTipController ? "OnEnter" : top is LevelUpTipController ? "OnClose" : null;
-            if (answer == null) top.End();
-            else TouchScreen.Click("UI Root/anchor/" + top.name + "/" + answer);
+            string panel = "UI Root/anchor/" + top.name + "/";
+            string answer = top is UIConfirmController ? "OnCancel" : top is BuyMoneyTipController ? "OnEnter" : top is LevelUpTipController ? "OnClose"
+                : CloseButtons.FirstOrDefault(b => TouchScreen.Find(panel + b) != null && TouchScreen.Find(panel + b).transform.parent == top.transform);
+            if (answer == null || top == tapped || TouchScreen.Click(panel + answer) != null) top.End();
+            tapped = top;
             Run(1);
         }
     }
