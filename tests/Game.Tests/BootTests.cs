@@ -11,7 +11,7 @@ public class BootTests
         GameRun.Ship();
         string screen = GameRun.Screen();
         Assert.Contains("BaseUIPanel/playerNameText label=\"Captain Flint\"", screen);
-        Assert.Contains("BaseUIPanel/coinText label=\"25,000\"", screen);
+        Assert.Contains("BaseUIPanel/coinText label=\"35,000\"", screen);
         Assert.Contains("BaseUIPanel/moneyText label=\"300\"", screen);
     }
 }

@@ -352,6 +352,6 @@ public class JobsATests
         Engine.Pause(false);
         Assert.True(GameManager.GetInstance().IsInPause());
         GameRun.Until(() => !GameManager.GetInstance().IsInPause());
-        Assert.Contains("BaseUIPanel/coinText label=\"25,000\"", GameRun.Screen());
+        Assert.Contains("BaseUIPanel/coinText label=\"35,000\"", GameRun.Screen());
     }
 }

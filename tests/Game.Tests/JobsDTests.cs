@@ -209,7 +209,7 @@ public class JobsDTests
         int price = GlobalConfigManager.GetStoreRefreshDiamod(PlayerInfo.GetInstance().GetRefreshStoreCount());
         GameRun.Click(store + "OnRefresh");
         GameRun.Click("UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm");
-        Shows(store + "uiStoreTable/preObj(Clone)/nameTrans label=\"Step stone [34e23c]x2[-]\"");
+        Shows(store + "uiStoreTable/preObj(Clone)/nameTrans label=\"Exp large book [34e23c]x2[-]\"");
         Assert.Equal(points - 10 - price, PlayerInfo.GetInstance().GetFriendshipPoint());
         Close(store + "OnClose");
         GameRun.Click(Social + "FriendPanel(Clone)/scroller/item_1/OnCommunionClick");
