@@ -607,6 +607,8 @@ public static class Scenes
             c.skipObj.SetActive(false);
         });
         Engine.RegisterPrefab("GUI/Task/LevelRewardListItem", p => Buttons(p, "RequestReward", p.AddComponent<LevelRewardListItemController>().buttonObj));
+        // A pay event's rank button, which the page shows only for an event with a world rank.
+        Engine.RegisterPrefab("GUI/Shop/PayEventPanel", p => Buttons(p, "OnRank", p.AddComponent<PayEventController>().objBtnRank));
         // The help page, also opened alone from the HUD: its close button hides it.
         Engine.RegisterPrefab("GUI/Help/HelpPanel", p =>
         {

@@ -197,7 +197,8 @@ public class Server
     }
 
     // port, host, now (the server's time in seconds), a field of the request, "#field": how many times this command
-    // has now been asked with that field's value, or "@code.field": the values that command's field was asked with.
+    // has now been asked with that field's value, or "@code.field": the values that command's field was asked with
+    // ("@code.field.last": the last of them).
     private JsonNode Value(short code, JsonObject fields, string name)
     {
         if (name.StartsWith("#"))
@@ -206,7 +207,12 @@ public class Server
             asked_[key] = asked_.GetValueOrDefault(key) + 1;
             return asked_[key];
         }
-        if (name.StartsWith("@")) return values_.TryGetValue(name.Substring(1), out JsonArray seen) ? seen : new JsonArray();
+        if (name.StartsWith("@"))
+        {
+            bool last = name.EndsWith(".last");
+            JsonArray seen = values_.TryGetValue(last ? name[1..^5] : name.Substring(1), out JsonArray known) ? known : new JsonArray();
+            return last ? seen.LastOrDefault() : seen;
+        }
         if (name == "port") return Port;
         if (name == "host") return Host;
         if (name == "now") return DateTimeOffset.UtcNow.ToUnixTimeSeconds();

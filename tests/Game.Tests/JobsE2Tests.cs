@@ -90,10 +90,10 @@ public class JobsE2Tests
     {
         OpenGuilds();
         Tap(Guild + "btnSocietySearch");
-        Assert.Null(TouchScreen.Type(Guild + "societyCreatePanel/inputName", "Kraken Crew"));
+        Assert.Null(TouchScreen.Type(Guild + "societyCreatePanel/inputName", "Iron Tide"));
         Tap(Guild + "societyCreatePanel/1");
         Tap(Guild + "societyCreatePanel/btnCreate");
-        GameRun.Until(() => GameRun.Screen().Contains(Manager + "societyName label=\"Kraken Crew\""));
+        GameRun.Until(() => GameRun.Screen().Contains(Manager + "societyName label=\"Iron Tide\""));
     }
 
     // The live tab (the second) of a tournament: a bet on the attacker of the first match (open for bets) is placed.
@@ -192,7 +192,7 @@ public class JobsE2Tests
         GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGInfoPanel(Clone)/applyNum label=\"7\""));
         BetOnLiveMatch(gvg, "GVGLivePanel(Clone)");
         Tap(gvg + "tab_2");
-        GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGMySocietyPanel(Clone)/scroller/item_0/left/societyNameLabel label=\"Union chat Kraken Crew\""));
+        GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGMySocietyPanel(Clone)/scroller/item_0/left/societyNameLabel label=\"Union chat Iron Tide\""));
         Tap(gvg + "closeObj");
         Tap(Guild + "btnScoietyClose");
     }
@@ -210,7 +210,7 @@ public class JobsE2Tests
         GameRun.Until(() => GameRun.Screen().Contains("MapStoryController(Clone)/occupyNode/introLabel label=\"Black Flag\""));
         Tap("UI Root/anchor/MapStoryController(Clone)/occupyNode/nodeObj");
         const string room = "UI Root/anchor/OccupyTabPanel(Clone)/SocietyOccupyPanel(Clone)/";
-        GameRun.Until(() => GameRun.Screen().Contains(room + "occupyName label=\"Kraken Crew\"") && GameRun.Screen().Contains(room + "right/btnObj"));
+        GameRun.Until(() => GameRun.Screen().Contains(room + "occupyName label=\"Iron Tide\"") && GameRun.Screen().Contains(room + "right/btnObj"));
         Tap(room + "right/btnObj");
         PlayBattle();
         GameRun.ClosePanels();

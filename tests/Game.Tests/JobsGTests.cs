@@ -176,8 +176,7 @@ public class JobsGTests
         Open("OnWonAct", "WonderfulActivityPanel(Clone)");
         GameRun.Click(page + "uiGrid/PayActivityItem(Clone)#3/OnButtonDown");
         GameRun.Until(() => GameRun.Screen().Contains(payEvent + "titleLabelTrans label=\"World top-up rank\""));
-        Assert.Contains(payEvent + "objBtnRank\n", GameRun.Screen());
-        GameRun.Click(payEvent + "OnRank");
+        GameRun.Click(payEvent + "objBtnRank");
         string rank = Anchor + "PayWorldRankPanel(Clone)/";
         GameRun.Until(() => GameRun.Screen().Contains(rank + "podiumRankListItems_0/nameText label=\"Grace O'Malley\""));
         Assert.Contains(rank + "grid/preRankListItem(Clone)/nameText label=\"Anne Bonny\"", GameRun.Screen());
