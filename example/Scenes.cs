@@ -397,6 +397,13 @@ public static class Scenes
             row.SetActive(false);
             Button(row, row.AddComponent<StoreListItemController>().buyButtonObj, "OnBuy");
         });
+        // The friend stores' rows likewise: a friend's store (the same row), the friendship store (its own row).
+        Engine.RegisterPrefab("FriendStore.preObj", row =>
+        {
+            row.SetActive(false);
+            Button(row, row.AddComponent<StoreListItemController>().buyButtonObj, "OnBuy");
+        });
+        Engine.RegisterPrefab("FriendShipStore.preObj", row => Button(row, row.AddComponent<FriendShipStoreItem>().buyButtonObj, "OnBuy"));
         // The metallurgy panel's "?" opens its own contextual help.
         Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p => { MetallTabPanel c = p.AddComponent<MetallTabPanel>(); c.key = WidgetHelperKey.PAGE_METALLURY;
             c.tabs = Tabs(p, Page("GUI/Metallurgy/ElementPanel", typeof(ElementPanel)), Page("GUI/Metallurgy/MetallCompPanel", typeof(MetallCompPanel))); });

@@ -203,8 +203,9 @@ public class JobsDTests
         string store = "UI Root/anchor/FriendShipStore(Clone)/";
         Shows(store + "uiStoreTable/preObj(Clone)/nameTrans label=\"Exp small book [34e23c]x2[-]\"");
         int points = PlayerInfo.GetInstance().GetFriendshipPoint();
-        GameRun.Click(store + "uiStoreTable/preObj(Clone)/OnBuy");
+        GameRun.Click(store + "uiStoreTable/preObj(Clone)/buyButtonObj");
         GameRun.Until(() => PlayerInfo.GetInstance().GetFriendshipPoint() == points - 10);
+        Assert.StartsWith("no active object", TouchScreen.Click(store + "uiStoreTable/preObj(Clone)#0/buyButtonObj"));
         // A refresh (22505) brings other goods for the price its dialog names.
         int price = GlobalConfigManager.GetStoreRefreshDiamod(PlayerInfo.GetInstance().GetRefreshStoreCount());
         GameRun.Click(store + "OnRefresh");
@@ -218,8 +219,9 @@ public class JobsDTests
         Shows(store + "titleTrans label=\"Henry Every's store\"");
         Shows(store + "uiStoreTable/preObj(Clone)/priceTrans label=\"960\"");
         int coins = PlayerInfo.GetInstance().GetCoin();
-        GameRun.Click(store + "uiStoreTable/preObj(Clone)#0/OnBuy");
+        GameRun.Click(store + "uiStoreTable/preObj(Clone)#0/buyButtonObj");
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coins - 960);
+        Assert.StartsWith("no active object", TouchScreen.Click(store + "uiStoreTable/preObj(Clone)#0/buyButtonObj"));
         Close(store + "OnClose");
         Close(Social + "closeObj");
     }
