@@ -405,8 +405,12 @@ public static class Scenes
         });
         Engine.RegisterPrefab("FriendShipStore.preObj", row => Button(row, row.AddComponent<FriendShipStoreItem>().buyButtonObj, "OnBuy"));
         // The metallurgy panel's "?" opens its own contextual help.
-        Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p => { MetallTabPanel c = p.AddComponent<MetallTabPanel>(); c.key = WidgetHelperKey.PAGE_METALLURY;
-            c.tabs = Tabs(p, Page("GUI/Metallurgy/ElementPanel", typeof(ElementPanel)), Page("GUI/Metallurgy/MetallCompPanel", typeof(MetallCompPanel))); });
+        Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p =>
+        {
+            MetallTabPanel c = p.AddComponent<MetallTabPanel>();
+            c.key = WidgetHelperKey.PAGE_METALLURY;
+            c.tabs = Tabs(p, Page("GUI/Metallurgy/ElementPanel", typeof(ElementPanel)), Page("GUI/Metallurgy/MetallCompPanel", typeof(MetallCompPanel)));
+        });
         // The decompose page's exchange row: a table laid out around its two amounts.
         Engine.RegisterPrefab("GUI/Metallurgy/ElementPanel", p =>
         {
