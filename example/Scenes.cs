@@ -617,6 +617,15 @@ public static class Scenes
             p.transform.Find("OnSkip").SetParent(c.skipObj.transform, false);
             c.skipObj.SetActive(false);
         });
+        // The task list, opened alone: a tab panel of one blank page (the panel as its own page would copy itself without end);
+        // its close button (OnClose) is the panel's close, which ends it through that page.
+        Engine.RegisterPrefab("GUI/Task/TaskPanel", p =>
+        {
+            UITabsComponent c = p.AddComponent<UITabsComponent>();
+            c.tabs = Tabs(p, Page("GUI/Task/TaskPage", typeof(TabItemController)));
+            c.closeObj = p.transform.Find("OnClose").gameObject;
+            UnityEngine.Object.DestroyImmediate(c.closeObj.GetComponent<UIButtonMessage>());
+        });
         Engine.RegisterPrefab("GUI/Task/LevelRewardListItem", p => Buttons(p, "RequestReward", p.AddComponent<LevelRewardListItemController>().buttonObj));
         // A pay event's rank button, which the page shows only for an event with a world rank.
         Engine.RegisterPrefab("GUI/Shop/PayEventPanel", p => Buttons(p, "OnRank", p.AddComponent<PayEventController>().objBtnRank));

@@ -97,9 +97,13 @@ public class JobsGTests
             GameRun.Click(Anchor + "GuideTouchPanel(Clone)/OnClickObject");
             GameRun.Run(2);
         }
-        GameRun.Until(() => GameRun.Screen().Contains("TaskPanel(Clone)/uiGrid/TaskItem(Clone)/contentTrans label=\"Clear Green Islands\""));
+        string row = Anchor + "TaskPanel(Clone)/uiGrid/TaskItem(Clone)/";
+        GameRun.Until(() => GameRun.Screen().Contains(row + "contentTrans label=\"Clear Green Islands\""));
         Assert.False(GuideManager.GetInstance().IsWorking());
-        GameRun.Click("TaskPanel(Clone)/OnClose");
+        // The row's reward is its coins (the config's addCoin); the close ends the list.
+        Assert.Contains(row + "rewardTrans label=\" [15506c]800[-]\"\n" + row + "contentTrans label=\"Clear Green Islands\"", GameRun.Screen());
+        GameRun.Click(Anchor + "TaskPanel(Clone)/OnClose");
+        GameRun.Until(() => !GameRun.Screen().Contains(Anchor + "TaskPanel(Clone)"));
         JobsATests.EmailLogin();
     }
 
