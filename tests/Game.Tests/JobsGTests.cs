@@ -241,7 +241,9 @@ public class JobsGTests
     [Fact]
     public void FirstPayGiftsShownAndDiscountBoughtWithDiamonds()
     {
+        // This paid player's HUD hides its first-pay button (btnObjs_3): the panel through the prefab's handler button.
         Open("OnFirstPay", "FirstPayPanel(Clone)");
+        Assert.Null(TouchScreen.Find(Hud + "btnObjs_3"));
         Assert.Contains(Anchor + "FirstPayPanel(Clone)/uiGrid/preItem(Clone)/numTrans label=\"2w\"", GameRun.Screen());
         GameRun.Click(Anchor + "FirstPayPanel(Clone)/OnEnter");
         GameRun.Until(() => GameRun.Screen().Contains(Anchor + "ShopPanel(Clone)/itemsTable/0shopItem/priceTrans label=\"US$ 0.99\""));
