@@ -89,6 +89,7 @@ public static class GameRun
             if (top == UIManager.GetInstance().GetBasePanel()) break;
             string panel = "UI Root/anchor/" + top.name + "/";
             string answer = top is UIConfirmController ? "OnCancel" : top is BuyMoneyTipController ? "OnEnter" : top is LevelUpTipController ? "OnClose"
+                : top is UIPromotionConfirmController ? "OnConfirm" // the discount's close asks first
                 : CloseButtons.FirstOrDefault(b => TouchScreen.Find(panel + b) != null && TouchScreen.Find(panel + b).transform.parent == top.transform);
             if (answer == null || top == tapped || TouchScreen.Click(panel + answer) != null) top.End();
             tapped = top;

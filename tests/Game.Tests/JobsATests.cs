@@ -32,6 +32,7 @@ public class JobsATests
     {
         GameRun.Until(() => UIManager.GetInstance().GetBasePanel() is BaseUIPanelController && GameManager.GetInstance().IsModelFinishedImpl(), 60);
         GameRun.Run(2);
+        GameRun.ClosePanels(); // the discount opens once after entering
     }
 
     [Fact]

@@ -207,6 +207,8 @@ public class JobsBTests
         GameRun.Until(() => GameRun.Screen().Contains(Ui + "TopTipPanel(Clone)/labelTrans label=\"System notice"), 60);
         GameRun.Until(() => GameRun.Screen().Contains(Ui + "HornTipPanel(Clone)/labelSprite label=\"Horn:"));
         GameRun.Until(() => TouchScreen.Find(Ui + "HornTipPanel(Clone)") == null);
+        GameRun.Until(() => TouchScreen.Find(Ui + "DiscountPromotionPanel(Clone)") != null); // the discount, once after entering
+        GameRun.ClosePanels();
         // The likes ranking's answer brings the dialogs: app rating, bought diamonds, level-up.
         GameRun.Click(Hud + "OnUserInfo");
         GameRun.Until(() => TouchScreen.Find(Ui + "UserInfoPanel(Clone)/OnRank") != null);

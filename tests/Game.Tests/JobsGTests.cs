@@ -248,8 +248,9 @@ public class JobsGTests
         GameRun.Click(Anchor + "FirstPayPanel(Clone)/OnEnter");
         GameRun.Until(() => GameRun.Screen().Contains(Anchor + "ShopPanel(Clone)/itemsTable/0shopItem/priceTrans label=\"US$ 0.99\""));
         GameRun.ClosePanels();
-        // The second offer costs more diamonds than the player holds; the first is bought.
-        Open("OnDisCount", "DiscountPromotionPanel(Clone)");
+        // The discount is on (operate_promotion): its HUD button (btnObjs_6) opens it. The second offer costs more
+        // diamonds than the player holds; the first is bought.
+        Open("btnObjs_6", "DiscountPromotionPanel(Clone)");
         string panel = Anchor + "DiscountPromotionPanel(Clone)/";
         int money = PlayerInfo.GetInstance().GetMoney();
         GameRun.Until(() => GameRun.Screen().Contains(panel + "uiGuid/DiscountPromotionItem(Clone)/costBtnTrans label=\"500\""));
