@@ -245,13 +245,16 @@ public class JobsGTests
     [Fact]
     public void FirstPayGiftsShownAndDiscountBoughtWithDiamonds()
     {
+        // This paid player's HUD hides its first-pay button (btnObjs_3): the panel through the prefab's handler button.
         Open("OnFirstPay", "FirstPayPanel(Clone)");
+        Assert.Null(TouchScreen.Find(Hud + "btnObjs_3"));
         Assert.Contains(Anchor + "FirstPayPanel(Clone)/uiGrid/preItem(Clone)/numTrans label=\"2w\"", GameRun.Screen());
         GameRun.Click(Anchor + "FirstPayPanel(Clone)/OnEnter");
         GameRun.Until(() => GameRun.Screen().Contains(Anchor + "ShopPanel(Clone)/itemsTable/0shopItem/priceTrans label=\"US$ 0.99\""));
         GameRun.ClosePanels();
-        // The second offer costs more diamonds than the player holds; the first is bought.
-        Open("OnDisCount", "DiscountPromotionPanel(Clone)");
+        // The discount is on (operate_promotion): its HUD button (btnObjs_6) opens it. The second offer costs more
+        // diamonds than the player holds; the first is bought.
+        Open("btnObjs_6", "DiscountPromotionPanel(Clone)");
         string panel = Anchor + "DiscountPromotionPanel(Clone)/";
         int money = PlayerInfo.GetInstance().GetMoney();
         GameRun.Until(() => GameRun.Screen().Contains(panel + "uiGuid/DiscountPromotionItem(Clone)/costBtnTrans label=\"500\""));
