@@ -216,6 +216,7 @@ public static class Scenes
             FriendRecommendItem row = panel.memberObj.GetComponent<FriendRecommendItem>();
             UnityEngine.Object.DestroyImmediate(row.paretContr.gameObject);
             row.paretContr = panel;
+            Button(panel.memberObj, row.addFriendBtn.gameObject, "OnAddBtn"); // the add button that the row hides once added
         });
         // A friend's two popups: the help one (energy, the drift box), whose owner refreshes the friendship points, and the
         // friend-actions one (visit, message, duel, shop, delete), whose owner drops a deleted friend.
@@ -504,9 +505,14 @@ public static class Scenes
         // A sign of the divine list is its own button: the handler reads the sign id from the item's name.
         Engine.RegisterPrefab("Divine/SignListItem", p => Buttons(p, "OnCheck", p));
         Engine.RegisterPrefab("GUI/CheatPanel", p => p.AddComponent<CheatController>());
-        // In every prefab: a list's item template is inactive; the label that BJLabel measures text with fits its text.
+        // In every prefab: a list's item template is inactive; the label that BJLabel measures text with fits its text, and
+        // a BJLabel's lines are as wide as a dialog's text (480 pixels: 40 letters of its size 24).
         Engine.RegisterPrefab("UIInfiniteScroller.itemPrefab", t => t.SetActive(false));
-        Engine.RegisterPrefab("BJLabel.preLb", t => t.GetComponent<UILabel>().overflowMethod = UILabel.Overflow.ResizeFreely);
+        Engine.RegisterPrefab("BJLabel.preLb", t =>
+        {
+            t.GetComponent<UILabel>().overflowMethod = UILabel.Overflow.ResizeFreely;
+            t.transform.parent.GetComponent<BJLabel>().MaxLineLength = 480;
+        });
     }
 
     // Objects that the prefab makes buttons of one handler of its root: a click passes the object itself.
@@ -572,7 +578,8 @@ public static class Scenes
         });
         Engine.RegisterPrefab("GUI/Sailor/Illustrated/SailorIllustratedPanel", p =>
         {
-            SailorIllustratedController.Middle middle = p.AddComponent<SailorIllustratedController>().middle;
+            SailorIllustratedController atlas = p.AddComponent<SailorIllustratedController>();
+            SailorIllustratedController.Middle middle = atlas.middle;
             Array.Resize(ref middle.addRateLabels.sequenceLabels_, 2);
             Array.Resize(ref middle.partnerAddRateLabels.sequenceLabels_, 2);
             middle.icons = new SailorIllustratedIconItem[4];
@@ -582,6 +589,9 @@ public static class Scenes
                 icon.transform.SetParent(p.transform.Find("middle/icons_" + i), false);
                 middle.icons[i] = icon.GetComponent<SailorIllustratedIconItem>();
             }
+            // The story jump and the lock: the one of them that the code shows for the sailor.
+            Button(p, atlas.skipObj, "OnStorySkip");
+            Button(p, atlas.lockObj, "OnLock");
         });
         // The star-up's rows: the sailor's two military stats.
         Engine.RegisterPrefab("GUI/Sailor/SailorStarUp", p => Array.Resize(ref p.AddComponent<SailorStarUpController>().attr, 2));
@@ -643,9 +653,18 @@ public static class Scenes
         return page;
     }
 
-    // The message dialogs: the level-up dialog holds one row per value that it counts up (hp, attack, armor, motion, pp).
+    // The message dialogs: the level-up dialog holds one row per value that it counts up (hp, attack, armor, motion, pp);
+    // the confirm and info dialogs' title and buttons name their texts.
     static void MessagePanels()
     {
+        foreach (string path in new[] { "GUI/ConfirmDlg", "GUI/InfoDlg", "GUI/PetCardConfirm" })
+            Engine.RegisterPrefab(path, p =>
+            {
+                ConfirmDlg dialog = p.AddComponent<ConfirmDlg>();
+                dialog.title.basicKey = LanguageBasicKey.dialog_confirm_title;
+                dialog.close.basicKey = LanguageBasicKey.dialog_button_close;
+                dialog.confirm.basicKey = LanguageBasicKey.dialog_button_enter;
+            });
         Engine.RegisterPrefab("GUI/Message/LevelUpTipPanel", p =>
         {
             LevelUpTipController levelUp = p.AddComponent<LevelUpTipController>();

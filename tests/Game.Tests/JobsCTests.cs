@@ -180,6 +180,10 @@ public class JobsCTests
         // Grace O'Malley (1005), in no partner group before: her group shows.
         Step("UI Root/anchor/SailorIllustratedPanel(Clone)/uiGrid/SailorIllustratedItem(Clone)#3/OnButtonDown");
         Assert.Equal("Sea rovers", Label("UI Root/anchor/SailorIllustratedPanel(Clone)/middle/partnerNameTxt"));
+        // Her chapter is cleared: the story jump shows, not the lock.
+        Assert.StartsWith("no active object", TouchScreen.Click("UI Root/anchor/SailorIllustratedPanel(Clone)/lockObj"));
+        Step("UI Root/anchor/SailorIllustratedPanel(Clone)/skipObj", 2);
+        Step("UI Root/anchor/StoryPanel(Clone)/OnClose", 2);
         Step("UI Root/anchor/SailorIllustratedPanel(Clone)/OnRank", 2);
         Assert.Contains("container_/preRankListItem(Clone)/nameTxt_ label=\"Anne Bonny\"", GameRun.Screen());
         Step("UI Root/anchor/SailorRankListPanel(Clone)/OnConfirm");

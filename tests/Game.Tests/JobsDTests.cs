@@ -126,6 +126,7 @@ public class JobsDTests
         // Accepting pays the help's 100 coins (22907) and drops the request.
         int coins = PlayerInfo.GetInstance().GetCoin();
         GameRun.Click(msg + "#0/acceptObj");
+        Shows("ConfirmDlg(Clone)/htmlObject/mountObj/preLb label=\"Spent 100 <img src='HtmlAtlas/coin' heig\"");
         GameRun.Click("UI Root/anchor/ConfirmDlg(Clone)/confirmBtn");
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coins - 100 && !GameRun.Screen().Contains("Request drift reward"));
         GameRun.Click(msg + "/replyObj");
@@ -236,8 +237,10 @@ public class JobsDTests
         GameRun.Click(friends + "OnRecommend");
         Shows("FriendRecommendPanel(Clone)/contentsTable/memberObj(Clone)/nameTrans label=\"Anne Bonny\"");
         // A recommended player's Add (22003), on a row made while the panel waited for 22010.
-        GameRun.Click("UI Root/anchor/FriendRecommendPanel(Clone)/contentsTable/memberObj(Clone)#1/OnAddBtn");
+        string add = "UI Root/anchor/FriendRecommendPanel(Clone)/contentsTable/memberObj(Clone)#1/addFriendBtn";
+        GameRun.Click(add);
         Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend request sent to Samuel Bellamy\"");
+        Assert.StartsWith("no active object", TouchScreen.Click(add)); // added: the row hid its button
         Close("UI Root/anchor/FriendRecommendPanel(Clone)/OnConfirm");
         GameRun.Until(() => !GameRun.Screen().Contains("FriendRecommendPanel(Clone)"));
         foreach (string[] send in new[] { new[] { "btnSendPP", "Friend send pp success" }, new[] { "btnSendedPP", "Cur day had send friend pp" } })

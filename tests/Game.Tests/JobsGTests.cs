@@ -229,7 +229,7 @@ public class JobsGTests
         string item = Anchor + "ShopPanel(Clone)/itemsTable/0shopItem/";
         Assert.Contains(item + "priceTrans label=\"US$ 0.99\"", GameRun.Screen());
         // The gift's text, laid out by BJLabel in runs that its measuring label fits.
-        Assert.Contains(item + "giveHtmlObj/mountObj/preLb label=\"+60 \"", GameRun.Screen());
+        Assert.Contains(item + "giveHtmlObj/mountObj/preLb label=\"+60 diamonds\"", GameRun.Screen());
         GameRun.Click(item + "OnButtonDown");
         GameRun.Until(() => PhoneSDK.Calls.Contains("Pay order-1 diamonds_60 unpaid"));
         GameRun.Run(2);
