@@ -213,6 +213,9 @@ public class JobsCTests
         string cards = "KnapsackDetailPanel(Clone)/uiTable/KnapsackListItem2(Clone)/nameLabelTrans label=\"";
         Assert.Contains(cards + "Skill reset card\"", GameRun.Screen());
         Assert.DoesNotContain(cards + "[4EABC5]", GameRun.Screen());
+        // A tapped card tells what it does.
+        Step("UI Root/anchor/KnapsackDetailPanel(Clone)/uiTable/KnapsackListItem2(Clone)#0/OnButtonDown");
+        Assert.Equal("Resets a sailor's skills.", Label("UI Root/anchor/LightTipPanel(Clone)/labelTrans"));
         Step("UI Root/anchor/KnapsackDetailPanel(Clone)/OnClose");
         Step(Crew + "OnClose");
         SeaChart("OnKnapScak");

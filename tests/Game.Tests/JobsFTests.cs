@@ -185,6 +185,7 @@ public class JobsFTests
         for (int i = 1; i <= 2; i++)
         {
             if (i == 2) GameRun.Click(slot + "scalePairs_2/scaleObject");
+            Assert.Equal("Play fee: " + (i == 2 ? 5 : 1) * GlobalConfigManager.CostCoinOfSlotMachine + " coins", Label(slot + "costCoinTxt/label"));
             GameRun.Click(slot + "OnSpin");
             GameRun.Until(() => PlayerInfo.GetInstance().GetSlotScore() == score + 100 * i);
             GameRun.Run(8);
