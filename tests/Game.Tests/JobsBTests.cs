@@ -128,12 +128,20 @@ public class JobsBTests
         Tap(303);
         Assert.Null(TouchScreen.Find("UI Root/anchor/CabinBuildListPanel(Clone)"));
         Tap(300);
-        GameRun.Click("UI Root/anchor/CabinBuildListPanel(Clone)/uiGrid/CabinBuildListItem(Clone)/OnButtonDown");
+        GameRun.Click("UI Root/anchor/CabinBuildListPanel(Clone)/uiGrid/CabinBuildListItem(Clone)#2/OnButtonDown");
         GameRun.Until(() => CabinManager.GetInstance().GetCabin(300) is EmptyCabinBehavior);
         GameRun.Run(1);
         Assert.Equal(coin - 800, Number(Hud + "coinText"));
-        Assert.Matches("/Building\\(Clone\\)/Brand\\(Clone\\)/nameLabel label=\"Gun deck\"", GameRun.Screen());
+        Assert.Matches("/Building\\(Clone\\)/Brand\\(Clone\\)/nameLabel label=\"Sail loft\"", GameRun.Screen());
         Assert.Matches("/Building\\(Clone\\)/Tip\\(Clone\\) label=\"00:0[01]:", GameRun.Screen());
+        // The free speed-up finishes the build (21103) as the cabin picked, at level 1.
+        Tap(300);
+        GameRun.Click("UI Root/anchor/MilitaryCabinPanel(Clone)/OnShowSpeedUpDialog");
+        GameRun.Until(() => GameRun.Screen().Contains("/Sail_1(Clone)/Brand(Clone)/nameLabel label=\"Sail loft\""));
+        GameRun.Run(2); // the finished build's report (21103) answers
+        Assert.Contains("/Sail_1(Clone)/Brand(Clone)/nameLabel label=\"Sail loft\"", GameRun.Screen());
+        Assert.Contains("/Sail_1(Clone)/Brand(Clone)/levelLabel label=\"1\"", GameRun.Screen());
+        GameRun.Click("UI Root/anchor/MilitaryCabinPanel(Clone)/OnClose");
     }
 
     [Fact]
@@ -167,6 +175,17 @@ public class JobsBTests
         Assert.Equal(money - 32 - 40, Number(Hud + "moneyText"));
         Assert.Equal("Cabin info title level 4", Label(panel + "infoTitleLabel_"));
         GameRun.Click(panel + "OnClose");
+        GameRun.Run(2);
+        // Another cabin finished at once (21107): the Tailor, level 2 to 3, for the diamonds its dialog shows.
+        string tailor = CabinPanel(200);
+        money = Number(Hud + "moneyText");
+        GameRun.Click(tailor + "OnOnceFinish");
+        Assert.Equal("Finish now for 15 diamonds?", Label("UI Root/anchor/UIMoneyConfirmPanel(Clone)/contentTrans"));
+        GameRun.Click("UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => Label(tailor + "infoTitleLabel_") == "Cabin info title level 3");
+        Assert.Equal("Cabin Tailor", Label(tailor + "titleTrans"));
+        Assert.Equal(money - 15, Number(Hud + "moneyText"));
+        GameRun.Click(tailor + "OnClose");
     }
 
     [Fact]
@@ -242,7 +261,7 @@ public class JobsBTests
         Assert.Equal("Exchanges left: 10", Label(panel + "exchangeTimeLab"));
         GameRun.Click(panel + "OnEnter");
         GameRun.Until(() => Label(panel + "exchangeTimeLab") == "Exchanges left: 9");
-        Assert.Equal("26,000", Label(Hud + "coinText"));
+        Assert.Equal("36,000", Label(Hud + "coinText")); // the player's 35,000 (20004) and the 1,000 bought
         Assert.Equal(money - 10, Number(Hud + "moneyText"));
         GameRun.Click(panel + "OnClose");
     }

@@ -59,6 +59,11 @@ public class JobsDTests
         GameRun.Until(() => !GameRun.Screen().Contains("dragPanel/5 5/lockObj_"));
         GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/5 5/OnSelectIcon");
         Shows(User + "iconTrans sprite=player_icon_5");
+        // After another portrait is used, the bought one is still owned: it is used again with no buy.
+        GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/1 1/OnSelectIcon");
+        Shows(User + "iconTrans sprite=player_icon_1");
+        GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/5 5/OnSelectIcon");
+        Shows(User + "iconTrans sprite=player_icon_5");
         Close("UI Root/anchor/IconSelectPanel(Clone)/OnClose");
         Close(User + "OnClose");
     }
@@ -105,8 +110,9 @@ public class JobsDTests
         // Level 1 is reached: its gift (20007) shows the coins it gives.
         GameRun.Click("UI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)#0/OnReward");
         Shows("CurrencyTipPanel(Clone)/labelSprite label=\"+ 2000\"");
-        // The re-sync (20004) that follows names the level claimed.
+        // The re-sync (20004) that follows names the level claimed, and coins with the gift: 35,000 and 2,000.
         Shows("VIPRewardListItem(Clone)/levelLabel label=\"1\"\nUI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/titleLabel label=\"VIP 1 gift\"\nUI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/buttonOffObj");
+        Shows("BaseUIPanel/coinText label=\"37,000\"");
         Close("UI Root/anchor/VIPRewardPanel(Clone)/OnClose");
     }
 
