@@ -198,7 +198,7 @@ public class Server
 
     // port, host, now (the server's time in seconds), a field of the request, "#field": how many times this command
     // has now been asked with that field's value, or "@code.field": the values that command's field was asked with
-    // ("@code.field.last": the last of them).
+    // ("@code.field.last": the last of them). "a.b" is field b of the request's object a.
     private JsonNode Value(short code, JsonObject fields, string name)
     {
         if (name.StartsWith("#"))
@@ -216,7 +216,7 @@ public class Server
         if (name == "port") return Port;
         if (name == "host") return Host;
         if (name == "now") return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        return fields[name]?.DeepClone();
+        return name.Split('.').Aggregate((JsonNode)fields, (node, key) => node is JsonObject obj ? obj[key] : null)?.DeepClone();
     }
 
     // "+N" and "*N" steps, taken left to right, on a number.

@@ -191,6 +191,9 @@ public class JobsDTests
         Shows(Social + "ReceivePPPanel(Clone)/noDataObj");
         Shows("BaseUIPanel/powerText label=\"90/100\"");
         Assert.DoesNotContain(row + "nameTrans", GameRun.Screen());
+        // Again, with nothing left: the server refuses it (8304), and the code says so.
+        GameRun.Click(Social + "ReceivePPPanel(Clone)/OnReceiveAllPP");
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Not receive reward\"");
         Close(Social + "closeObj");
     }
 

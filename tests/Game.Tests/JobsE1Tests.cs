@@ -104,6 +104,7 @@ public class JobsE1Tests
         GameRun.Click(MoneyConfirm);
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleSweepRewardPanel(Clone)/slotObjs_0/numTrans label=\"5\""));
         Assert.Equal(money - 5, Player.GetMoney());
+        Assert.Equal(80 - 10, Player.GetPhysicalPower()); // the login's power less the row's cost, as the server counts it
         GameRun.Click("UI Root/anchor/BattleSweepRewardPanel(Clone)/OnClose");
         GameRun.Click(grid + "100/fightObj");
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/ElitePanel(Clone)/right_/slotObjs_0/numTrans label="));
@@ -120,7 +121,8 @@ public class JobsE1Tests
     }
 
     // The hunts left come with the login data; a treasure map of the bag starts its hunt (22700, after the code's
-    // warning when the coins may fill the chest), the battle plays, and its result (29101) gives the boxes' rewards and the hunts left.
+    // warning when the coins may fill the chest), the battle plays, and its result (29101) gives the boxes' rewards and the hunts left,
+    // and takes the map: the last one is used up, and the code refuses another hunt with it.
     [Fact]
     public void TreasureHuntPlaysAMap()
     {
@@ -129,11 +131,17 @@ public class JobsE1Tests
         GameRun.Click(Map + "OnTreasure");
         GameRun.Until(() => GameRun.Screen().Contains("TreasurePanel(Clone)/uiGrid/TreasureListItem(Clone)/numTrans label=\"x 2\""));
         Assert.Equal(3, TranscriptManager.GetInstance().GetAvailableTreasureCount());
-        GameRun.Click("UI Root/anchor/TreasurePanel(Clone)/uiGrid/TreasureListItem(Clone)/OnButtonDown");
+        string pirate = "UI Root/anchor/TreasurePanel(Clone)/uiGrid/TreasureListItem(Clone)#1/";
+        Func<string> maps = () => TouchScreen.Find(pirate + "numTrans")?.GetComponent<UILabel>()?.text;
+        GameRun.Until(() => maps() == "x 1");
+        GameRun.Click(pirate + "OnButtonDown");
         if (Player.IsCoinWillFull(GlobalConfigManager.TreasureFullCoinDiff)) GameRun.Click(Confirm);
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/PublicWarPrizePanel(Clone)/uiGrid/storyItem(Clone)"), 150);
         Assert.Equal(2, TranscriptManager.GetInstance().GetAvailableTreasureCount());
         CloseResult("PublicWarPrizePanel(Clone)");
+        GameRun.Until(() => maps() == "x 0");
+        GameRun.Click(pirate + "OnButtonDown");
+        Assert.Contains("WeakTipPanel(Clone)/labelTrans label=\"Not enough Pirate treasure map\"", GameRun.Screen());
         GameRun.ClosePanels();
     }
 
@@ -162,8 +170,8 @@ public class JobsE1Tests
         GameRun.ClosePanels();
     }
 
-    // Rob: 21904's own rank, a search (21901) that costs its coins, the rob (21902, after the code's coin warning if due) whose
-    // battle is won for its coins; back on the rob page, a shield from the bag (21912) puts the shield up.
+    // Rob: 21904's own rank, a search (21901) that costs the coins its label shows, the rob (21902, after the code's coin
+    // warning if due) whose battle is won for its coins; back on the rob page, a shield from the bag (21912) puts the shield up.
     [Fact]
     public void RobSearchesRobsAndRaisesAShield()
     {
@@ -173,14 +181,15 @@ public class JobsE1Tests
         GameRun.Run(2);
         string rob = "UI Root/anchor/RobTabPanel(Clone)/RobPanel(Clone)/";
         Assert.Contains(rob + "myRobPlayerView_/areaValue label=\"Tortuga\"", GameRun.Screen());
+        Assert.Contains(rob + "queryFeeLabelTrans_ label=\"200\"", GameRun.Screen());
         GameRun.Click(rob + "OnRequest");
         GameRun.Run(2);
         Assert.Contains("label=\"Anne Bonny\"", GameRun.Screen());
-        Assert.Equal(coin - 100, Player.GetCoin());
+        Assert.Equal(coin - 200, Player.GetCoin());
         GameRun.Click(rob + "OnRob");
         if (Player.IsCoinWillFull(GlobalConfigManager.FullCoinDiff)) GameRun.Click(Confirm);
         CloseResult("PublicWarPrizePanel(Clone)");
-        Assert.Equal(coin + 300, Player.GetCoin());
+        Assert.Equal(coin + 200, Player.GetCoin());
         GameRun.Until(() => TouchScreen.Find(rob + "robShieldBtnObj_/OnUseShield") != null);
         GameRun.Click(rob + "robShieldBtnObj_/OnUseShield");
         GameRun.Click("UI Root/anchor/RobShieldSelectPanel(Clone)/confirmObj");

@@ -198,7 +198,8 @@ public class JobsE2Tests
     }
 
     // Job 61: a member of a guild opens the first chapter's occupation node (21503, its lord) and its room (21509), and
-    // fights for it (21505): the battle plays to its end.
+    // fights for it (21505): the battle plays to its end. With a guild made again and quit (23309), the room opened twice
+    // answers with no guild of the player's each time: the code's tip once, no fight button, and no more asks (no stack of tips).
     [Fact]
     public void Occupation()
     {
@@ -213,6 +214,22 @@ public class JobsE2Tests
         GameRun.Until(() => GameRun.Screen().Contains(room + "occupyName label=\"Iron Tide\"") && GameRun.Screen().Contains(room + "right/btnObj"));
         Tap(room + "right/btnObj");
         PlayBattle();
+        CreateGuild();
+        Tap(Manager + "btnQuit");
+        Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => !SocietyManager.GetInstance().IsJoinSociety());
+        Tap(Guild + "btnScoietyClose");
+        Tap("UI Root/anchor/BaseUIPanel/OnStory");
+        Tap("UI Root/anchor/MapController(Clone)/nodeHolder/ChapterNode(Clone)/OnButtonDown");
+        for (int visit = 0; visit < 2; visit++)
+        {
+            Tap("UI Root/anchor/MapStoryController(Clone)/occupyNode/nodeObj");
+            GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Society occupy please join society first\""));
+            GameRun.Run(2);
+            Assert.DoesNotContain("join society first", GameRun.Screen());
+            Assert.DoesNotContain(room + "right/btnObj", GameRun.Screen());
+            Tap("UI Root/anchor/OccupyTabPanel(Clone)/closeObj");
+        }
         GameRun.ClosePanels();
     }
 

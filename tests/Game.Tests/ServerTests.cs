@@ -13,7 +13,7 @@ public class ServerTests : IDisposable
         Directory.CreateDirectory(dir_);
         File.WriteAllText(Path.Combine(dir_, "555.json"),
             "{\"icon\":\"${icon}\",\"text\":\"icon ${icon}\",\"name\":{\"${id}\":{\"2\":\"second\",\"*\":\"other\"}}," +
-            "\"level\":\"${#id+1}\",\"cost\":\"${#id+1*100}\",\"exp\":\"${count*100}\"}");
+            "\"level\":\"${#id+1}\",\"cost\":\"${#id+1*100}\",\"exp\":\"${count*100}\",\"map\":\"${battle.map}\"}");
         File.WriteAllText(Path.Combine(dir_, "450.json"), "{\"uid\":\"10001\"}");
         File.WriteAllText(Path.Combine(dir_, "20004.json"), "{\"exist\":1,\"gameProfile\":{\"gpId\":\"10001\",\"name\":\"Flint\"}}");
         File.WriteAllText(Path.Combine(dir_, "20005.json"), "{\"exist\":1,\"gameProfile\":{\"gpId\":\"${loginId}\",\"name\":\"${name}\"}}");
@@ -28,13 +28,14 @@ public class ServerTests : IDisposable
     public void AnswersTakeTheAskedItemAndCountItsAsks()
     {
         GameServer.Server server = new GameServer.Server(dir_, 0);
-        JsonNode first = Ask(server, 555, "{\"icon\":5,\"id\":2,\"count\":3}");
+        JsonNode first = Ask(server, 555, "{\"icon\":5,\"id\":2,\"count\":3,\"battle\":{\"map\":1502}}");
         Assert.Equal(5, (int)first["icon"]);
         Assert.Equal("icon 5", (string)first["text"]);
         Assert.Equal("second", (string)first["name"]);
         Assert.Equal(2, (int)first["level"]);
         Assert.Equal(200, (int)first["cost"]);
         Assert.Equal(300, (int)first["exp"]);
+        Assert.Equal(1502, (int)first["map"]);
         Assert.NotNull(first["d"]);
         JsonNode again = Ask(server, 555, "{\"id\":2}");
         Assert.Equal(3, (int)again["level"]);
