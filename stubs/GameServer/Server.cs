@@ -121,7 +121,9 @@ public class Server
         foreach (KeyValuePair<string, JsonNode> field in fields)
         {
             JsonArray seen = values_.TryGetValue(code + "." + field.Key, out JsonArray known) ? known : values_[code + "." + field.Key] = new JsonArray();
-            if (field.Value is JsonValue && !seen.Any(v => JsonNode.DeepEquals(v, field.Value))) seen.Add(field.Value.DeepClone());
+            if (field.Value is not JsonValue) continue;
+            seen.Remove(seen.FirstOrDefault(v => JsonNode.DeepEquals(v, field.Value))); // the last asked stands last
+            seen.Add(field.Value.DeepClone());
         }
         JsonObject reply;
         if (code == 20017) reply = ConfigList();

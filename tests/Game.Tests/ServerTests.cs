@@ -13,7 +13,7 @@ public class ServerTests : IDisposable
         Directory.CreateDirectory(dir_);
         File.WriteAllText(Path.Combine(dir_, "555.json"),
             "{\"icon\":\"${icon}\",\"text\":\"icon ${icon}\",\"name\":{\"${id}\":{\"2\":\"second\",\"*\":\"other\"}}," +
-            "\"level\":\"${#id+1}\",\"cost\":\"${#id+1*100}\",\"exp\":\"${count*100}\",\"map\":\"${battle.map}\"}");
+            "\"level\":\"${#id+1}\",\"cost\":\"${#id+1*100}\",\"exp\":\"${count*100}\",\"map\":\"${battle.map}\",\"lastId\":\"${@555.id.last}\"}");
         File.WriteAllText(Path.Combine(dir_, "450.json"), "{\"uid\":\"10001\"}");
         File.WriteAllText(Path.Combine(dir_, "20004.json"), "{\"exist\":1,\"gameProfile\":{\"gpId\":\"10001\",\"name\":\"Flint\"}}");
         File.WriteAllText(Path.Combine(dir_, "20005.json"), "{\"exist\":1,\"gameProfile\":{\"gpId\":\"${loginId}\",\"name\":\"${name}\"}}");
@@ -43,6 +43,7 @@ public class ServerTests : IDisposable
         JsonNode other = Ask(server, 555, "{\"id\":1}");
         Assert.Equal("other", (string)other["name"]);
         Assert.Equal(2, (int)other["level"]);
+        Assert.Equal(2, (int)Ask(server, 555, "{\"id\":2}")["lastId"]);
     }
 
     [Fact]
