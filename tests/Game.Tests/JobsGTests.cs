@@ -104,6 +104,13 @@ public class JobsGTests
         Assert.Contains(row + "rewardTrans label=\" [15506c]800[-]\"\n" + row + "contentTrans label=\"Clear Green Islands\"", GameRun.Screen());
         GameRun.Click(Anchor + "TaskPanel(Clone)/OnClose");
         GameRun.Until(() => !GameRun.Screen().Contains(Anchor + "TaskPanel(Clone)"));
+        // Job 79's first-pay gifts: this new player, who has paid nothing, is shown their HUD button (btnObjs_3).
+        GameRun.ClosePanels();
+        GameRun.Click(Hud + "btnObjs_3");
+        GameRun.Until(() => GameRun.Screen().Contains(Anchor + "FirstPayPanel(Clone)/uiGrid/preItem(Clone)/numTrans label=\"2w\""));
+        GameRun.Click(Anchor + "FirstPayPanel(Clone)/OnEnter");
+        GameRun.Until(() => GameRun.Screen().Contains(Anchor + "ShopPanel(Clone)/itemsTable/0shopItem/priceTrans label=\"US$ 0.99\""));
+        GameRun.ClosePanels();
         JobsATests.EmailLogin();
     }
 
@@ -243,15 +250,11 @@ public class JobsGTests
     }
 
     [Fact]
-    public void FirstPayGiftsShownAndDiscountBoughtWithDiamonds()
+    public void FirstPayHiddenFromAPayerAndDiscountBoughtWithDiamonds()
     {
-        // This paid player's HUD hides its first-pay button (btnObjs_3): the panel through the prefab's handler button.
-        Open("OnFirstPay", "FirstPayPanel(Clone)");
+        // This paid player's HUD hides its first-pay button (btnObjs_3; a new player's opens the gifts, in job 74's test).
+        Ship();
         Assert.Null(TouchScreen.Find(Hud + "btnObjs_3"));
-        Assert.Contains(Anchor + "FirstPayPanel(Clone)/uiGrid/preItem(Clone)/numTrans label=\"2w\"", GameRun.Screen());
-        GameRun.Click(Anchor + "FirstPayPanel(Clone)/OnEnter");
-        GameRun.Until(() => GameRun.Screen().Contains(Anchor + "ShopPanel(Clone)/itemsTable/0shopItem/priceTrans label=\"US$ 0.99\""));
-        GameRun.ClosePanels();
         // The discount is on (operate_promotion): its HUD button (btnObjs_6) opens it. The second offer costs more
         // diamonds than the player holds; the first is bought.
         Open("btnObjs_6", "DiscountPromotionPanel(Clone)");
