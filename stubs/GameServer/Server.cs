@@ -32,7 +32,7 @@ public class Server
     public const short AccountLogin = 450, PlayerLogin = 20004, PlayerCreate = 20005;
     private const string QuickGame = "1";
     private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-    private static readonly Regex Placeholder = new Regex(@"\$\{([#@]?)([\w.]+)((?:[+*]-?\d+)*)\}");
+    private static readonly Regex Placeholder = new Regex(@"\$\{([#@^]?)([\w.]+)((?:[+*]-?\d+)*)\}");
     private readonly string dataDir_;
     private readonly string playersFile_;
     private readonly TcpListener listener_;
@@ -41,6 +41,9 @@ public class Server
     private readonly Dictionary<string, int> asked_ = new Dictionary<string, int>();
     // The values each command's fields were asked with, by "code.field" ("${@code.field}": what was claimed so far).
     private readonly Dictionary<string, JsonArray> values_ = new Dictionary<string, JsonArray>();
+    // When each command was last asked, counted in requests ("${^a.b}": which of the commands a and b came last).
+    private readonly Dictionary<string, long> lastAsked_ = new Dictionary<string, long>();
+    private long requests_;
     // The login id each device uses; the players created through 20005 by login id (their 20005 answer).
     private readonly Dictionary<string, string> devices_ = new Dictionary<string, string>();
     private readonly JsonObject players_;
@@ -118,6 +121,7 @@ public class Server
         JsonObject fields = code >= 20000 && request["root"] is JsonObject root ? root : request;
         string device = (fields["mac"] ?? request["mac"])?.ToString(), login = fields["loginId"]?.ToString();
         if (device != null && !string.IsNullOrEmpty(login)) devices_[device] = login;
+        lastAsked_[code.ToString()] = ++requests_;
         foreach (KeyValuePair<string, JsonNode> field in fields)
         {
             JsonArray seen = values_.TryGetValue(code + "." + field.Key, out JsonArray known) ? known : values_[code + "." + field.Key] = new JsonArray();
@@ -200,9 +204,12 @@ public class Server
 
     // port, host, now (the server's time in seconds), a field of the request, "#field": how many times this command
     // has now been asked with that field's value, or "@code.field": the values that command's field was asked with
-    // ("@code.field.last": the last of them). "a.b" is field b of the request's object a.
+    // ("@code.field.last": the last of them), "^a.b": of the commands a and b, the one asked last (none: nothing).
+    // "a.b" is field b of the request's object a.
     private JsonNode Value(short code, JsonObject fields, string name)
     {
+        if (name.StartsWith("^"))
+            return name.Substring(1).Split('.').Where(lastAsked_.ContainsKey).OrderBy(c => lastAsked_[c]).LastOrDefault();
         if (name.StartsWith("#"))
         {
             string key = code + "/" + name + "=" + fields[name.Substring(1)];

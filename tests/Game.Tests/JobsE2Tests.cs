@@ -197,30 +197,19 @@ public class JobsE2Tests
         Tap(Guild + "btnScoietyClose");
     }
 
-    // Job 61: a member of a guild opens the first chapter's occupation node (21503, its lord) and its room (21509), and
-    // fights for it (21505): the battle plays to its end. With a guild made again and quit (23309), the room opened twice
-    // answers with no guild of the player's each time: the code's tip once, no fight button, and no more asks (no stack of tips).
+    // Job 61: a guild made and quit (23309) leaves the player with none: the room opened twice answers so each time (the
+    // code's tip once, no fight button, no more asks: no stack of tips). With a guild made again, the player opens the first
+    // chapter's occupation node (21503, its lord) and its room (21509) as a member, and fights for it (21505) to the end.
     [Fact]
     public void Occupation()
     {
-        CreateGuild();
-        Tap(Guild + "btnScoietyClose");
-        Tap("UI Root/anchor/BaseUIPanel/OnStory");
-        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/MapController(Clone)/nodeHolder/ChapterNode(Clone)/OnButtonDown"));
-        Tap("UI Root/anchor/MapController(Clone)/nodeHolder/ChapterNode(Clone)/OnButtonDown");
-        GameRun.Until(() => GameRun.Screen().Contains("MapStoryController(Clone)/occupyNode/introLabel label=\"Black Flag\""));
-        Tap("UI Root/anchor/MapStoryController(Clone)/occupyNode/nodeObj");
-        const string room = "UI Root/anchor/OccupyTabPanel(Clone)/SocietyOccupyPanel(Clone)/";
-        GameRun.Until(() => GameRun.Screen().Contains(room + "occupyName label=\"Iron Tide\"") && GameRun.Screen().Contains(room + "right/btnObj"));
-        Tap(room + "right/btnObj");
-        PlayBattle();
         CreateGuild();
         Tap(Manager + "btnQuit");
         Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => !SocietyManager.GetInstance().IsJoinSociety());
         Tap(Guild + "btnScoietyClose");
-        Tap("UI Root/anchor/BaseUIPanel/OnStory");
-        Tap("UI Root/anchor/MapController(Clone)/nodeHolder/ChapterNode(Clone)/OnButtonDown");
+        const string room = "UI Root/anchor/OccupyTabPanel(Clone)/SocietyOccupyPanel(Clone)/";
+        OpenChapter();
         for (int visit = 0; visit < 2; visit++)
         {
             Tap("UI Root/anchor/MapStoryController(Clone)/occupyNode/nodeObj");
@@ -231,6 +220,22 @@ public class JobsE2Tests
             Tap("UI Root/anchor/OccupyTabPanel(Clone)/closeObj");
         }
         GameRun.ClosePanels();
+        CreateGuild();
+        Tap(Guild + "btnScoietyClose");
+        OpenChapter();
+        Tap("UI Root/anchor/MapStoryController(Clone)/occupyNode/nodeObj");
+        GameRun.Until(() => GameRun.Screen().Contains(room + "occupyName label=\"Iron Tide\"") && GameRun.Screen().Contains(room + "right/btnObj"));
+        Tap(room + "right/btnObj");
+        PlayBattle();
+        GameRun.ClosePanels();
+    }
+
+    // The story map's first chapter, whose panel names its occupation node's lord (21503).
+    static void OpenChapter()
+    {
+        Tap("UI Root/anchor/BaseUIPanel/OnStory");
+        Tap("UI Root/anchor/MapController(Clone)/nodeHolder/ChapterNode(Clone)/OnButtonDown");
+        GameRun.Until(() => GameRun.Screen().Contains("MapStoryController(Clone)/occupyNode/introLabel label=\"Black Flag\""));
     }
 
     // Job 58: a bet on a live match (24012, 24013); the exchange refuses an item dearer than the points and grants the
