@@ -396,18 +396,14 @@ public static class Scenes
     {
         Engine.RegisterPrefab(NavigatorManager.UI_STORE_TAB_PATH, p => p.AddComponent<StoreTabsComponent>().tabs =
             Tabs(p, Page("GUI/Store/StorePanel", typeof(StoreController)), Page("GUI/Store/KnapsackInfoPanel", typeof(TabItemController))));
-        // A store row (a hidden template): its buy button, which the row hides once its good is bought.
-        Engine.RegisterPrefab("StoreController.preObj", row =>
-        {
-            row.SetActive(false);
-            Button(row, row.AddComponent<StoreListItemController>().buyButtonObj, "OnBuy");
-        });
-        // The friend stores' rows likewise: a friend's store (the same row), the friendship store (its own row).
-        Engine.RegisterPrefab("FriendStore.preObj", row =>
-        {
-            row.SetActive(false);
-            Button(row, row.AddComponent<StoreListItemController>().buyButtonObj, "OnBuy");
-        });
+        // A store row (a hidden template), the store's and a friend's store's: its buy button, which the row hides once its
+        // good is bought. The friendship store's row is its own kind.
+        foreach (string path in new[] { "StoreController.preObj", "FriendStore.preObj" })
+            Engine.RegisterPrefab(path, row =>
+            {
+                row.SetActive(false);
+                Button(row, row.AddComponent<StoreListItemController>().buyButtonObj, "OnBuy");
+            });
         Engine.RegisterPrefab("FriendShipStore.preObj", row => Button(row, row.AddComponent<FriendShipStoreItem>().buyButtonObj, "OnBuy"));
         // The metallurgy panel's "?" opens its own contextual help.
         Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p =>
