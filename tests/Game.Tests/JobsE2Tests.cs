@@ -271,7 +271,7 @@ public class JobsE2Tests
     {
         GameRun.Ship();
         const string pumpkins = "UI Root/anchor/HalloweenPumpkinPanel(Clone)/";
-        Tap("UI Root/anchor/BaseUIPanel/OnHalloween");
+        Tap("UI Root/anchor/BaseUIPanel/btnObjs_7");
         GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "knapsackNumTrans label=\"Pumpkins: 0\""));
         Assert.Contains(pumpkins + "titleTrans label=\"Pumpkin carving\"", GameRun.Screen());
         Tap(pumpkins + "OnBuyPumpkin");

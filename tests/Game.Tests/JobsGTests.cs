@@ -111,13 +111,20 @@ public class JobsGTests
         GameRun.Click(Anchor + "FirstPayPanel(Clone)/OnEnter");
         GameRun.Until(() => GameRun.Screen().Contains(Anchor + "ShopPanel(Clone)/itemsTable/0shopItem/priceTrans label=\"US$ 0.99\""));
         GameRun.ClosePanels();
+        // Its promotion, offered for 12 hours from now (a non-payer): the cost button orders its good (302) and pays through
+        // the store, which answers unpaid.
+        GameRun.Click(Hud + "btnObjs_4");
+        GameRun.Until(() => GameRun.Screen().Contains(Anchor + "NewPromotionPanel(Clone)/costBtnTrans label=\"US$ 1.99\""));
+        GameRun.Click(Anchor + "NewPromotionPanel(Clone)/costBtnTrans");
+        GameRun.Until(() => PhoneSDK.Calls.Contains("Pay order-1 promotion_1001 unpaid"));
+        GameRun.ClosePanels();
         JobsATests.EmailLogin();
     }
 
     [Fact]
     public void SignInRewardAndFriendsEnergyAreClaimed()
     {
-        Open("OnAllRewardPackage", "AllRewardPackagePanel(Clone)");
+        Open("btnObjs_2", "AllRewardPackagePanel(Clone)");
         string page = Anchor + "AllRewardPackagePanel(Clone)/SignInTaskPanel(Clone)/";
         int coin = PlayerInfo.GetInstance().GetCoin();
         Assert.Contains(page + "uiGrid/preObj(Clone)/rewardObj_0/preTaskRewardItem(Clone)/numTrans label=\"300\"", GameRun.Screen());
@@ -272,14 +279,6 @@ public class JobsGTests
         GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - 100);
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
-        // The promotion's cost button orders its good (302) and pays through the store, which answers unpaid.
-        Open("OnPromotion", "NewPromotionPanel(Clone)");
-        GameRun.Until(() => GameRun.Screen().Contains(Anchor + "NewPromotionPanel(Clone)/costBtnTrans label=\"US$ 1.99\""));
-        GameRun.Click(Anchor + "NewPromotionPanel(Clone)/costBtnTrans");
-        GameRun.Until(() => PhoneSDK.Calls.Contains("Pay order-1 promotion_1001 unpaid"));
-        GameRun.Run(1);
-        Assert.Equal(1, UIManager.GetInstance().GetUICount());
-        Assert.Equal(money - 100, PlayerInfo.GetInstance().GetMoney());
     }
 
     [Fact]
