@@ -119,7 +119,7 @@ public static class Scenes
         // The HUD's own buttons, which it shows and hides by index (gift, daily task, all-reward, first pay, promotion,
         // seven-day, discount, Halloween): each opens its panel.
         string[] handlers = { "OnGift", "OnDailyTask", "OnAllRewardPackage", "OnFirstPay", "OnPromotion", "OnSevenDay", "OnDisCount", "OnHalloween" };
-        for (int i = 0; i < handlers.Length; i++) Buttons(hud, handlers[i], hud.GetComponent<BaseUIPanelController>().btnObjs[i]);
+        for (int i = 0; i < handlers.Length; i++) Button(hud, hud.GetComponent<BaseUIPanelController>().btnObjs[i], handlers[i]);
     }
 
     // The cabin factory's table of models per cabin row and state, and the behaviour that each cabin prefab holds.

@@ -86,7 +86,7 @@ public class JobsBTests
     {
         Inside();
         int coin = Number(Hud + "coinText");
-        GameRun.Click(Hud + "OnAllRewardPackage");
+        GameRun.Click(Hud + "btnObjs_2");
         GameRun.Run(1);
         string clock = "UI Root/anchor/AllRewardPackagePanel(Clone)/";
         GameRun.Click(clock + "clickClockButton");

@@ -32,7 +32,7 @@ public class JobsGTests
     [Fact]
     public void DailyTaskRewardIsClaimedAndGoJumps()
     {
-        Open("OnDailyTask", "DailyTaskPanel(Clone)");
+        Open("btnObjs_1", "DailyTaskPanel(Clone)");
         string row = Anchor + "DailyTaskPanel(Clone)/uiGrid/Task_2/";
         Assert.Contains(row + "taskTitleTrans label=\"Spin the slot once[1/1]\"", GameRun.Screen());
         Assert.Contains(row + "rewardItemObjs_1/Label label=\"x10\"", GameRun.Screen());
@@ -43,7 +43,7 @@ public class JobsGTests
         GameRun.Until(() => GameRun.Screen().Contains(Anchor + "MapController(Clone)\n"));
         GameRun.ClosePanels();
         // The meal tab: lunch is served and eating it fills the energy.
-        Open("OnAllRewardPackage", "AllRewardPackagePanel(Clone)");
+        Open("btnObjs_2", "AllRewardPackagePanel(Clone)");
         GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/foodButton");
         GameRun.Run(2);
         GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/LuxuryFoodPanel(Clone)/OnEat");
@@ -62,7 +62,7 @@ public class JobsGTests
         GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money + 10);
         Close(page + "OnClose");
         // The level gifts up to the player's level wait in the reward package.
-        Open("OnAllRewardPackage", "AllRewardPackagePanel(Clone)");
+        Open("btnObjs_2", "AllRewardPackagePanel(Clone)");
         GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/levelRewardButton");
         GameRun.Run(2);
         string gift = Anchor + "AllRewardPackagePanel(Clone)/LevelRewardPanel(Clone)/uiGrid/LevelRewardListItem(Clone)/";
@@ -142,7 +142,7 @@ public class JobsGTests
     [Fact]
     public void BellIsRungFromTheRewardPackage()
     {
-        Open("OnAllRewardPackage", "AllRewardPackagePanel(Clone)");
+        Open("btnObjs_2", "AllRewardPackagePanel(Clone)");
         GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/clickClockButton");
         GameRun.Run(2);
         int coin = PlayerInfo.GetInstance().GetCoin();
@@ -204,7 +204,7 @@ public class JobsGTests
     [Fact]
     public void GiftIsClaimed()
     {
-        Open("OnGift", "GiftPanel(Clone)");
+        Open("btnObjs_0", "GiftPanel(Clone)");
         int coin = PlayerInfo.GetInstance().GetCoin();
         Assert.Contains("label=\"Welcome gift\"", GameRun.Screen());
         GameRun.Click(Anchor + "GiftPanel(Clone)/endlessList/itemPrefab/OnButtonDown");
@@ -259,9 +259,11 @@ public class JobsGTests
     [Fact]
     public void FirstPayHiddenFromAPayerAndDiscountBoughtWithDiamonds()
     {
-        // This paid player's HUD hides its first-pay button (btnObjs_3; a new player's opens the gifts, in job 74's test).
+        // This paid player's HUD hides its first-pay button (btnObjs_3; a new player's opens the gifts, in job 74's test),
+        // and the first pay has no other button.
         Ship();
         Assert.Null(TouchScreen.Find(Hud + "btnObjs_3"));
+        Assert.Null(TouchScreen.Find(Hud + "OnFirstPay"));
         // The discount is on (operate_promotion): its HUD button (btnObjs_6) opens it. The second offer costs more
         // diamonds than the player holds; the first is bought.
         Open("btnObjs_6", "DiscountPromotionPanel(Clone)");
