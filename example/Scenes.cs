@@ -201,6 +201,8 @@ public static class Scenes
         Engine.RegisterPrefab("GUI/User/PropertyExplainPanel", p => p.AddComponent<PropertyExplainPanel>());
         // The profile's "Knapsack info" link opens the knapsack.
         Engine.RegisterPrefab("GUI/User/UserInfoPanel", p => Buttons(p, "OpenPackage", p.AddComponent<UserInfoController>().packageTrans.gameObject));
+        // A VIP gift's row: its claim (or pay) button, which the row hides once the gift is claimed.
+        Engine.RegisterPrefab("GUI/User/VIPRewardListItem", row => Button(row, row.AddComponent<VIPRewardListItemController>().buttonObj, "OnReward"));
         // A message row (a hidden template): its reply, delete and accept buttons, which the row shows by the message's
         // type (its confirm callbacks are no buttons).
         Engine.RegisterPrefab("FriendMsgController.preMsgObj", row =>

@@ -108,11 +108,18 @@ public class JobsDTests
         Open("OnVipGift");
         Shows("VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/levelLabel label=\"2\"");
         // Level 1 is reached: its gift (20007) shows the coins it gives.
-        GameRun.Click("UI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)#0/OnReward");
+        string row = "UI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)#0/";
+        GameRun.Click(row + "buttonObj");
         Shows("CurrencyTipPanel(Clone)/labelSprite label=\"+ 2000\"");
         // The re-sync (20004) that follows names the level claimed, and coins with the gift: 35,000 and 2,000.
         Shows("VIPRewardListItem(Clone)/levelLabel label=\"1\"\nUI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/titleLabel label=\"VIP 1 gift\"\nUI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/buttonOffObj");
         Shows("BaseUIPanel/coinText label=\"37,000\"");
+        // The claimed gift shows "Got reward" with no claim button: a tap on it claims nothing again (no 20007).
+        GameRun.Until(() => !GameRun.Screen().Contains("+ 2000"));
+        Assert.NotNull(TouchScreen.Click(row + "buttonObj"));
+        GameRun.Click(row + "buttonOffObj");
+        GameRun.Run(2);
+        Assert.DoesNotContain("+ 2000", GameRun.Screen());
         Close("UI Root/anchor/VIPRewardPanel(Clone)/OnClose");
     }
 
