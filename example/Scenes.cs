@@ -221,6 +221,17 @@ public static class Scenes
             UnityEngine.Object.DestroyImmediate(row.paretContr.gameObject);
             row.paretContr = panel;
             Button(panel.memberObj, row.addFriendBtn.gameObject, "OnAddBtn"); // the add button that the row hides once added
+            Buttons(p, "ChangeBatch", panel.changeBatchBtnLab.gameObject); // the "change batch" button, its caption
+        });
+        // A tribute of mine: its fetch (or a friend's help) button and its "need help" button, which the row shows by the
+        // tribute's state; the handlers that the row calls itself are no buttons.
+        Engine.RegisterPrefab("GUI/Friend/MyTributeItem", row =>
+        {
+            MyTributeItem item = row.AddComponent<MyTributeItem>();
+            Button(row, item.fetchBtnObj, "OnClick");
+            Button(row, item.fetchBtnPressedObj, "OnRequestHelp");
+            foreach (string handler in new[] { "OnClickFetch", "OnClickHelping", "OnSendHelpRequest" })
+                UnityEngine.Object.DestroyImmediate(row.transform.Find(handler).gameObject);
         });
         // A friend's two popups: the help one (energy, the drift box), whose owner refreshes the friendship points, and the
         // friend-actions one (visit, message, duel, shop, delete), whose owner drops a deleted friend.

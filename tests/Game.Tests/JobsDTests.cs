@@ -164,9 +164,10 @@ public class JobsDTests
         GameRun.Click(Social + "tab_2");
         string tributes = Social + "MyTributePanel(Clone)/container2/MyTributeItem(Clone)";
         Shows(tributes + "/rewardObjNameLabel label=\"Exp large book [34e23c]x1[-]\"");
-        GameRun.Click(tributes + "#0/OnClick");
+        GameRun.Click(tributes + "#0/fetchBtnObj");
         GameRun.Until(() => GameRun.Screen().Split(tributes + "/hadReceivedObj").Length == 3);
-        GameRun.Click(tributes + "#1/OnRequestHelp");
+        Assert.StartsWith("no active object", TouchScreen.Click(tributes + "#0/fetchBtnPressedObj")); // fetched: no help to ask
+        GameRun.Click(tributes + "#1/fetchBtnPressedObj");
         Shows("NeedHelpSelectPanel(Clone)/leftTable/preObj(Clone)/nameTrans label=\"Grace O'Malley\"");
         GameRun.Click("UI Root/anchor/NeedHelpSelectPanel(Clone)/leftTable/preObj(Clone)#0/OnButtonDown");
         GameRun.Click("UI Root/anchor/NeedHelpSelectPanel(Clone)/OnConfrim");
@@ -236,7 +237,7 @@ public class JobsDTests
         Close(Social + "closeObj");
     }
 
-    [Fact] // 39: players are recommended (22010); energy goes once a day (22909); the list is built again on each visit of its tab and after a delete
+    [Fact] // 39: players are recommended (22010), another batch on request; energy goes once a day (22909); the list is built again on each visit of its tab and after a delete
     public void FriendsAreRecommendedGivenEnergyOnceAndDeleted()
     {
         Open("OnFriend");
@@ -250,6 +251,11 @@ public class JobsDTests
         GameRun.Click(add);
         Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend request sent to Samuel Bellamy\"");
         Assert.StartsWith("no active object", TouchScreen.Click(add)); // added: the row hid its button
+        // Another batch (22010 with the shown players), whose player can be added.
+        GameRun.Click("UI Root/anchor/FriendRecommendPanel(Clone)/changeBatchBtnLab");
+        Shows("FriendRecommendPanel(Clone)/contentsTable/memberObj(Clone)/nameTrans label=\"Mary Read\"");
+        GameRun.Click(add);
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend request sent to Calico Jack\"");
         Close("UI Root/anchor/FriendRecommendPanel(Clone)/OnConfirm");
         GameRun.Until(() => !GameRun.Screen().Contains("FriendRecommendPanel(Clone)"));
         foreach (string[] send in new[] { new[] { "btnSendPP", "Friend send pp success" }, new[] { "btnSendedPP", "Cur day had send friend pp" } })
