@@ -76,6 +76,12 @@ public static class Scenes
         GameObject root = UIRoot();
         GameObject panel = Make("EnterGamePanel", typeof(UIComponent), typeof(LoginManager), typeof(EnterGamePanelUI));
         panel.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
+        // The Enter button's and the language buttons' captions.
+        EnterGamePanelUI ui = panel.GetComponent<EnterGamePanelUI>();
+        ui.startGameLabel.basicKey = LanguageBasicKey.enter_game_start_btn;
+        ui.portugueseLab.basicKey = LanguageBasicKey.btn_portuguese;
+        ui.spanishLab.basicKey = LanguageBasicKey.btn_spanish;
+        ui.englishLab.basicKey = LanguageBasicKey.btn_english;
     }
 
     // The web page's panel: its root holds the panel's script only; the web view is the one that the script adds itself.
@@ -429,6 +435,14 @@ public static class Scenes
             ElementPanel element = p.AddComponent<ElementPanel>();
             element.lbTextLeft.transform.parent = element.lbTextRight.transform.parent = element.ExchangeTable.table.transform;
         });
+        // A locked recipe's detail: its three captions.
+        Engine.RegisterPrefab(MetallReceipeUnlockDetailPanel.UI_PATH, p =>
+        {
+            MetallReceipeUnlockDetailPanel detail = p.AddComponent<MetallReceipeUnlockDetailPanel>();
+            detail.unlockLabel.metallKey = LanguageMetallKey.metall_unlock_intro_name;
+            detail.finalKnapsackLabel.metallKey = LanguageMetallKey.metall_final_knapsack_intro_name;
+            detail.requireElementsLabel.metallKey = LanguageMetallKey.metall_require_elements_intro_name;
+        });
         Engine.RegisterPrefab(NavigatorManager.UI_SHIP_ATLAS_PATH, p => { ShipTabsPanel c = p.AddComponent<ShipTabsPanel>(); c.logoTabIndex = 1;
             c.tabs = Tabs(p, Page("GUI/Suit/WarshipClothPanel", typeof(WarshipClothPanel)), Page("GUI/Suit/WarshipLogoPanel", typeof(WarshipLogoPanel))); });
         // The warship build page: one material slot per step of a level (steps 0 to maxWarshipStep).
@@ -768,7 +782,12 @@ public static class Scenes
             Button(row.sweepObj, "OnSweep");
         });
         // The rob page: its shield button (shown while no shield is up) and the shield picker, a prefab of its own.
-        Engine.RegisterPrefab("GUI/Warfare/Pirate/RobShieldSelectPanel", p => p.AddComponent<RobShieldSelectPanel>());
+        Engine.RegisterPrefab("GUI/Warfare/Pirate/RobShieldSelectPanel", p =>
+        {
+            RobShieldSelectPanel shield = p.AddComponent<RobShieldSelectPanel>();
+            shield.robShieldUseTimeLabel.basicKey = LanguageBasicKey.rob_shield_use_time_intro;
+            shield.confirmLabel.basicKey = LanguageBasicKey.rob_shield_use_btn_name;
+        });
         Engine.RegisterPrefab("GUI/Warfare/Pirate/RobPanel", p =>
         {
             RobController rob = p.AddComponent<RobController>();

@@ -299,6 +299,8 @@ public class JobsATests
         Assert.DoesNotContain("Loading/hintLabel label=\"\"", loading);
         InShip();
         Assert.Equal("User", Text("dialog_label_user_name"));
+        GameRun.Login(); // the login screen's captions, from the synced tables
+        GameRun.Until(() => GameRun.Screen().Contains(Enter + "/startGameLabel/label label=\"Enter game start btn\""));
     }
 
     [Fact]

@@ -192,6 +192,7 @@ public class JobsE1Tests
         Assert.Equal(coin + 200, Player.GetCoin());
         GameRun.Until(() => TouchScreen.Find(rob + "robShieldBtnObj_/OnUseShield") != null);
         GameRun.Click(rob + "robShieldBtnObj_/OnUseShield");
+        GameRun.Until(() => GameRun.Screen().Contains("RobShieldSelectPanel(Clone)/robShieldUseTimeLabel/label label=\"Shield time (hours): 1\""));
         GameRun.Click("UI Root/anchor/RobShieldSelectPanel(Clone)/confirmObj");
         GameRun.Until(() => Player.GetShiledTime() > GameManager.GetInstance().GetCurrentTime());
         GameRun.ClosePanels();
