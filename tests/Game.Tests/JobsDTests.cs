@@ -73,6 +73,9 @@ public class JobsDTests
     {
         Open("OnUserInfo");
         GameRun.Click(User + "OnRank");
+        GameRun.Click("UI Root/anchor/RanksTabPanel(Clone)/tab_1");
+        Shows("PirateRankPanel(Clone)/preRankListContainer/container_/preRankListItem(Clone)/coinTxt_ label=\"900\"");
+        Shows("PirateRankPanel(Clone)/timeLabel_ label=\"Refreshes in 30 minutes\"");
         GameRun.Click("UI Root/anchor/RanksTabPanel(Clone)/tab_2");
         Shows("FameRankPanel(Clone)");
         Shows("Grace O'Malley");
