@@ -72,17 +72,25 @@ public class JobsE2Tests
         return !ExecutionManager.GetInstance().HasTask() && !AsyncExecutionManager.GetInstance().HasTask();
     }
 
-    // The guild window, once it has its answers. A player still taken for a member of a guild that an earlier test
-    // made (the server keeps none) gets the member's tab buttons until the window, told so by 23303, is opened again.
+    // The guild window of a player without a guild, once it has its answers: a guild that an earlier test made (23303
+    // answers it) is quit first, and the window opened again.
     static void OpenGuilds()
     {
         GameRun.Ship();
-        bool member = SocietyManager.GetInstance().IsJoinSociety();
         Tap("UI Root/anchor/BaseUIPanel/OnSociety");
-        GameRun.Until(() => GameRun.Screen().Contains("societyRankPanel/scroller/item_0/labSocietyName label=\"Black Flag\"") && Answered());
-        if (!member) return;
+        GameRun.Until(() => Answered() && GameRun.Screen().Contains(SocietyManager.GetInstance().IsJoinSociety() ? Manager + "btnQuit" : "societyRankPanel/scroller/item_0/labSocietyName label=\"Black Flag\""));
+        if (!SocietyManager.GetInstance().IsJoinSociety()) return;
+        Quit();
         Tap(Guild + "btnScoietyClose");
         OpenGuilds();
+    }
+
+    // Quitting (23309) brings back the pages of a player without a guild.
+    static void Quit()
+    {
+        Tap(Manager + "btnQuit");
+        Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => !SocietyManager.GetInstance().IsJoinSociety() && GameRun.Screen().Contains(Guild + "tagSocietySearch/label label=\"society_create\""));
     }
 
     // The guild window's create page: a typed name and the first emblem make the player its president (23300).
@@ -117,8 +125,8 @@ public class JobsE2Tests
     }
 
     // Job 59: a typed search finds a guild (23302) whose page shows (23303); a guild created with a typed name and an
-    // emblem makes the player its president, whose page lists the members; a typed notice is posted (23308); quitting
-    // (23309) brings back the pages of a player without a guild.
+    // emblem makes the player its president, whose page lists the members, and is there when the window opens again
+    // (23303); a typed notice is posted (23308); quitting (23309) brings back the pages of a player without a guild.
     [Fact]
     public void Society()
     {
@@ -133,15 +141,17 @@ public class JobsE2Tests
         Tap(Guild + "btnScoietyClose");
         CreateGuild();
         Assert.Contains(Manager + "memberPage/scroll/grid/1/labName label=\"[FFFFFF]Level18 Anne Bonny[-]\"", GameRun.Screen());
+        Tap(Guild + "btnScoietyClose");
+        GameRun.Until(() => UIManager.GetInstance().GetUICount() == 1);
+        Tap("UI Root/anchor/BaseUIPanel/OnSociety");
+        GameRun.Until(() => GameRun.Screen().Contains(Manager + "societyName label=\"Iron Tide\""));
         Tap(Manager + "btnNoticePage");
         GameRun.Until(() => GameRun.Screen().Contains(Manager + "noticeContent label=\"Gather at the bay at dawn.\""));
         Tap(Manager + "btnNoticeEdit");
         Assert.Null(TouchScreen.Type("UI Root/anchor/SocietyEditNoticePanel(Clone)/contentUIInput", "Raid at noon"));
         Tap("UI Root/anchor/SocietyEditNoticePanel(Clone)/OnSend");
         GameRun.Until(() => GameRun.Screen().Contains(Manager + "noticeContent label=\"Raid at noon\""));
-        Tap(Manager + "btnQuit");
-        Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
-        GameRun.Until(() => !SocietyManager.GetInstance().IsJoinSociety() && GameRun.Screen().Contains(Guild + "tagSocietySearch/label label=\"society_create\""));
+        Quit();
         Tap(Guild + "btnScoietyClose");
         GameRun.Until(() => UIManager.GetInstance().GetUICount() == 1);
     }
@@ -204,9 +214,7 @@ public class JobsE2Tests
     public void Occupation()
     {
         CreateGuild();
-        Tap(Manager + "btnQuit");
-        Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
-        GameRun.Until(() => !SocietyManager.GetInstance().IsJoinSociety());
+        Quit();
         Tap(Guild + "btnScoietyClose");
         const string room = "UI Root/anchor/OccupyTabPanel(Clone)/SocietyOccupyPanel(Clone)/";
         OpenChapter();
