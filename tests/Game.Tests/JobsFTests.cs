@@ -253,9 +253,13 @@ public class JobsFTests
         GameRun.Click(page + "OnDecompose");
         GameRun.Until(() => Label(air + "numTxt") == (count + 1).ToString());
         Assert.Equal(stones - 1, KnapsackManager.GetInstance().GetItemNum(KnapsackType.ExpBook1));
-        // Compose the owned recipe (23702): it takes its elements, two of air among them.
+        // The recipes' page: the locked recipe tells its unlock task and the progress (23703).
         GameRun.Click(metall + "tab_1");
         GameRun.Run(2);
+        GameRun.Click(metall + "MetallCompPanel(Clone)/uiTable/1preItem(Clone)");
+        Assert.Equal("Reinforce equipment to +5: 1/5\\n", Label(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/unlockTxt"));
+        GameRun.Click(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/closeObj");
+        // Compose the owned recipe (23702): it takes its elements, two of air among them.
         GameRun.Click(metall + "MetallCompPanel(Clone)/uiTable/0preItem(Clone)#0");
         GameRun.Run(1);
         GameRun.Click(metall + "MetallCompPanel(Clone)/OnComp");
