@@ -151,15 +151,20 @@ public class JobsBTests
         Tap(301); // the gun deck, a military cabin
         string panel = "UI Root/anchor/MilitaryCabinPanel(Clone)/";
         Assert.Equal("Cabin info title level 2", Label(panel + "infoTitleLabel_"));
-        int coin = Number(Hud + "coinText");
+        int coin = Number(Hud + "coinText"), money = Number(Hud + "moneyText");
+        Assert.Equal("2400", Label(panel + "upgradeRequirementCoinNum")); // level 3's price, and 6 minutes
         GameRun.Click(panel + "OnUpgrade");
-        GameRun.Until(() => GameRun.Screen().Contains(panel + "timeTxt_ label=\"00:0"));
-        Assert.Equal(coin - 1500, Number(Hud + "coinText"));
+        GameRun.Until(() => GameRun.Screen().Contains(panel + "timeTxt_ label=\"00:05:"));
+        Assert.Equal(coin - 2400, Number(Hud + "coinText"));
         Assert.True(CabinManager.GetInstance().GetCabin(301) is EmptyCabinBehavior);
-        // The last minutes of a build are sped up for free (21105); finishing the next level at once costs diamonds (21107).
+        // A build longer than the free 5 minutes is sped up for the diamonds its dialog shows (21105); finishing the next
+        // level at once costs diamonds too (21107).
         GameRun.Click(panel + "OnShowSpeedUpDialog");
+        Assert.Equal("Speed up for 6 diamonds?", Label("UI Root/anchor/UIMoneyConfirmPanel(Clone)/contentTrans"));
+        GameRun.Click("UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => Label(panel + "infoTitleLabel_") == "Cabin info title level 3");
-        int money = Number(Hud + "moneyText");
+        Assert.Equal(money - 6, Number(Hud + "moneyText"));
+        money = Number(Hud + "moneyText");
         GameRun.Until(() => GameRun.Screen().Contains("/Cannon_3(Clone)/Brand(Clone)/levelLabel label=\"3\"")); // the finished build reported (21103)
         GameRun.Click(panel + "OnOnceFinish");
         Assert.Equal("Finish now for 32 diamonds?", Label("UI Root/anchor/UIMoneyConfirmPanel(Clone)/contentTrans"));
