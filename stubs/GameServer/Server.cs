@@ -121,7 +121,6 @@ public class Server
         JsonObject fields = code >= 20000 && request["root"] is JsonObject root ? root : request;
         string device = (fields["mac"] ?? request["mac"])?.ToString(), login = fields["loginId"]?.ToString();
         if (device != null && !string.IsNullOrEmpty(login)) devices_[device] = login;
-        lastAsked_[code.ToString()] = ++requests_;
         foreach (KeyValuePair<string, JsonNode> field in fields)
         {
             JsonArray seen = values_.TryGetValue(code + "." + field.Key, out JsonArray known) ? known : values_[code + "." + field.Key] = new JsonArray();
@@ -135,6 +134,7 @@ public class Server
         else if (code == PlayerLogin && Player(login, fields["gpId"]?.ToString()) is JsonObject player) reply = player;
         else if (code == PlayerLogin && !string.IsNullOrEmpty(login) && login != FromFile(AccountLogin, fields)?["uid"]?.ToString()) reply = new JsonObject { ["exist"] = 0 };
         else reply = FromFile(code, fields) ?? new JsonObject();
+        lastAsked_[code.ToString()] = ++requests_;
         if (code == AccountLogin && fields["accountType"]?.ToString() == QuickGame && device != null && devices_.ContainsKey(device))
             reply["uid"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString();
         if (device != null && reply["uid"] != null) devices_[device] = reply["uid"].ToString();
@@ -203,8 +203,9 @@ public class Server
     }
 
     // port, host, now (the server's time in seconds), a field of the request, "#field": how many times this command
-    // has now been asked with that field's value, or "@code.field": the values that command's field was asked with
-    // ("@code.field.last": the last of them), "^a.b": of the commands a and b, the one asked last (none: nothing).
+    // has now been asked with that field's value ("#a.b": with those values of fields a and b), or "@code.field": the
+    // values that command's field was asked with ("@code.field.last": the last of them), "^a.b": of the commands a and
+    // b, the one asked last before this request (none: nothing).
     // "a.b" is field b of the request's object a.
     private JsonNode Value(short code, JsonObject fields, string name)
     {
@@ -212,7 +213,7 @@ public class Server
             return name.Substring(1).Split('.').Where(lastAsked_.ContainsKey).OrderBy(c => lastAsked_[c]).LastOrDefault();
         if (name.StartsWith("#"))
         {
-            string key = code + "/" + name + "=" + fields[name.Substring(1)];
+            string key = code + "/" + name + "=" + string.Join(",", name.Substring(1).Split('.').Select(f => fields[f]));
             asked_[key] = asked_.GetValueOrDefault(key) + 1;
             return asked_[key];
         }
