@@ -79,8 +79,8 @@ public class JobsBTests
         Assert.DoesNotContain("\n_Deck(Clone)\n", GameRun.Screen());
     }
 
-    // The bell rings from the reward package's click-clock tab and from its 3D object on the ship (20013); a won arena
-    // fight leaves a treasure box on the sea, whose tap opens it (20011).
+    // The bell rings from the reward package's click-clock tab (20013); its 3D object on the ship, rung during the
+    // countdown, is refused (1052); a won arena fight leaves a treasure box on the sea, whose tap opens it (20011).
     [Fact]
     public void Job19_RingTheTreasureBellAndOpenATreasureBox()
     {
@@ -97,7 +97,8 @@ public class JobsBTests
         GameRun.Click(clock + "closeObj");
         GameRun.Run(1);
         GameRun.Click("Bell");
-        GameRun.Until(() => Number(Hud + "coinText") == coin + 600);
+        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"" + LanguageManager.GetInstance().GetText("dialog_shiphead_roll_rick_timecd") + "\""));
+        Assert.Equal(coin + 300, Number(Hud + "coinText"));
         GameRun.Run(1);
         Assert.Matches("^0[01]:[0-5][0-9]:[0-5][0-9]$", Label("Bell/lbTime"));
         Assert.DoesNotContain("Bell/redTipObj", GameRun.Screen());
