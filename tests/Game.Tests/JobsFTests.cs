@@ -223,6 +223,14 @@ public class JobsFTests
         GameRun.Run(3);
         Assert.Contains(artifact + "propView/attackTxt label=\"[7cd43b]+25[-]\"", GameRun.Screen());
         Assert.True(Shows(artifact + "energyBall/1/full"));
+        // The level's last ball (26000, ball 7) levels the artifact up.
+        for (int ball = 2; ball <= 6; ball++)
+        {
+            GameRun.Click(artifact + "fumoBtnObj");
+            GameRun.Until(() => Shows(artifact + "energyBall/" + ball + "/full"));
+        }
+        GameRun.Click(artifact + "fumoBtnObj");
+        GameRun.Until(() => GameRun.Screen().Contains(artifact + "propView/nameLevelTxt label=\"Trident Lv.3\""));
         // The next artifact is locked at its price; unlocking it (26001) charges that price.
         GameRun.Click(artifact + "rightBtnObj");
         GameRun.Run(2);
@@ -232,6 +240,13 @@ public class JobsFTests
         GameRun.Click(artifact + "lockBtnObj");
         GameRun.Until(() => GameRun.Screen().Contains(artifact + "propView/nameLevelTxt label=\"Compass of fate Lv.1\""));
         Assert.Equal(coin - 2000, PlayerInfo.GetInstance().GetCoin());
+        // Its first ball costs the price shown, and leaves it at its level.
+        Assert.Contains(artifact + "propView/slots_0/StoryRewardItem(Clone)/numTrans label=\"500\"", GameRun.Screen());
+        GameRun.Click(artifact + "fumoBtnObj");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - 2000 - 500);
+        GameRun.Run(1);
+        Assert.True(Shows(artifact + "energyBall/1/full"));
+        Assert.Contains(artifact + "propView/nameLevelTxt label=\"Compass of fate Lv.1\"", GameRun.Screen());
         GameRun.Click(artifact + "closeBtn");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
