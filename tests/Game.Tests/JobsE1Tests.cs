@@ -42,18 +42,20 @@ public class JobsE1Tests
         GameRun.Run(3);
     }
 
-    // Stage 101 has 3 stars: its sweep (21502) is paid with diamonds, gives the stage's coins and sets the power that the
-    // server gives. The chapter's 8 stars reach its first chest tier, whose claim (21516) gives its coins and marks it taken.
+    // Stage 101 has 3 stars: its sweep (21502) is paid with diamonds, gives the stage's coins and exp and sets the power
+    // that the server gives. The chapter's 8 stars reach its first chest tier, whose claim (21516) gives its coins and
+    // marks it taken.
     [Fact]
     public void StoryCampaignSweepsAStageAndOpensItsChest()
     {
         OpenStage(100, 101);
         Assert.Contains(Chapter + "mapLayer/StoryNode_100_101/StarPoint/SailorStar3(Clone)", GameRun.Screen());
         Assert.Contains(Story + "coinTrans label=\"300\"", GameRun.Screen());
-        int coin = Player.GetCoin(), money = Player.GetMoney();
+        int coin = Player.GetCoin(), money = Player.GetMoney(), exp = Player.GetExp();
         GameRun.Click(Story + "quickAttackObj/OnQuickBattle");
         GameRun.Click(MoneyConfirm);
         GameRun.Until(() => Player.GetCoin() == coin + 300); // the sweep's rewards, once its list has played
+        Assert.Equal(exp + 50, Player.GetExp());
         Assert.Equal(money - GlobalConfigManager.QuickBattleStoryMoneyNum, Player.GetMoney());
         Assert.Equal(80 - 6, Player.GetPhysicalPower()); // the login's power less the stage's cost, as the server counts it
         GameRun.Click("UI Root/anchor/StorySweepRewardPanel(Clone)/OnClose");
