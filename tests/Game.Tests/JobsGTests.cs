@@ -70,6 +70,8 @@ public class JobsGTests
         GameRun.Click(gift + "buttonObj");
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 5000);
         Assert.Contains(gift + "button03LabelTrans label=\"Got reward\"", GameRun.Screen());
+        GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/LevelRewardPanel(Clone)/uiGrid/LevelRewardListItem(Clone)#1/buttonObj"); // level 10's
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 5000 + 10000);
         Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
         // The main task: "go" leads to the slot, a spin finishes it, and its claim (28000) brings the next task.
         Open("OnMainTask", "MainTaskPanel(Clone)");
@@ -204,6 +206,9 @@ public class JobsGTests
         GameRun.Until(() => !GameRun.Screen().Contains("label=\"Welcome gift\""));
         Assert.Contains("label=\"Daily diamonds\"", GameRun.Screen());
         Assert.Equal(coin + 5000, PlayerInfo.GetInstance().GetCoin());
+        int money = PlayerInfo.GetInstance().GetMoney();
+        GameRun.Click(Anchor + "GiftPanel(Clone)/endlessList/itemPrefab/OnButtonDown"); // the diamonds gift
+        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money + 20);
         // The refresh lists what the server answers (21800: both gifts again).
         GameRun.Click(Anchor + "GiftPanel(Clone)/OnRequset");
         GameRun.Until(() => GameRun.Screen().Contains("label=\"Welcome gift\""));
