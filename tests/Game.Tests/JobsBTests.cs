@@ -79,8 +79,8 @@ public class JobsBTests
         Assert.DoesNotContain("\n_Deck(Clone)\n", GameRun.Screen());
     }
 
-    // The bell rings from the reward package's click-clock tab and from its 3D object on the ship (20013); a won arena
-    // fight leaves a treasure box on the sea, whose tap opens it (20011).
+    // The bell rings from the reward package's click-clock tab (20013); its 3D object on the ship, rung during the
+    // countdown, is refused (1052); a won arena fight leaves a treasure box on the sea, whose tap opens it (20011).
     [Fact]
     public void Job19_RingTheTreasureBellAndOpenATreasureBox()
     {
@@ -97,7 +97,8 @@ public class JobsBTests
         GameRun.Click(clock + "closeObj");
         GameRun.Run(1);
         GameRun.Click("Bell");
-        GameRun.Until(() => Number(Hud + "coinText") == coin + 600);
+        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"" + LanguageManager.GetInstance().GetText("dialog_shiphead_roll_rick_timecd") + "\""));
+        Assert.Equal(coin + 300, Number(Hud + "coinText"));
         GameRun.Run(1);
         Assert.Matches("^0[01]:[0-5][0-9]:[0-5][0-9]$", Label("Bell/lbTime"));
         Assert.DoesNotContain("Bell/redTipObj", GameRun.Screen());
@@ -151,15 +152,20 @@ public class JobsBTests
         Tap(301); // the gun deck, a military cabin
         string panel = "UI Root/anchor/MilitaryCabinPanel(Clone)/";
         Assert.Equal("Cabin info title level 2", Label(panel + "infoTitleLabel_"));
-        int coin = Number(Hud + "coinText");
+        int coin = Number(Hud + "coinText"), money = Number(Hud + "moneyText");
+        Assert.Equal("2400", Label(panel + "upgradeRequirementCoinNum")); // level 3's price, and 6 minutes
         GameRun.Click(panel + "OnUpgrade");
-        GameRun.Until(() => GameRun.Screen().Contains(panel + "timeTxt_ label=\"00:0"));
-        Assert.Equal(coin - 1500, Number(Hud + "coinText"));
+        GameRun.Until(() => GameRun.Screen().Contains(panel + "timeTxt_ label=\"00:05:"));
+        Assert.Equal(coin - 2400, Number(Hud + "coinText"));
         Assert.True(CabinManager.GetInstance().GetCabin(301) is EmptyCabinBehavior);
-        // The last minutes of a build are sped up for free (21105); finishing the next level at once costs diamonds (21107).
+        // A build longer than the free 5 minutes is sped up for the diamonds its dialog shows (21105); finishing the next
+        // level at once costs diamonds too (21107).
         GameRun.Click(panel + "OnShowSpeedUpDialog");
+        Assert.Equal("Speed up for 6 diamonds?", Label("UI Root/anchor/UIMoneyConfirmPanel(Clone)/contentTrans"));
+        GameRun.Click("UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => Label(panel + "infoTitleLabel_") == "Cabin info title level 3");
-        int money = Number(Hud + "moneyText");
+        Assert.Equal(money - 6, Number(Hud + "moneyText"));
+        money = Number(Hud + "moneyText");
         GameRun.Until(() => GameRun.Screen().Contains("/Cannon_3(Clone)/Brand(Clone)/levelLabel label=\"3\"")); // the finished build reported (21103)
         GameRun.Click(panel + "OnOnceFinish");
         Assert.Equal("Finish now for 32 diamonds?", Label("UI Root/anchor/UIMoneyConfirmPanel(Clone)/contentTrans"));
