@@ -273,6 +273,7 @@ public class JobsFTests
         GameRun.Run(2);
         GameRun.Click(metall + "MetallCompPanel(Clone)/uiTable/1preItem(Clone)");
         Assert.Equal("Reinforce equipment to +5: 1/5\\n", Label(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/unlockTxt"));
+        Assert.Equal("Metall unlock intro", Label(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/unlockLabel/label"));
         GameRun.Click(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/closeObj");
         // Compose the owned recipe (23702): it takes its elements, two of air among them.
         GameRun.Click(metall + "MetallCompPanel(Clone)/uiTable/0preItem(Clone)#0");
