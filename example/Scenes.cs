@@ -221,10 +221,11 @@ public static class Scenes
             UnityEngine.Object.DestroyImmediate(row.transform.Find("OnDeleteConfirm").gameObject);
             UnityEngine.Object.DestroyImmediate(row.transform.Find("OnAcceptRequest").gameObject);
         });
-        // A recommended player's row belongs to the panel it lies in.
+        // A recommended player's row (a hidden template) belongs to the panel it lies in.
         Engine.RegisterPrefab("GUI/Friend/FriendRecommendPanel", p =>
         {
             FriendRecommendPanel panel = p.AddComponent<FriendRecommendPanel>();
+            panel.memberObj.SetActive(false);
             FriendRecommendItem row = panel.memberObj.GetComponent<FriendRecommendItem>();
             UnityEngine.Object.DestroyImmediate(row.paretContr.gameObject);
             row.paretContr = panel;
