@@ -303,6 +303,7 @@ public class JobsFTests
         string logos = Anchor + "NewSuitPanel(Clone)/WarshipLogoPanel(Clone)/";
         GameRun.Click(logos + "container/preLogoItem#2");
         GameRun.Run(1);
+        Assert.Contains(Anchor + "preBuyPanel(Clone)/htmlObject/mountObj/preLb label=\"Buy Sail logo for 20 ", GameRun.Screen()); // its name and price
         GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
         GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - 70);
         GameRun.Run(1);
