@@ -206,7 +206,7 @@ public class Server
     // has now been asked with that field's value ("#a.b": with those values of fields a and b), or "@code.field": the
     // values that command's field was asked with ("@code.field.last": the last of them), "^a.b": of the commands a and
     // b, the one asked last before this request (none: nothing).
-    // "a.b" is field b of the request's object a.
+    // A plain "a.b" is field b of the request's object a.
     private JsonNode Value(short code, JsonObject fields, string name)
     {
         if (name.StartsWith("^"))

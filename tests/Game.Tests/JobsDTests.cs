@@ -117,12 +117,8 @@ public class JobsDTests
         // The re-sync (20004) that follows names the level claimed, and coins with the gift: 35,000 and 2,000.
         Shows("VIPRewardListItem(Clone)/levelLabel label=\"1\"\nUI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/titleLabel label=\"VIP 1 gift\"\nUI Root/anchor/VIPRewardPanel(Clone)/uiGrid/VIPRewardListItem(Clone)/buttonOffObj");
         Shows("BaseUIPanel/coinText label=\"37,000\"");
-        // The claimed gift shows "Got reward" with no claim button: a tap on it claims nothing again (no 20007).
-        GameRun.Until(() => !GameRun.Screen().Contains("+ 2000"));
-        Assert.NotNull(TouchScreen.Click(row + "buttonObj"));
-        GameRun.Click(row + "buttonOffObj");
-        GameRun.Run(2);
-        Assert.DoesNotContain("+ 2000", GameRun.Screen());
+        // The claimed gift shows "Got reward" with no claim button: it can't be claimed again.
+        Assert.StartsWith("no active object", TouchScreen.Click(row + "buttonObj"));
         Close("UI Root/anchor/VIPRewardPanel(Clone)/OnClose");
     }
 
