@@ -137,6 +137,13 @@ public static class Scenes
         Engine.RegisterPrefab("NewCabin/Business", p => Cabin(p, typeof(BusinessCabinBehavior)));
         Engine.RegisterPrefab("NewCabin/Military", p => Cabin(p, typeof(MilitaryCabinBehavior)));
         Engine.RegisterPrefab("NewCabin/Brand", p => p.AddComponent<CabinNameBehavior>());
+        // The cabin panels' build timer: its time, bar and speed-up price are parts of timeObj_, which the panel hides when the build ends.
+        foreach (Type panel in new[] { typeof(BusinessCabinController), typeof(BigBusinessCabinController), typeof(MilitaryCabinController) })
+            Engine.RegisterPrefab("GUI/Cabin/" + panel.Name.Replace("Controller", "Panel"), p =>
+            {
+                CabinController c = (CabinController)p.AddComponent(panel);
+                foreach (Transform part in new[] { c.timeTxt_, c.timeProgress_.transform, c.diamondTrans, c.freeTxtTrans }) part.SetParent(c.timeObj_.transform, false);
+            });
         MiniJson.JsonValue models = HTUtility.LoadJsonConfig("GameConfigCarbinClient").Get("root");
         for (int i = 0; i < models.GetLength(); i++)
         {

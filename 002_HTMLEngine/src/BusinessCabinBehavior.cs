@@ -138,7 +138,7 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
         {
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSailor);
             GameObject gameObject = null;
-            if (cabinInfo_.GetCabinType() == CabinType.military)
+            if (cabinInfo_.GetCabinType() == CabinType.bigBusiness)
             {
                 gameObject = BigBusinessCabinController.Create(this).gameObject;
             }

@@ -44,11 +44,11 @@ public class JobsBTests
         return PathOf(t.parent) + "/" + t.name + (k > 0 ? "#" + k : "");
     }
 
-    static string CabinPanel(int index)
+    static string CabinPanel(int index, string kind = "BusinessCabinPanel")
     {
         Tap(index);
-        if (!GameRun.Screen().Contains("UI Root/anchor/BusinessCabinPanel(Clone)\n")) Tap(index);
-        return "UI Root/anchor/BusinessCabinPanel(Clone)/";
+        if (!GameRun.Screen().Contains("UI Root/anchor/" + kind + "(Clone)\n")) Tap(index);
+        return "UI Root/anchor/" + kind + "(Clone)/";
     }
 
     [Fact]
@@ -155,7 +155,7 @@ public class JobsBTests
         int coin = Number(Hud + "coinText"), money = Number(Hud + "moneyText");
         Assert.Equal("2400", Label(panel + "upgradeRequirementCoinNum")); // level 3's price, and 6 minutes
         GameRun.Click(panel + "OnUpgrade");
-        GameRun.Until(() => GameRun.Screen().Contains(panel + "timeTxt_ label=\"00:05:"));
+        GameRun.Until(() => GameRun.Screen().Contains(panel + "timeObj_/timeTxt_ label=\"00:05:"));
         Assert.Equal(coin - 2400, Number(Hud + "coinText"));
         Assert.True(CabinManager.GetInstance().GetCabin(301) is EmptyCabinBehavior);
         // A build longer than the free 5 minutes is sped up for the diamonds its dialog shows (21105); finishing the next
@@ -165,6 +165,7 @@ public class JobsBTests
         GameRun.Click("UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => Label(panel + "infoTitleLabel_") == "Cabin info title level 3");
         Assert.Equal(money - 6, Number(Hud + "moneyText"));
+        Assert.DoesNotContain(panel + "timeObj_/timeTxt_", GameRun.Screen()); // the build's timer goes with it
         money = Number(Hud + "moneyText");
         GameRun.Until(() => GameRun.Screen().Contains("/Cannon_3(Clone)/Brand(Clone)/levelLabel label=\"3\"")); // the finished build reported (21103)
         GameRun.Click(panel + "OnOnceFinish");
@@ -192,6 +193,18 @@ public class JobsBTests
         Assert.Equal("Cabin Tailor", Label(tailor + "titleTrans"));
         Assert.Equal(money - 15, Number(Hud + "moneyText"));
         GameRun.Click(tailor + "OnClose");
+        GameRun.Run(2);
+        // The first row's cabins have the big business panel: the Bar's upgrade (21104), its 4 minutes sped up for free.
+        string bar = CabinPanel(100, "BigBusinessCabinPanel");
+        coin = Number(Hud + "coinText");
+        Assert.Equal("2000", Label(bar + "upgradeRequirementCoinNum"));
+        GameRun.Click(bar + "OnUpgrade");
+        GameRun.Until(() => GameRun.Screen().Contains(bar + "timeObj_/timeTxt_ label=\"00:03:"));
+        Assert.Equal(coin - 2000, Number(Hud + "coinText"));
+        GameRun.Click(bar + "OnShowSpeedUpDialog");
+        GameRun.Until(() => Label(bar + "infoTitleLabel_") == "Cabin info title level 4");
+        GameRun.Until(() => GameRun.Screen().Contains("/Bar_3(Clone)/Brand(Clone)/levelLabel label=\"4\"")); // the finished build reported (21103)
+        GameRun.Click(bar + "OnClose");
     }
 
     [Fact]

@@ -58,6 +58,14 @@ public class JobsCTests
         Assert.Matches("rightSide/timeTxtTrans label=\"Free in 2[34]:", GameRun.Screen());
         Step(Bar + "closeObj");
         Closed("BarTabPanel(Clone)");
+        // The Bar cabin's panel (the first row's, big business) opens the same bar: a tap (the first may collect its coins).
+        Ship();
+        Step("_ShipInside(Clone)/preCabinGroup(Clone)/Bar_3(Clone)");
+        if (TouchScreen.Find("UI Root/anchor/BigBusinessCabinPanel(Clone)") == null) Step("_ShipInside(Clone)/preCabinGroup(Clone)/Bar_3(Clone)");
+        Step("UI Root/anchor/BigBusinessCabinPanel(Clone)/OnExtra", 2);
+        Assert.Matches("rightSide/timeTxtTrans label=\"Free in 2[34]:", GameRun.Screen());
+        Step(Bar + "closeObj");
+        Closed("BarTabPanel(Clone)");
     }
 
     [Fact]
