@@ -229,10 +229,12 @@ public class MazeManager : MonoBehaviour
     void OnStartGameSuccess(JsonValue jsonData)
     {
         JsonValue treasureIdsJson = jsonData.Get("treasureIds");
-        // Box IDs and tallied rewards are reset only on a successful start, so a failed start
-        // keeps the previous run's data.
+        // Box IDs, opened boxes, tallied rewards and the end flags are reset only on a successful
+        // start, so a failed start keeps the previous run's data.
         treasureIds.Clear();
+        usedPos.Clear();
         TreasureData.Clear();
+        IsGameOver = IsPass = IsGamePaused = false;
         if (!treasureIdsJson.IsNull())
         {
             for (int i = 0; i < treasureIdsJson.GetLength(); i++)

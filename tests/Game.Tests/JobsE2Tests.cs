@@ -38,7 +38,8 @@ public class JobsE2Tests
     }
 
     // Job 56: the maze cabin shows the crew and the free runs from 23904; a run starts (23900) and loads level MazePlay
-    // with the map; ending the run shows the result of this run (the time it took), whose button goes back to the ship.
+    // with the map; ending the run shows the result of this run (the time it took), whose button goes back to the maze
+    // cabin, where a second run starts and plays.
     [Fact]
     public void Maze()
     {
@@ -54,6 +55,28 @@ public class JobsE2Tests
         GameRun.Click("UI Root/anchor/ConfirmDlg(Clone)/confirmBtn");
         GameRun.Until(() => GameRun.Screen().Contains("tipPanel/labSailorName label=\"Anne Bonny\""));
         Assert.Matches("tipPanel/labResultTime label=\"00 : [0-5][0-9]\"", GameRun.Screen());
+        GameRun.Click("UI Root/anchor/tipPanel/btnReturn");
+        // A second run in the same game: its clock runs, and the sailor walks east, south, west and south over the
+        // box at (3,0), which opens (23901 answers 20 coins).
+        GameRun.Until(() => GameRun.Screen().Contains("UIMazePanel(Clone)/grid/0/labName label=\"Anne Bonny\""), 60);
+        GameRun.Run(1);
+        GameRun.Click("UI Root/anchor/UIMazePanel(Clone)/grid/0/OnClickEventHandler");
+        GameRun.Click("UI Root/anchor/UIMazePanel(Clone)/btnStart");
+        GameRun.Until(() => MazeSceneBuilder.Instance != null && MazeSceneBuilder.Instance.playerNode != null && GameRun.Screen().Contains("MazeControlPanel/sailorNameTrans label=\"Anne Bonny\""));
+        MazePlayer player = MazeSceneBuilder.Instance.playerNode;
+        string[] turns = { null, "btnRight", "btnRight", "btnLeft" };
+        Vector2[] cells = { new Vector2(0, 1), new Vector2(2, 1), new Vector2(2, 0), new Vector2(4, 0) };
+        for (int i = 0; i < cells.Length; i++)
+        {
+            if (turns[i] != null) GameRun.Click("UI Root/anchor/MazeControlPanel/" + turns[i]);
+            GameRun.Click("UI Root/anchor/MazeControlPanel/btnForward");
+            GameRun.Until(() => player.curPosIndex == cells[i]);
+        }
+        GameRun.Until(() => GameRun.Screen().Contains("MazeControlPanel/labCoin/targetLabel label=\"20\""));
+        Assert.DoesNotContain("MazeControlPanel/labTime label=\"05 : 00\"", GameRun.Screen());
+        GameRun.Click("UI Root/anchor/MazeControlPanel/btnReturn");
+        GameRun.Click("UI Root/anchor/ConfirmDlg(Clone)/confirmBtn");
+        GameRun.Until(() => GameRun.Screen().Contains("tipPanel/labSailorName label=\"Anne Bonny\""));
         GameRun.Click("UI Root/anchor/tipPanel/btnReturn");
         BackOnShip("UI Root/anchor/UIMazePanel(Clone)/btnClose");
     }
