@@ -242,6 +242,27 @@ public static class Scenes
             foreach (string handler in new[] { "OnClickFetch", "OnClickHelping", "OnSendHelpRequest" })
                 UnityEngine.Object.DestroyImmediate(row.transform.Find(handler).gameObject);
         });
+        // A friend's tribute (his drift box, his tribute tab): the button that the row shows where a tap acts (help his
+        // unhelped tribute, fetch my helped one), and one caption on each of its two buttons, which the row sets by the
+        // tribute's state (help or fetch; need help, helped or fetched); the handlers that the row calls itself are no buttons.
+        Engine.RegisterPrefab("GUI/Friend/FriendTributeItem", row =>
+        {
+            FriendTributeItem item = row.AddComponent<FriendTributeItem>();
+            Button(row, item.fetchBtnObj, "OnClick");
+            foreach (string handler in new[] { "OnClickHelping", "OnClickFetch", "OnSendHelpRequest" })
+                UnityEngine.Object.DestroyImmediate(row.transform.Find(handler).gameObject);
+            item.needHelpBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_need_help;
+            item.helpTaBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_help_ta;
+            item.helpedBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_helped;
+            item.fetchedBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_fetched;
+            item.couldFetcheBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_could_fetch;
+            item.helpTaBtnLabel.label.transform.SetParent(item.fetchBtnObj.transform, false);
+            item.helpedBtnLabel.label.transform.SetParent(item.fetchBtnPressedObj.transform, false);
+            item.couldFetcheBtnLabel.label = item.helpTaBtnLabel.label;
+            item.needHelpBtnLabel.label = item.fetchedBtnLabel.label = item.helpedBtnLabel.label;
+            foreach (string pair in new[] { "needHelpBtnLabel", "helpTaBtnLabel", "helpedBtnLabel", "fetchedBtnLabel", "couldFetcheBtnLabel" })
+                UnityEngine.Object.DestroyImmediate(row.transform.Find(pair).gameObject);
+        });
         // A friend's two popups: the help one (energy, the drift box), whose owner refreshes the friendship points, and the
         // friend-actions one (visit, message, duel, shop, delete), whose owner drops a deleted friend.
         Engine.RegisterPrefab("GUI/Friend/FriendPanel", p =>

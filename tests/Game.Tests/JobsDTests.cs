@@ -182,8 +182,13 @@ public class JobsDTests
         Shows(Social + "FriendPanel(Clone)/scroller/item_1/nameTrans");
         GameRun.Click(Social + "FriendPanel(Clone)/scroller/item_1/OnHelpClick");
         GameRun.Click(Social + "FriendPanel(Clone)/helpDialogObj/btnDriftBox");
-        Shows("FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Exp small book [34e23c]x2[-]\"");
-        GameRun.Click("UI Root/anchor/FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)#1/OnClick");
+        string drift = "UI Root/anchor/FriendDriftBox(Clone)/uiTable/FriendTributeItem(Clone)";
+        Shows(drift + "/nameLabel label=\"Exp small book [34e23c]x2[-]\"");
+        // His helped tribute (#0) says so and offers no help; his unhelped one (#1) is helped with its button.
+        Shows(drift + "/fetchBtnPressedObj/label label=\"Friend social btn helped\"");
+        Assert.StartsWith("no active object", TouchScreen.Click(drift + "#0/fetchBtnObj"));
+        Assert.StartsWith("no active object", TouchScreen.Click(drift + "#0/OnClickHelping"));
+        GameRun.Click(drift + "#1/fetchBtnObj");
         Shows("WeakTipPanel(Clone)/labelTrans label=\"Exp small book helped you\"");
         Close("UI Root/anchor/FriendDriftBox(Clone)/OnClose");
         Close(Social + "closeObj");
@@ -301,6 +306,7 @@ public class JobsDTests
         // His drift bottle opens his social panel on his tributes.
         GameRun.Click("DriftBottle");
         Shows("FriendSocialTabpanel(Clone)/FriendTributePanel(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Exp large book");
+        Shows("FriendSocialTabpanel(Clone)/FriendTributePanel(Clone)/uiTable/FriendTributeItem(Clone)/fetchBtnObj/label label=\"Friend social btn help ta\"");
         Close("UI Root/anchor/FriendSocialTabpanel(Clone)/OnClose");
         GameRun.Run(1);
         GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnReturn");
