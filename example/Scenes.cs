@@ -123,9 +123,12 @@ public static class Scenes
         GameObject hud = Make("BaseUIPanel", typeof(BaseUIPanelController), typeof(PlayerInfoController));
         hud.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
         // The HUD's own buttons, which it shows and hides by index (gift, daily task, all-reward, first pay, promotion,
-        // seven-day, discount, Halloween): each opens its panel.
+        // seven-day, discount, Halloween): each opens its panel; so do its main task and (in a developer build) cheat buttons.
+        BaseUIPanelController panel = hud.GetComponent<BaseUIPanelController>();
         string[] handlers = { "OnGift", "OnDailyTask", "OnAllRewardPackage", "OnFirstPay", "OnPromotion", "OnSevenDay", "OnDisCount", "OnHalloween" };
-        for (int i = 0; i < handlers.Length; i++) Button(hud, hud.GetComponent<BaseUIPanelController>().btnObjs[i], handlers[i]);
+        for (int i = 0; i < handlers.Length; i++) Button(hud, panel.btnObjs[i], handlers[i]);
+        Button(hud, panel.mainTaskButtonObj, "OnMainTask");
+        Button(hud, panel.cheatButtonObj, "OnCheat");
     }
 
     // The cabin factory's table of models per cabin row and state, and the behaviour that each cabin prefab holds.

@@ -58,6 +58,9 @@ public class JobsBTests
         Assert.Equal(PlayerInfo.GetInstance().GetUserName(), Label(Hud + "playerNameText"));
         Assert.Equal("VIP 1", Label(Hud + "vipText"));
         Assert.Equal("Cabin Bar", Label("_ShipInside(Clone)/preCabinGroup(Clone)/Bar_3(Clone)/Brand(Clone)/nameLabel"));
+        // The cheat button is a developer build's: hidden here, with its handler (job 84's test taps it where shown).
+        Assert.DoesNotContain(Hud + "cheatButtonObj", GameRun.Screen());
+        Assert.StartsWith("no active object", TouchScreen.Click(Hud + "OnCheat"));
     }
 
     // The deck and the inside views; on the deck, a passing ship's tap.

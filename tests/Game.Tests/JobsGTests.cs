@@ -74,7 +74,7 @@ public class JobsGTests
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin + 5000 + 10000);
         Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
         // The main task: "go" leads to the slot, a spin finishes it, and its claim (28000) brings the next task.
-        Open("OnMainTask", "MainTaskPanel(Clone)");
+        Open("mainTaskButtonObj", "MainTaskPanel(Clone)");
         string task = Anchor + "MainTaskPanel(Clone)/";
         if (GameRun.Screen().Contains("Set sail[0/1]"))
         {
@@ -83,7 +83,7 @@ public class JobsGTests
             GameRun.Click(Anchor + "SlotPanel(Clone)/OnSpin");
             GameRun.Until(() => MainTaskManager.GetInstance().GetMainTaskState() == MainTaskState.Finish);
             Ship();
-            Open("OnMainTask", "MainTaskPanel(Clone)");
+            Open("mainTaskButtonObj", "MainTaskPanel(Clone)");
         }
         coin = PlayerInfo.GetInstance().GetCoin();
         GameRun.Click(task + "hasFinishObj/OnHunt");
@@ -154,15 +154,17 @@ public class JobsGTests
         Close(Anchor + "AllRewardPackagePanel(Clone)/closeObj");
     }
 
-    // The developer build's cheat panel (isDebugMode): its add-coin button sends command 40.
+    // The developer build's cheat panel (isDebugMode), from the cheat button that its HUD shows (built at the next login):
+    // its add-coin button sends command 40.
     [Fact]
     public void CheatPanelAddsCoins()
     {
-        Ship();
         SystemConstant.DEVELOP_MODE = true;
         try
         {
-            GameRun.Click(Hud + "OnCheat");
+            GameRun.Login();
+            Ship();
+            GameRun.Click(Hud + "cheatButtonObj");
             GameRun.Run(1);
             int coin = PlayerInfo.GetInstance().GetCoin();
             GameRun.Click(Anchor + "CheatPanel(Clone)/OnAddCoin");
