@@ -123,9 +123,12 @@ public static class Scenes
         GameObject hud = Make("BaseUIPanel", typeof(BaseUIPanelController), typeof(PlayerInfoController));
         hud.transform.SetParent(UIManager.GetInstance().GetUIAnchor().transform, false);
         // The HUD's own buttons, which it shows and hides by index (gift, daily task, all-reward, first pay, promotion,
-        // seven-day, discount, Halloween): each opens its panel.
+        // seven-day, discount, Halloween): each opens its panel; so do its main task and (in a developer build) cheat buttons.
+        BaseUIPanelController panel = hud.GetComponent<BaseUIPanelController>();
         string[] handlers = { "OnGift", "OnDailyTask", "OnAllRewardPackage", "OnFirstPay", "OnPromotion", "OnSevenDay", "OnDisCount", "OnHalloween" };
-        for (int i = 0; i < handlers.Length; i++) Button(hud, hud.GetComponent<BaseUIPanelController>().btnObjs[i], handlers[i]);
+        for (int i = 0; i < handlers.Length; i++) Button(hud, panel.btnObjs[i], handlers[i]);
+        Button(hud, panel.mainTaskButtonObj, "OnMainTask");
+        Button(hud, panel.cheatButtonObj, "OnCheat");
     }
 
     // The cabin factory's table of models per cabin row and state, and the behaviour that each cabin prefab holds.
@@ -248,6 +251,27 @@ public static class Scenes
             Button(row, item.fetchBtnPressedObj, "OnRequestHelp");
             foreach (string handler in new[] { "OnClickFetch", "OnClickHelping", "OnSendHelpRequest" })
                 UnityEngine.Object.DestroyImmediate(row.transform.Find(handler).gameObject);
+        });
+        // A friend's tribute (his drift box, his tribute tab): the button that the row shows where a tap acts (help his
+        // unhelped tribute, fetch my helped one), and one caption on each of its two buttons, which the row sets by the
+        // tribute's state (help or fetch; need help, helped or fetched); the handlers that the row calls itself are no buttons.
+        Engine.RegisterPrefab("GUI/Friend/FriendTributeItem", row =>
+        {
+            FriendTributeItem item = row.AddComponent<FriendTributeItem>();
+            Button(row, item.fetchBtnObj, "OnClick");
+            foreach (string handler in new[] { "OnClickHelping", "OnClickFetch", "OnSendHelpRequest" })
+                UnityEngine.Object.DestroyImmediate(row.transform.Find(handler).gameObject);
+            item.needHelpBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_need_help;
+            item.helpTaBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_help_ta;
+            item.helpedBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_helped;
+            item.fetchedBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_fetched;
+            item.couldFetcheBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_could_fetch;
+            item.helpTaBtnLabel.label.transform.SetParent(item.fetchBtnObj.transform, false);
+            item.helpedBtnLabel.label.transform.SetParent(item.fetchBtnPressedObj.transform, false);
+            item.couldFetcheBtnLabel.label = item.helpTaBtnLabel.label;
+            item.needHelpBtnLabel.label = item.fetchedBtnLabel.label = item.helpedBtnLabel.label;
+            foreach (string pair in new[] { "needHelpBtnLabel", "helpTaBtnLabel", "helpedBtnLabel", "fetchedBtnLabel", "couldFetcheBtnLabel" })
+                UnityEngine.Object.DestroyImmediate(row.transform.Find(pair).gameObject);
         });
         // A friend's two popups: the help one (energy, the drift box), whose owner refreshes the friendship points, and the
         // friend-actions one (visit, message, duel, shop, delete), whose owner drops a deleted friend.
