@@ -172,8 +172,10 @@ public class JobsE1Tests
         GameRun.ClosePanels();
     }
 
-    // Rob: 21904's own rank, a search (21901) that costs the coins its label shows, the rob (21902, after the code's coin
-    // warning if due) whose battle is won for its coins; back on the rob page, a shield from the bag (21912) puts the shield up.
+    // Rob: 21904's own rank, the local ranks' reputations (21903) and the world ranks (21907), a search (21901) that costs
+    // the coins its label shows, the rob (21902, after the code's coin warning if due) whose battle is won for its coins; back
+    // on the rob page, a shield from the bag (21912) puts the shield up; the fame shop exchanges (21914) its 20-fame coins and
+    // then refuses the 40-fame ones.
     [Fact]
     public void RobSearchesRobsAndRaisesAShield()
     {
@@ -184,6 +186,11 @@ public class JobsE1Tests
         string rob = "UI Root/anchor/RobTabPanel(Clone)/RobPanel(Clone)/";
         Assert.Contains(rob + "myRobPlayerView_/areaValue label=\"Tortuga\"", GameRun.Screen());
         Assert.Contains(rob + "queryFeeLabelTrans_ label=\"200\"", GameRun.Screen());
+        GameRun.Click(rob + "OnRank");
+        GameRun.Until(() => GameRun.Screen().Contains("localRankListController(Clone)/podiumRankListItems_0/reputationText label=\"4100\""));
+        GameRun.Click("UI Root/anchor/preRankList(Clone)/OnWorldRank");
+        GameRun.Until(() => GameRun.Screen().Contains("worldRankListController(Clone)/podiumRankListItems_0/nameText label=\"Edward Teach\""));
+        GameRun.Click("UI Root/anchor/preRankList(Clone)/OnConfirm");
         GameRun.Click(rob + "OnRequest");
         GameRun.Run(2);
         Assert.Contains("label=\"Anne Bonny\"", GameRun.Screen());
@@ -197,6 +204,15 @@ public class JobsE1Tests
         GameRun.Until(() => GameRun.Screen().Contains("RobShieldSelectPanel(Clone)/robShieldUseTimeLabel/label label=\"Shield time (hours): 1\""));
         GameRun.Click("UI Root/anchor/RobShieldSelectPanel(Clone)/confirmObj");
         GameRun.Until(() => Player.GetShiledTime() > GameManager.GetInstance().GetCurrentTime());
+        GameRun.Click("UI Root/anchor/RobTabPanel(Clone)/OnTabFame");
+        string shop = "UI Root/anchor/RobTabPanel(Clone)/PirateExchangePanel(Clone)/";
+        GameRun.Until(() => GameRun.Screen().Contains(shop + "scoreLabel label=\"50\""));
+        coin = Player.GetCoin();
+        GameRun.Click(shop + "uiExchangeTable/prePirateExchangeItem(Clone)/exchangeButtonObj");
+        GameRun.Until(() => GameRun.Screen().Contains(shop + "scoreLabel label=\"30\""));
+        Assert.Equal(coin + 500, Player.GetCoin());
+        Assert.Contains(shop + "uiExchangeTable/prePirateExchangeItem(Clone)/noScoreLabel label=\"No enough fame coin\"", GameRun.Screen());
+        Assert.Null(TouchScreen.Find(shop + "uiExchangeTable/prePirateExchangeItem(Clone)#1/exchangeButtonObj"));
         GameRun.ClosePanels();
     }
 
