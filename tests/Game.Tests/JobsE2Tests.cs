@@ -208,8 +208,9 @@ public class JobsE2Tests
     }
 
     // Job 61: a guild made and quit (23309) leaves the player with none: the room opened twice answers so each time (the
-    // code's tip once, no fight button, no more asks: no stack of tips). With a guild made again, the player opens the first
-    // chapter's occupation node (21503, its lord) and its room (21509) as a member, and fights for it (21505) to the end.
+    // code's tip once, no fight button, no more asks: no stack of tips), and a log of its battle log tab replays. With a
+    // guild made again, the player opens the first chapter's occupation node (21503, its lord) and its room (21509) as a
+    // member, and fights for it (21505) to the end.
     [Fact]
     public void Occupation()
     {
@@ -227,6 +228,12 @@ public class JobsE2Tests
             Assert.DoesNotContain(room + "right/btnObj", GameRun.Screen());
             Tap("UI Root/anchor/OccupyTabPanel(Clone)/closeObj");
         }
+        // Outside the room, its battle log tab (21507) replays the asked log's battle (21508) to its end.
+        Tap("UI Root/anchor/MapStoryController(Clone)/occupyNode/nodeObj");
+        Tap("UI Root/anchor/OccupyTabPanel(Clone)/tab_1");
+        Tap("UI Root/anchor/OccupyTabPanel(Clone)/OccupyLogPanel(Clone)/container/preLogItem/btnObj");
+        GameRun.Until(() => GameRun.Screen().Contains("BattleMidInfo/battlePanel/enemyShipBase/nameLb label=\"Grace O'Malley\""), 30);
+        PlayBattle();
         GameRun.ClosePanels();
         CreateGuild();
         Tap(Guild + "btnScoietyClose");
