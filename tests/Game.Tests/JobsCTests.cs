@@ -93,6 +93,15 @@ public class JobsCTests
         Step(Crew + "SailorUpgradePanel(Clone)/OnUpgradeA", 2);
         Assert.Equal(large - 1, PlayerInfo.GetInstance().GetLargeExpBook());
         Assert.Contains("SailorUpgradePanel(Clone)/expTrans label=\"2200/", GameRun.Screen());
+        // Another sailor, once the small books are spent: the confirmed level-up is paid with its 10 diamonds (21203 useMoney 1).
+        Step(Crew + "uiGrid/MysailorItem(Clone)#1/OnButtonDown");
+        Step(Crew + "SailorUpgradePanel(Clone)/book1Select");
+        Step(Crew + "SailorUpgradePanel(Clone)/OnUpgradeC", 2);
+        Step(Crew + "SailorUpgradePanel(Clone)/OnUpgradeA");
+        Assert.Equal("No exp book left. Use 10 diamonds?", Label("UI Root/anchor/UIMoneyConfirmPanel(Clone)/contentTrans"));
+        int money = PlayerInfo.GetInstance().GetMoney();
+        Step("UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm", 2);
+        Assert.Equal(money - 10, PlayerInfo.GetInstance().GetMoney());
         Step(Crew + "OnClose");
         Closed("SailorTabPanel(Clone)");
     }
