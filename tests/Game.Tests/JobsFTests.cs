@@ -313,6 +313,19 @@ public class JobsFTests
         GameRun.Click(logos + "equipBtnObj");
         GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Suit confirm use\""));
         Assert.Equal(2, WarShipManager.GetInstance().GetSelectedShipInfo().GetLogoId());
+        // The third logo bought too, the reopened tailor still shows both bought logos unlocked (21705 answers every logo bought).
+        GameRun.Click(logos + "container/preLogoItem#3");
+        GameRun.Run(1);
+        GameRun.Click(Anchor + "preBuyPanel(Clone)/OnBuy");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - 90);
+        GameRun.Run(1);
+        GameRun.Click(Anchor + "NewSuitPanel(Clone)/closeObj");
+        GameRun.Run(2);
+        Open("OnTailor", "NewSuitPanel");
+        GameRun.Click(Anchor + "NewSuitPanel(Clone)/tab_1");
+        GameRun.Run(2);
+        Assert.Contains(logos + "container/preLogoItem/logoSprite sprite=2\n", GameRun.Screen());
+        Assert.DoesNotContain(logos + "container/preLogoItem/lockObj", GameRun.Screen());
         GameRun.Click(Anchor + "NewSuitPanel(Clone)/closeObj");
         GameRun.Run(2);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
