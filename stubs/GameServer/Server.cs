@@ -32,7 +32,7 @@ public class Server
     public const short AccountLogin = 450, PlayerLogin = 20004, PlayerCreate = 20005;
     private const string QuickGame = "1";
     private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-    private static readonly Regex Placeholder = new Regex(@"\$\{([#@^]?)([\w.]+)((?:[+*]-?\d+)*)\}");
+    private static readonly Regex Placeholder = new Regex(@"\$\{([#@^]?)([\w.=]+)((?:[+*]-?\d+)*)\}");
     private readonly string dataDir_;
     private readonly string playersFile_;
     private readonly TcpListener listener_;
@@ -203,7 +203,8 @@ public class Server
     }
 
     // port, host, now (the server's time in seconds), a field of the request, "#field": how many times this command
-    // has now been asked with that field's value ("#a.b": with those values of fields a and b), or "@code.field": the
+    // has now been asked with that field's value ("#a.b": with those values of fields a and b; "#code.field=value": how many
+    // times that command has counted its asks with that value, read without counting), or "@code.field": the
     // values that command's field was asked with ("@code.field.last": the last of them), "^a.b": of the commands a and
     // b, the one asked last before this request (none: nothing).
     // A plain "a.b" is field b of the request's object a.
@@ -213,6 +214,8 @@ public class Server
             return name.Substring(1).Split('.').Where(lastAsked_.ContainsKey).OrderBy(c => lastAsked_[c]).LastOrDefault();
         if (name.StartsWith("#"))
         {
+            Match other = Regex.Match(name, @"^#(\d+)\.(\w+)=(.*)$");
+            if (other.Success) return asked_.GetValueOrDefault(other.Groups[1] + "/#" + other.Groups[2] + "=" + other.Groups[3]);
             string key = code + "/" + name + "=" + string.Join(",", name.Substring(1).Split('.').Select(f => fields[f]));
             asked_[key] = asked_.GetValueOrDefault(key) + 1;
             return asked_[key];

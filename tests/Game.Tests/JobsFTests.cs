@@ -272,7 +272,7 @@ public class JobsFTests
         GameRun.Click(metall + "tab_1");
         GameRun.Run(2);
         GameRun.Click(metall + "MetallCompPanel(Clone)/uiTable/1preItem(Clone)");
-        Assert.Equal("Reinforce equipment to +5: 1/5\\n", Label(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/unlockTxt"));
+        string task = Label(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/unlockTxt");
         Assert.Equal("Metall unlock intro", Label(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/unlockLabel/label"));
         GameRun.Click(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/closeObj");
         // Compose the owned recipe (23702): it takes its elements, two of air among them.
@@ -281,6 +281,23 @@ public class JobsFTests
         GameRun.Click(metall + "MetallCompPanel(Clone)/OnComp");
         GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Metall comp success\""));
         Assert.Equal(count - 1, KnapsackManager.GetInstance().GetItemNum(KnapsackType.MetallAir));
+        GameRun.Click(metall + "closeObj");
+        GameRun.Run(2);
+        // The task's progress is the Cannons' reinforce level before a reinforce (22400), and after it the level reached.
+        string level = Open("OnArmament", "ArmamentTabPanel") + "ArmamentLevelPanel(Clone)/", before = Label(level + "levelTrans");
+        GameRun.Click(level + "OnReinforce");
+        GameRun.Until(() => Label(level + "levelTrans") != before);
+        int reached = int.Parse(Label(level + "levelTrans").TrimStart('+'));
+        Assert.Equal("Reinforce equipment to +5: " + (reached - 1) + "/5\\n", task);
+        GameRun.Run(2);
+        GameRun.Click(Anchor + "ArmamentTabPanel(Clone)/OnClose");
+        GameRun.Run(1);
+        Open("OnMetall", "MetalluryTabPanel");
+        GameRun.Click(metall + "tab_1");
+        GameRun.Run(2);
+        GameRun.Click(metall + "MetallCompPanel(Clone)/uiTable/1preItem(Clone)");
+        Assert.Equal("Reinforce equipment to +5: " + reached + "/5\\n", Label(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/unlockTxt"));
+        GameRun.Click(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/closeObj");
         GameRun.Click(metall + "closeObj");
         GameRun.Run(2);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
