@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 using Xunit.Abstractions;
@@ -45,7 +46,7 @@ public static class GameRun
                 Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
             }
         }
-        Until(AtLogin, 60);
+        Until(() => AtLogin() && Answered(), 60); // the quick login's answer makes it idle before the server list's
     }
 
     static bool AtLogin() { return LoginManager.GetInstance() != null && LoginManager.GetInstance().IsIdleState(); }
@@ -76,26 +77,33 @@ public static class GameRun
         return Hud();
     }
 
-    // Closes the panels over the base panel, the top one first, with their close buttons. The dialogs of the server's
-    // messages are answered with their own button, as the game's message queue goes on from there. A panel with no
-    // close button, or one that stays open after its tap, is closed as its close would (End).
+    // Closes the panels over the base panel, the top one first, once the server has answered (a panel waits for its answer
+    // with its touches off), as a user does: with their close buttons, the guide with its skip, and a panel that has no
+    // close button with the back key. The dialogs of the server's messages are answered with their own button, as the
+    // game's message queue goes on from there.
     static readonly string[] CloseButtons = { "OnClose", "closeObj", "btnScoietyClose", "btnClose", "closeBtnObj", "closeBtn" };
     public static void ClosePanels()
     {
-        UIComponent tapped = null;
-        for (int i = 0; i < 20 && UIManager.HasInstance() && UIManager.GetInstance() && UIManager.GetInstance().GetUICount() > 1; i++)
+        for (int i = 0; i < 20; i++)
         {
+            Until(Answered, 60);
+            if (!UIManager.HasInstance() || !UIManager.GetInstance() || UIManager.GetInstance().GetUICount() <= 1) break;
             UIComponent top = UIManager.GetInstance().PeakUIComponent();
             if (top == UIManager.GetInstance().GetBasePanel()) break;
             string panel = "UI Root/anchor/" + top.name + "/";
             string answer = top is UIConfirmController ? "OnCancel" : top is BuyMoneyTipController ? "OnEnter" : top is LevelUpTipController ? "OnClose"
                 : top is UIPromotionConfirmController ? "OnConfirm" // the discount's close asks first
+                : top is GuideTalkController || top is GuideTouchController ? "OnSkipGuide" : top is WidgetHelperController ? "OnBtnDown"
                 : CloseButtons.FirstOrDefault(b => TouchScreen.Find(panel + b) != null && TouchScreen.Find(panel + b).transform.parent == top.transform);
-            if (answer == null || top == tapped || TouchScreen.Click(panel + answer) != null) top.End();
-            tapped = top;
+            if (answer != null) Click(panel + answer);
+            else Engine.PressKey(KeyCode.Escape);
+            Until(() => UIManager.GetInstance().PeakUIComponent() != top);
             Run(1);
         }
     }
+
+    // No request of the game's waits for the server's answer, or for its delivery at the next frame.
+    public static bool Answered() { return !ExecutionManager.GetInstance().HasTask() && !AsyncExecutionManager.GetInstance().HasTask(); }
 
     static BaseUIPanelController Hud()
     {

@@ -17,7 +17,7 @@ public class JobsATests
         if (TouchScreen.Find("UI Root/anchor/PublicListPanel(Clone)") == null) return;
         Assert.Contains("PublicListPanel(Clone) label=\"Welcome aboard, captain! The seas are open.\"", GameRun.Screen());
         GameRun.Click("UI Root/anchor/PublicListPanel(Clone)/OnClose");
-        GameRun.Run(1);
+        GameRun.Until(() => TouchScreen.Find("UI Root/anchor/PublicListPanel(Clone)") == null);
     }
 
     // The ship screen: entered from the login screen by its enter button, as the next test expects it.
@@ -40,18 +40,15 @@ public class JobsATests
     {
         LoginScreen();
         GameRun.Click(Enter + "/OnServerSwitch");
-        GameRun.Run(2);
         const string list = "UI Root/anchor/SelectServerPanel(Clone)/uiTab";
-        Assert.Contains(list + "/SelectServerListItem(Clone)/nameTrans label=\"Port Royal\"", GameRun.Screen());
+        Shows(list + "/SelectServerListItem(Clone)/nameTrans label=\"Port Royal\"");
         Assert.Contains(list + "/SelectServerListItem(Clone)/statusLabelTrans label=\"Recommended\"", GameRun.Screen());
         GameRun.Click(list + "/SelectServerListItem(Clone)#1/OnButtonDown");
-        GameRun.Run(2);
-        Assert.Contains(Enter + "/serverNameTrans label=\"Port Royal\"", GameRun.Screen());
+        Shows(Enter + "/serverNameTrans label=\"Port Royal\"");
         GameRun.Click(Enter + "/OnServerSwitch");
-        GameRun.Run(2);
+        Shows(list + "/SelectServerListItem(Clone)/OnButtonDown");
         GameRun.Click(list + "/SelectServerListItem(Clone)/OnButtonDown");
-        GameRun.Run(2);
-        Assert.Contains(Enter + "/serverNameTrans label=\"Tortuga\"", GameRun.Screen());
+        Shows(Enter + "/serverNameTrans label=\"Tortuga\"");
         Ship();
     }
 
@@ -119,8 +116,7 @@ public class JobsATests
         Ship();
         const string option = "UI Root/anchor/VelneviaOptionPanel(Clone)", bind = "UI Root/anchor/GalroTraUnioLoginBindingPanel(Clone)";
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnOption");
-        GameRun.Run(1);
-        Assert.Contains(option + "/itemObjs_4/Value label=\"Bind\"", GameRun.Screen());
+        Shows(option + "/itemObjs_4/Value label=\"Bind\"");
         GameRun.Click(option + "/OnItemE");
         GameRun.Run(1);
         GameRun.Click(bind + "/OnGalroTraLogin");
@@ -230,14 +226,13 @@ public class JobsATests
     {
         NewPlayerToShip();
         const string talk = "UI Root/anchor/GuideTalkPanel(Clone)", touch = "UI Root/anchor/GuideTouchPanel(Clone)";
-        Assert.Contains(talk + "/talkLabelTrans label=\"" + Text("guide_1_desc") + "\"", GameRun.Screen());
+        Shows(talk + "/talkLabelTrans label=\"" + Text("guide_1_desc") + "\"");
         GameRun.Click(talk + "/OnClose");
-        GameRun.Run(1);
+        GameRun.Until(() => TouchScreen.Find(touch + "/OnClickObject") != null);
         bool inside = HTSceneManager.GetInstance().IsShipInside();
         GameRun.Click(touch + "/OnClickObject");
-        GameRun.Run(2);
-        Assert.NotEqual(inside, HTSceneManager.GetInstance().IsShipInside()); // its event: the base panel's OnExtend (command 200)
-        Assert.Contains(talk + "/talkLabelTrans label=\"" + Text("guide_3_desc") + "\"", GameRun.Screen());
+        GameRun.Until(() => HTSceneManager.GetInstance().IsShipInside() != inside); // its event: the base panel's OnExtend (command 200)
+        Shows(talk + "/talkLabelTrans label=\"" + Text("guide_3_desc") + "\"");
         GameRun.Click(talk + "/OnSkipGuide");
         GameRun.Until(() => GuideManager.GetInstance().IsSkipGuide());
         GameRun.Run(1);
@@ -269,6 +264,9 @@ public class JobsATests
     }
 
     static string Text(string key) { return LanguageManager.GetInstance().GetText(key); }
+
+    // Waits for the screen to show the line (a result that comes with the server's answer).
+    static void Shows(string line) { GameRun.Until(() => GameRun.Screen().Contains(line)); }
 
     [Fact]
     public void Job01OlderClientIsOfferedTheUpdate()
@@ -317,26 +315,22 @@ public class JobsATests
     {
         Ship();
         Engine.PressKey(KeyCode.Escape);
-        GameRun.Run(1);
         const string dialog = "UI Root/anchor/GalroTraLoginOut(Clone)";
-        Assert.Contains(dialog + "/contentTrans label=\"" + Text("dialog_login_out_game") + "\"", GameRun.Screen());
+        Shows(dialog + "/contentTrans label=\"" + Text("dialog_login_out_game") + "\"");
         Engine.PressKey(KeyCode.Escape);
-        GameRun.Run(1);
-        Assert.Null(TouchScreen.Find(dialog));
+        GameRun.Until(() => TouchScreen.Find(dialog) == null);
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnOption");
         GameRun.Run(1);
         GameRun.Click("UI Root/anchor/VelneviaOptionPanel(Clone)/OnAccount");
         GameRun.Run(1);
         GameRun.Click("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
-        GameRun.Until(() => LoginManager.GetInstance() != null && LoginManager.GetInstance().IsIdleState() && HTSceneManager.GetInstance().GetCurrentScene().GetName() == HTSceneManager.SCENE_LOAD_SCENE, 60);
+        GameRun.Until(() => LoginManager.GetInstance() != null && LoginManager.GetInstance().IsIdleState() && HTSceneManager.GetInstance().GetCurrentScene().GetName() == HTSceneManager.SCENE_LOAD_SCENE && GameRun.Answered(), 60);
         Assert.Contains(Enter + "/serverNameTrans label=\"Tortuga\"", GameRun.Screen());
         GameRun.Run(1);
         Engine.PressKey(KeyCode.Escape);
-        GameRun.Run(1);
-        Assert.Contains(dialog + "/contentTrans label=\"" + Text("dialog_login_out_game") + "\"", GameRun.Screen());
+        Shows(dialog + "/contentTrans label=\"" + Text("dialog_login_out_game") + "\"");
         Engine.PressKey(KeyCode.Escape);
-        GameRun.Run(1);
-        Assert.Null(TouchScreen.Find(dialog));
+        GameRun.Until(() => TouchScreen.Find(dialog) == null);
         SwitchAccount("OnGalroTraLogin");
         GameRun.Click("UI Root/anchor/GalroTraLoginPanel(Clone)/OnSignUp");
         GameRun.Run(1);

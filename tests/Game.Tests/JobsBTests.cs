@@ -198,7 +198,7 @@ public class JobsBTests
     public void Job17_CollectCabinCoins()
     {
         Inside();
-        int coin = Number(Hud + "coinText");
+        int coin = PlayerInfo.GetInstance().GetCoin(); // the label may still count up an earlier answer's coins
         Tap(100);
         GameRun.Until(() => Number(Hud + "coinText") == coin + 1500);
         Assert.Contains("Bar_3(Clone)/CoinTip(Clone)/coinLabel label=\"1500\"", GameRun.Screen());

@@ -138,7 +138,7 @@ public class JobsFTests
         GameRun.Click(Anchor + "PetUpStarPanel(Clone)/OnStarUp");
         GameRun.Until(() => Shows(pets + "starNode/PetStar2"));
         Assert.Single(PetManager.GetInstance().GetPets());
-        // The pet panel's close button (its End), as the prefab wires it.
+        // The pet panel has no close button: the back key closes it.
         GameRun.ClosePanels();
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
