@@ -205,6 +205,13 @@ public static class Scenes
     {
         Engine.RegisterPrefab("GUI/User/BattleInfoCollectPanel", p => p.AddComponent<BattleInfoCollectPanel>());
         Engine.RegisterPrefab("GUI/User/PropertyExplainPanel", p => p.AddComponent<PropertyExplainPanel>());
+        // A portrait's buy dialog is a prefab of its own (a child of each live cell would wake as an open panel): its title.
+        Engine.RegisterPrefab("GUI/User/IconBuyPanel", p => p.AddComponent<IconBuyPanel>().titleLabel.societyKey = LanguageTitlesKey.icon_buy_title);
+        Engine.RegisterPrefab("IconSelectItemController.preBuyPanel_", p =>
+        {
+            p.transform.parent.GetComponent<IconSelectItemController>().preBuyPanel_ = (GameObject)Resources.Load("GUI/User/IconBuyPanel");
+            UnityEngine.Object.DestroyImmediate(p);
+        });
         // The profile's "Knapsack info" link opens the knapsack.
         Engine.RegisterPrefab("GUI/User/UserInfoPanel", p => Buttons(p, "OpenPackage", p.AddComponent<UserInfoController>().packageTrans.gameObject));
         // A VIP gift's row: its claim (or pay) button, which the row hides once the gift is claimed.
@@ -631,12 +638,25 @@ public static class Scenes
         Engine.RegisterPrefab("GUI/AllRewardPackage/AllRewardPackagePanel", p =>
         {
             AllRewardPackageController c = p.AddComponent<AllRewardPackageController>();
+            UITabItem[] blank = c.tabs;
             c.tabs = Tabs(p, Page("GUI/AllRewardPackage/SignInTaskPanel", typeof(SignInTaskController)),
                 Page("GUI/AllRewardPackage/NewbieTaskPanel", typeof(NewbieTaskController)), Page("GUI/AllRewardPackage/LevelRewardPanel", typeof(LevelRewardController)),
                 Page("GUI/Friend/ReceivePPPanel", typeof(ReceivePPController)), Page("GUI/AllRewardPackage/LuxuryFoodPanel", typeof(LuxuryFoodController)),
                 ClickClockPage());
             GameObject[] buttons = { c.signInTaskButton, c.newbieTaskButton, c.levelRewardButton, c.receivePPButton, c.foodButton, c.clickClockButton };
             for (int i = 0; i < buttons.Length; i++) { c.tabs[i].collider = buttons[i]; c.tabs[i].titleBg = buttons[i].transform; }
+            // Each tab's caption (the prefab's tabs_<i>/title) names its title row; the prefab has no more tabs.
+            LanguageTitlesKey[] titles = { LanguageTitlesKey.dialog_sign_in_task_title, LanguageTitlesKey.dialog_newbie_task_title, LanguageTitlesKey.dialog_level_reward_title,
+                LanguageTitlesKey.basic_panel_eng_title, LanguageTitlesKey.basic_panel_food_title, LanguageTitlesKey.dialog_title_label_click_clock };
+            for (int i = 0; i < titles.Length; i++) { c.tabs[i].title = blank[i].title; c.tabs[i].title.societyKey = titles[i]; }
+            for (int i = titles.Length; i < blank.Length; i++) UnityEngine.Object.DestroyImmediate(p.transform.Find("tabs_" + i).gameObject);
+        });
+        // The gift list's title and its rows' claim caption.
+        Engine.RegisterPrefab("GUI/Gift/GiftPanel", p =>
+        {
+            GiftController gift = p.AddComponent<GiftController>();
+            gift.titleLabel.giftKey = LanguageGiftKey.gift_reward_title;
+            gift.endlessList.itemPrefab.AddComponent<GiftItemController>().getgiftLabel.giftKey = LanguageGiftKey.gift_reward_btn;
         });
         Engine.RegisterPrefab("GUI/WonderfulActivityPanel", p =>
         {
@@ -790,6 +810,7 @@ public static class Scenes
             RobShieldSelectPanel shield = p.AddComponent<RobShieldSelectPanel>();
             shield.robShieldUseTimeLabel.basicKey = LanguageBasicKey.rob_shield_use_time_intro;
             shield.confirmLabel.basicKey = LanguageBasicKey.rob_shield_use_btn_name;
+            shield.titleLabel.societyKey = LanguageTitlesKey.rob_shield_title;
         });
         Engine.RegisterPrefab("GUI/Warfare/Pirate/RobPanel", p =>
         {
@@ -797,6 +818,18 @@ public static class Scenes
             Into(rob.robShieldBtnObj_, "OnUseShield");
             UnityEngine.Object.DestroyImmediate(rob.preShieldPanel);
             rob.preShieldPanel = (GameObject)Resources.Load("GUI/Warfare/Pirate/RobShieldSelectPanel");
+        });
+        // The pumpkin panel's captions: its buttons and the knife's prompt.
+        Engine.RegisterPrefab("Actives/Halloween/HalloweenPumpkinPanel", p =>
+        {
+            HalloweenPumpkinController pumpkin = p.AddComponent<HalloweenPumpkinController>();
+            pumpkin.getBtn.halloweenKey = LanguageHalloween.halloween_btn_get;
+            pumpkin.buyBtn.halloweenKey = LanguageHalloween.halloween_btn_buy;
+            pumpkin.makeBtn.halloweenKey = LanguageHalloween.halloween_pumpkin_make;
+            pumpkin.getRewardBtn.halloweenKey = LanguageHalloween.halloween_btn_get_reward;
+            pumpkin.getknifeTitle.halloweenKey = LanguageHalloween.halloween_pumpkin_get_title;
+            pumpkin.getknifeDesc.halloweenKey = LanguageHalloween.halloween_pumpkin_get_desc;
+            pumpkin.getknifeBtn.halloweenKey = LanguageHalloween.halloween_pumpkin_check;
         });
         // The divine page opens a sign's star map itself (its map field stays empty); the sign's counters pulse their icons.
         Engine.RegisterPrefab("Divine/DivinePanel", p =>

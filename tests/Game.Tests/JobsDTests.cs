@@ -55,7 +55,8 @@ public class JobsDTests
         Close("UI Root/anchor/preDetailPanel_(Clone)/OnClick");
         GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/5 5/OnSelectIcon");
         GameRun.Run(1);
-        GameRun.Click("UI Root/anchor/preBuyPanel_(Clone)/OnBuy");
+        Shows("IconBuyPanel(Clone)/titleLabel/label label=\"Icon buy\"");
+        GameRun.Click("UI Root/anchor/IconBuyPanel(Clone)/OnBuy");
         GameRun.Until(() => !GameRun.Screen().Contains("dragPanel/5 5/lockObj_"));
         GameRun.Click("UI Root/anchor/IconSelectPanel(Clone)/dragPanel/5 5/OnSelectIcon");
         Shows(User + "iconTrans sprite=player_icon_5");

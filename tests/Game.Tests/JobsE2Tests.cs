@@ -90,7 +90,7 @@ public class JobsE2Tests
     {
         Tap(Manager + "btnQuit");
         Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
-        GameRun.Until(() => !SocietyManager.GetInstance().IsJoinSociety() && GameRun.Screen().Contains(Guild + "tagSocietySearch/label label=\"society_create\""));
+        GameRun.Until(() => !SocietyManager.GetInstance().IsJoinSociety() && GameRun.Screen().Contains(Guild + "tagSocietySearch/label label=\"Create guild\""));
     }
 
     // The guild window's create page: a typed name and the first emblem make the player its president (23300).
@@ -282,6 +282,7 @@ public class JobsE2Tests
         Tap("UI Root/anchor/BaseUIPanel/btnObjs_7");
         GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "knapsackNumTrans label=\"Pumpkins: 0\""));
         Assert.Contains(pumpkins + "titleTrans label=\"Pumpkin carving\"", GameRun.Screen());
+        Assert.Contains(pumpkins + "buyBtn/label label=\"Buy\"", GameRun.Screen());
         Tap(pumpkins + "OnBuyPumpkin");
         Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "knapsackNumTrans label=\"Pumpkins: 1\""));

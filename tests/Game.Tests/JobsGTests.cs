@@ -128,6 +128,7 @@ public class JobsGTests
     {
         Open("btnObjs_2", "AllRewardPackagePanel(Clone)");
         string page = Anchor + "AllRewardPackagePanel(Clone)/SignInTaskPanel(Clone)/";
+        Assert.Contains(Anchor + "AllRewardPackagePanel(Clone)/tabs_0/title/label label=\"Sign in task\"", GameRun.Screen());
         int coin = PlayerInfo.GetInstance().GetCoin();
         Assert.Contains(page + "uiGrid/preObj(Clone)/rewardObj_0/preTaskRewardItem(Clone)/numTrans label=\"300\"", GameRun.Screen());
         GameRun.Click(page + "uiGrid/preObj(Clone)/OnHunt");
@@ -209,6 +210,7 @@ public class JobsGTests
         Open("btnObjs_0", "GiftPanel(Clone)");
         int coin = PlayerInfo.GetInstance().GetCoin();
         Assert.Contains("label=\"Welcome gift\"", GameRun.Screen());
+        Assert.Contains(Anchor + "GiftPanel(Clone)/titleLabel/label label=\"Gift reward\"", GameRun.Screen());
         GameRun.Click(Anchor + "GiftPanel(Clone)/endlessList/itemPrefab/OnButtonDown");
         GameRun.Until(() => !GameRun.Screen().Contains("label=\"Welcome gift\""));
         Assert.Contains("label=\"Daily diamonds\"", GameRun.Screen());
@@ -328,7 +330,7 @@ public class JobsGTests
         GameRun.Click(Anchor + "WebPanel(Clone)/OnClose");
         GameRun.ClosePanels();
         // Spanish, then back: each choice logs out and the login screen speaks it.
-        foreach (string[] choice in new[] { new[] { "1", "Usuario" }, new[] { "0", "User" } })
+        foreach (string[] choice in new[] { new[] { "1", "Usuario", "Entrar al juego" }, new[] { "0", "User", "Enter game start btn" } })
         {
             Open("OnOption", "VelneviaOptionPanel(Clone)");
             GameRun.Click(option + "OnItemA");
@@ -338,6 +340,7 @@ public class JobsGTests
             GameRun.Click(list + "uiTab/SelectLanguageItemPanel(Clone)#" + choice[0] + "/OnButtonDown");
             GameRun.Click(list + "OnSure");
             GameRun.Until(() => GameRun.Screen().Contains("EnterGamePanel/nameLabelTrans label=\"" + choice[1] + "\""), 60);
+            Assert.Contains("EnterGamePanel/startGameLabel/label label=\"" + choice[2] + "\"", GameRun.Screen());
         }
     }
 }
