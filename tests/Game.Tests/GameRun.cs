@@ -95,9 +95,13 @@ public static class GameRun
                 : top is UIPromotionConfirmController ? "OnConfirm" // the discount's close asks first
                 : top is GuideTalkController || top is GuideTouchController ? "OnSkipGuide" : top is WidgetHelperController ? "OnBtnDown"
                 : CloseButtons.FirstOrDefault(b => TouchScreen.Find(panel + b) != null && TouchScreen.Find(panel + b).transform.parent == top.transform);
-            if (answer != null) Click(panel + answer);
-            else Engine.PressKey(KeyCode.Escape);
-            Until(() => UIManager.GetInstance().PeakUIComponent() != top);
+            for (int tap = 0; UIManager.GetInstance().PeakUIComponent() == top; tap++) // one busy with its animation ignores a tap: tap again
+            {
+                Assert.True(tap < 6, top.name + " stays open");
+                if (answer != null) Click(panel + answer);
+                else Engine.PressKey(KeyCode.Escape);
+                Within(() => UIManager.GetInstance().PeakUIComponent() != top, 5);
+            }
             Run(1);
         }
     }
@@ -135,12 +139,18 @@ public static class GameRun
 
     public static void Until(Func<bool> done, float seconds = 30)
     {
+        Assert.True(Within(done, seconds), "timed out waiting on the game");
+    }
+
+    static bool Within(Func<bool> done, float seconds)
+    {
         DateTime end = DateTime.UtcNow.AddSeconds(seconds);
         while (!done())
         {
-            Assert.True(DateTime.UtcNow < end, "timed out waiting on the game");
+            if (DateTime.UtcNow >= end) return false;
             Engine.Step();
             Thread.Sleep(2);
         }
+        return true;
     }
 }
