@@ -33,6 +33,7 @@ public class JobsBTests
     static void Tap(int index)
     {
         GameRun.Click(PathOf(CabinManager.GetInstance().GetCabin(index).transform));
+        GameRun.Until(GameRun.Answered); // the coins it collects, or the panel's answer
         GameRun.Run(1);
     }
 

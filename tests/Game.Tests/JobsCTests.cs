@@ -22,7 +22,9 @@ public class JobsCTests
     static void Step(string path, float seconds = 1)
     {
         GameRun.Click(path);
+        GameRun.Until(GameRun.Answered); // the answer a tap asks for, then frames for what it shows
         GameRun.Run(seconds);
+        GameRun.Until(GameRun.Answered); // or asks for after its animation (the bar's draw)
     }
 
     static void SeaChart(string button)

@@ -96,6 +96,7 @@ public class JobsE1Tests
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnStory");
         GameRun.Click(Map + "OnEliteStory");
         GameRun.Run(2);
+        GameRun.Until(GameRun.Answered); // the page's answer, asked once it is up
         string grid = "UI Root/anchor/EliteSelectPanel(Clone)/uiStoryGrid/";
         Assert.Contains(grid + "200/fightLabel label=\"" + LanguageManager.GetInstance().GetText("dialog_elite_story_challenge_btn_disabled"), GameRun.Screen());
         Assert.Equal("button disabled: " + grid + "200/fightObj", TouchScreen.Click(grid + "200/fightObj"));
@@ -155,6 +156,7 @@ public class JobsE1Tests
         GameRun.Ship();
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnEnterArena");
         GameRun.Run(2);
+        GameRun.Until(GameRun.Answered); // the page's answer, asked once it is up
         string arena = "UI Root/anchor/ArenaPanel(Clone)/";
         Assert.Contains(arena + "enemyGrid/preArenaEnemyItem(Clone)/nameTxt_ label=\"Blackbeard\"", GameRun.Screen());
         GameRun.Click(arena + "OnRank");
@@ -183,6 +185,7 @@ public class JobsE1Tests
         int coin = Player.GetCoin();
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnRob");
         GameRun.Run(2);
+        GameRun.Until(GameRun.Answered); // the page's answer, asked once it is up
         string rob = "UI Root/anchor/RobTabPanel(Clone)/RobPanel(Clone)/";
         Assert.Contains(rob + "myRobPlayerView_/areaValue label=\"Tortuga\"", GameRun.Screen());
         Assert.Contains(rob + "queryFeeLabelTrans_ label=\"200\"", GameRun.Screen());
@@ -193,6 +196,7 @@ public class JobsE1Tests
         GameRun.Click("UI Root/anchor/preRankList(Clone)/OnConfirm");
         GameRun.Click(rob + "OnRequest");
         GameRun.Run(2);
+        GameRun.Until(GameRun.Answered); // the search's answer
         Assert.Contains("label=\"Anne Bonny\"", GameRun.Screen());
         Assert.Equal(coin - 200, Player.GetCoin());
         GameRun.Click(rob + "OnRob");

@@ -250,9 +250,11 @@ public class JobsE2Tests
             Assert.DoesNotContain("join society first", GameRun.Screen());
             Assert.DoesNotContain(room + "right/btnObj", GameRun.Screen());
             Tap("UI Root/anchor/OccupyTabPanel(Clone)/closeObj");
+            GameRun.Until(() => TouchScreen.Find("UI Root/anchor/OccupyTabPanel(Clone)") == null); // it fades out: the next opens alone
         }
         // Outside the room, its battle log tab (21507) replays the asked log's battle (21508) to its end.
         Tap("UI Root/anchor/MapStoryController(Clone)/occupyNode/nodeObj");
+        GameRun.Until(() => GameRun.Screen().Contains("WeakTipPanel(Clone)/labelTrans label=\"Society occupy please join society first\"")); // the room's answer: its tab is up
         Tap("UI Root/anchor/OccupyTabPanel(Clone)/tab_1");
         Tap("UI Root/anchor/OccupyTabPanel(Clone)/OccupyLogPanel(Clone)/container/preLogItem/btnObj");
         GameRun.Until(() => GameRun.Screen().Contains("BattleMidInfo/battlePanel/enemyShipBase/nameLb label=\"Grace O'Malley\""), 30);

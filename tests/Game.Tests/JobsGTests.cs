@@ -19,6 +19,7 @@ public class JobsGTests
         GameRun.Click(Hud + button);
         GameRun.Until(() => GameRun.Screen().Contains(Anchor + panel + "\n"));
         GameRun.Run(2);
+        GameRun.Until(GameRun.Answered); // the answer its page asks for once it is up
     }
 
     static void Close(string path)
