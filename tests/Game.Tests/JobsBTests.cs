@@ -207,6 +207,7 @@ public class JobsBTests
         GameRun.Click(bar + "OnShowSpeedUpDialog");
         GameRun.Until(() => Label(bar + "infoTitleLabel_") == "Cabin info title level 4");
         GameRun.Until(() => GameRun.Screen().Contains("/Bar_3(Clone)/Brand(Clone)/levelLabel label=\"4\"")); // the finished build reported (21103)
+        Assert.DoesNotContain(bar + "timeObj_", GameRun.Screen());
         GameRun.Click(bar + "OnClose");
     }
 
