@@ -61,6 +61,7 @@ public class JobsBTests
         // The cheat button is a developer build's: hidden here, with its handler (job 84's test taps it where shown).
         Assert.DoesNotContain(Hud + "cheatButtonObj", GameRun.Screen());
         Assert.StartsWith("no active object", TouchScreen.Click(Hud + "OnCheat"));
+        Assert.StartsWith("no active object", TouchScreen.Click(Hud + "OnMainTask")); // on mainTaskButtonObj (job 74's test opens it there)
     }
 
     // The deck and the inside views; on the deck, a passing ship's tap.

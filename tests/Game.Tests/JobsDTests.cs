@@ -189,6 +189,7 @@ public class JobsDTests
         Shows(drift + "/fetchBtnPressedObj/label label=\"Friend social btn helped\"");
         Assert.StartsWith("no active object", TouchScreen.Click(drift + "#0/fetchBtnObj"));
         Assert.StartsWith("no active object", TouchScreen.Click(drift + "#0/OnClickHelping"));
+        Assert.StartsWith("no active object", TouchScreen.Click(drift + "#2/OnClickFetch")); // his fetched one: no fetch again
         GameRun.Click(drift + "#1/fetchBtnObj");
         Shows("WeakTipPanel(Clone)/labelTrans label=\"Exp small book helped you\"");
         Close("UI Root/anchor/FriendDriftBox(Clone)/OnClose");
