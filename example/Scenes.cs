@@ -250,7 +250,7 @@ public static class Scenes
             Buttons(p, "ChangeBatch", panel.changeBatchBtnLab.gameObject); // the "change batch" button, its caption
         });
         // A tribute of mine: its fetch (or a friend's help) button and its "need help" button, which the row shows by the
-        // tribute's state; the handlers that the row calls itself are no buttons.
+        // tribute's state, and their captions; the handlers that the row calls itself are no buttons.
         Engine.RegisterPrefab("GUI/Friend/MyTributeItem", row =>
         {
             MyTributeItem item = row.AddComponent<MyTributeItem>();
@@ -258,27 +258,17 @@ public static class Scenes
             Button(row, item.fetchBtnPressedObj, "OnRequestHelp");
             foreach (string handler in new[] { "OnClickFetch", "OnClickHelping", "OnSendHelpRequest" })
                 UnityEngine.Object.DestroyImmediate(row.transform.Find(handler).gameObject);
+            TributeCaptions(row, item.fetchBtnObj, item.fetchBtnPressedObj, item.needHelpBtnLabel, item.helpTaBtnLabel, item.helpedBtnLabel, item.fetchedBtnLabel, item.couldFetcheBtnLabel);
         });
         // A friend's tribute (his drift box, his tribute tab): the button that the row shows where a tap acts (help his
-        // unhelped tribute, fetch my helped one), and one caption on each of its two buttons, which the row sets by the
-        // tribute's state (help or fetch; need help, helped or fetched); the handlers that the row calls itself are no buttons.
+        // unhelped tribute, fetch my helped one), and its captions; the handlers that the row calls itself are no buttons.
         Engine.RegisterPrefab("GUI/Friend/FriendTributeItem", row =>
         {
             FriendTributeItem item = row.AddComponent<FriendTributeItem>();
             Button(row, item.fetchBtnObj, "OnClick");
             foreach (string handler in new[] { "OnClickHelping", "OnClickFetch", "OnSendHelpRequest" })
                 UnityEngine.Object.DestroyImmediate(row.transform.Find(handler).gameObject);
-            item.needHelpBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_need_help;
-            item.helpTaBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_help_ta;
-            item.helpedBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_helped;
-            item.fetchedBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_fetched;
-            item.couldFetcheBtnLabel.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_could_fetch;
-            item.helpTaBtnLabel.label.transform.SetParent(item.fetchBtnObj.transform, false);
-            item.helpedBtnLabel.label.transform.SetParent(item.fetchBtnPressedObj.transform, false);
-            item.couldFetcheBtnLabel.label = item.helpTaBtnLabel.label;
-            item.needHelpBtnLabel.label = item.fetchedBtnLabel.label = item.helpedBtnLabel.label;
-            foreach (string pair in new[] { "needHelpBtnLabel", "helpTaBtnLabel", "helpedBtnLabel", "fetchedBtnLabel", "couldFetcheBtnLabel" })
-                UnityEngine.Object.DestroyImmediate(row.transform.Find(pair).gameObject);
+            TributeCaptions(row, item.fetchBtnObj, item.fetchBtnPressedObj, item.needHelpBtnLabel, item.helpTaBtnLabel, item.helpedBtnLabel, item.fetchedBtnLabel, item.couldFetcheBtnLabel);
         });
         // A friend's two popups: the help one (energy, the drift box), whose owner refreshes the friendship points, and the
         // friend-actions one (visit, message, duel, shop, delete), whose owner drops a deleted friend.
@@ -892,6 +882,23 @@ public static class Scenes
     }
 
     // The object that is the button of a handler of the prefab's root or another owner (instead of the handler's own button).
+    // A tribute row's captions: one on each of its two buttons, which the row sets by the tribute's state (help or fetch
+    // on the first; need help, helped or fetched on the second).
+    static void TributeCaptions(GameObject row, GameObject fetchButton, GameObject pressedButton, LanguageFriendSocialTextPair needHelp, LanguageFriendSocialTextPair helpTa, LanguageFriendSocialTextPair helped, LanguageFriendSocialTextPair fetched, LanguageFriendSocialTextPair couldFetch)
+    {
+        needHelp.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_need_help;
+        helpTa.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_help_ta;
+        helped.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_helped;
+        fetched.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_fetched;
+        couldFetch.friendSocialKey = LanguageFriendSocialKey.friend_social_btn_could_fetch;
+        helpTa.label.transform.SetParent(fetchButton.transform, false);
+        helped.label.transform.SetParent(pressedButton.transform, false);
+        couldFetch.label = helpTa.label;
+        needHelp.label = fetched.label = helped.label;
+        foreach (string pair in new[] { "needHelpBtnLabel", "helpTaBtnLabel", "helpedBtnLabel", "fetchedBtnLabel", "couldFetcheBtnLabel" })
+            UnityEngine.Object.DestroyImmediate(row.transform.Find(pair).gameObject);
+    }
+
     static void Button(GameObject button, string handler) => Button(button.transform.root.gameObject, button, handler);
     static void Button(GameObject owner, GameObject button, string handler)
     {

@@ -171,6 +171,7 @@ public class JobsDTests
         GameRun.Click(Social + "tab_2");
         string tributes = Social + "MyTributePanel(Clone)/container2/MyTributeItem(Clone)";
         Shows(tributes + "/rewardObjNameLabel label=\"Exp large book [34e23c]x1[-]\"");
+        Shows(tributes + "/fetchBtnObj/label label=\"Friend social btn could fetch\"");
         GameRun.Click(tributes + "#0/fetchBtnObj");
         GameRun.Until(() => GameRun.Screen().Split(tributes + "/hadReceivedObj").Length == 3);
         Assert.StartsWith("no active object", TouchScreen.Click(tributes + "#0/fetchBtnPressedObj")); // fetched: no help to ask
