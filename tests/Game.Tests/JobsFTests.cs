@@ -344,6 +344,13 @@ public class JobsFTests
         Assert.Contains(logos + "container/preLogoItem/logoSprite sprite=2\n", GameRun.Screen());
         Assert.DoesNotContain(logos + "container/preLogoItem/lockObj", GameRun.Screen());
         GameRun.Click(Anchor + "NewSuitPanel(Clone)/closeObj");
+        // A new login keeps them (20004's sailLogos).
+        GameRun.Login();
+        Open("OnTailor", "NewSuitPanel");
+        GameRun.Click(Anchor + "NewSuitPanel(Clone)/tab_1");
+        GameRun.Run(2);
+        Assert.DoesNotContain(logos + "container/preLogoItem/lockObj", GameRun.Screen());
+        GameRun.Click(Anchor + "NewSuitPanel(Clone)/closeObj");
         GameRun.Run(2);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());
     }
