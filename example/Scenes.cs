@@ -830,6 +830,8 @@ public static class Scenes
             Into(story.quickAttackObj, "OnQuickBattle");
             Into(story.quick5AttackObj, "OnQuick5Battle");
         });
+        // The elite chapters' screen: its title.
+        Engine.RegisterPrefab("GUI/Transcript/EliteSelectPanel", p => p.AddComponent<EliteSelectController>().titleLabel.societyKey = LanguageTitlesKey.elite_story_title);
         // An elite chapter's row: its fight button (disabled while the chapter is locked) and its sweep button (shown once cleared).
         Engine.RegisterPrefab("GUI/Transcript/EliteSelectItemPanel", p =>
         {

@@ -98,6 +98,8 @@ public class JobsE1Tests
         GameRun.Run(2);
         string grid = "UI Root/anchor/EliteSelectPanel(Clone)/uiStoryGrid/";
         Assert.Contains(grid + "200/fightLabel label=\"" + LanguageManager.GetInstance().GetText("dialog_elite_story_challenge_btn_disabled"), GameRun.Screen());
+        Assert.Contains("EliteSelectPanel(Clone)/uiBtnGrid/btnObj(Clone)/nameTrans label=\"First sea\"", GameRun.Screen());
+        Assert.Contains("EliteSelectPanel(Clone)/titleLabel/label label=\"Elite story\"", GameRun.Screen());
         Assert.Equal("button disabled: " + grid + "200/fightObj", TouchScreen.Click(grid + "200/fightObj"));
         GameRun.Run(1);
         Assert.Null(TouchScreen.Find("UI Root/anchor/ElitePanel(Clone)"));
@@ -202,6 +204,7 @@ public class JobsE1Tests
         GameRun.Until(() => TouchScreen.Find(rob + "robShieldBtnObj_/OnUseShield") != null);
         GameRun.Click(rob + "robShieldBtnObj_/OnUseShield");
         GameRun.Until(() => GameRun.Screen().Contains("RobShieldSelectPanel(Clone)/robShieldUseTimeLabel/label label=\"Shield time (hours): 1\""));
+        Assert.Contains("RobShieldSelectPanel(Clone)/titleLabel/label label=\"Rob shield\"", GameRun.Screen());
         GameRun.Click("UI Root/anchor/RobShieldSelectPanel(Clone)/confirmObj");
         GameRun.Until(() => Player.GetShiledTime() > GameManager.GetInstance().GetCurrentTime());
         GameRun.Click("UI Root/anchor/RobTabPanel(Clone)/OnTabFame");

@@ -23,6 +23,7 @@ public class JobsE2Tests
         GameRun.Click("UI Root/anchor/BaseUIPanel/OnNavigation");
         GameRun.Click("UI Root/anchor/NavigationPanel(Clone)/OnFish");
         GameRun.Until(() => GameRun.Screen().Contains("bestNameTxt label=\"Grace O'Malley\""));
+        Assert.Contains("preFishSceneItem_(Clone)/leftSide/sceneNameTxt label=\"Shallow bay (easy)\"", GameRun.Screen());
         GameRun.Click("UI Root/anchor/FishPanel(Clone)/container_/preFishSceneItem_(Clone)/OnButtonDown");
         GameRun.Until(() => FishManager.GetInstance() != null && GameRun.Screen().Contains("remainTimeTxt_"));
         // Taps fire the cannon; a net catches the fish that it meets (trigger messages), and the score rises.

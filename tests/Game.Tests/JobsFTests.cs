@@ -274,6 +274,7 @@ public class JobsFTests
         GameRun.Click(metall + "MetallCompPanel(Clone)/uiTable/1preItem(Clone)");
         string task = Label(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/unlockTxt");
         Assert.Equal("Metall unlock intro", Label(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/unlockLabel/label"));
+        Assert.Equal("Compose it from the elements to get a ship model.", Label(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/detailTxt"));
         GameRun.Click(Anchor + "MetallRecipeUnlockDetailPanel(Clone)/closeObj");
         // Compose the owned recipe (23702): it takes its elements, two of air among them.
         GameRun.Click(metall + "MetallCompPanel(Clone)/uiTable/0preItem(Clone)#0");
@@ -308,6 +309,7 @@ public class JobsFTests
     {
         string cloth = Open("OnTailor", "NewSuitPanel") + "WarshipClothPanel(Clone)/";
         Assert.Contains(cloth + "designNumTrans label=\"0/50\"", GameRun.Screen());
+        Assert.Contains(cloth + "activeTrans label=\"Outfits come from events, or buy them here.\"", GameRun.Screen());
         // The first outfit, bought with diamonds (23601), costs its 50 diamonds.
         int money = PlayerInfo.GetInstance().GetMoney();
         GameRun.Click(cloth + "OnMoney");

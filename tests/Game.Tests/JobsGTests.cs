@@ -343,6 +343,7 @@ public class JobsGTests
             GameRun.Click(list + "OnSure");
             GameRun.Until(() => GameRun.Screen().Contains("EnterGamePanel/nameLabelTrans label=\"" + choice[1] + "\""), 60);
             Assert.Contains("EnterGamePanel/startGameLabel/label label=\"" + choice[2] + "\"", GameRun.Screen());
+            Assert.DoesNotContain("Lab/label label=\"btn_", GameRun.Screen()); // the language buttons read their rows
         }
     }
 }
