@@ -883,7 +883,6 @@ public static class Scenes
         });
     }
 
-    // The object that is the button of a handler of the prefab's root or another owner (instead of the handler's own button).
     // A tribute row's captions: one on each of its two buttons, which the row sets by the tribute's state (help or fetch
     // on the first; need help, helped or fetched on the second).
     static void TributeCaptions(GameObject row, GameObject fetchButton, GameObject pressedButton, LanguageFriendSocialTextPair needHelp, LanguageFriendSocialTextPair helpTa, LanguageFriendSocialTextPair helped, LanguageFriendSocialTextPair fetched, LanguageFriendSocialTextPair couldFetch)
@@ -901,6 +900,7 @@ public static class Scenes
             UnityEngine.Object.DestroyImmediate(row.transform.Find(pair).gameObject);
     }
 
+    // The object that is the button of a handler of the prefab's root or another owner (instead of the handler's own button).
     static void Button(GameObject button, string handler) => Button(button.transform.root.gameObject, button, handler);
     static void Button(GameObject owner, GameObject button, string handler)
     {
