@@ -452,7 +452,7 @@ public static class Scenes
                 row.SetActive(false);
                 Button(row, row.AddComponent<StoreListItemController>().buyButtonObj, "OnBuy");
             });
-        Engine.RegisterPrefab("FriendShipStore.preObj", row => Button(row, row.AddComponent<FriendShipStoreItem>().buyButtonObj, "OnBuy"));
+        Engine.RegisterPrefab("FriendShipStore.preObj", row => { row.SetActive(false); Button(row, row.AddComponent<FriendShipStoreItem>().buyButtonObj, "OnBuy"); });
         // A fame shop row: its exchange button, which the row hides while the fame can't pay for it.
         Engine.RegisterPrefab("PirateExchangeController.prePirateExchangeItem", row => Button(row, row.AddComponent<PirateExchangeItemController>().exchangeButtonObj, "OnExchange"));
         // The metallurgy panel's "?" opens its own contextual help.

@@ -227,6 +227,7 @@ public class JobsDTests
         GameRun.Click(Social + "FriendPanel(Clone)/OnFriendshipStore");
         string store = "UI Root/anchor/FriendShipStore(Clone)/";
         Shows(store + "uiStoreTable/preObj(Clone)/nameTrans label=\"Exp small book [34e23c]x2[-]\"");
+        Assert.DoesNotMatch(@"(?m)FriendShipStore\(Clone\)/(?!uiStoreTable/)\S*/buyButtonObj$", GameRun.Screen()); // only its goods' rows
         int points = PlayerInfo.GetInstance().GetFriendshipPoint();
         GameRun.Click(store + "uiStoreTable/preObj(Clone)/buyButtonObj");
         GameRun.Until(() => PlayerInfo.GetInstance().GetFriendshipPoint() == points - 10);
