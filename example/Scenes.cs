@@ -453,8 +453,14 @@ public static class Scenes
                 Button(row, row.AddComponent<StoreListItemController>().buyButtonObj, "OnBuy");
             });
         Engine.RegisterPrefab("FriendShipStore.preObj", row => { row.SetActive(false); Button(row, row.AddComponent<FriendShipStoreItem>().buyButtonObj, "OnBuy"); });
-        // A fame shop row: its exchange button, which the row hides while the fame can't pay for it.
-        Engine.RegisterPrefab("PirateExchangeController.prePirateExchangeItem", row => Button(row, row.AddComponent<PirateExchangeItemController>().exchangeButtonObj, "OnExchange"));
+        // A fame shop row, a prefab of its own (the shop shows its copies as they are): its exchange button, which the row
+        // hides while the fame can't pay for it.
+        Engine.RegisterPrefab("GUI/Warfare/Pirate/PirateExchangeItem", row => Button(row, row.AddComponent<PirateExchangeItemController>().exchangeButtonObj, "OnExchange"));
+        Engine.RegisterPrefab("PirateExchangeController.prePirateExchangeItem", p =>
+        {
+            p.transform.parent.GetComponent<PirateExchangeController>().prePirateExchangeItem = (GameObject)Resources.Load("GUI/Warfare/Pirate/PirateExchangeItem");
+            UnityEngine.Object.DestroyImmediate(p);
+        });
         // The metallurgy panel's "?" opens its own contextual help.
         Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p =>
         {
