@@ -74,6 +74,7 @@ public class JobsDTests
     {
         Open("OnUserInfo");
         GameRun.Click(User + "OnRank");
+        Shows("ArenaRankPanel(Clone)/rankTrans label=\"Arena rank100+\""); // the arena's 120, past the display limit (rankLimitCount 100)
         GameRun.Click("UI Root/anchor/RanksTabPanel(Clone)/tab_1");
         Shows("PirateRankPanel(Clone)/preRankListContainer/container_/preRankListItem(Clone)/coinTxt_ label=\"900\"");
         Shows("PirateRankPanel(Clone)/timeLabel_ label=\"Refreshes in 30 minutes\"");
@@ -231,12 +232,14 @@ public class JobsDTests
         GameRun.Click(store + "uiStoreTable/preObj(Clone)/buyButtonObj");
         GameRun.Until(() => PlayerInfo.GetInstance().GetFriendshipPoint() == points - 10);
         Assert.StartsWith("no active object", TouchScreen.Click(store + "uiStoreTable/preObj(Clone)#0/buyButtonObj"));
+        GameRun.Click(store + "uiStoreTable/preObj(Clone)#1/buyButtonObj"); // the 15-point good takes 15
+        GameRun.Until(() => PlayerInfo.GetInstance().GetFriendshipPoint() == points - 25);
         // A refresh (22505) brings other goods for the price its dialog names.
         int price = GlobalConfigManager.GetStoreRefreshDiamod(PlayerInfo.GetInstance().GetRefreshStoreCount());
         GameRun.Click(store + "OnRefresh");
         GameRun.Click("UI Root/anchor/UIMoneyConfirmPanel(Clone)/OnConfirm");
         Shows(store + "uiStoreTable/preObj(Clone)/nameTrans label=\"Exp large book [34e23c]x2[-]\"");
-        Assert.Equal(points - 10 - price, PlayerInfo.GetInstance().GetFriendshipPoint());
+        Assert.Equal(points - 25 - price, PlayerInfo.GetInstance().GetFriendshipPoint());
         Close(store + "OnClose");
         GameRun.Click(Social + "FriendPanel(Clone)/scroller/item_1/OnCommunionClick");
         GameRun.Click(Social + "FriendPanel(Clone)/communionDialogObj/btnFriendShop");

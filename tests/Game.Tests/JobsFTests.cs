@@ -91,6 +91,12 @@ public class JobsFTests
         int price = int.Parse(Label(item + "priceTrans"));
         GameRun.Click(item + "buyButtonObj");
         GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() == coin - price);
+        // The second refresh takes the next price: 20 diamonds.
+        money = PlayerInfo.GetInstance().GetMoney();
+        GameRun.Click(store + "OnRefresh");
+        GameRun.Run(1);
+        GameRun.Click(Anchor + "UIMoneyConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money - 20);
         GameRun.Click(Anchor + "StoreTabPanel(Clone)/closeObj");
         GameRun.Run(1);
         Assert.Equal(1, UIManager.GetInstance().GetUICount());

@@ -200,6 +200,7 @@ public class JobsGTests
         Open("OnWonAct", "WonderfulActivityPanel(Clone)");
         GameRun.Click(page + "uiGrid/PayActivityItem(Clone)#3/OnButtonDown");
         GameRun.Until(() => GameRun.Screen().Contains(payEvent + "titleLabelTrans label=\"World top-up rank\""));
+        Assert.Contains(payEvent + "uiGrid/PayEventListItem(Clone)/titleTrans label=\"Top-up rank\"", GameRun.Screen());
         GameRun.Click(payEvent + "objBtnRank");
         string rank = Anchor + "PayWorldRankPanel(Clone)/";
         GameRun.Until(() => GameRun.Screen().Contains(rank + "podiumRankListItems_0/nameText label=\"Grace O'Malley\""));
