@@ -30,9 +30,10 @@ public static class Scenes
         Engine.RegisterLevel(HTSceneManager.SCENE_FRIEND_PEEP, FriendPeep);
         Engine.RegisterPrefab(NavigatorManager.UI_MAZE_PATH, p => { p.AddComponent<UIRootComponent>(); p.AddComponent<UIMazePanel>(); });
         Engine.RegisterLevel("MazePlay", MazePlay);
-        Engine.RegisterPrefab(NavigatorManager.UI_BUDO_PATH, p => p.AddComponent<UITabsComponent>().tabs = Tabs(p,
+        Engine.RegisterPrefab(NavigatorManager.UI_BUDO_PATH, p => { UITabsComponent c = p.AddComponent<UITabsComponent>(); c.tabs = Tabs(p, c.tabs,
+            new[] { LanguageTitlesKey.budo_intro_title, LanguageTitlesKey.budo_live_title, LanguageTitlesKey.budo_mygame_title, LanguageTitlesKey.budo_exchange_title },
             Page("Budo/BudoIntroPanel", typeof(BudoIntroController)), Page("Budo/BudoLivePanel", typeof(BudoLiveController)),
-            Page("Budo/BudoMyGamePanel", typeof(BudoMyGamePanel)), Page("Budo/BudoExchangePanel", typeof(BudoExchangeController))));
+            Page("Budo/BudoMyGamePanel", typeof(BudoMyGamePanel)), Page("Budo/BudoExchangePanel", typeof(BudoExchangeController))); });
         Societies();
         Application.LoadLevel(HTSceneManager.SCENE_STARTUP);
         Engine.Step();
@@ -395,18 +396,20 @@ public static class Scenes
         // The territory page, a prefab of its own that the member's page opens.
         Engine.RegisterPrefab("SocietyManagerController.preTerritoryPage", p => { p.AddComponent<SocietyTerritoryPanel>(); p.transform.SetParent(null, false); });
         Engine.RegisterPrefab("Society/UISocietyInfoPanel", p => { p.AddComponent<UIRootComponent>(); p.AddComponent<SocietyInfoViewer>(); });
-        Engine.RegisterPrefab("Society/SocietyGVGTabPanel", p => p.AddComponent<SocietyGVGTabController>().tabs = Tabs(p,
+        Engine.RegisterPrefab("Society/SocietyGVGTabPanel", p => { SocietyGVGTabController c = p.AddComponent<SocietyGVGTabController>(); c.tabs = Tabs(p, c.tabs,
+            new[] { LanguageTitlesKey.society_gvg_info_title, LanguageTitlesKey.society_gvg_live_title, LanguageTitlesKey.society_gvg_my_society_title },
             Page("Society/GVGInfoPanel", typeof(GVGInfoController)), Page("Society/GVGLivePanel", typeof(GVGLiveController)),
-            Page("Society/GVGMySocietyPanel", typeof(GVGMySocietyController))));
+            Page("Society/GVGMySocietyPanel", typeof(GVGMySocietyController))); });
         // A story chapter's occupation node, and the occupation panel's tabs (the chapter's room, its battles).
         Engine.RegisterPrefab("MapStoryController.occupyNode", p =>
         {
             MapStoryController map = p.transform.parent.GetComponent<MapStoryController>();
             map.occupyNode = Kind<SocietyStoryOccupyNode>(map.occupyNode);
         });
-        Engine.RegisterPrefab("Society/OccupyTabPanel", p => p.AddComponent<UITabsComponent>().tabs = Tabs(p,
+        Engine.RegisterPrefab("Society/OccupyTabPanel", p => { UITabsComponent c = p.AddComponent<UITabsComponent>(); c.tabs = Tabs(p, c.tabs,
+            new[] { LanguageTitlesKey.society_occupy_title, LanguageTitlesKey.society_occupy_log_title },
             Page("Society/SocietyOccupyPanel", typeof(OccupyLogPanel).Assembly.GetType("SocietyOccupyPanel")), // an internal class
-            Page("Society/OccupyLogPanel", typeof(OccupyLogPanel))));
+            Page("Society/OccupyLogPanel", typeof(OccupyLogPanel))); });
         // The rows of the tournaments' match lists are prefabs of their own, and each list sits in its page's scroll view
         // (the lists clear their scrollers' children).
         Rows("BudoLiveController.scroller", "Budo/LiveListItem");
@@ -439,11 +442,12 @@ public static class Scenes
         return badges;
     }
 
-    // The tab panels' prefabs: their component and, per tab, its button and the prefab of its page.
+    // The tab panels' prefabs: their component and, per tab, its button, its title and the prefab of its page.
     static void TabPanels()
     {
-        Engine.RegisterPrefab(NavigatorManager.UI_STORE_TAB_PATH, p => p.AddComponent<StoreTabsComponent>().tabs =
-            Tabs(p, Page("GUI/Store/StorePanel", typeof(StoreController)), Page("GUI/Store/KnapsackInfoPanel", typeof(TabItemController))));
+        Engine.RegisterPrefab(NavigatorManager.UI_STORE_TAB_PATH, p => { StoreTabsComponent c = p.AddComponent<StoreTabsComponent>(); c.tabs = Tabs(p, c.tabs,
+            new[] { LanguageTitlesKey.dialog_store_title, LanguageTitlesKey.dialog_knapsack_info_title },
+            Page("GUI/Store/StorePanel", typeof(StoreController)), Page("GUI/Store/KnapsackInfoPanel", typeof(TabItemController))); });
         // A store row (a hidden template), the store's and a friend's store's: its buy button, which the row hides once its
         // good is bought. The friendship store's row is its own kind.
         foreach (string path in new[] { "StoreController.preObj", "FriendStore.preObj" })
@@ -460,7 +464,8 @@ public static class Scenes
         {
             MetallTabPanel c = p.AddComponent<MetallTabPanel>();
             c.key = WidgetHelperKey.PAGE_METALLURY;
-            c.tabs = Tabs(p, Page("GUI/Metallurgy/ElementPanel", typeof(ElementPanel)), Page("GUI/Metallurgy/MetallCompPanel", typeof(MetallCompPanel)));
+            c.tabs = Tabs(p, c.tabs, new[] { LanguageTitlesKey.metall_element, LanguageTitlesKey.metall_metallurgy },
+                Page("GUI/Metallurgy/ElementPanel", typeof(ElementPanel)), Page("GUI/Metallurgy/MetallCompPanel", typeof(MetallCompPanel)));
         });
         // The decompose page's exchange row: a table laid out around its two amounts.
         Engine.RegisterPrefab("GUI/Metallurgy/ElementPanel", p =>
@@ -477,7 +482,8 @@ public static class Scenes
             detail.requireElementsLabel.metallKey = LanguageMetallKey.metall_require_elements_intro_name;
         });
         Engine.RegisterPrefab(NavigatorManager.UI_SHIP_ATLAS_PATH, p => { ShipTabsPanel c = p.AddComponent<ShipTabsPanel>(); c.logoTabIndex = 1;
-            c.tabs = Tabs(p, Page("GUI/Suit/WarshipClothPanel", typeof(WarshipClothPanel)), Page("GUI/Suit/WarshipLogoPanel", typeof(WarshipLogoPanel))); });
+            c.tabs = Tabs(p, c.tabs, new[] { LanguageTitlesKey.dialog_ship_tab_suit_name, LanguageTitlesKey.dialog_ship_tab_logo_name },
+                Page("GUI/Suit/WarshipClothPanel", typeof(WarshipClothPanel)), Page("GUI/Suit/WarshipLogoPanel", typeof(WarshipLogoPanel))); });
         // The warship build page: one material slot per step of a level (steps 0 to maxWarshipStep).
         Engine.RegisterPrefab("GUI/WarShip/WarShipBuildController", p =>
             Array.Resize(ref p.AddComponent<WarshipBuildController1>().knapsackItemObjs, GlobalConfigManager.MaxWarshipStep + 1));
@@ -503,13 +509,15 @@ public static class Scenes
             symbols.itemConfigs = new SlotItemConfig[3];
             for (int i = 0; i < 3; i++) symbols.itemConfigs[i] = new SlotItemConfig { index = i + 1, weight = 1, isWeight = true };
         });
-        Engine.RegisterPrefab("GUI/User/RanksTabPanel", p => p.AddComponent<UITabsComponent>().tabs = Tabs(p,
+        Engine.RegisterPrefab("GUI/User/RanksTabPanel", p => { UITabsComponent c = p.AddComponent<UITabsComponent>(); c.tabs = Tabs(p, c.tabs,
+            new[] { LanguageTitlesKey.rank_arena, LanguageTitlesKey.rank_pirate, LanguageTitlesKey.rank_fame, LanguageTitlesKey.rank_good, LanguageTitlesKey.rank_society },
             Page("GUI/User/ArenaRankPanel", typeof(ArenaRankController)), Page("GUI/User/PirateRankPanel", typeof(PirateRankController)),
             Page("GUI/User/FameRankPanel", typeof(FameRankListController)), Page("GUI/User/LikeRankPanel", typeof(LikeRankListController)),
-            Page("GUI/User/SocietyRankPanel", typeof(RankSocietyRankController))));
-        Engine.RegisterPrefab("GUI/Friend/MySocialTabPanel", p => p.AddComponent<MysocialTabPanel>().tabs = Tabs(p,
+            Page("GUI/User/SocietyRankPanel", typeof(RankSocietyRankController))); });
+        Engine.RegisterPrefab("GUI/Friend/MySocialTabPanel", p => { MysocialTabPanel c = p.AddComponent<MysocialTabPanel>(); c.tabs = Tabs(p, c.tabs,
+            new[] { LanguageTitlesKey.dialog_friend_msg_title, LanguageTitlesKey.dialog_friend_list_title, LanguageTitlesKey.friend_social_drift_title, LanguageTitlesKey.basic_panel_eng_title },
             Page("GUI/Friend/FriendMsgPanel", typeof(FriendMsgController)), Page("GUI/Friend/FriendPanel", typeof(FriendController)),
-            Page("GUI/Friend/MyTributePanel", typeof(MyTributeController)), Page("GUI/Friend/ReceivePPPanel", typeof(ReceivePPController))));
+            Page("GUI/Friend/MyTributePanel", typeof(MyTributeController)), Page("GUI/Friend/ReceivePPPanel", typeof(ReceivePPController))); });
         // Tabs whose button passes the tab object itself; a page that the prefab leaves unselected.
         Engine.RegisterPrefab("GUI/Armament/ArmamentTabPanel", p => { ArmamentTabController c = p.AddComponent<ArmamentTabController>(); Buttons(p, "OnTab", c.levelObj, c.stepObj); });
         foreach (string path in new[] { "GUI/Crystal/CrystalTabPanel", "GUI/Crystal/CrystalOnlyTabPanel" })
@@ -600,13 +608,14 @@ public static class Scenes
         return g.AddComponent<T>();
     }
 
-    // The bar's and the skills' tab panels (their component and, per tab, its page), the token switch, and the sailor atlas's label rows.
+    // The bar's and the skills' tab panels (their component and, per tab, its title and its page), the token switch, and the sailor atlas's label rows.
     static void CrewTabPanels()
     {
-        Engine.RegisterPrefab(NavigatorManager.UI_BAR_TAB_PATH, p => p.AddComponent<BarTabsController>().tabs =
-            Tabs(p, Page("GUI/Sailor/BarPanels", typeof(BarControllers)), Page("GUI/Sailor/SailorTokenPanel", typeof(SailorTokenController))));
-        Engine.RegisterPrefab(NavigatorManager.UI_SKILL_TAB_PANEL_PATH, p => p.AddComponent<UITabsComponent>().tabs =
-            Tabs(p, Page(SkillTabPassiveController.GUI_PATH, typeof(SkillTabPassiveController))));
+        Engine.RegisterPrefab(NavigatorManager.UI_BAR_TAB_PATH, p => { BarTabsController c = p.AddComponent<BarTabsController>(); c.tabs = Tabs(p, c.tabs,
+            new[] { LanguageTitlesKey.dialog_bar_title, LanguageTitlesKey.dialog_sailor_token_title },
+            Page("GUI/Sailor/BarPanels", typeof(BarControllers)), Page("GUI/Sailor/SailorTokenPanel", typeof(SailorTokenController))); });
+        Engine.RegisterPrefab(NavigatorManager.UI_SKILL_TAB_PANEL_PATH, p => { UITabsComponent c = p.AddComponent<UITabsComponent>();
+            c.tabs = Tabs(p, c.tabs, new[] { LanguageTitlesKey.dialog_skill_passive }, Page(SkillTabPassiveController.GUI_PATH, typeof(SkillTabPassiveController))); });
         // The cabin panel's sailor item: its data view holds the sailor's details, each field an object of its own.
         Engine.RegisterPrefab("WorkCabinController.sailorItem_", p =>
         {
@@ -655,24 +664,20 @@ public static class Scenes
         Engine.RegisterPrefab("GUI/Sailor/SailorStarUp", p => Array.Resize(ref p.AddComponent<SailorStarUpController>().attr, 2));
     }
 
-    // The reward package's, the events' and the log/help tab panels: their component and, per tab, its page.
+    // The reward package's, the events' and the log/help tab panels: their component and, per tab, its title and its page.
     static void RewardTabPanels()
     {
         Engine.RegisterPrefab("GUI/AllRewardPackage/AllRewardPackagePanel", p =>
         {
             AllRewardPackageController c = p.AddComponent<AllRewardPackageController>();
-            UITabItem[] blank = c.tabs;
-            c.tabs = Tabs(p, Page("GUI/AllRewardPackage/SignInTaskPanel", typeof(SignInTaskController)),
+            c.tabs = Tabs(p, c.tabs, new[] { LanguageTitlesKey.dialog_sign_in_task_title, LanguageTitlesKey.dialog_newbie_task_title,
+                LanguageTitlesKey.dialog_level_reward_title, LanguageTitlesKey.basic_panel_eng_title, LanguageTitlesKey.basic_panel_food_title,
+                LanguageTitlesKey.dialog_title_label_click_clock }, Page("GUI/AllRewardPackage/SignInTaskPanel", typeof(SignInTaskController)),
                 Page("GUI/AllRewardPackage/NewbieTaskPanel", typeof(NewbieTaskController)), Page("GUI/AllRewardPackage/LevelRewardPanel", typeof(LevelRewardController)),
                 Page("GUI/Friend/ReceivePPPanel", typeof(ReceivePPController)), Page("GUI/AllRewardPackage/LuxuryFoodPanel", typeof(LuxuryFoodController)),
                 ClickClockPage());
             GameObject[] buttons = { c.signInTaskButton, c.newbieTaskButton, c.levelRewardButton, c.receivePPButton, c.foodButton, c.clickClockButton };
             for (int i = 0; i < buttons.Length; i++) { c.tabs[i].collider = buttons[i]; c.tabs[i].titleBg = buttons[i].transform; }
-            // Each tab's caption (the prefab's tabs_<i>/title) names its title row; the prefab has no more tabs.
-            LanguageTitlesKey[] titles = { LanguageTitlesKey.dialog_sign_in_task_title, LanguageTitlesKey.dialog_newbie_task_title, LanguageTitlesKey.dialog_level_reward_title,
-                LanguageTitlesKey.basic_panel_eng_title, LanguageTitlesKey.basic_panel_food_title, LanguageTitlesKey.dialog_title_label_click_clock };
-            for (int i = 0; i < titles.Length; i++) { c.tabs[i].title = blank[i].title; c.tabs[i].title.societyKey = titles[i]; }
-            for (int i = titles.Length; i < blank.Length; i++) UnityEngine.Object.DestroyImmediate(p.transform.Find("tabs_" + i).gameObject);
         });
         // The gift list's title and its rows' claim caption.
         Engine.RegisterPrefab("GUI/Gift/GiftPanel", p =>
@@ -685,7 +690,8 @@ public static class Scenes
         {
             GameObject events = Page("GUI/Shop/PayActivityPanel", typeof(PayActivityController));
             events.GetComponent<PayActivityController>().uiTable.columns = 2; // the discount lines, two a row
-            p.AddComponent<UITabsComponent>().tabs = Tabs(p, events);
+            UITabsComponent c = p.AddComponent<UITabsComponent>();
+            c.tabs = Tabs(p, c.tabs, new[] { LanguageTitlesKey.dialog_pay_activity_tile }, events);
         });
         // The promotion's cost button buys it.
         Engine.RegisterPrefab("GUI/Promotion/NewPromotionPanel", p => Buttons(p, "BuyItem", p.AddComponent<NewPromotionController>().costBtnTrans.gameObject));
@@ -703,7 +709,7 @@ public static class Scenes
         Engine.RegisterPrefab("GUI/Task/TaskPanel", p =>
         {
             UITabsComponent c = p.AddComponent<UITabsComponent>();
-            c.tabs = Tabs(p, Page("GUI/Task/TaskPage", typeof(TabItemController)));
+            c.tabs = Tabs(p, c.tabs, new[] { LanguageTitlesKey.task_title }, Page("GUI/Task/TaskPage", typeof(TabItemController)));
             c.closeObj = p.transform.Find("OnClose").gameObject;
             UnityEngine.Object.DestroyImmediate(c.closeObj.GetComponent<UIButtonMessage>());
         });
@@ -721,8 +727,9 @@ public static class Scenes
             hide.target = p;
             hide.state = false;
         });
-        Engine.RegisterPrefab(NavigatorManager.UI_HELP_TAB_PANEL, p => p.AddComponent<HelpTabsController>().tabs =
-            Tabs(p, Page("GUI/Achieve/AchievePanel", typeof(AchieveController)), Page("GUI/Help/HelpPanel", typeof(HelpController))));
+        Engine.RegisterPrefab(NavigatorManager.UI_HELP_TAB_PANEL, p => { HelpTabsController c = p.AddComponent<HelpTabsController>(); c.tabs = Tabs(p, c.tabs,
+            new[] { LanguageTitlesKey.achievement_titel, LanguageTitlesKey.dialog_help_title },
+            Page("GUI/Achieve/AchievePanel", typeof(AchieveController)), Page("GUI/Help/HelpPanel", typeof(HelpController))); });
     }
 
     // The click-clock tab: its ring button calls the panel's OnClick.
@@ -777,14 +784,18 @@ public static class Scenes
         return page;
     }
 
-    static UITabItem[] Tabs(GameObject panel, params GameObject[] pages)
+    // A tab panel's tabs, per page: its button tab_<i> and its caption, the prefab's own tabs_<i>/title with the page's title key.
+    // The prefab's tabs beyond the pages go.
+    static UITabItem[] Tabs(GameObject panel, UITabItem[] blank, LanguageTitlesKey[] titles, params GameObject[] pages)
     {
         UITabItem[] tabs = new UITabItem[pages.Length];
         for (int i = 0; i < pages.Length; i++)
         {
             Transform button = panel.transform.Find("tab_" + i);
-            tabs[i] = new UITabItem { title = new LanguageTitlesTextPair(), selectTitle = new LanguageTitlesTextPair(), titleBg = button, collider = button.gameObject, preTabItemObj = pages[i] };
+            blank[i].title.societyKey = titles[i];
+            tabs[i] = new UITabItem { title = blank[i].title, selectTitle = new LanguageTitlesTextPair(), titleBg = button, collider = button.gameObject, preTabItemObj = pages[i] };
         }
+        for (int i = pages.Length; i < blank.Length; i++) UnityEngine.Object.DestroyImmediate(panel.transform.Find("tabs_" + i).gameObject);
         return tabs;
     }
 

@@ -157,6 +157,7 @@ public class JobsDTests
     {
         Open("OnFriend");
         GameRun.Click(Social + "tab_1");
+        Shows(Social + "tabs_1/title/label label=\"Friend list\""); // each tab's title
         Shows(Social + "FriendPanel(Clone)/scroller/item_1/nameTrans label=\"Henry Every\"");
         Assert.Null(TouchScreen.Type(Social + "FriendPanel(Clone)/gpIdUIInput", "10005"));
         GameRun.Click(Social + "FriendPanel(Clone)/OnAdd");
