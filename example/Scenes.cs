@@ -375,6 +375,7 @@ public static class Scenes
             results.parent.gameObject.AddComponent<UIScrollView>();
             search.searchItemPrefab.transform.SetParent(results, false);
             search.searchItemPrefab.gameObject.SetActive(false);
+            search.tagSocietySearch.societyKey = LanguageSocietyKey.society_search; // the page's search caption
             society.societyCreatePanel.AddComponent<SocietyCreatorController>().logoPrefab.SetActive(false);
             SocietyManagerController manager = society.societyManagerPanel.AddComponent<SocietyManagerController>();
             foreach (GameObject page in manager.pages) UnityEngine.Object.DestroyImmediate(page);
@@ -413,6 +414,17 @@ public static class Scenes
         Rows("BudoMyGamePanel.scroller", "Budo/BudoMyGameItem");
         Rows("GVGLiveController.scroller", "Society/GVGLiveItemPanel");
         Rows("GVGMySocietyController.scroller", "Society/GVGSocietyItem");
+        // The captions that the code never sets: the budo exchange rows' button, the occupation list's title, and the
+        // occupation room's two fully-occupied labels (the progress, the lord's), on its right side.
+        Engine.RegisterPrefab("BudoExchangeController.preBudoExchangeItem", row => row.AddComponent<BudoExchangeItem>().exchangeLabel.budoKey = LanguageBudoKey.budo_exchange_btn_name);
+        Engine.RegisterPrefab("Society/StoryOccupyInfoPanel", p => p.AddComponent<StoryOccupyInfoController>().titleLabel.societyKey = LanguageTitlesKey.society_occupy_title);
+        Engine.RegisterPrefab("Society/SocietyOccupyPanel", p =>
+        {
+            Component room = p.GetComponent(typeof(OccupyLogPanel).Assembly.GetType("SocietyOccupyPanel"));
+            object right = room.GetType().GetField("right").GetValue(room);
+            ((LanguageSocietyTextPair)right.GetType().GetField("fullyOccupyProgressLabel").GetValue(right)).societyKey = LanguageSocietyKey.society_occupy_progress;
+            ((LanguageSocietyTextPair)right.GetType().GetField("fullyOccupyAllreadyLabel").GetValue(right)).societyKey = LanguageSocietyKey.society_occupy_fullyoccupyallready;
+        });
     }
 
     static void Rows(string scroller, string row)
@@ -844,10 +856,17 @@ public static class Scenes
             UnityEngine.Object.DestroyImmediate(rob.preShieldPanel);
             rob.preShieldPanel = (GameObject)Resources.Load("GUI/Warfare/Pirate/RobShieldSelectPanel");
         });
-        // The pumpkin panel's captions: its buttons and the knife's prompt.
+        // The pumpkin panel's captions: its buttons and the knife's prompt; and its buttons, each on the object that the
+        // panel shows and hides (get the knife, get, buy, carve, make the tree, the reward).
         Engine.RegisterPrefab("Actives/Halloween/HalloweenPumpkinPanel", p =>
         {
             HalloweenPumpkinController pumpkin = p.AddComponent<HalloweenPumpkinController>();
+            Button(p, pumpkin.getKedaoBtnObj, "OnGetKedao");
+            Button(p, pumpkin.getBtnObj, "OnGetPumpkin");
+            Button(p, pumpkin.buyBtnObj, "OnBuyPumpkin");
+            Button(p, pumpkin.makeBtnObj, "OnMakePumpkin");
+            Button(p, pumpkin.treeBtnObj, "OnMakeTree");
+            Button(p, pumpkin.getRewardBtnObj, "OnGetReward");
             pumpkin.getBtn.halloweenKey = LanguageHalloween.halloween_btn_get;
             pumpkin.buyBtn.halloweenKey = LanguageHalloween.halloween_btn_buy;
             pumpkin.makeBtn.halloweenKey = LanguageHalloween.halloween_pumpkin_make;

@@ -159,6 +159,7 @@ public class JobsE2Tests
         Assert.Null(TouchScreen.Type(Guild + "societySearchPanel/labInput", "Wolves"));
         Tap(Guild + "societySearchPanel/btnSocietySearch");
         GameRun.Until(() => GameRun.Screen().Contains("societySearchPanel/scroll/grid/2/labSocietyName label=\"Sea Wolves\""));
+        Assert.Contains(Guild + "societySearchPanel/tagSocietySearch/label label=\"Society search\"", GameRun.Screen());
         Tap(Guild + "societySearchPanel/scroll/grid/2/btnSocietyView");
         GameRun.Until(() => GameRun.Screen().Contains("UISocietyInfoPanel(Clone)/societyName label=\"Sea Wolves\""));
         Tap("UI Root/anchor/UISocietyInfoPanel(Clone)/btnClose");
@@ -266,6 +267,7 @@ public class JobsE2Tests
         OpenChapter();
         Tap("UI Root/anchor/MapStoryController(Clone)/occupyNode/nodeObj");
         GameRun.Until(() => GameRun.Screen().Contains(room + "occupyName label=\"Iron Tide\"") && GameRun.Screen().Contains(room + "right/btnObj"));
+        Assert.Contains(room + "right/fullyOccupyProgressLabel/label label=\"Society occupy progress\"", GameRun.Screen());
         Tap(room + "right/btnObj");
         PlayBattle();
         GameRun.ClosePanels();
@@ -292,6 +294,7 @@ public class JobsE2Tests
         BetOnLiveMatch(budo, "BudoLivePanel(Clone)");
         Tap(budo + "tab_3");
         GameRun.Until(() => GameRun.Screen().Contains(budo + "BudoExchangePanel(Clone)/scoreLabel label=\"300\""));
+        Assert.Contains(budo + "BudoExchangePanel(Clone)/uiExchangeGrid/preBudoExchangeItem(Clone)/exchangeLabel/label label=\"Budo exchange btn\"", GameRun.Screen());
         int coin = PlayerInfo.GetInstance().GetCoin();
         Tap(budo + "BudoExchangePanel(Clone)/uiExchangeGrid/preBudoExchangeItem(Clone)#1/OnExchange");
         Assert.Contains("WeakTipPanel(Clone)/labelTrans label=\"Budo exchange no enough pirate coin\"", GameRun.Screen());
@@ -316,25 +319,26 @@ public class JobsE2Tests
         GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "knapsackNumTrans label=\"Pumpkins: 0\""));
         Assert.Contains(pumpkins + "titleTrans label=\"Pumpkin carving\"", GameRun.Screen());
         Assert.Contains(pumpkins + "buyBtn/label label=\"Buy\"", GameRun.Screen());
-        Tap(pumpkins + "OnBuyPumpkin");
+        Tap(pumpkins + "buyBtnObj");
         Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "knapsackNumTrans label=\"Pumpkins: 1\""));
-        Tap(pumpkins + "OnGetKedao");
+        Tap(pumpkins + "getKedaoBtnObj");
         GameRun.Until(() => GameRun.Screen().Contains("HalloweenCollectPanel(Clone)/grid/preItem(Clone)/numTrans label=\"1/1\""));
         Assert.Contains("HalloweenCollectPanel(Clone)/grid/preItem(Clone)/nameTrans label=\"Family token\"", GameRun.Screen());
         Tap("UI Root/anchor/HalloweenCollectPanel(Clone)/OnChange");
         GameRun.Until(() => KnapsackManager.GetInstance().HasItem(KnapsackType.HalloweenKnife));
         Tap("UI Root/anchor/HalloweenCollectPanel(Clone)/OnSure");
-        GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "OnMakePumpkin"));
-        Tap(pumpkins + "OnMakePumpkin");
+        GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "makeBtnObj"));
+        Assert.DoesNotContain(pumpkins + "treeBtnObj", GameRun.Screen()); // too few pumpkins: no tree button
+        Tap(pumpkins + "makeBtnObj");
         GameRun.Until(() => KnapsackManager.GetInstance().HasItem(KnapsackType.HalloweenPumpkinLantern1) && GameRun.Screen().Contains(pumpkins + "treeBtnObj"));
         int money = PlayerInfo.GetInstance().GetMoney();
-        Tap(pumpkins + "OnMakeTree");
+        Tap(pumpkins + "treeBtnObj");
         GameRun.Until(() => KnapsackManager.GetInstance().HasItem(KnapsackType.ChristmasTree));
-        Tap(pumpkins + "OnGetReward");
+        Tap(pumpkins + "getRewardBtnObj");
         GameRun.Until(() => PlayerInfo.GetInstance().GetMoney() == money + 50);
         int fights = PlayerInfo.GetInstance().GetHalloweenAvailableCount();
-        Tap(pumpkins + "OnGetPumpkin");
+        Tap(pumpkins + "getBtnObj");
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/HalloweenStoryController(Clone)/OnFight"));
         Tap("UI Root/anchor/HalloweenStoryController(Clone)/OnFight");
         PlayBattle();
