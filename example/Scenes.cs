@@ -811,6 +811,8 @@ public static class Scenes
         {
             Transform button = panel.transform.Find("tab_" + i);
             blank[i].title.societyKey = titles[i];
+            foreach (string part in new[] { "selectTitle", "titleBg", "collider", "preTabItemObj", "controller" }) // one caption a tab; the rest is tab_<i>'s and the page's
+                UnityEngine.Object.DestroyImmediate(panel.transform.Find("tabs_" + i + "/" + part).gameObject);
             tabs[i] = new UITabItem { title = blank[i].title, selectTitle = new LanguageTitlesTextPair(), titleBg = button, collider = button.gameObject, preTabItemObj = pages[i] };
         }
         for (int i = pages.Length; i < blank.Length; i++) UnityEngine.Object.DestroyImmediate(panel.transform.Find("tabs_" + i).gameObject);
@@ -874,7 +876,7 @@ public static class Scenes
             rob.preShieldPanel = (GameObject)Resources.Load("GUI/Warfare/Pirate/RobShieldSelectPanel");
         });
         // The pumpkin panel's captions: its buttons and the knife's prompt; and its buttons, each on the object that the
-        // panel shows and hides (get the knife, get, buy, carve, make the tree, the reward).
+        // panel shows and hides (get the knife, get, buy, carve, make the tree, the reward), with its caption in it.
         Engine.RegisterPrefab("Actives/Halloween/HalloweenPumpkinPanel", p =>
         {
             HalloweenPumpkinController pumpkin = p.AddComponent<HalloweenPumpkinController>();
@@ -891,6 +893,12 @@ public static class Scenes
             pumpkin.getknifeTitle.halloweenKey = LanguageHalloween.halloween_pumpkin_get_title;
             pumpkin.getknifeDesc.halloweenKey = LanguageHalloween.halloween_pumpkin_get_desc;
             pumpkin.getknifeBtn.halloweenKey = LanguageHalloween.halloween_pumpkin_check;
+            foreach (var caption in new[] { (pumpkin.getBtn, pumpkin.getBtnObj), (pumpkin.buyBtn, pumpkin.buyBtnObj), (pumpkin.makeBtn, pumpkin.makeBtnObj),
+                (pumpkin.getRewardBtn, pumpkin.getRewardBtnObj), (pumpkin.getknifeBtn, pumpkin.getKedaoBtnObj) })
+                caption.Item1.label.transform.parent.SetParent(caption.Item2.transform, false);
+            pumpkin.treeBtnTrans.SetParent(pumpkin.treeBtnObj.transform, false);
+            pumpkin.gotPetTrans.SetParent(pumpkin.gotPetObj.transform, false); // the tree's greeting, hidden until the code shows it
+            pumpkin.gotPetObj.SetActive(false);
         });
         // The divine page opens a sign's star map itself (its map field stays empty); the sign's counters pulse their icons.
         Engine.RegisterPrefab("Divine/DivinePanel", p =>

@@ -74,7 +74,7 @@ public class JobsDTests
     {
         Open("OnUserInfo");
         GameRun.Click(User + "OnRank");
-        Shows("ArenaRankPanel(Clone)/rankTrans label=\"Arena rank100+\""); // the arena's 120, past the display limit (rankLimitCount 100)
+        Shows("ArenaRankPanel(Clone)/rankTrans label=\"Arena rank120\""); // the arena page's rank (21303 myRank)
         GameRun.Click("UI Root/anchor/RanksTabPanel(Clone)/tab_1");
         Shows("PirateRankPanel(Clone)/preRankListContainer/container_/preRankListItem(Clone)/coinTxt_ label=\"900\"");
         Shows("PirateRankPanel(Clone)/timeLabel_ label=\"Refreshes in 30 minutes\"");

@@ -318,7 +318,7 @@ public class JobsE2Tests
         Tap("UI Root/anchor/BaseUIPanel/btnObjs_7");
         GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "knapsackNumTrans label=\"Pumpkins: 0\""));
         Assert.Contains(pumpkins + "titleTrans label=\"Pumpkin carving\"", GameRun.Screen());
-        Assert.Contains(pumpkins + "buyBtn/label label=\"Buy\"", GameRun.Screen());
+        Assert.Contains(pumpkins + "buyBtnObj/buyBtn/label label=\"Buy\"", GameRun.Screen());
         Tap(pumpkins + "buyBtnObj");
         Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => GameRun.Screen().Contains(pumpkins + "knapsackNumTrans label=\"Pumpkins: 1\""));
