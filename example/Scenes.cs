@@ -875,8 +875,8 @@ public static class Scenes
             UnityEngine.Object.DestroyImmediate(rob.preShieldPanel);
             rob.preShieldPanel = (GameObject)Resources.Load("GUI/Warfare/Pirate/RobShieldSelectPanel");
         });
-        // The pumpkin panel's captions: its buttons and the knife's prompt; and its buttons, each on the object that the
-        // panel shows and hides (get the knife, get, buy, carve, make the tree, the reward), with its caption in it.
+        // The pumpkin panel: its buttons (get the knife, get, buy, carve, make the tree, the reward), each on the object that
+        // the panel shows and hides, with its caption in it; the knife's prompt; the tree's greeting, hidden until the code shows it.
         Engine.RegisterPrefab("Actives/Halloween/HalloweenPumpkinPanel", p =>
         {
             HalloweenPumpkinController pumpkin = p.AddComponent<HalloweenPumpkinController>();
@@ -897,7 +897,7 @@ public static class Scenes
                 (pumpkin.getRewardBtn, pumpkin.getRewardBtnObj), (pumpkin.getknifeBtn, pumpkin.getKedaoBtnObj) })
                 caption.Item1.label.transform.parent.SetParent(caption.Item2.transform, false);
             pumpkin.treeBtnTrans.SetParent(pumpkin.treeBtnObj.transform, false);
-            pumpkin.gotPetTrans.SetParent(pumpkin.gotPetObj.transform, false); // the tree's greeting, hidden until the code shows it
+            pumpkin.gotPetTrans.SetParent(pumpkin.gotPetObj.transform, false);
             pumpkin.gotPetObj.SetActive(false);
         });
         // The divine page opens a sign's star map itself (its map field stays empty); the sign's counters pulse their icons.
