@@ -459,7 +459,7 @@ public static class Scenes
     {
         Engine.RegisterPrefab(NavigatorManager.UI_STORE_TAB_PATH, p => { StoreTabsComponent c = p.AddComponent<StoreTabsComponent>(); c.tabs = Tabs(p, c.tabs,
             new[] { LanguageTitlesKey.dialog_store_title, LanguageTitlesKey.dialog_knapsack_info_title },
-            Page("GUI/Store/StorePanel", typeof(StoreController)), Page("GUI/Store/KnapsackInfoPanel", typeof(TabItemController))); });
+            Page("GUI/Store/StorePanel", typeof(StoreController)), Page("GUI/Store/KnapsackInfoPanel", typeof(KnapsackInfoController))); });
         // A store row (a hidden template), the store's and a friend's store's: its buy button, which the row hides once its
         // good is bought. The friendship store's row is its own kind.
         foreach (string path in new[] { "StoreController.preObj", "FriendStore.preObj" })

@@ -247,5 +247,11 @@ public class JobsCTests
         Assert.DoesNotContain("nameLabel label=\"knapsack_item_", GameRun.Screen());
         Step("UI Root/anchor/PackageInfoPanel(Clone)/OnClose");
         Closed("PackageInfoPanel(Clone)");
+        // The store's second tab lists the knapsack too, with the diamonds.
+        SeaChart("OnShop");
+        Step("UI Root/anchor/StoreTabPanel(Clone)/tab_1");
+        const string info = "UI Root/anchor/StoreTabPanel(Clone)/KnapsackInfoPanel(Clone)/";
+        Assert.Contains(info + "uiTable/preInfoObj/nameLabel label=\"Step stone\"", GameRun.Screen());
+        Assert.Equal(PlayerInfo.GetInstance().GetMoney().ToString(), Label(info + "lbDiamond"));
     }
 }
