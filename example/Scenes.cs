@@ -505,6 +505,14 @@ public static class Scenes
         // The warship build page: one material slot per step of a level (steps 0 to maxWarshipStep).
         Engine.RegisterPrefab("GUI/WarShip/WarShipBuildController", p =>
             Array.Resize(ref p.AddComponent<WarshipBuildController1>().knapsackItemObjs, GlobalConfigManager.MaxWarshipStep + 1));
+        // The carpenter's tab captions: warship, build and dismantling.
+        Engine.RegisterPrefab("GUI/WarShip/WarShipTabsPanel", p =>
+        {
+            WarShipTabsController tabs = p.AddComponent<WarShipTabsController>();
+            tabs.warShipLB.societyKey = LanguageTitlesKey.dialog_ship_tab_warship_name;
+            tabs.buildLB.societyKey = LanguageTitlesKey.ship_build_title;
+            tabs.disassemblyLB.societyKey = LanguageTitlesKey.dialog_ship_dismantling;
+        });
         Engine.RegisterPrefab("GUI/Pet/PetHatchPanel", p =>
         {
             PetHatchController hatch = p.AddComponent<PetHatchController>();

@@ -153,6 +153,7 @@ public class JobsFTests
     public void Job67WarshipBuiltAndDisassembled()
     {
         string tabs = Open("OnCarpenter", "WarShipTabsPanel"), ship = tabs + "WarShipPanelController/";
+        Assert.Equal("Ship build", Label(tabs + "buildLB/label"));
         // The warship (id over 100) is bought with coins; then the build and disassembly tabs open.
         int coin = PlayerInfo.GetInstance().GetCoin();
         GameRun.Click(tabs + "shipGrid/preShipItem#3/OnSelected");
