@@ -816,6 +816,8 @@ public static class Scenes
             tabs[i] = new UITabItem { title = blank[i].title, selectTitle = new LanguageTitlesTextPair(), titleBg = button, collider = button.gameObject, preTabItemObj = pages[i] };
         }
         for (int i = pages.Length; i < blank.Length; i++) UnityEngine.Object.DestroyImmediate(panel.transform.Find("tabs_" + i).gameObject);
+        // The guide's buy button (OnBarTabBuyFirst) is the bar's tab panel's only; only its page answers it.
+        foreach (UITabsComponent c in panel.GetComponents<UITabsComponent>()) if (!(c is BarTabsController)) UnityEngine.Object.DestroyImmediate(panel.transform.Find("OnBarTabBuyFirst").gameObject);
         return tabs;
     }
 

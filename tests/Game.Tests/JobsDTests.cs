@@ -160,6 +160,7 @@ public class JobsDTests
         GameRun.Click(Social + "tab_1");
         Shows(Social + "tabs_1/title/label label=\"Friend list\""); // each tab's title
         Shows(Social + "FriendPanel(Clone)/scroller/item_1/nameTrans label=\"Henry Every\"");
+        Assert.DoesNotContain(Social + "OnBarTabBuyFirst", GameRun.Screen()); // the bar's buy button is the bar's tab panel's only
         Assert.Null(TouchScreen.Type(Social + "FriendPanel(Clone)/gpIdUIInput", "10005"));
         GameRun.Click(Social + "FriendPanel(Clone)/OnAdd");
         Shows("WeakTipPanel(Clone)/labelTrans label=\"Friend request sent to 10005\"");
