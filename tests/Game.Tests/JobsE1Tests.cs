@@ -214,6 +214,7 @@ public class JobsE1Tests
         GameRun.Click("UI Root/anchor/RobTabPanel(Clone)/OnTabFame");
         string shop = "UI Root/anchor/RobTabPanel(Clone)/PirateExchangePanel(Clone)/";
         GameRun.Until(() => GameRun.Screen().Contains(shop + "scoreLabel label=\"50\""));
+        GameRun.Until(() => GameRun.Screen().Contains(shop + "uiTradeTable/preBudoExchangeInfoObj(Clone)/nameLabel label=\"Anne Bonny bought   Coins\""));
         Assert.DoesNotMatch(@"(?m)PirateExchangePanel\(Clone\)/(?!uiExchangeTable/)\S*/exchangeButtonObj$", GameRun.Screen()); // only its items' rows
         coin = Player.GetCoin();
         GameRun.Click(shop + "uiExchangeTable/PirateExchangeItem(Clone)/exchangeButtonObj");
