@@ -203,6 +203,7 @@ public class JobsE1Tests
         Assert.Equal(coin - 200, Player.GetCoin());
         GameRun.Click(rob + "OnRob");
         if (Player.IsCoinWillFull(GlobalConfigManager.FullCoinDiff)) GameRun.Click(Confirm);
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/parentNode/RobMiddleInfo/titleLabel label=\"Rob\""), 30);
         CloseResult("PublicWarPrizePanel(Clone)");
         Assert.Equal(coin + 200, Player.GetCoin());
         GameRun.Until(() => TouchScreen.Find(rob + "robShieldBtnObj_/OnUseShield") != null);
@@ -214,6 +215,7 @@ public class JobsE1Tests
         GameRun.Click("UI Root/anchor/RobTabPanel(Clone)/OnTabFame");
         string shop = "UI Root/anchor/RobTabPanel(Clone)/PirateExchangePanel(Clone)/";
         GameRun.Until(() => GameRun.Screen().Contains(shop + "scoreLabel label=\"50\""));
+        GameRun.Until(() => GameRun.Screen().Contains(shop + "uiTradeTable/preBudoExchangeInfoObj(Clone)/nameLabel label=\"Anne Bonny bought   Coins\""));
         Assert.DoesNotMatch(@"(?m)PirateExchangePanel\(Clone\)/(?!uiExchangeTable/)\S*/exchangeButtonObj$", GameRun.Screen()); // only its items' rows
         coin = Player.GetCoin();
         GameRun.Click(shop + "uiExchangeTable/PirateExchangeItem(Clone)/exchangeButtonObj");
