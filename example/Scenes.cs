@@ -830,7 +830,8 @@ public static class Scenes
     }
 
     // The battle levels (one per sea, the dragon and boss levels, the replay level): the battle's player and data, its
-    // HUD, and the middle-info prefab of each fight mode with that mode's result controller.
+    // HUD, and the middle-info prefab of each fight mode with that mode's result controller (the rob's log is wrapped for
+    // the arena's, RobController.OnRob).
     static void BattleLevels()
     {
         foreach (string level in Enum.GetNames(typeof(BattleSceneName))) Engine.RegisterLevel(level, Battle);
@@ -839,7 +840,7 @@ public static class Scenes
             BattleSceneFactory.GREEN_DRAGON_BATTLESCENE, HTSceneManager.SCENE_ON_BATTLE }) Engine.RegisterLevel(level, Battle);
         Type[] modes = { typeof(BattleChapterController), typeof(BattleEliteChapterController), typeof(StarChepterController),
             typeof(BattleEndlessController), typeof(BattleTreasureController), typeof(BattleArenaController), typeof(BattleOccupyController),
-            typeof(BattleRobController), typeof(BattleGVGController), typeof(GuideChepterController), typeof(BattleHalloweenController) };
+            typeof(BattleArenaController), typeof(BattleGVGController), typeof(GuideChepterController), typeof(BattleHalloweenController) };
         string[] infos = { "Story", "EliteStory", "Star", "Endless", "Treasure", "Arena", "Occupy", "Rob", "GVG", "Guide", "Halloween" };
         for (int i = 0; i < modes.Length; i++)
         {

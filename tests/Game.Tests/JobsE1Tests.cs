@@ -204,6 +204,7 @@ public class JobsE1Tests
         GameRun.Click(rob + "OnRob");
         if (Player.IsCoinWillFull(GlobalConfigManager.FullCoinDiff)) GameRun.Click(Confirm);
         GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/BattleMidInfo/parentNode/RobMiddleInfo/titleLabel label=\"Rob\""), 30);
+        GameRun.Until(() => GameRun.Screen().Contains("UI Root/anchor/PublicWarPrizePanel(Clone)/winObj\n"), 150); // won, for its coins
         CloseResult("PublicWarPrizePanel(Clone)");
         Assert.Equal(coin + 200, Player.GetCoin());
         GameRun.Until(() => TouchScreen.Find(rob + "robShieldBtnObj_/OnUseShield") != null);
