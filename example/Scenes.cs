@@ -532,6 +532,22 @@ public static class Scenes
             Page("GUI/User/ArenaRankPanel", typeof(ArenaRankController)), Page("GUI/User/PirateRankPanel", typeof(PirateRankController)),
             Page("GUI/User/FameRankPanel", typeof(FameRankListController)), Page("GUI/User/LikeRankPanel", typeof(LikeRankListController)),
             Page("GUI/User/SocietyRankPanel", typeof(RankSocietyRankController))); });
+        // A rank list's podium: the three slots that the code fills and hides. A list that its page fills in place is hidden
+        // until the page shows it; a list that the code copies is a prefab of its own, named as its field (a child would
+        // show as a second, blank list).
+        foreach (string page in new[] { "ArenaRankController", "PirateRankController", "FameRankListController", "LikeRankListController", "EndlessSeaRankController" })
+            Engine.RegisterPrefab(page + ".preRankListContainer", p => { Podium(ref p.AddComponent<RankListContainer>().podiumRankListItems); p.SetActive(false); });
+        Engine.RegisterPrefab("preRankListContainer", p => Podium(ref p.AddComponent<RankListContainer>().podiumRankListItems));
+        Engine.RegisterPrefab("localRankListController", p => Podium(ref p.AddComponent<LocalRankListController>().podiumRankListItems));
+        Engine.RegisterPrefab("worldRankListController", p => Podium(ref p.AddComponent<WorldRankListController>().podiumRankListItems));
+        Engine.RegisterPrefab("GUI/Shop/PayWorldRankPanel", p => Podium(ref p.AddComponent<PayWorldRankController>().podiumRankListItems));
+        foreach (string list in new[] { "RankListController.preRankListContainer", "SailorRankListController.preRankListContainer", "RobLocalRankController.preRankListContainer",
+            "SocietyDevoteRankController.preRankListContainer", "RobRankListController.localRankListController", "RobRankListController.worldRankListController" })
+            Engine.RegisterPrefab(list, p =>
+            {
+                foreach (Component owner in p.transform.parent.GetComponents<Component>()) owner.GetType().GetField(p.name)?.SetValue(owner, Resources.Load(p.name));
+                UnityEngine.Object.DestroyImmediate(p);
+            });
         Engine.RegisterPrefab("GUI/Friend/MySocialTabPanel", p => { MysocialTabPanel c = p.AddComponent<MysocialTabPanel>(); c.tabs = Tabs(p, c.tabs,
             new[] { LanguageTitlesKey.dialog_friend_msg_title, LanguageTitlesKey.dialog_friend_list_title, LanguageTitlesKey.friend_social_drift_title, LanguageTitlesKey.basic_panel_eng_title },
             Page("GUI/Friend/FriendMsgPanel", typeof(FriendMsgController)), Page("GUI/Friend/FriendPanel", typeof(FriendController)),
@@ -624,6 +640,13 @@ public static class Scenes
         GameObject g = blank.gameObject;
         UnityEngine.Object.DestroyImmediate(blank);
         return g.AddComponent<T>();
+    }
+
+    // Three podium slots; the prefab's blank slots beyond them go.
+    static void Podium<T>(ref T[] slots) where T : Component
+    {
+        for (int i = 3; i < slots.Length; i++) UnityEngine.Object.DestroyImmediate(slots[i].gameObject);
+        Array.Resize(ref slots, 3);
     }
 
     // The bar's and the skills' tab panels (their component and, per tab, its title and its page), the token switch, and the sailor atlas's label rows.

@@ -163,6 +163,7 @@ public class JobsE1Tests
         Assert.Contains(arena + "enemyGrid/preArenaEnemyItem(Clone)/nameTxt_ label=\"Blackbeard\"", GameRun.Screen());
         GameRun.Click(arena + "OnRank");
         GameRun.Until(() => GameRun.Screen().Contains("/podiumRankListItems_0/nameTxt_ label=\"Charles Vane\""));
+        Assert.DoesNotContain("podiumRankListItems_3", GameRun.Screen()); // the podium's three slots only
         GameRun.Click("UI Root/anchor/RankListPanel(Clone)/OnConfirm");
         GameRun.Run(1);
         int fights = Player.GetArenaTodayNum();
