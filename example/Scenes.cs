@@ -469,14 +469,9 @@ public static class Scenes
                 Button(row, row.AddComponent<StoreListItemController>().buyButtonObj, "OnBuy");
             });
         Engine.RegisterPrefab("FriendShipStore.preObj", row => { row.SetActive(false); Button(row, row.AddComponent<FriendShipStoreItem>().buyButtonObj, "OnBuy"); });
-        // A fame shop row, a prefab of its own (the shop shows its copies as they are): its exchange button, which the row
-        // hides while the fame can't pay for it.
-        Engine.RegisterPrefab("GUI/Warfare/Pirate/PirateExchangeItem", row => Button(row, row.AddComponent<PirateExchangeItemController>().exchangeButtonObj, "OnExchange"));
-        Engine.RegisterPrefab("PirateExchangeController.prePirateExchangeItem", p =>
-        {
-            p.transform.parent.GetComponent<PirateExchangeController>().prePirateExchangeItem = (GameObject)Resources.Load("GUI/Warfare/Pirate/PirateExchangeItem");
-            UnityEngine.Object.DestroyImmediate(p);
-        });
+        // A fame shop row, a prefab of its own (the shop shows its copies as they are; see the rank lists below): its exchange
+        // button, which the row hides while the fame can't pay for it.
+        Engine.RegisterPrefab("prePirateExchangeItem", row => Button(row, row.AddComponent<PirateExchangeItemController>().exchangeButtonObj, "OnExchange"));
         // The metallurgy panel's "?" opens its own contextual help.
         Engine.RegisterPrefab(NavigatorManager.UI_METALL_PATH, p =>
         {
@@ -541,8 +536,8 @@ public static class Scenes
             Page("GUI/User/FameRankPanel", typeof(FameRankListController)), Page("GUI/User/LikeRankPanel", typeof(LikeRankListController)),
             Page("GUI/User/SocietyRankPanel", typeof(RankSocietyRankController))); });
         // A rank list's podium: the three slots that the code fills and hides. A list that its page fills in place is hidden
-        // until the page shows it; a list that the code copies is a prefab of its own, named as its field (a child would
-        // show as a second, blank list).
+        // until the page shows it; a list that the code copies (and the fame shop's row) is a prefab of its own, named as its
+        // field (a child would show as a second, blank list).
         foreach (string page in new[] { "ArenaRankController", "PirateRankController", "FameRankListController", "LikeRankListController", "EndlessSeaRankController" })
             Engine.RegisterPrefab(page + ".preRankListContainer", p => { Podium(ref p.AddComponent<RankListContainer>().podiumRankListItems); p.SetActive(false); });
         Engine.RegisterPrefab("preRankListContainer", p => Podium(ref p.AddComponent<RankListContainer>().podiumRankListItems));
@@ -550,7 +545,8 @@ public static class Scenes
         Engine.RegisterPrefab("worldRankListController", p => Podium(ref p.AddComponent<WorldRankListController>().podiumRankListItems));
         Engine.RegisterPrefab("GUI/Shop/PayWorldRankPanel", p => Podium(ref p.AddComponent<PayWorldRankController>().podiumRankListItems));
         foreach (string list in new[] { "RankListController.preRankListContainer", "SailorRankListController.preRankListContainer", "RobLocalRankController.preRankListContainer",
-            "SocietyDevoteRankController.preRankListContainer", "RobRankListController.localRankListController", "RobRankListController.worldRankListController" })
+            "SocietyDevoteRankController.preRankListContainer", "RobRankListController.localRankListController", "RobRankListController.worldRankListController",
+            "PirateExchangeController.prePirateExchangeItem" })
             Engine.RegisterPrefab(list, p =>
             {
                 foreach (Component owner in p.transform.parent.GetComponents<Component>()) owner.GetType().GetField(p.name)?.SetValue(owner, Resources.Load(p.name));
@@ -854,7 +850,7 @@ public static class Scenes
 
     // The battle levels (one per sea, the dragon and boss levels, the replay level): the battle's player and data, its
     // HUD, and the middle-info prefab of each fight mode with that mode's result controller (the rob's log is wrapped for
-    // the arena's, RobController.OnRob).
+    // the arena's, RobController.OnRobSuccess).
     static void BattleLevels()
     {
         foreach (string level in Enum.GetNames(typeof(BattleSceneName))) Engine.RegisterLevel(level, Battle);

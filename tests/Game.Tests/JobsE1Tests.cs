@@ -220,11 +220,11 @@ public class JobsE1Tests
         GameRun.Until(() => GameRun.Screen().Contains(shop + "uiTradeTable/preBudoExchangeInfoObj(Clone)/nameLabel label=\"Anne Bonny bought   Coins\""));
         Assert.DoesNotMatch(@"(?m)PirateExchangePanel\(Clone\)/(?!uiExchangeTable/)\S*/exchangeButtonObj$", GameRun.Screen()); // only its items' rows
         coin = Player.GetCoin();
-        GameRun.Click(shop + "uiExchangeTable/PirateExchangeItem(Clone)/exchangeButtonObj");
+        GameRun.Click(shop + "uiExchangeTable/prePirateExchangeItem(Clone)/exchangeButtonObj");
         GameRun.Until(() => GameRun.Screen().Contains(shop + "scoreLabel label=\"30\""));
         Assert.Equal(coin + 500, Player.GetCoin());
-        Assert.Contains(shop + "uiExchangeTable/PirateExchangeItem(Clone)/noScoreLabel label=\"No enough fame coin\"", GameRun.Screen());
-        Assert.Null(TouchScreen.Find(shop + "uiExchangeTable/PirateExchangeItem(Clone)#1/exchangeButtonObj"));
+        Assert.Contains(shop + "uiExchangeTable/prePirateExchangeItem(Clone)/noScoreLabel label=\"No enough fame coin\"", GameRun.Screen());
+        Assert.Null(TouchScreen.Find(shop + "uiExchangeTable/prePirateExchangeItem(Clone)#1/exchangeButtonObj"));
         GameRun.ClosePanels();
     }
 
