@@ -89,11 +89,10 @@ public class AchieveController : MonoBehaviour
             var item = AchieveItemController.Create(achieve_, OnSelectItem, uiGrid.gameObject);
             achieveItems_.Add(item);
         }
-        // topItem_ is the second row, not the first, and stays null when the list holds fewer than
-        // two rows.
-        if (achieveItems_.Count > 1)
+        // topItem_ is the first row, and stays null when the list is empty.
+        if (achieveItems_.Count > 0)
         {
-            topItem_ = achieveItems_[1];
+            topItem_ = achieveItems_[0];
         }
         uiGrid.Reposition();
     }
