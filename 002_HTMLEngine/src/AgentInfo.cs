@@ -114,8 +114,8 @@ public class AgentInfo
     }
 
     /// <summary>
-    /// powerMax is not copied, so the clone keeps the default-constructor value of zero. A later
-    /// AddPower on the clone then clamps power to 0.
+    /// Copies every field, including powerMax, so AddPower on the clone clamps to the same
+    /// maximum as the original.
     /// </summary>
     public AgentInfo Clone()
     {
@@ -132,6 +132,7 @@ public class AgentInfo
         info.hit_ = hit_;
         info.tenacity_ = tenacity_;
         info.power_ = power_;
+        info.powerMax_ = powerMax_;
         return info;
     }
 
