@@ -93,9 +93,8 @@ public class ArmamentAnim : MonoBehaviour {
 		sparkFireTween_ = null;
 		HOTween.To(sparkFireSprite, sparkTime, new TweenParms().Prop("color", new UnityEngine.Color(1, 1, 1, 0))).Play();
 		
-		// isAnim_ is cleared even if the revert was cut short by a newer id. The newer run has
-		// already set it to true itself.
 		yield return StartCoroutine(SpeedUpRevert(rotateCurve, curAnimId));
+		if(curAnimId != animId) yield break;
 		
 		isAnim_ = false;
 	}
@@ -115,6 +114,7 @@ public class ArmamentAnim : MonoBehaviour {
 		
 		SetNoProgress();
 		yield return StartCoroutine(SpeedUpRevert(failCurve, curAnimId));
+		if(curAnimId != animId) yield break;
 		SetProgressesRate(lowProgress);
 		
 		isAnim_ = false;
