@@ -257,7 +257,7 @@ public class ArmamentStepController : TabItemController
 
     private void OnRequestMoveStepFail(JsonValue jsonData)
     {
-
+        SetPermiteSwitch(true);
     }
 
     /// <summary>
@@ -304,8 +304,8 @@ public class ArmamentStepController : TabItemController
         {
             isUpGrate = false;
         }
-        // Releases the lock set in OnMoveStep; a step-up that never gets here leaves switching
-        // locked.
+        // Releases the lock set in OnMoveStep; a successful step-up that never gets here leaves
+        // switching locked.
         SetPermiteSwitch(true);
     }
 
