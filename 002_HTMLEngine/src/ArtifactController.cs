@@ -375,7 +375,7 @@ public class ArtifactController : UIRootComponent
             WeakTipController.Create(LanguageManager.GetInstance().GetText("basic_no_coin"));
             return;
         }
-        List<KnapsackItem> fragments = reward.GetCostItems();
+        List<KnapsackItem> fragments = reward != null ? reward.GetCostItems() : null;
         if (reward != null)
         {
             foreach (KnapsackItem fragment in fragments)
