@@ -150,6 +150,9 @@ public class ArtifactPropView : MonoBehaviour
         else
         {
             artifactLockBtnLabel.Refresh();
+            attrObj.SetActive(true);
+            unlockObj.SetActive(true);
+            curProObj.SetActive(true);
             // Locked artifacts always use colour 0.
             nameLevelTxt.color = ColorsFactory.GetInstance().sailorQualityColors[0];
             nameLevelTxt.text = GetArtifactName(info);
@@ -332,6 +335,10 @@ public class ArtifactPropView : MonoBehaviour
             StoryRewardController controller = StoryRewardController.Create(item);
             NGUIUtility.SetParent(controller.gameObject, slots[i].gameObject);
             i++;
+        }
+        for (; i < slots.Length; i++)
+        {
+            ResetItems(slots[i]);
         }
 
     }
