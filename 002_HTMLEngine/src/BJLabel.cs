@@ -14,10 +14,13 @@ public class BJLabel : MonoBehaviour
 {
     /// <summary>
     /// TEMP_LB and CLAMP_LB are static, so each BJLabel that initialises replaces them for every
-    /// instance.
+    /// instance; setting text points them back at this instance's own labels.
     /// </summary>
     public static UILabel TEMP_LB;
     public static UILabel CLAMP_LB;
+
+    private UILabel tempLb_;
+    private UILabel clampLb_;
 
     
     private List<LabelType> list_ = new List<LabelType>();
@@ -138,6 +141,7 @@ public class BJLabel : MonoBehaviour
     {
         GameObject obj = NGUITools.AddChild(staticObj, this.preLb);
         TEMP_LB = obj.GetComponent<UILabel>();
+        tempLb_ = TEMP_LB;
         TEMP_LB.gameObject.active = true;
     }
     void AddClampLb()
@@ -148,6 +152,7 @@ public class BJLabel : MonoBehaviour
         CLAMP_LB.gameObject.name = "clampLB";
         CLAMP_LB.overflowMethod = UILabel.Overflow.ClampContent;
         CLAMP_LB.width = this.MaxLineLength;
+        clampLb_ = CLAMP_LB;
     }
 	
 
@@ -162,6 +167,8 @@ public class BJLabel : MonoBehaviour
         set
         {
             Reset();
+            if (tempLb_ != null) TEMP_LB = tempLb_;
+            if (clampLb_ != null) CLAMP_LB = clampLb_;
             this.content = value;
 
             this.text_ = value;
@@ -534,6 +541,7 @@ public class BJLabel : MonoBehaviour
                     this.curLineCount_++;
                     lb.lineCount = this.curLineCount_;
                     this.curLineLength_ += lb.length;
+                    this.curUsedLineLength_ = lb.length;
                     this.list_.Add(lb);
                     break;
             }
