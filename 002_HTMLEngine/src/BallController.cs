@@ -78,8 +78,8 @@ public class BallController : MonoBehaviour
 
 
     /// <summary>
-    /// Destroys the previous effect object, then points at one of the serialized effect objects; a
-    /// later call destroys that object, so these fields should hold separate instances.
+    /// Destroys the previous effect object, then points at a copy of one of the serialized effect objects; a
+    /// later call destroys only that copy, so the serialized fields stay intact.
     /// </summary>
     public GameObject DoAnim(bool upgrade)
     {
@@ -93,11 +93,13 @@ public class BallController : MonoBehaviour
 
         if (upgrade)
         {
-            curAffectObj_ = fullAffect;
+            curAffectObj_ = Instantiate(fullAffect) as GameObject;
+            curAffectObj_.transform.parent = fullAffect.transform.parent;
         }
         else
         {
-            curAffectObj_ = affect;
+            curAffectObj_ = Instantiate(affect) as GameObject;
+            curAffectObj_.transform.parent = affect.transform.parent;
         }
         return curAffectObj_;
     }
