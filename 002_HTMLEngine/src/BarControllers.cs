@@ -70,6 +70,7 @@ public class BarControllers : MonoBehaviour
     private static string GUI_PATH = "GUI/Sailor/BarPanels";
     private bool isShowCoinTime_ = false;
     private bool isShowDiamonTime_ = false;
+    private bool isBuying_ = false;
 
     public BarControllers()
     {
@@ -263,6 +264,10 @@ public class BarControllers : MonoBehaviour
 
     public void OnFirstBuyButton()
     {
+        if (isBuying_)
+        {
+            return;
+        }
 
         // The coin check runs before the cooldown check. A player without enough coins gets the
         // exchange dialog even during the cooldown.
@@ -279,7 +284,7 @@ public class BarControllers : MonoBehaviour
             WeakTipController.Create(LanguageManager.GetInstance().GetText("bar_cool_not_done"));
             return;
         }
-
+        isBuying_ = true;
         StartCoroutine(OnFirstBuy());
     }
 
@@ -295,6 +300,7 @@ public class BarControllers : MonoBehaviour
         command.AddField("type", 100);
         command.AddField("num", 1);
         SocketManager.GetInstance().Send(command);
+        isBuying_ = false;
 
     }
 
@@ -330,6 +336,10 @@ public class BarControllers : MonoBehaviour
     }
     public void OnSecondBuyButton()
     {
+        if (isBuying_)
+        {
+            return;
+        }
 
         // Gems are only required while the free timer is still running. Once it has expired, the
         // draw goes through even with no gems.
@@ -338,6 +348,7 @@ public class BarControllers : MonoBehaviour
             WeakTipController.Create(LanguageManager.GetInstance().GetText("basic_no_enough_money"));
             return;
         }
+        isBuying_ = true;
         StartCoroutine(OnSecondBuy());
 
     }
@@ -352,6 +363,7 @@ public class BarControllers : MonoBehaviour
         command.AddField("type", 101);
         command.AddField("num", 1);
         SocketManager.GetInstance().Send(command);
+        isBuying_ = false;
 
     }
 
@@ -385,6 +397,10 @@ public class BarControllers : MonoBehaviour
 
     public void OnThreeBuyButton()
     {
+        if (isBuying_)
+        {
+            return;
+        }
 
         // The ten-draw check does not look at the free timer. It always needs the full ten-draw
         // price.
@@ -393,6 +409,7 @@ public class BarControllers : MonoBehaviour
             WeakTipController.Create(LanguageManager.GetInstance().GetText("basic_no_enough_money"));
             return;
         }
+        isBuying_ = true;
         StartCoroutine(OnThreeBuy());
         
     }
@@ -408,6 +425,7 @@ public class BarControllers : MonoBehaviour
         // The ten-draw uses the gem type with count NumOfBarBuyCount.
         command.AddField("num", GlobalConfigManager.NumOfBarBuyCount);
         SocketManager.GetInstance().Send(command);
+        isBuying_ = false;
     }
 
     void BuyOneCallNet(KnapsackType type)
@@ -437,6 +455,11 @@ public class BarControllers : MonoBehaviour
     public void OnClose()
     {
         root_.OnClose();
+    }
+
+    void OnDisable()
+    {
+        isBuying_ = false;
     }
 
     void OnDestroy()
