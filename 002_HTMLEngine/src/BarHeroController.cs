@@ -254,6 +254,11 @@ public class BarHeroController : UIRootComponent
             callBack_();
             callBack_ = null;
         }
+        if (closeCallBack_ != null)
+        {
+            closeCallBack_(sailorInfo_);
+            closeCallBack_ = null;
+        }
         if (UIManager.GetInstance().socialPanel_ != null)
         {
             NGUITools.SetActive(UIManager.GetInstance().socialPanel_.gameObject, true);
