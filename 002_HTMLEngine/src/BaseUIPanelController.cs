@@ -516,6 +516,7 @@ public class BaseUIPanelController : UIComponent
     {
         HTSceneManager.GetInstance().SetSubScene(SubScene.ShipInside);
         DeckManager.GetInstance().ReleaseModel();
+        SailorManager.GetInstance().ReleaseModel();
         yield return 2;
         Resources.UnloadUnusedAssets();
         yield return 2;
@@ -1472,6 +1473,7 @@ public class BaseUIPanelController : UIComponent
         {
             NGUITools.SetActive(btnObjs[discountBtn], false);
         }
+        ShowBtnObj();
     }
 
     void DoShowAllReward(bool state)
@@ -1550,6 +1552,7 @@ public class BaseUIPanelController : UIComponent
     void DoShowHalloween(bool state)
     {
         NGUITools.SetActive(btnObjs[helloween], state);
+        ShowBtnObj();
     }
 
     /// <summary>
