@@ -142,6 +142,7 @@ public class BattleDialogController : MonoBehaviour
         // enable talk
         obj.notify.SetActive(true);
         obj.icon.gameObject.SetActive(true);
+        obj.name.gameObject.SetActive(true);
         obj.talk.gameObject.SetActive(true);
         // The order only moves forward once the open animation ends; OnContinue ignores taps until
         // then through isRun_.
