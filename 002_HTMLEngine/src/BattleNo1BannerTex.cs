@@ -36,6 +36,7 @@ public class BattleNo1BannerTex : MonoBehaviour {
 
 		// Hides the guild view so only the arena name and icon are rendered.
 		societyObj.gameObject.SetActive(false);
+		arenaObj.gameObject.SetActive(true);
 		camera_.enabled = true;
 
 		CSNameIconHelper helper =  new CSNameIconHelper();
@@ -49,6 +50,7 @@ public class BattleNo1BannerTex : MonoBehaviour {
 	
 		// Hides the arena view so only the guild badge, name and crown are rendered.
 		arenaObj.gameObject.SetActive(false);
+		societyObj.gameObject.SetActive(true);
 		camera_.enabled = true;
 	
 		SailPartType itemConfig = SailFactory.GetInstance().GetBadgePart(id);
