@@ -95,8 +95,8 @@ public class BattleParams {
 	}
 
     public bool IsBoss() {
-        // Returns true when bossId_ is null or empty, which is also its starting value.
-        return string.IsNullOrEmpty(bossId_);
+        // Returns true only when bossId_ is neither null nor empty; it starts empty.
+        return !string.IsNullOrEmpty(bossId_);
     }
 
     public void SetBoss(string bossId) {
