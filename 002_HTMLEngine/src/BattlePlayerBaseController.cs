@@ -94,7 +94,7 @@ public class BattlePlayerBaseController : MonoBehaviour
 
 	public void RefreshAgent(TBSkillEvent skillEvent, int cutDownHp)
 	{
-		if (this.agent_.GetId() == skillEvent.GetTarget())
+		if (this.agent_ != null && this.agent_.GetId() == skillEvent.GetTarget())
 		{
 			// cutDownHp is added, so damage arrives as a negative value.
 			this.hp_ += cutDownHp;
