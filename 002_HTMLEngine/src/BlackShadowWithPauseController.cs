@@ -28,6 +28,7 @@ public class BlackShadowWithPauseController : MonoBehaviour
     {
         reference_++;
         AssignTime();
+        StartCoroutine(DelayRecovery());
     }
 
     public void Release()
