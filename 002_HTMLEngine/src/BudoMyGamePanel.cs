@@ -120,8 +120,8 @@ public class BudoMyGamePanel : MonoBehaviour {
 
 	public void OnRequest ()
 	{
-		// Only one request at a time; the flag stays set after a reply until RefreshRequest clears
-		// it.
+		// Only one request at a time; the flag stays set after a successful reply until
+		// RefreshRequest clears it.
 		if (IsRequest_) {
 						BJDebug.Log ("OnRequested");
 						return;		
@@ -162,6 +162,7 @@ public class BudoMyGamePanel : MonoBehaviour {
 	}
 	public void OnRequestFail(MiniJson.JsonValue json)
 	{
+		IsRequest_ = false;
 	}
 
 }
