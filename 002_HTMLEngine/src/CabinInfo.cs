@@ -136,11 +136,15 @@ public class CabinInfo
 
     /// <summary>
     /// Writes each bonus as numbered pairs starting at 1, for example militaryType1/militaryValue1.
-    /// This needs bonuses_ to be non-null; SetupData clears it, and it is set only by the bonus
-    /// methods.
+    /// Nothing is written while bonuses_ is null; SetupData clears it, and it is set only by the
+    /// bonus methods.
     /// </summary>
     public void SaveMilitary(JsonValue json)
     {
+        if (bonuses_ == null)
+        {
+            return;
+        }
         int index = 1;
         foreach(BattlePropInfo bonus in bonuses_)
         {
