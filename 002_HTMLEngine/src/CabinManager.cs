@@ -185,10 +185,10 @@ public class CabinManager : MonoBehaviour
 		//检查有效舱室
 		if (type == CabinType.bigBusiness) 
 		{
-			// The loop starts at i = 1, so the columns looked at run from limit - 1 down to 1;
-			// with a limit of 4 that is columns 3, 2 and 1. A limit of 1 or less skips the loop
+			// The loop starts at i = 1, so the columns looked at run from limit - 1 down to 0;
+			// with a limit of 4 that is columns 3, 2, 1 and 0. A limit of 0 or less skips the loop
 			// and returns null.
-			for (int i = 1; i < PlayerInfo.GetInstance().GetCurShip().GetLimitCabinNumber(0); i++)
+			for (int i = 1; i <= PlayerInfo.GetInstance().GetCurShip().GetLimitCabinNumber(0); i++)
 			{
 				lastCabin = GetCabin(GlobalConfig.GetNewCabinIndex(0, PlayerInfo.GetInstance().GetCurShip().GetLimitCabinNumber(0) - i));
 				if (lastCabin != null)
@@ -202,7 +202,7 @@ public class CabinManager : MonoBehaviour
 		}
 		if (type == CabinType.business) 
 		{
-			for (int i = 1; i < PlayerInfo.GetInstance().GetCurShip().GetLimitCabinNumber(1); i++)
+			for (int i = 1; i <= PlayerInfo.GetInstance().GetCurShip().GetLimitCabinNumber(1); i++)
 			{
 				lastCabin = GetCabin(GlobalConfig.GetNewCabinIndex(1, PlayerInfo.GetInstance().GetCurShip().GetLimitCabinNumber(1) - i));
 				if (lastCabin != null)
@@ -216,7 +216,7 @@ public class CabinManager : MonoBehaviour
 		}
 		if (type == CabinType.military) 
 		{
-			for (int i = 1; i < PlayerInfo.GetInstance().GetCurShip().GetLimitCabinNumber(2); i++)
+			for (int i = 1; i <= PlayerInfo.GetInstance().GetCurShip().GetLimitCabinNumber(2); i++)
 			{
 				lastCabin = GetCabin(GlobalConfig.GetNewCabinIndex(2, PlayerInfo.GetInstance().GetCurShip().GetLimitCabinNumber(2) - i));
 				if (lastCabin != null)
