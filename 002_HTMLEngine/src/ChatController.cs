@@ -49,6 +49,8 @@ public class ChatController : UIComponent
     private bool isFromMainOpen_;
     private SystemDelegate.VoidDelegate callback_;
     private string content_;
+    private ChatType contentType_;
+    private ChatterInfo contentChatter_;
 
     public static bool canRefrush = true;
 
@@ -319,6 +321,8 @@ public class ChatController : UIComponent
         // server accepts the message, encodes the same text.
         string content = HTUtility.EscapeSpecialString(chatUIInput.label.text);
         content_ = content;
+        contentType_ = currentType_;
+        contentChatter_ = currentChatter_;
         bool xg = false;
         // Any backslash left after escaping rejects the whole message.
         foreach(char c in content.ToCharArray()){
@@ -467,6 +471,8 @@ public class ChatController : UIComponent
 
     IEnumerator showWWW(string url, string Lang)
     {
+        ChatType chatType = contentType_;
+        ChatterInfo chatter = contentChatter_;
         WWW reqUrl = new WWW(url);
         yield return reqUrl;
         // Unity's WWW reports success as a null or empty error. Replies that fail or do not match
@@ -487,24 +493,24 @@ public class ChatController : UIComponent
 
                 Match m = regex.Match(trText);
 
-                string lan = m.Groups[1].ToString();
+                string lan = HTUtility.EscapeSpecialString(m.Groups[1].ToString());
                 ChatInfo chat = new ChatInfo();
                 chat.SetID(PlatformUtility.GenerateGUID());
                 chat.SetFromGpId(PlayerInfo.GetInstance().GetUserId());
                 chat.SetFromName(PlayerInfo.GetInstance().GetUserName());
                 chat.SetFromLevel(PlayerInfo.GetInstance().GetLevel());
                 chat.SetFromIcon(PlayerInfo.GetInstance().GetIcon());
-                // currentType_ and currentChatter_ are read when the reply arrives. If the user
-                // switched tabs in between, the copy goes to the new channel.
-                chat.SetChatType(currentType_);
+                // The channel and chatter are the ones in use when the original message was sent,
+                // so switching tabs in between does not change where the copy goes.
+                chat.SetChatType(chatType);
                 chat.SetContent(lan);
                 chat.SetTime(GameManager.GetInstance().GetCurrentTime());
                 chat.SetLang(Lang);
                 chat.SetRead();
-                if (currentType_ == ChatType.PrivateChat)
+                if (chatType == ChatType.PrivateChat)
                 {
-                    chat.SetToGpId(currentChatter_.GetGpId());
-                    chat.SetToName(currentChatter_.GetName());
+                    chat.SetToGpId(chatter.GetGpId());
+                    chat.SetToName(chatter.GetName());
                 }
       
                 SocketNetCommand loadCommand = new SocketNetCommand(
