@@ -66,8 +66,8 @@ public class CoinTipEffect : MonoBehaviour {
             playAction.Append(HOTween.To(transform, raiseTime, new TweenParms().Prop("localPosition", animPoint[i])));
         }
 
-        // targetVec is a viewport coordinate but is used here directly as a local position.
-        playAction.Append(HOTween.To(transform, time, new TweenParms().Prop("localPosition", targetVec)));
+        // targetVec is a viewport coordinate, converted above to the world position flown to.
+        playAction.Append(HOTween.To(transform, time, new TweenParms().Prop("position", raiseTargetPos)));
         playAction.Play();
     }
 
