@@ -21,6 +21,9 @@ public class CombinationShipItemController : MonoBehaviour {
 
     private CombinationShipInfo info_;
 
+    private bool leftPosSaved_;
+    private float leftPosX_;
+
     private const string SHIP_ATLAS = "Atlas/RewardGuiAtlas";
     private const string SHIP_GREY_ATLAS = "Atlas/RewardGuiGrayAtlas";
 
@@ -142,12 +145,26 @@ public class CombinationShipItemController : MonoBehaviour {
             NGUITools.SetActive(centerSide.clothShipNameBg.gameObject, false);
             NGUITools.SetActive(rightSide.addSprite.gameObject, false);
             Vector3 pos = leftPos.localPosition;
+            if (!leftPosSaved_)
+            {
+                leftPosX_ = pos.x;
+                leftPosSaved_ = true;
+            }
             pos.x = 0;
             leftPos.localPosition = pos;
         }
         else if (info_.GetClothShipID() > 0)
         {
             NGUITools.SetActive(centerSide.clothShipName.gameObject, true);
+            NGUITools.SetActive(centerSide.clothShipSprite.gameObject, true);
+            NGUITools.SetActive(centerSide.clothShipNameBg.gameObject, true);
+            NGUITools.SetActive(rightSide.addSprite.gameObject, true);
+            if (leftPosSaved_)
+            {
+                Vector3 leftPosition = leftPos.localPosition;
+                leftPosition.x = leftPosX_;
+                leftPos.localPosition = leftPosition;
+            }
             NGUIUtility.SetLabelText(LanguageManager.GetInstance().GetText(info_.GetClothShipName()), centerSide.clothShipName);
         }
 
