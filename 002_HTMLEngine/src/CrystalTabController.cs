@@ -187,17 +187,26 @@ public class CrystalTabController : UIRootComponent
     {
         base.OnResume();
         // currentTab_ is set only by ActiveTab, so it is null until a tab has been activated.
-        currentTab_.OnResume();
+        if (currentTab_ != null)
+        {
+            currentTab_.OnResume();
+        }
     }
 
     public override void OnPrePage()
     {
-        currentTab_.OnPrePage();
+        if (currentTab_ != null)
+        {
+            currentTab_.OnPrePage();
+        }
     }
 
     public override void OnNextPage()
     {
-        currentTab_.OnNextPage();
+        if (currentTab_ != null)
+        {
+            currentTab_.OnNextPage();
+        }
     }
 
     private void ActiveTab(GameObject tabObj)
