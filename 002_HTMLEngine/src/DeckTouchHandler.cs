@@ -86,8 +86,9 @@ public class DeckTouchHandler : MonoBehaviour {
 	
 	private void OnTouchSelfEnded(TouchPosition touch)
 	{
-		// Any finger's release is compared against the object picked by the tracked finger's
-		// press.
+		// Only the tracked finger's release is compared against the object picked by its press.
+		if(touch_ == null || touch_.touchID != touch.touchID)
+			return;
 		GameObject obj = SelectObject(touch.pos);
 		if(selectObject_ != null && obj != null && selectObject_ == obj)
 		{
@@ -98,6 +99,7 @@ public class DeckTouchHandler : MonoBehaviour {
 		if(touch_ != null && touch_.touchID == touch.touchID)
 		{
 			touch_ = null;
+			selectObject_ = null;
 		}
 	}
 	
