@@ -81,9 +81,9 @@ public class DiscountPromotionItem : MonoBehaviour
 	
 	private void AddItem(KnapsackItem k)
 	{
-		// Stops at the reward count. The slots array holds 3 entries, so more than 3 rewards would
-		// index past its end.
-		if (index >= promotion_.GetReward().GetItems().Count) {
+		// Stops at the reward count or when the slots run out. The slots array holds 3 entries, so
+		// rewards beyond them are not shown.
+		if (index >= promotion_.GetReward().GetItems().Count || index >= slotObjs.Length) {
 			return;
 		}
 		slotObjs[index].gameObject.SetActive(true);
