@@ -60,10 +60,12 @@ public class EasierInput : MonoBehaviour
 
     public void OnTouchSelfEnded(TouchInfo touch)
     {
-        if (touch_ != null && touch_.touchID == touch.touchID)
+        if (touch_ == null || touch_.touchID != touch.touchID)
         {
-            touch_ = null;
+            return;
         }
+
+        touch_ = null;
 
         if (selectObject_ != null)
         {
