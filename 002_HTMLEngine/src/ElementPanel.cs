@@ -308,9 +308,9 @@ public class ElementPanel : MonoBehaviour {
 			}
 			toObj.SetActive(true);
 			
-			// Left shows count times Num, right shows count times the element yield from the
+			// Left shows the count, right shows count times the element yield from the
 			// config.
-			lbTextLeft.text = (chgValue_ * config_.Num) + "";
+			lbTextLeft.text = chgValue_ + "";
 			copyElementData_ = curElementItem_.GetData().Copy();
 			lbTextRight.text = (chgValue_ * config_.GetElementNumByKnapsackType(copyElementData_.GetItemType())) + "";
 			ExchangeTable.Reposition();
