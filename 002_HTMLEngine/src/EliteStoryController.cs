@@ -146,7 +146,11 @@ public class EliteStoryController : UIRootComponent
 		int checkCount = 0;
 		// Reward slots are switched on in order, one per reward item. The slotObjs array must be
 		// at least as long as the item list. Slots left over from a previously shown chapter are
-		// never switched off here.
+		// switched off first.
+		foreach(GameObject slotObj in right_.slotObjs)
+		{
+			slotObj.active = false;
+		}
 		foreach(var item in eliteStory_.GetRewardInfo().GetItems())
 		{
 			Debug.Log("curIndex----:"+checkCount);
