@@ -40,6 +40,7 @@ public class EliteStoryManager: RootManager
 	public override void Clear ()
 	{
 		eliteStoryMap_.Clear();
+		occupyStoryMap_.Clear();
 		selectIndex_ = 0;
 		curItemIndex_ = 0;
 		
