@@ -305,6 +305,10 @@ public class EmploySailorController : UIRootComponent
 	/// </summary>
 	public void OnSelectItem(GameObject target)
 	{
+		if(nowSelect_ == null)
+		{
+			return;
+		}
 		if(nowSelect_.GetSailorInfo().IsWorking())
 		{
 			OnFireSailor();
