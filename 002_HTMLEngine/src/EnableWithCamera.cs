@@ -14,8 +14,8 @@ public class EnableWithCamera : MonoBehaviour {
     }
 
     void Update() {
-        // Camera.current is read every frame. The camera_ cached in Start is not used here.
-        float dis = Vector3.Distance(transform.position, Camera.current.transform.position);
+        // Camera.main is read every frame. The camera_ cached in Start is not used here.
+        float dis = Vector3.Distance(transform.position, Camera.main.transform.position);
         bool is_render = true;
         if (dis <= near || dis > far) {
             is_render = false;
