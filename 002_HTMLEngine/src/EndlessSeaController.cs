@@ -158,10 +158,10 @@ public class EndlessSeaController : UIComponent
 		long nextTime = EndlessSeaManager.GetInstance().GetNextSweepTime();
 		
 		long remaindBeginTime = totalTime - curTime;
-		// This fires when the clock reaches the server's next-step time. canReqNext_ stays true
-		// from the request until its success or failure handler runs, so later frames in the same
-		// second send no second floor request.
-		if (curTime == nextTime && !canReqNext_)
+		// This fires once the clock reaches or passes the server's next-step time. canReqNext_ stays true
+		// from the request until its success handler runs, so later frames send no second floor
+		// request, and a refused one is not sent again.
+		if (curTime >= nextTime && !canReqNext_)
 		{
 			OnNextFloorSweep();
 		}
@@ -1056,7 +1056,6 @@ public class EndlessSeaController : UIComponent
 
 	private void OnStartSweepFail(MiniJson.JsonValue jsonData)
 	{
-		canReqNext_ = false;
 		int errStatus = NetUtility.GetStatusCode(jsonData);
 		if (errStatus == 5005)
 		{
