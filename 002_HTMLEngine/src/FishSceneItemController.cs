@@ -330,9 +330,10 @@ public class FishSceneItemController : MonoBehaviour {
 			if(!json.Get("score").IsNull()){
                 int add = json.Get("score").GetInt();
                 json.Add("addCoin", add);
-                // The shown value still comes from rankData_.myScore_, which this method never
-                // changes.
+                // The shown value comes from rankData_.myScore_, which is raised here when the
+                // returned score is higher.
                 if (rankData_.myScore_ < add) {
+					rankData_.myScore_ = add;
 					center.myScoreLabel.text = string.Format(MY_SCORE_FORMATE_CENTER,LanguageManager.GetInstance().GetText("dialog_fish_get_score_title"));
 					if(rankData_.myScore_<=0){
 						center.myScoreValue.text = LanguageManager.GetInstance().GetText(LanguageBudoKey.not_available.ToString());
