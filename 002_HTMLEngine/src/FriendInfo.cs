@@ -77,9 +77,9 @@ public class FriendInfo:IComparable<FriendInfo>
 		public JsonValue Save ()
 		{
 				JsonValue output = new JsonValue ();
-				// Save writes id_ under "gpId", not gpId_, so the save and load round-trip does
-				// not keep gpId_. fbId_ and the two pp values are not saved.
-				output.Add ("gpId", id_.ToString ());
+				// Save writes gpId_ under "gpId", so the save and load round-trip keeps it.
+				// fbId_ and the two pp values are not saved.
+				output.Add ("gpId", gpId_);
 				output.Add ("name", name_);
 				output.Add ("icon", icon_);
 				output.Add ("level", level_);
