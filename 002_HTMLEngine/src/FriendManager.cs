@@ -364,7 +364,7 @@ public class FriendManager : RootManager
             data.Load(jsonData.Get(i));
             // The anchor moves to the current entry, so the window runs from each gap to the next
             // rather than being fixed to the time of the call.
-            if ((currentTime - data.GetCreateAt()) > 100)
+            if (Math.Abs(currentTime - data.GetCreateAt()) > 100)
             {
                 map.Clear();
                 currentTime = data.GetCreateAt();
