@@ -199,7 +199,7 @@ public class GVGInfoController : MonoBehaviour
         {
             // Branches on whether the player's guild duty is president: one case shows the apply
             // button, the other shows the "cannot apply" notice.
-            if (SocietyManager.GetInstance().GetMySocietyDuty() != (int)SocietyDuty.SD_PRESIDENT)
+            if (SocietyManager.GetInstance().GetMySocietyDuty() == (int)SocietyDuty.SD_PRESIDENT)
             {
                 noApplyObj.SetActive(false);
                 applyBtnObj.SetActive(true);

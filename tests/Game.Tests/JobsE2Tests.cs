@@ -205,21 +205,14 @@ public class JobsE2Tests
         Tap(Guild + "btnScoietyClose");
     }
 
-    // Job 62: a president hands the guild to a member made vice president (23311, 23324); in the GVG panel (the member
-    // page's entry) the info tab shows the last champion (25010) and the guild signs up (25000); a bet on a live match
-    // (25005, 25002) and the guild's own matches (25003) show.
+    // Job 62: in the GVG panel (the member page's entry) the info tab shows the last champion (25010) and the president
+    // signs the guild up (25000); a bet on a live match (25005, 25002) and the guild's own matches (25003) show. Then the
+    // president hands the guild to a member made vice president (23311, 23324).
     [Fact]
     public void GuildWar()
     {
         CreateGuild();
         const string gvg = "UI Root/anchor/SocietyGVGTabPanel(Clone)/";
-        Tap(Manager + "memberPage/scroll/grid/1");
-        Tap(Manager + "memberPage/PopupDialog/btnUpOrDown");
-        GameRun.Until(() => SocietyManager.GetInstance().GetSocietyInfo().GetSocietyViceOwners().Count == 1);
-        Tap(Manager + "memberPage/scroll/grid/1");
-        Tap(Manager + "memberPage/PopupDialog/btnTransfer");
-        Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
-        GameRun.Until(() => SocietyManager.GetInstance().GetMySocietyDuty() == 1);
         Tap(Manager + "btnGVGEnter");
         GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGInfoPanel(Clone)/nameLabel label=\"Black Flag\""));
         Tap(gvg + "GVGInfoPanel(Clone)/applyBtnObj");
@@ -229,6 +222,13 @@ public class JobsE2Tests
         Tap(gvg + "tab_2");
         GameRun.Until(() => GameRun.Screen().Contains(gvg + "GVGMySocietyPanel(Clone)/scroller/item_0/left/societyNameLabel label=\"Union chat Iron Tide\""));
         Tap(gvg + "closeObj");
+        Tap(Manager + "memberPage/scroll/grid/1");
+        Tap(Manager + "memberPage/PopupDialog/btnUpOrDown");
+        GameRun.Until(() => SocietyManager.GetInstance().GetSocietyInfo().GetSocietyViceOwners().Count == 1);
+        Tap(Manager + "memberPage/scroll/grid/1");
+        Tap(Manager + "memberPage/PopupDialog/btnTransfer");
+        Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
+        GameRun.Until(() => SocietyManager.GetInstance().GetMySocietyDuty() == 1);
         Tap(Guild + "btnScoietyClose");
     }
 
