@@ -121,9 +121,9 @@ public class GVGLiveController : MonoBehaviour
     {
         tempJson = GVGManager.GetInstance().GetTempLiveJson();
         // Old rows are destroyed immediately so the scroller does not count them when it rebuilds.
-        foreach (Transform t in scroller.transform)
+        for (int i = scroller.transform.childCount - 1; i >= 0; i--)
         {
-            DestroyImmediate(t.gameObject);
+            DestroyImmediate(scroller.transform.GetChild(i).gameObject);
         }
         
         if (tempJson.GetLength() == 0)
