@@ -127,8 +127,8 @@ public class GVGLiveItemController : MonoBehaviour {
 		// Each side view reads its own half of the same match entry.
 		leftView.Refresh (json, "attack");
 		rightView.Refresh (json, "defend");
-		// Returns null when no reward config exists for this stage; the bet handlers call config_
-		// directly.
+		// Returns null when no reward config exists for this stage; the bet handlers then refuse
+		// the bet.
 		config_ = GVGManager.GetInstance().GetConfig(stage_);
 	}
 
@@ -220,6 +220,9 @@ public class GVGLiveItemController : MonoBehaviour {
 	/// </summary>
 	public void OnAttackBet(GameObject go)
 	{
+		if (config_ == null) {
+			return;
+		}
 		int needCoin = config_.GetCostCoin ();
 		int needPirateCoin = config_.GetCostPirateCoin ();
 		KnapsackItem cost = KnapsackItem.Create(KnapsackType.Coin, needCoin);
@@ -267,6 +270,9 @@ public class GVGLiveItemController : MonoBehaviour {
 	/// </summary>
 	public void OnDefendBet(GameObject go)
 	{
+		if (config_ == null) {
+			return;
+		}
 		int needCoin = config_.GetCostCoin ();
 		int needPirateCoin = config_.GetCostPirateCoin ();
 		KnapsackItem cost = KnapsackItem.Create(KnapsackType.Coin, needCoin);
