@@ -135,8 +135,8 @@ public class GVGMySocietyController : MonoBehaviour {
 	
 	
 	public void OnRequest () {
-		// Only one request may be in flight; the flag is set here and cleared only by
-		// RefreshRequest, so a failed request blocks later ones until then.
+		// Only one request may be in flight; the flag is set here and cleared by
+		// RefreshRequest or when a request fails.
 		if (IsRequest_) {
 			BJDebug.Log("OnRequested");
 			return;
@@ -173,6 +173,7 @@ public class GVGMySocietyController : MonoBehaviour {
 	
 	public void OnRequestFail (JsonValue json)
 	{
+		IsRequest_ = false;
 		int code = NetUtility.GetStatusCode (json);
 		if (code == 3904) {
 			WeakTipController.Create (LanguageManager.GetInstance ().GetText (LanguageGVGKey.gvg_no_society.ToString()));
