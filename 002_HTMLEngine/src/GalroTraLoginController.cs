@@ -41,7 +41,7 @@ public class GalroTraLoginController : UIRootComponent{
         EndWithMask();
     }
     public void OnLogin(){
-        if(string.IsNullOrEmpty(accountUIInput.label.text)){
+        if(string.IsNullOrEmpty(accountUIInput.value)){
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_input_email_need_notify"));
             return;   
         }
@@ -56,7 +56,7 @@ public class GalroTraLoginController : UIRootComponent{
             return;   
         }
 
-        GalroTraLogin(accountUIInput.label.text, passwordUIInput.value);
+        GalroTraLogin(accountUIInput.value, passwordUIInput.value);
     }
     public void GalroTraLogin(string account, string password){
         BJDebug.Log("host: "+GamePlatform.GetInstance().GetSlbProp().host);
