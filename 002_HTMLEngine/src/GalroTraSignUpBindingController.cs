@@ -46,7 +46,7 @@ public class GalroTraSignUpBindingController : UIRootComponent{
     }
     
     public void OnSignUp(){
-        if(string.IsNullOrEmpty(accountUIInput.label.text)){
+        if(string.IsNullOrEmpty(accountUIInput.value)){
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_input_email_need_notify"));
             return;   
         }
@@ -61,7 +61,7 @@ public class GalroTraSignUpBindingController : UIRootComponent{
             return;   
         }
 
-        GalroTraSignUp(accountUIInput.label.text, passwordUIInput.value);
+        GalroTraSignUp(accountUIInput.value, passwordUIInput.value);
     }
 
     public void GalroTraSignUp(string account, string password){
