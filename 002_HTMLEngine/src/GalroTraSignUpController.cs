@@ -53,7 +53,7 @@ public class GalroTraSignUpController : UIRootComponent {
 	}
 
 	public void OnSignUp() {
-		if (string.IsNullOrEmpty(accountUIInput.label.text)) {
+		if (string.IsNullOrEmpty(accountUIInput.value)) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_input_email_need_notify"));
 			return ;
 		}
@@ -73,7 +73,7 @@ public class GalroTraSignUpController : UIRootComponent {
 			return ;
 		}
 		
-		GalroTraSignUp(accountUIInput.label.text, passwordUIInput.value, rePasswordUIInput.value);
+		GalroTraSignUp(accountUIInput.value, passwordUIInput.value, rePasswordUIInput.value);
 	}
 
 	public void GalroTraSignUp(string account, string password, string rePassword) {
@@ -96,7 +96,7 @@ public class GalroTraSignUpController : UIRootComponent {
 	}
 
 	private void GalroTraSignUpSuccess(JsonValue jsonData) {
-		GalrotraLoginManager.GetInstance().SetUserName(accountUIInput.label.text);
+		GalrotraLoginManager.GetInstance().SetUserName(accountUIInput.value);
 		GalrotraLoginManager.GetInstance().SetPassword(passwordUIInput.value);
 		SessionManager.GetInstance().SetAccountType(AccountType.GalroTra);
 		SessionManager.GetInstance().SetLoginId(jsonData.Get("uid").GetString());
