@@ -129,10 +129,9 @@ public class GiftItemController : MonoBehaviour
         {            
             endTime = currentGift_.GetEndTime();
             diffSecond = endTime - currentTime;
-            // Expiry is checked only for an exact zero. Since this runs every frame in whole
-            // seconds it usually matches, but a frame that skips past zero would leave a negative
-            // countdown.
-            if(diffSecond == 0)
+            // Expiry is checked for zero or below, so a gift that is already past its end time,
+            // or a frame that skips past zero, still removes the row.
+            if(diffSecond <= 0)
             {
                 GiftManager.GetInstance().Remove(currentGift_);
                 End();
