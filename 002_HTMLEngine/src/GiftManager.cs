@@ -19,6 +19,7 @@ public class GiftManager
 	
 	Dictionary<string, RewardInfo> dropMap_= new Dictionary<string, RewardInfo>();
     Queue<string> typeStrs_ = new Queue<string>();
+    int dropSeq_ = 0;
     MiniJson.JsonValue rewardJson_;
 	
 	public static GiftManager GetInstance()
@@ -218,11 +219,10 @@ public class GiftManager
                 RewardInfo dropItem = new RewardInfo();
                 dropItem.Init(flashInfo.Get(i));
             	
-                // The key is "dropType-index", so it is unique within one response; the type is
+                // The key is "dropType-sequence", so it is unique across responses; the type is
                 // parsed back from it later.
-                string typeStr = dropType + "-" + i;
-                // Add throws if a key from an earlier box that was never shown is still in the
-                // map.
+                string typeStr = dropType + "-" + dropSeq_++;
+                // Keys from an earlier box that was never shown may still be in the map.
                 dropMap_.Add(typeStr, dropItem);
                 typeStrs_.Enqueue(typeStr);
             }
