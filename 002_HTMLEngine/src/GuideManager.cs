@@ -507,6 +507,11 @@ public class GuideManager : MonoBehaviour
             }
         }
         SaveGuideData();
+        if (currentQueue_.Count <= 0) 
+        {
+            PrepareGuide();
+        }
+        currentItem_ = null;
         UIManager.GetInstance().CloseAllUI();
         NextAction();
     }
@@ -853,7 +858,9 @@ public class GuideManager : MonoBehaviour
     /// </summary>
     public void SkipAllGuideSuccess(JsonValue json) 
     {
+        List<int> doneIds = new List<int>(saveGuideData_);
         Clear();
+        currentGuideData_.AddRange(doneIds);
         UIManager.GetInstance().CloseAllUI();
         FinishNewPlayerGuideHandler();
         SyncBasicData();
