@@ -80,7 +80,7 @@ public class HalloweenPumpkinItem : MonoBehaviour
 		SetRotation();
 
 		NGUIUtility.SetSprite(ITEMBG_FORMAT + (int)type_, itemBg);
-		NGUIUtility.SetSprite(((int)type_).ToString(), smileBg);
+		NGUIUtility.SetSprite(SMILEBG_FORMAT + (int)type_, smileBg);
 	}
 
 	void InitAnim(KnapsackType type)
@@ -88,7 +88,7 @@ public class HalloweenPumpkinItem : MonoBehaviour
 		bgObj.SetActive(false);
 		
 		NGUIUtility.SetSprite(ITEMBG_FORMAT + (int)type, itemBg);
-		NGUIUtility.SetSprite(((int)type).ToString(), smileBg);
+		NGUIUtility.SetSprite(SMILEBG_FORMAT + (int)type, smileBg);
 	}
 	
 	public Vector3 GetVector(KnapsackType type)
