@@ -36,9 +36,9 @@ public class HelpInfoItemController : MonoBehaviour {
 		
 		//change the width of background
 		Vector2 relativeSize = titleUILabel.relativeSize;
-		// The cast binds to relativeSize.x only, so a factor of 1 with a 200 wide label gives 200
-		// + 2 * 25 = 250; BACKGROUND_MIN_WIDTH is never applied.
-		backgroundSprite.width = (int)relativeSize.x * titleUILabel.width + BACKGROUND_GAP * 2;
+		// The cast covers the whole product, so a factor of 1 with a 200 wide label gives 200
+		// + 2 * 25 = 250; the width never goes below BACKGROUND_MIN_WIDTH.
+		backgroundSprite.width = Mathf.Max(BACKGROUND_MIN_WIDTH, (int)(relativeSize.x * titleUILabel.width) + BACKGROUND_GAP * 2);
 		
 		StringBuilder sb = new StringBuilder();
 		List<string> list = item_.GetContent();
