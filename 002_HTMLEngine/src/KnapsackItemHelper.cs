@@ -210,7 +210,7 @@ public class KnapsackItemHelper
         }
         else
         {
-            if (isRecipe_)
+            if (isRecipe_ && !MetallManager.GetInstance().IsFragmentMetal(type_))
             {
                 // Puts back the offset removed in IsRecipe, so the name is looked up under the
                 // recipe's own key, e.g. 123 becomes 1000123.
