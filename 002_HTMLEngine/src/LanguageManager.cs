@@ -104,6 +104,7 @@ public class LanguageManager : MonoBehaviour
                 continue;
             if (key == null || key == string.Empty)
                 continue;
+            languageDic_.Add(key, JsonUtility.UnEscapeJavascriptString(item.Get("name").GetString()));
             // The first character of the key, compared with the numeric value of a KeyWordType,
             // decides which name list the key joins.
             string keyFirstWord = key.Substring(0, 1);
