@@ -209,9 +209,8 @@ public class MainSkillItemController : MonoBehaviour
             // Turns left before the skill can be used; the fill is that number over the skill's
             // cooldown, for example 2 of 4 turns shows half.
             int available = nextCast - totalturn;
-            // Cooldown ends only when the count is exactly zero; a negative count stays in
-            // cooldown.
-            if ( available == 0 )
+            // Cooldown ends once the count reaches zero or drops below it.
+            if ( available <= 0 )
             {
                 RefreshState( false );
                 return;
