@@ -205,7 +205,7 @@ public class MapController : UIRootComponent{
 	}
 
 	public override void NextFrame() {
-        Vector3 pos = mapLayer.transform.position;
+        Vector3 pos = mapLayer.transform.localPosition;
         pos.x = animOverPosX_;
         // Scroll-in tween. Free dragging starts only when it completes, through FinishAnim.
         HOTween.To (mapLayer.transform, startAnimTime,
