@@ -16,6 +16,7 @@ public class MapPathController : MonoBehaviour{
 
 	private bool isAnimating = false;
     private UIAtlas originalAtlas_;
+    private float cutoffProgress_;
 
 	public void Start() {
         cutoffWidget_ = this.gameObject.GetComponent<UIWidget>();
@@ -41,6 +42,7 @@ public class MapPathController : MonoBehaviour{
         NGUIUtility.SetAtlas(animAtlas, this.transform, sprite.spriteName, true);
 		isAnimating = true;
 		SetAlphaCutOff(startCutoff_);
+		cutoffProgress_ = startCutoff_;
 	}
 	
 	public bool IsAnim() {
@@ -79,9 +81,10 @@ public class MapPathController : MonoBehaviour{
 		if (!isAnimating) {
 			return;
 		}
-		// The step per frame is range/animTime*deltaTime, cast to int. For example, a range of 255
-		// over 1 s at 60 fps gives 4.25, which becomes 4.
-		cutoffAlpha_ += (int)((overCutoff_ - startCutoff_) / animTime_ * Time.deltaTime);
+		// The step per frame is range/animTime*deltaTime, added up as a float so that steps below
+		// one still accumulate. For example, a range of 255 over 1 s at 60 fps gives 4.25 per frame.
+		cutoffProgress_ += (overCutoff_ - startCutoff_) / animTime_ * Time.deltaTime;
+		cutoffAlpha_ = (int)cutoffProgress_;
 		int min = Mathf.Min(startCutoff_, overCutoff_);
 		int max = Mathf.Max(startCutoff_, overCutoff_);
 		// Clamping lets the value land exactly on overCutoff_, which is what ends the animation.
