@@ -167,6 +167,8 @@ public class MazeConfig  {
 				result.datas[i,j] = this.datas[i,j];
 			}
 		}
+		result.startPos = this.startPos;
+		result.endPos = this.endPos;
 		return result;
 	}
 }
