@@ -136,15 +136,16 @@ public class MazeControlPanel : UIComponent
         {
             if (isNav)
             {
-                curNode = curNode.next;
-                if (Mathf.RoundToInt(player.curPosIndex.x) != curNode.pos.x || Mathf.RoundToInt(player.curPosIndex.y) != curNode.pos.y)
+                curNode = curNode == null ? null : curNode.next;
+                if (curNode == null || Mathf.RoundToInt(player.curPosIndex.x) != curNode.pos.x || Mathf.RoundToInt(player.curPosIndex.y) != curNode.pos.y)
                 {
                     curNode = MazeNav.Instance.AStarPathFind(player.curPosIndex);
                 }
-                // A null result means no path was found. nexNode then keeps its previous value, so
+                // A null result means no path was found. nexNode is then cleared, so
                 // the arrow holds its last heading.
                 if (curNode == null)
                 {
+                    nexNode = null;
                     return;
                 }
                 nexNode = curNode.next;
@@ -483,7 +484,7 @@ public class MazeControlPanel : UIComponent
         if (reward.Get("addSailorExp").GetInt() > 0)
         {
             int startE = curAddExp;
-            labExp.Play(0, reward.Get("addSailorExp").GetInt());
+            labExp.Play(startE, reward.Get("addSailorExp").GetInt());
             curAddExp = startE + reward.Get("addSailorExp").GetInt();
             MazeManager.Instance.totalExp = curAddExp;
         }
