@@ -68,6 +68,7 @@ public class MazeNav : MonoBehaviour
 			// Reaching an exit cell stops the search at once, and the stack is dropped.
 			if (IsEnd (node.pos)) {      //找到出口 
 				BJDebug.Log ("出口");
+				wayPoint = node;
 				stack.Clear ();
 				break;
 			}
@@ -78,7 +79,7 @@ public class MazeNav : MonoBehaviour
 					int col = Mathf.RoundToInt (temp.x); 
 					int row = Mathf.RoundToInt (temp.y);
 
-					if (col < 0 || row < 0 || col >= this.col || row >= this.row) {
+					if (col < 0 || row < 0 || row >= this.col || col >= this.row) {
 						continue;
 					} 
 					// Cells already marked -1 are visited and are not pushed a second time.
@@ -90,8 +91,7 @@ public class MazeNav : MonoBehaviour
 						continue;
 					}
 
-					wayPoint = new NavNode (temp, node);
-					stack.Push (wayPoint);
+					stack.Push (new NavNode (temp, node));
 				}
 			}
 
@@ -174,8 +174,8 @@ public class MazeNav : MonoBehaviour
 					continue;
 				}
 					
-				// A fresh node is built on every visit, so its G starts at zero before the
-				// comparison.
+				// A fresh node is built on every visit; when the cell is already open, the
+				// existing open node is used for the comparison.
 				next = new ANode (tempPos);
 				if (openList.Find (c => c.pos == tempPos) == null) {   //判断next节点是否已经在openList中
 					next.pre = cur;
@@ -184,6 +184,7 @@ public class MazeNav : MonoBehaviour
 					next.CalcF ();
 					openList.Add (next);
 				} else {                                               //如果next节点已经在openList中
+					next = openList.Find (c => c.pos == tempPos);
 					int tempG = CalcG (cur, next);
 					if (tempG < next.G) {
 						next.pre = cur;
@@ -251,9 +252,9 @@ public class MazeNav : MonoBehaviour
 	static int sortItem (ANode a, ANode b)
 	{
 		if (a.F > b.F)
-			return -1;
-		else if (a.F < b.F)
 			return 1;
+		else if (a.F < b.F)
+			return -1;
 		return 0;
 	}
 
