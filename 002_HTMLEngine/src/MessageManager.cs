@@ -224,8 +224,9 @@ public class MessageManager : MonoBehaviour
 		}
 		else if( msg.IsArenaInfo() )
 		{
-			// Arena info tips are dequeued without being shown and leave isTipWorking_ true, so no
-			// further tip starts until DisableDisplay or a later call clears it.
+			// Arena info tips are dequeued without being shown; the next UpdateMsg starts the
+			// following tip.
+			isTipWorking_ = false;
 			return;
 		}
 		else
