@@ -176,9 +176,10 @@ public class MetallCompPanel : MonoBehaviour {
 	
 	public void AddElements()
 	{
-		// Resets the craftable flag before re-checking every element against one unit of the
-		// recipe.
+		// Resets the craftable and can-add flags before re-checking every element against one unit
+		// of the recipe.
 		isCanComp_ = true;
+		iscanChg_ = true;
 		if(config_ == null){
 			return;
 		}
