@@ -14,6 +14,8 @@ public class NGUIAlphaCutoff : MonoBehaviour {
     public int overCutoff_;
     public float animTime_;
 
+    private float cutoffValue_;
+
     public void OnEnable() {
         cutoffAlpha_ = startCutoff_;
         SetAlphaCutOff(cutoffAlpha_);
@@ -47,13 +49,17 @@ public class NGUIAlphaCutoff : MonoBehaviour {
     }
 
     public void Update() {
-        // The step is truncated to an int every frame, so a small per-frame step becomes 0 and the
-        // fade stalls; e.g. 0 to 255 over 5 s at 60 fps is 0.85 per frame, which rounds to 1.
+        // The step is accumulated as a float, so a small per-frame step still adds up; e.g. 0 to 255
+        // over 5 s at 60 fps is 0.85 per frame.
         // animTime_ of zero divides by zero.
-        cutoffAlpha_ += Convert.ToInt32((overCutoff_ - startCutoff_) / animTime_ * Time.deltaTime);
+        if (Mathf.RoundToInt(cutoffValue_) != cutoffAlpha_) {
+            cutoffValue_ = cutoffAlpha_;
+        }
+        cutoffValue_ += (overCutoff_ - startCutoff_) / animTime_ * Time.deltaTime;
         // Clamping between the lower and higher end lets the fade run in either direction without
         // overshooting.
-        cutoffAlpha_ = Mathf.Clamp(cutoffAlpha_, Mathf.Min(startCutoff_, overCutoff_), Mathf.Max(startCutoff_, overCutoff_));
+        cutoffValue_ = Mathf.Clamp(cutoffValue_, Mathf.Min(startCutoff_, overCutoff_), Mathf.Max(startCutoff_, overCutoff_));
+        cutoffAlpha_ = Mathf.RoundToInt(cutoffValue_);
         SetAlphaCutOff(cutoffAlpha_);
     }
 }
