@@ -83,7 +83,7 @@ public class NodeCamera : MonoBehaviour
 		{
 			Vector3 outDis = rootNode_.transform.position - originNodePos_;
 			outDis *= (dis - moveMax_) / dis;
-			moveVector -= rootNode_.TransformDirection(outDis);
+			moveVector -= rootNode_.InverseTransformDirection(outDis);
 		}
 	}
 
