@@ -167,7 +167,7 @@ public class PayEvent
 			return string.Format(text , desc);
 		}
 		else
-			desc = LanguageManager.GetInstance().GetText(string.Format("dialog_pay_evnet_littletitle_{0}_{0}"
+			desc = LanguageManager.GetInstance().GetText(string.Format("dialog_pay_evnet_littletitle_{0}_{1}"
                                                           , cell_.GetPayActivityId() , GetEventSubType()));
 		return desc;
 	}
