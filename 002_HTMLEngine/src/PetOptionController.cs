@@ -154,7 +154,7 @@ public class PetOptionController : MonoBehaviour {
 	    });        
 	    int index = 0;
 		foreach (MyPetInfo myPetInfo in pets){
-		    PetOptionItemController script = PetOptionItemController.Create(uiGrid.gameObject, myPetInfo, index);
+		    PetOptionItemController script = PetOptionItemController.Create(uiGrid.gameObject, myPetInfo, index++);
 		    script.SetCallBack(OnSelectItem);
 		    // Keyed by the instance id; a duplicate id would make Add throw.
 		    itemDic_.Add(myPetInfo.GetID(), script);
@@ -192,7 +192,7 @@ public class PetOptionController : MonoBehaviour {
 	    curInfo_ = info;
 	    foreach (KeyValuePair<string, PetOptionItemController> pair in itemDic_) {
 	        // Only the item matching the pet is highlighted; all others are cleared.
-	        if (pair.Key == info.GetID()) {
+	        if (info != null && pair.Key == info.GetID()) {
 	            curItem_ = pair.Value;
 	            pair.Value.Select(true);
 	        }
@@ -294,6 +294,9 @@ public class PetOptionController : MonoBehaviour {
     public void RefreshModel(){
 	    CleanChildren(petNode);
 	    CleanChildren(starNode);
+	    if (curInfo_ == null) {
+	        return;
+	    }
 	    Debug.Log(curInfo_.GetPetID());
 	    GameObject petModel = NGUITools.AddChild(petNode, PetFactoryImpl.GetPrefab(PetEffect.Normal, curInfo_.GetPetID()));
 	    HTUtility.ChangeLayer(petModel, "gui", true);
