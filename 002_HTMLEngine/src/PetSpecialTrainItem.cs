@@ -68,8 +68,6 @@ public class PetSpecialTrainItem : PetTrainItem {
         // Rows follow dictionary order, so each index lines up with propAddNum, arrows and
         // fullLabels.
         foreach (KeyValuePair<PetAttribute, int> pair in result) {
-            propAddNum[index].text = "(" + pair.Value + ")";
-            propAddNum[index].color = addColor_;
             PetTrainInfo info = PetManager.GetInstance().GetPetTrainInfo(myPetInfo_.GetStar(), pair.Key);
             NGUITools.SetActive(arrows[index].gameObject, true);
             NGUITools.SetActive(fullLabels[index].gameObject, false);
