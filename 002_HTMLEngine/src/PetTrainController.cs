@@ -312,9 +312,16 @@ public class PetTrainController : UIComponent
 			return;
 		}
 
-		// The coin or diamond balance is checked against the full cost even when isCostCard_ is
-		// true.
+		// The coin or diamond balance is checked against the cost left after the cards held.
 		int trainCost = petTrain_.GetTrainCost(curTrainCountIndex_);
+		if(isCostCard_)
+		{
+			trainCost = 0;
+		}
+		else if(KnapsackManager.GetInstance().HasItem(type_))
+		{
+			trainCost -= trainCostPerTimes_ * KnapsackManager.GetInstance().GetItemNum(type_);
+		}
 
 		switch(petTrain_.GetTrainMethod())
 		{
