@@ -216,7 +216,7 @@ public class PlayerManager : MonoBehaviour
 				player.SetVipEndExp(vipInfo.GetEndExp());
 			}
 
-			List<VipItemConfig> configs = GetVipItemConfigs(player.GetVipLevel());
+			List<VipItemConfig> configs = GetVipItemConfigs(player.GetVipLevel()) ?? new List<VipItemConfig>();
 			foreach (VipItemConfig info in configs)
 			{
 				if (info.IsBuyEngCount()) { player.SetBuyPpTotalTimes(info.GetNum()); }
