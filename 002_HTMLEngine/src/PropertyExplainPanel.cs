@@ -36,10 +36,12 @@ public class PropertyExplainPanel : MonoBehaviour {
 
 	private void SetContent() {
 		var datas = info_.GetData();
-		// Every entry writes to the same label, so after the loop only the last entry's content is
-		// shown.
+		// The first entry uses itemObj and each further entry gets its own copy in the table.
+		bool first = true;
 		foreach(var v in datas) {
-			itemObj.GetComponent<UILabel>().text = v.GetContent();
+			GameObject item = first ? itemObj : NGUITools.AddChild(table.gameObject, itemObj);
+			first = false;
+			item.GetComponent<UILabel>().text = v.GetContent();
 		}
 		// Reposition the table before resetting the scroll so the scroll view measures the final
 		// layout.
