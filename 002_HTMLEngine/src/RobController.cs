@@ -500,6 +500,10 @@ public class RobController : TabItemController
     }
     public void OnRequestRob(GameObject go)
     {
+        if (enemyRobPlayerInfo_ == null)
+        {
+            return;
+        }
         SocketNetCommand cmd = new SocketNetCommand(this, 21902, new SystemDelegate.NetDelegate(OnRobSuccess), new SystemDelegate.NetDelegate(OnRobFail));
         cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         cmd.AddField("targetGpId", enemyRobPlayerInfo_.GetUserId());
