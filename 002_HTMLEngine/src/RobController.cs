@@ -515,7 +515,7 @@ public class RobController : TabItemController
     {
         int lossCoinX = json.Get("addCoin").GetInt();
         RobManager.GetInstance().SetAvailableCount(json.Get("availableCount").GetInt());
-        RobManager.GetInstance().SetRecoverTime(json.Get("recoverTime").GetInt());
+        RobManager.GetInstance().SetRecoverTime(json.Get("recoverTime").GetLong());
         RobPlayerInfo myPlayerInfo = RobManager.GetInstance().GetMyRobPlayerInfo();
         myPlayerInfo.AddRobCoin(lossCoinX);
         RobManager.GetInstance().ClearPreEnemies();

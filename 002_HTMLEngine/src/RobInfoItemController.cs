@@ -241,7 +241,7 @@ BJDebug.LogCR( "revenage json is " + MiniJson.JsonUtility.ToString( json));
 
         RobManager.GetInstance().SetAvailableCount( json.Get( "availableCount").GetInt());
 
-        RobManager.GetInstance().SetRecoverTime( json.Get( "recoverTime").GetInt());
+        RobManager.GetInstance().SetRecoverTime( json.Get( "recoverTime").GetLong());
 
         // The reply has no creation time, so the local current time is added to the json.
         json.Add( "createdAt", GameManager.GetInstance().GetCurrentTime());
