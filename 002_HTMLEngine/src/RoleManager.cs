@@ -58,6 +58,11 @@ public class RoleManager : MonoBehaviour {
 	
 	public void SaveRoleData(){
 		JsonValue root = JsonValue.Object();
+		JsonValue roles = JsonValue.Array();
+		foreach(int roleId in saveRoleData_){
+			roles.Add(roleId);
+		}
+		root.Add(CONFIG_ROOT, roles);
 		
 		root.Add(ROLE_FIELD, isPromotion_);
 		root.Add(BOUGHT_FIELD, isBought_);
