@@ -102,10 +102,9 @@ public class SailorController : MonoBehaviour
 		}
 		if (null == cabinBehavior)
 		{
-			// On null the working path logs, but the idle path uses null cabin_ here and throws,
-			// as does the next parent line.
-			BJDebug.Log("[SailorInHomeController] CabinBehavior is Null. Index:" + cabin_.GetIndex());
-			
+			// On null, log the cabin index and leave the sailor unplaced.
+			BJDebug.Log("[SailorInHomeController] CabinBehavior is Null. Index:" + (sailor.IsWorking() ? cabin_.GetIndex() : livingCabinId));
+			return;
 		}
 		transform.parent = cabinBehavior.transform ;
 		if (!sailor.IsWorking ()) {
