@@ -409,7 +409,7 @@ public class SailorManager : MonoBehaviour
 		//on FoundHome you create sailors object on specifical cabin
 		AudioManager.GetInstance().PlaySound(AudioManager.SoundType.Employ);
         //添加海员数量更新任务
-        RecipeTaskManager.GetInstance().UpdateTask(RecipeTaskType.TASK_SAILOR_EMPLOY_COUNT, sailorObjectMap_.Count);
+        RecipeTaskManager.GetInstance().UpdateTask(RecipeTaskType.TASK_SAILOR_EMPLOY_COUNT, ship.GetSailorList().Count);
 		return true;
 	}
 
