@@ -52,6 +52,8 @@ public class SailorTrainController : TabItemController
 
     private SailorInfo sailorInfo_;
 
+    private SailorInfo trainSailor_;
+
     private SailorTrainInfo trainInfo_;
 
 
@@ -179,6 +181,7 @@ public class SailorTrainController : TabItemController
 
     private void TrainRequest()
     {
+        this.trainSailor_ = this.sailorInfo_;
         SocketNetCommand command = new SocketNetCommand(this, 21214, TrainRequestSuccess, TrainRequestFail);
         command.AddField("sailorId", this.sailorInfo_.GetID());
         SocketManager.GetInstance().Send(command);
@@ -191,6 +194,14 @@ public class SailorTrainController : TabItemController
     private void TrainRequestSuccess(MiniJson.JsonValue jsonData)
     {
         NetUtility.ProcessCurrency(jsonData, true);
+        if (this.sailorInfo_ != this.trainSailor_)
+        {
+            this.trainSailor_.Init(jsonData.Get("sailor"));
+            RedTipManager.GetInstance().ResetSailorRed();
+            RedTipManager.GetInstance().ResetNavigationRed();
+            UnLock();
+            return;
+        }
         int oldStar = this.sailorInfo_.GetStar();       
 
         sailorInfo_.Init(jsonData.Get("sailor"));
@@ -286,6 +297,10 @@ public class SailorTrainController : TabItemController
 
     private void SetState()
     {
+        if (sailorInfo_ == null)
+        {
+            return;
+        }
         if (sailorInfo_.GetStar() >= 5)
         {
             this.needTrainLeftTimesLabel.text = string.Empty;
@@ -317,7 +332,8 @@ public class SailorTrainController : TabItemController
     public void RefreshUI(SailorInfo sailorInfo)
     {
         this.sailorInfo_ = sailorInfo;
-        OnGiveUp();
+        this.trainBattle_ = null;
+        ReSelectSailor();
     }
 
     private void ReSelectSailor()
