@@ -202,6 +202,7 @@ public class SkillManager
         SkillTable table = null;
         if (!skillConfig_.TryGetValue(skillId, out table))
         {
+            return SkillType.normal;
         }
 
         return table.GetSkillType();
