@@ -145,6 +145,10 @@ public class SlotController : UIRootComponent {
         if ( slotCount_ > 0 ) {
             // Clearing the selection forces SelectScalePair past its same-pair check, so the free
             // label is applied even when the default is already selected.
+            if ( selectScale_ != null ) {
+                selectScale_.imageBtn.enabled = true;
+                selectScale_.scaleSprite.spriteName = originSpriteName_;
+            }
             selectScale_ = null;
             SelectScalePair( scalePairs[defaultIndex_] );
         } else {
