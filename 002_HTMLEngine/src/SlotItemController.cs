@@ -9,9 +9,13 @@ public class SlotItemController : MonoBehaviour
         slotId_ = slotId;
         // Each face gets its own material copy, so setting one texture leaves the other faces
         // unchanged. OnDestroy frees the copy.
-        Material newMat = new Material(renderer.material);
+        Material newMat = new Material(renderer.sharedMaterial);
         newMat.mainTexture = SlotManager.GetInstance().GetSlotIcon(slotId);
         renderer.material = newMat;
+        if (mat_ != null)
+        {
+            Object.Destroy(mat_);
+        }
         mat_ = newMat;
     }
 
