@@ -123,9 +123,9 @@ public class SocialManager {
         Debug.Log("FeedCallback:" + result.Text);
         MiniJson.JsonValue data = MiniJson.JsonUtility.ToObjectFromJS(result.Text);
         bool isCancelled = false;
-        // The result text must parse as JSON with a "cancelled" field. A cancelled dialog stops
-        // here, so nothing is reported and no tip is shown.
-        isCancelled = data.Get("cancelled").GetBoolean();
+        // A cancelled dialog stops here, so nothing is reported and no tip is shown.
+        if (data != null && !data.IsNull())
+            isCancelled = data.Get("cancelled").GetBoolean();
         if (isCancelled)
             return;
 
@@ -293,7 +293,8 @@ public class SocialManager {
         BJDebug.Log("[SocialManager] " + result.Text);
         MiniJson.JsonValue to = MiniJson.JsonUtility.ToObject(result.Text);
         bool isCancelled = false;
-        isCancelled = to.Get("cancelled").GetBoolean();
+        if (to != null && !to.IsNull())
+            isCancelled = to.Get("cancelled").GetBoolean();
         if (isCancelled)
             return;
         // The invite task is reported only when the number of recipients reaches
