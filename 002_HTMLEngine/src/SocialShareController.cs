@@ -73,8 +73,8 @@ public class SocialShareController : UIRootComponent {
 		byte[] data = tex2D_.EncodeToPNG();
         WWWForm form = new WWWForm();
         form.AddBinaryData("image", data, string.Format("{0}.png", HTUtility.GetStandardFileTime()));
-        // Posts the label text, which may be the placeholder if the player typed nothing.
-        form.AddField("message", input_.label.text);
+        // Posts the typed text, which is empty if the player typed nothing.
+        form.AddField("message", input_.text);
         BJDebug.Log("text is " + input_.label.text);
 
 
