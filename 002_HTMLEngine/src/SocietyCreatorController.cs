@@ -151,10 +151,10 @@ public class SocietyCreatorController : MonoBehaviour
     private void OnCreateEventHandler(GameObject go)
     {
         // 玩家等级限制
-        if (PlayerInfo.GetInstance().GetLevel() < GlobalConfigManager.BaseLevelOfEnterSociety)
+        if (PlayerInfo.GetInstance().GetLevel() < GlobalConfigManager.BaseLevelOfCreateSociety)
         {
             WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText("dialog_society_no_enough_level"), 
-                                                   GlobalConfigManager.BaseLevelOfEnterSociety));
+                                                   GlobalConfigManager.BaseLevelOfCreateSociety));
             return;
         }
 
