@@ -29,6 +29,7 @@ public class SocietyEditNoticeController : UIMaskComponent
 	}
 
 	private SocietyInfo society_;
+	private bool noticeRestored_;
 	public void Init(SocietyInfo society)
 	{
 		// Keyed by instance id so OnDestroy removes exactly this listener; with more than two UIs
@@ -129,7 +130,8 @@ public class SocietyEditNoticeController : UIMaskComponent
 		
 		if (string.IsNullOrEmpty(SocietyManager.GetInstance().GetCurNotice())) 
 		{
-		} else {
+		} else if (!noticeRestored_) {
+			noticeRestored_ = true;
 			contentUIInput.text = SocietyManager.GetInstance().GetCurNotice();
 		}
 	}
