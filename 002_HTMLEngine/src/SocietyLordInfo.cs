@@ -75,8 +75,8 @@ public class SocietyLordInfo : AbilityInfo,IComparable
     }
 
 	/// <summary>
-	/// Ascending by order. Equal orders return 1 rather than 0, so sorting with ties gives no
-	/// stable order. Non-lord objects compare as equal.
+	/// Ascending by order. Equal orders return 0.
+	/// Non-lord objects compare as equal.
 	/// </summary>
 	public int CompareTo(object other)
 	{
@@ -92,6 +92,6 @@ public class SocietyLordInfo : AbilityInfo,IComparable
 			return -1;
 		}
 		
-		return 1;
+		return todo.GetOrder () < order_ ? 1 : 0;
 	}
 }
