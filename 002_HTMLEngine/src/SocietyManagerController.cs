@@ -109,6 +109,7 @@ public class SocietyManagerController : MonoBehaviour {
 		SocietyManager.GetInstance().RemoveEventListener(SocietyManager.SOCIETY_INFO_EDIT_EVENT, GetInstanceID().ToString());
 		SocietyManager.GetInstance().RemoveEventListener(SocietyManager.SOCIETY_UPGRADE_SUCCESS_EVENT, GetInstanceID().ToString());
 		SocietyManager.GetInstance().RemoveEventListener(SocietyManager.SOCIETY_DEMOTION_SUCCESS_EVENT, GetInstanceID().ToString());
+		SocietyManager.GetInstance().RemoveEventListener(SocietyManager.SOCIETY_UPDATE_LOG_SUCCESS_EVENT, GetInstanceID().ToString());
 		SocietyManager.GetInstance().RemoveEventListener(SocietyManager.SOCIETY_FETCH_LOG_SUCCESS_EVENT, GetInstanceID().ToString());
 		SocietyManager.GetInstance().RemoveEventListener(SocietyManager.SOCIETY_APPLY_LOGO, GetInstanceID().ToString());
 		SocietyManager.GetInstance().RemoveEventListener(SocietyManager.SOCIETY_TRANSFER_SUCCESS_EVENT, GetInstanceID().ToString());
@@ -250,7 +251,9 @@ public class SocietyManagerController : MonoBehaviour {
 		tagSocietyTerriory.label.text = tagSocietyTerriory.label.text + ": ";
 		tagSocietyDonate.label.text = tagSocietyDonate.label.text + ": ";
 
-		btnSocietyLogo.GetComponentInChildren<UILabel>().text = LanguageManager.GetInstance().GetText("society_logo_society_tile");
+		if (btnSocietyLogo != null) {
+			btnSocietyLogo.GetComponentInChildren<UILabel>().text = LanguageManager.GetInstance().GetText("society_logo_society_tile");
+		}
 
 		lastSelectedBtn = btnMemberPage;
 	}
@@ -609,7 +612,7 @@ public class SocietyManagerController : MonoBehaviour {
 		// reorders the lists.
 		Transform childTransform;
 		int index = 0;
-		for (int i = 0; i < allInfos.Count; i++) {
+		for (int i = 0; index < allInfos.Count && i < allInfos.Count + memberList.Count; i++) {
 			childTransform = gird.Find(i.ToString());
 			if (childTransform) {
 				childTransform.GetComponent<SocietyMemberItem>().UpdateItem(allInfos[index]);
@@ -650,7 +653,7 @@ public class SocietyManagerController : MonoBehaviour {
 
 		Transform childTransform;
 		int index = 0;
-		for (int i = 0; i < allInfos.Count; i++) {
+		for (int i = 0; index < allInfos.Count && i < allInfos.Count + memberList.Count; i++) {
 			childTransform = gird.Find(i.ToString());
 			if (childTransform) {
 				childTransform.GetComponent<SocietyMemberItem>().UpdateItem(allInfos[index]);
@@ -692,7 +695,7 @@ public class SocietyManagerController : MonoBehaviour {
 
 		Transform childTransform;
 		int index = 0;
-		for (int i = 0; i < allInfos.Count; i++) {
+		for (int i = 0; index < allInfos.Count && i < allInfos.Count + memberList.Count; i++) {
 			childTransform = gird.Find(i.ToString());
 			if (childTransform) {
 				childTransform.GetComponent<SocietyMemberItem>().UpdateItem(allInfos[index]);
