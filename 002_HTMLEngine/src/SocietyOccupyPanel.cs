@@ -203,7 +203,7 @@ class SocietyOccupyPanel : MonoBehaviour
 			{
 				RefreshFullyOccupyTime();
 			}
-			else if (fullyOccupyTimeUNIX_ < GameManager.GetInstance().GetCurrentTime() || canOccupy_ == false)
+			else if (!isReqest_ && (fullyOccupyTimeUNIX_ < GameManager.GetInstance().GetCurrentTime() || canOccupy_ == false))
 			{
 				// This flag makes the next first-poll response for a lord take the timeout path
 				// instead of the occupyNow path. It is never cleared here, so it stays set for the
@@ -775,7 +775,7 @@ class SocietyOccupyPanel : MonoBehaviour
 			return;
 		}
 
-		if (!old.IsEqual(lordSocietyCache_)) 
+		if (old == null ? lordSocietyCache_ != null : !old.IsEqual(lordSocietyCache_)) 
 		{
 			WeakTipController.Create(
 				LanguageManager.GetInstance().GetText(LanguageSocietyKey.society_occupy_lord_changed.ToString()));
@@ -840,7 +840,10 @@ class SocietyOccupyPanel : MonoBehaviour
 		cmd.AddField("roomId", roomId_);
 		int chapterId = SocietyManager.GetInstance().GetOccupyChapterId();
 		cmd.AddField("chapterId", chapterId);
-		cmd.AddField("societyId", lordSocietyCache_.GetSocietyID());
+		if (lordSocietyCache_ != null)
+		{
+			cmd.AddField("societyId", lordSocietyCache_.GetSocietyID());
+		}
 		SocketManager.GetInstance().Send(cmd);
 
 		isReqest_ = true;
