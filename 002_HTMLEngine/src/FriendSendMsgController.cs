@@ -98,9 +98,9 @@ public class FriendSendMsgController : UIMaskComponent
 		SocketNetCommand command = new SocketNetCommand(this,22101,SendMsgSuccess,SendMsgFail);
 		command.AddField("toGpId", friend_.GetGpID());
 		command.AddField("toName", friend_.GetName());
-		// The label text is sent, not the input's value. It is escaped so quotes and backslashes
-		// survive inside the JSON field.
-		command.AddField("content", MiniJson.JsonUtility.EscapeJavascriptString(contentUIInput.label.text));
+		// The input's value is sent. It is escaped so quotes and backslashes survive inside the
+		// JSON field.
+		command.AddField("content", MiniJson.JsonUtility.EscapeJavascriptString(contentUIInput.text));
 		
 		SocketManager.GetInstance().Send(command);
 	}

@@ -90,8 +90,8 @@ public class SocietySendMsgController : UIMaskComponent
             SendMsgSuccess,
             SendMsgFail
             );
-        // The label text, not the input value, is escaped and sent as the content.
-        sender.AddField("content", MiniJson.JsonUtility.EscapeJavascriptString(contentUIInput.label.text));
+        // The input value is escaped and sent as the content.
+        sender.AddField("content", MiniJson.JsonUtility.EscapeJavascriptString(contentUIInput.text));
         SocketManager.GetInstance().Send(sender);
     }
 
