@@ -154,8 +154,8 @@ public class StarWarPrizeController : WarPrizeBaseController
 		{
 			SocketNetCommand _cmd = new SocketNetCommand(this, 23801, new CSharpCallbackFun(OnInspireSuccess), new CSharpCallbackFun(OnInspireFalied));
 			_cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
-			// Sends the player's current progress star id, not checkId_.
-			_cmd.AddField("starId", PlayerInfo.GetInstance().GetStarId());
+			// Sends the star id of the stage that was fought.
+			_cmd.AddField("starId", checkId_);
 			SocketManager.GetInstance().Send(_cmd);
 		}, null, content, true);
 	}
