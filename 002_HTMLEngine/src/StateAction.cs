@@ -13,7 +13,7 @@ public class StateAction {
         }
     }
 
-    public void OnUpdate() {
+    public virtual void OnUpdate() {
 
     }
 
