@@ -563,15 +563,13 @@ public class TBBattleContext
     {
         TBPlayerBattleViewInfo[] infos = GetInfos(isAttack);
         TBPlayerBattleViewInfo curView = GetViewInfo(isAttack);
-        int[] icons = new int[infos.Length - 1];
-        int k = 0;
+        List<int> icons = new List<int>();
         for (int i=0;i < infos.Length; i++) {
             if (infos[i] == curView)
                 continue;
-            icons[k] = infos[i].GetIcon();
-            k++;
+            icons.Add(infos[i].GetIcon());
         }
-        return icons;
+        return icons.ToArray();
     }
 
     /// <summary>
