@@ -77,10 +77,10 @@ public class TBBattleField : MonoBehaviour {
         var tmpY = transform.eulerAngles.y;
         var tmpLasY = tmpY - lastChangedY_;
         // Handles eulerAngles wrapping from 0 to 360. For example, with last at 2 and the current
-        // angle at 359, this gives |180 - 359 + (2 - 180)| = 357.
+        // angle at 359, this gives |180 - 359 + (2 + 180)| = 3.
         if (tmpLasY > halfCircle_ && tmpLasY < 2 * halfCircle_)
         {
-            return Mathf.Abs(halfCircle_ - tmpY + (lastChangedY_ - halfCircle_));
+            return Mathf.Abs(halfCircle_ - tmpY + (lastChangedY_ + halfCircle_));
         }
         return Mathf.Abs(tmpY - lastChangedY_);
     
