@@ -209,9 +209,9 @@ public class TBLogicAgent
 			skillIndex = System.Math.Max (0, System.Math.Min (skillIndex, size - 1));
 			for (int i = 0; i < size; i ++) {
 				TBLogicSkill skill = skills [skillIndex];
-				// An unavailable skill leaves the index unchanged, so the rest of the loop keeps
-				// testing that same skill.
+				// An unavailable skill is skipped and the index moves on in the search direction.
 				if (skill.IsAvailable () == false) {
+					skillIndex = isLeftSearch ? (skillIndex + 1) % size : (skillIndex + size - 1) % size;
 					continue;
 				} else {
 					double pro = skill.GetTrigglePro ();
