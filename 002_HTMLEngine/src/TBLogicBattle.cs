@@ -53,14 +53,13 @@ public class TBLogicBattle
 	}
 
 	/// <summary>
-	/// Runs a whole match at once; it loops until someone dies, so the turn cap alone does not stop
-	/// it.
+	/// Runs a whole match at once; it loops until someone dies or the turn cap is reached.
 	/// </summary>
 	public void CalGame() {
 		attackAgent_.StartBattle ();
 		defendAgent_.StartBattle ();
 		curFrame_ = 0;
-		while (!DoCheckDead (false)) {
+		while (!DoCheckDead (false) && totalTurnCount_ < GetBattleParam().maxTurns) {
 			DoUpdate();
 		}
 	}
@@ -251,8 +250,8 @@ public class TBLogicBattle
 	public TBBattleResult GetBattleResult() {
 		TBBattleResult result = TBBattleResult.normal;
 		if (!DoCheckDead (false)) {
-			// The turn cap is checked with >, while DoProcessTurn emits the time-up event at >=.
-			if(totalTurnCount_ > GetBattleParam().maxTurns) {
+			// The turn cap is checked with >=, matching where DoProcessTurn emits the time-up event.
+			if(totalTurnCount_ >= GetBattleParam().maxTurns) {
 				return TBBattleResult.tied;
 			}
 			return result;
