@@ -53,7 +53,7 @@ public class TBShipNudge : MonoBehaviour
             Vector3 goPos = transform.localPosition;
             goPos.x += moveToX;
             goPos.z += moveToZ;
-            HOTween.To(transform, costTime, "position", goPos);
+            HOTween.To(transform, costTime, "localPosition", goPos);
             yield return new WaitForSeconds(costTime);
             canMoveMaxX_ -= moveToX;
             canMoveMinX_ += moveToX;
