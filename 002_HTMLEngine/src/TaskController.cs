@@ -87,11 +87,11 @@ public class TaskController : MonoBehaviour
 			TaskItemController item2 = TaskItemController.Create(item, OnSelectItem, uiGrid.gameObject);
 			taskItems_.Add(item2);
 		}
-		if (taskItems_.Count > 1)
+		if (taskItems_.Count > 0)
 		{
-			// Index 1 means the second row, not the first; with only one row there is no top item
-			// and OnGetTopTask does nothing.
-			topItem_ = taskItems_[1];
+			// The first row is the top item; with no rows there is no top item and OnGetTopTask
+			// does nothing.
+			topItem_ = taskItems_[0];
 		}
 		uiGrid.Reposition();
 	}
