@@ -215,7 +215,7 @@ public class TranscriptManager : RootManager
 	{
 		storiesStar_.Clear ();
 		for(int i=0;i<json.GetLength();i++){
-			storiesStar_.Add(json.Get("chapter").GetInt(),json.Get("star").GetInt());
+			storiesStar_.Add(json.Get(i).Get("chapter").GetInt(),json.Get(i).Get("star").GetInt());
 		}
 	}
 
