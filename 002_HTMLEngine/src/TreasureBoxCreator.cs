@@ -84,11 +84,11 @@ public class TreasureBoxCreator : MonoBehaviour {
                 {
                     break;
                 }
-                if (nCount >= allTeaPoints.Count)
+                if (allTeaPoints.Count == 0)
                 {
                     break;
                 }
-                List<Transform> points = allTeaPoints[nCount];
+                List<Transform> points = allTeaPoints[0];
                 // Random.Range with int bounds excludes the upper bound, so any point in the group
                 // can be chosen; an empty group would throw here.
                 Transform point = points[UnityEngine.Random.Range(0, points.Count)];
