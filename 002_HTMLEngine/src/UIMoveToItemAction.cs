@@ -49,14 +49,17 @@ public class UIMoveToItemAction : MonoBehaviour {
 		}
 		else
 		{
-			// Items near the end are clamped so the scroll stops near the last page; with 20 rows
-			// and 5 per page, index 19 becomes 18.
+			// Items near the end are clamped so the scroll stops at the last page; with 20 rows
+			// and 5 per page, the scroll stops at row 15.
+			float maxPosValue = itemSize * Mathf.Max(0f, listCount_ - pageItemCount_);
 			if(itemIndex > (listCount_-pageItemCount_/2))
 			{
-				itemIndex = (int) (listCount_ - pageItemCount_/2) + 1; 
+				moveToPosValue = maxPosValue; 
 			}
-			
-			moveToPosValue = itemSize * (itemIndex);
+			else
+			{
+				moveToPosValue = Mathf.Min(itemSize * (itemIndex + 0.5f - pageItemCount_/2f), maxPosValue);
+			}
 		}
 		
 		HOTween.To(moveHelper_, time, new TweenParms().Prop("MoveTo", moveToPosValue)).Play();
