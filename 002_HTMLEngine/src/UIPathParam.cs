@@ -52,9 +52,9 @@ public class UIPathParam : MonoBehaviour {
         for (int i = 0; i < pathNodes.Length; i++)
         {
             int index = isRevert ? (pathNodes.Length - i - 1) : i;
-            route[index] = pathNodes[index].position;
-            route[index].z = z;
-            BJDebug.Log("path is " + route[index]);
+            route[i] = pathNodes[index].position;
+            route[i].z = z;
+            BJDebug.Log("path is " + route[i]);
         }
 
         return route;
