@@ -33,6 +33,7 @@ public class UITabsComponent : UIRootComponent
 
     public static UITabsComponent Create(string path)
     {
+        index_ = -1;
         GameObject go = (GameObject)Instantiate(Resources.Load(path));
         UITabsComponent tabsComp = go.GetComponent<UITabsComponent>();
         return tabsComp;

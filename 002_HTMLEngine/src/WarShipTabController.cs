@@ -16,8 +16,8 @@ public class WarShipTabController : UIRootComponent
 
 	public UITabItem[] tabs;
 	/// <summary>
-	/// Static, so a value set by Create(path, index) carries over to the next panel until OnClose
-	/// resets it.
+	/// Static, so a value set by Create(path, index) reaches Start of the new panel; Create(path)
+	/// and OnClose reset it.
 	/// </summary>
 	public static int index_ = -1;
 	
@@ -27,6 +27,7 @@ public class WarShipTabController : UIRootComponent
 
 	public static WarShipTabController Create(string path)
 	{
+		index_ = -1;
 		GameObject formation = (GameObject)Instantiate(Resources.Load(path));
 		WarShipTabController controller = formation.GetComponent<WarShipTabController>();
 		return controller;
