@@ -96,10 +96,9 @@ public class WarPrizeBaseController : UIRootComponent
 
     public void RefreshCollider(bool state)
     {
-        // Includes colliders on inactive children too, since the default overload of
-        // GetComponentsInChildren skips only nothing when called this way on Unity of this age; an
-        // empty array simply leaves nothing to toggle.
-        BoxCollider[] boxColliderAry = gameObject.GetComponentsInChildren<BoxCollider>();
+        // Includes colliders on inactive children too, by passing true to
+        // GetComponentsInChildren; an empty array simply leaves nothing to toggle.
+        BoxCollider[] boxColliderAry = gameObject.GetComponentsInChildren<BoxCollider>(true);
         if (boxColliderAry == null)
         {
             return;
