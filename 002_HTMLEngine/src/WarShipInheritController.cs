@@ -97,6 +97,8 @@ public class WarShipInheritController : MonoBehaviour {
         UIEventListener.Get(inheritBtnObj).onClick   = OnInherit;
         UIEventListener.Get(leftLeftBtnObj).onClick  = OnLeftPre;
         UIEventListener.Get(leftRightBtnObj).onClick = OnLeftNext;
+        UIEventListener.Get(rightLeftBtnObj).onClick  = OnRightPre;
+        UIEventListener.Get(rightRrightBtnObj).onClick = OnRightNext;
 
         leftChangePropView.gameObject.SetActive(false);
         leftPropView.gameObject.SetActive(true);
@@ -524,9 +526,7 @@ public class WarShipInheritController : MonoBehaviour {
         if (isInherit_) {
             leftChangePropView.gameObject.SetActive(false);
             leftPropView.gameObject.SetActive(true);
-            isInherit_ = false;
-            SetLeftShipDetail();
-            isAnim_ = false;
+            OnRightAnimFinish();
             return;
         }
 
@@ -679,8 +679,8 @@ public class WarShipInheritController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Ships are found again by list position, so a refresh that reorders or shrinks the list picks
-    /// other ships or throws.
+    /// Ships are found again by list position, so a refresh that reorders the list picks other
+    /// ships, and one that loses a shown position is skipped.
     /// </summary>
     private void RefreshData() {
         if (warShipInfos_ == null) {
@@ -688,12 +688,19 @@ public class WarShipInheritController : MonoBehaviour {
         }
 
         int index1 = warShipInfos_.IndexOf(leftShipInfo_);
+        List<WarShipInfo> newInfos = WarShipManager.GetInstance().GetWarShipInfo();
+        if (newInfos == null || index1 < 0 || index1 >= newInfos.Count) {
+            return;
+        }
         if (rightShipInfo_ == null) {
             warShipInfos_ = WarShipManager.GetInstance().GetWarShipInfo();
             leftShipInfo_ = warShipInfos_[index1];
             leftLevelConfig_ = WarShipManager.GetInstance().GetShipLevelConfig(leftShipInfo_);
         } else {
             int index2 = warShipInfos_.IndexOf(rightShipInfo_);
+            if (index2 < 0 || index2 >= newInfos.Count) {
+                return;
+            }
 
             warShipInfos_ = WarShipManager.GetInstance().GetWarShipInfo();
             leftShipInfo_ = warShipInfos_[index1];
