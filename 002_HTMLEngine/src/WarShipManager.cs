@@ -114,6 +114,7 @@ public class WarShipManager
 	private Dictionary<int, WarShipInfo> warShipInfoCache_ = new Dictionary<int, WarShipInfo>();
 	private Dictionary<int, WarShipInfo> warShipInfoFriendCache_ = new Dictionary<int, WarShipInfo>();
 	private List<int> sailLogos_ = new List<int>();
+	private List<int> friendSailLogos_ = new List<int>();
 	private List<int> boughtClothIds_ = new List<int>();
 
 	private int moveNum_ = 1;
@@ -223,8 +224,8 @@ public class WarShipManager
 	
 	public void LoadFriend(JsonValue json)
 	{
-		// This writes the friend's sail logos into the same list the player's logos use.
-		JsonUtility.CopyJsonToIntList(json.Get("sailLogos"), sailLogos_);
+		// This writes the friend's sail logos into their own list, apart from the player's logos.
+		JsonUtility.CopyJsonToIntList(json.Get("sailLogos"), friendSailLogos_);
 		warShipInfoFriendCache_.Clear();
 		JsonValue jsonInfo = json.Get("suits");
 		for (int i = 0; i < jsonInfo.GetLength(); ++i)
