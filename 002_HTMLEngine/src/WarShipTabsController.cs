@@ -23,6 +23,7 @@ public class WarShipTabsController : UIRootComponent
 
 	public UIScrollView scrollView;
     private int moveNum_ = 1;
+    private float? gridStartX_;
 
     public UISprite warShipSP;
     public UISprite buildSP;
@@ -194,10 +195,14 @@ public class WarShipTabsController : UIRootComponent
     {
         
 		moveNum_ = WarShipManager.GetInstance().GetMoveNum();
+		if(gridStartX_ == null)
+		{
+			gridStartX_ = shipGrid.transform.localPosition.x;
+		}
 		if(moveNum_  >=5)
 		{
 			float moveStep = shipGrid.cellWidth * (moveNum_-4);
-			IHOTweenComponent tween = Holoville.HOTween.HOTween.To(shipGrid.transform, 0.5f, new TweenParms().Prop("localPosition", new Vector3(shipGrid.transform.localPosition.x - moveStep, 0, 0)));
+			IHOTweenComponent tween = Holoville.HOTween.HOTween.To(shipGrid.transform, 0.5f, new TweenParms().Prop("localPosition", new Vector3(gridStartX_.Value - moveStep, 0, 0)));
 			tween.Play();
 		}
         
