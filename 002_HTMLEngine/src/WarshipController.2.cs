@@ -229,10 +229,10 @@ public class WarshipController : WarShipBasicTab
 		
 		uiGrid.Reposition();
 
-		// Only the equipped token becomes the selection. If no ship is equipped, curShipInfo_
-		// stays null and RefreshGUI below throws.
+		// Only the equipped token becomes the selection. If no ship is equipped, the first
+		// token is selected instead.
 		foreach (WarShipTokenItemController item in items_) {
-			if (item.IsUsed()) {
+			if (item.IsUsed() || (!findEquipment && item == items_[0])) {
 				selectObj_ = item;
 
 				curShipInfo_ = dicWarShipInfos_[item.GetShipID()];
