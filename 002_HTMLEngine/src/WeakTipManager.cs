@@ -177,12 +177,11 @@ public class WeakTipManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Queues with the AddFragment type, so it is shown by KnapsackTipController like a fragment
-    /// gain.
+    /// Queues with the DecKnapsackItem type, so it is shown like other knapsack item notices.
     /// </summary>
     public void DecKnapsackItem(KnapsackItem k)
     {
-        AddTip(new WeakTip(k, WeakTip.WeakType.AddFragment));
+        AddTip(new WeakTip(k, WeakTip.WeakType.DecKnapsackItem));
         Display();
     }
 
