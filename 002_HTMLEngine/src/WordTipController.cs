@@ -105,8 +105,8 @@ public class WordTipController : UIComponent
 
         // A positive value is how far the tip's half-extent goes past the screen edge; the target
         // is then moved back inward by exactly that amount.
-        float xDiff = Mathf.Abs(targetTrans.localPosition.x) + backgroundSprite.transform.localScale.x / 2 - screenWidth / 2;
-        float yDiff = Mathf.Abs(targetTrans.localPosition.y) + backgroundSprite.transform.localScale.y / 2 - screenHeight / 2;
+        float xDiff = Mathf.Abs(targetTrans.localPosition.x) + backgroundSprite.width / 2f - screenWidth / 2;
+        float yDiff = Mathf.Abs(targetTrans.localPosition.y) + backgroundSprite.height / 2f - screenHeight / 2;
 
         if (xDiff > 0)
         {
