@@ -46,9 +46,12 @@ public class JobsCTests
         SeaChart("OnBar");
         Assert.Contains(Bar + "BarPanels(Clone)/rightSide/freeTrans label=\"Free\"", GameRun.Screen());
         int tokens = SailorTokenManager.GetInstance().GetTokenNumById(1003);
+        int gems = PlayerInfo.GetInstance().GetMoney();
+        GameRun.Click(Bar + "BarPanels(Clone)/OnSecondBuyButton"); // a double tap draws once, for free
         Step(Bar + "BarPanels(Clone)/OnSecondBuyButton", 3);
         Assert.Equal("Bar buy one senior", Label("UI Root/anchor/BarBuyPanel(Clone)/titleTrans"));
         Assert.Equal(tokens + 10, SailorTokenManager.GetInstance().GetTokenNumById(1003));
+        Assert.Equal(gems, PlayerInfo.GetInstance().GetMoney());
         // The next draw is paid with the single draw's diamonds; the free draw comes back after a day's countdown.
         int money = PlayerInfo.GetInstance().GetMoney();
         GameRun.Until(() => BarManager.GetInstance().GetIsCurAniStop()); // the draw's reveal has played
