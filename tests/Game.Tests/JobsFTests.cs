@@ -242,6 +242,7 @@ public class JobsFTests
         GameRun.Click(artifact + "rightBtnObj");
         GameRun.Run(2);
         Assert.Contains(artifact + "propView/nameLevelTxt label=\"Compass of fate\"", GameRun.Screen());
+        Assert.True(Shows(artifact + "propView/unlockObj")); // its unlock section, which the Trident's view hid
         Assert.Contains(artifact + "propView/slots_0/StoryRewardItem(Clone)/numTrans label=\"2000\"", GameRun.Screen());
         int coin = PlayerInfo.GetInstance().GetCoin();
         GameRun.Click(artifact + "lockBtnObj");
