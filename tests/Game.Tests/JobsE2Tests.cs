@@ -273,6 +273,26 @@ public class JobsE2Tests
         GameRun.ClosePanels();
     }
 
+    // Job 61: the map's occupation list has as many rows after a new login as before it (one per chapter, 21518).
+    [Fact]
+    public void OccupationListAfterNewLogin()
+    {
+        int rows = OccupationRows();
+        GameRun.Login();
+        Assert.Equal(rows, OccupationRows());
+    }
+
+    static int OccupationRows()
+    {
+        GameRun.Ship();
+        Tap("UI Root/anchor/BaseUIPanel/OnStory");
+        Tap("UI Root/anchor/MapController(Clone)/OnOccupyInfo");
+        GameRun.Until(() => GameRun.Screen().Contains("uiOccupyGrid/occupyStoryItem(Clone)/societyNameLabel label=\"Black Flag\""));
+        int rows = System.Text.RegularExpressions.Regex.Matches(GameRun.Screen(), "uiOccupyGrid/occupyStoryItem\\(Clone\\)\n").Count;
+        GameRun.ClosePanels();
+        return rows;
+    }
+
     // The story map's first chapter, whose panel names its occupation node's lord (21503).
     static void OpenChapter()
     {
