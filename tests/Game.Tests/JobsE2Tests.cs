@@ -207,7 +207,7 @@ public class JobsE2Tests
 
     // Job 62: in the GVG panel (the member page's entry) the info tab shows the last champion (25010) and the president
     // signs the guild up (25000); a bet on a live match (25005, 25002) and the guild's own matches (25003) show. Then the
-    // president hands the guild to a member made vice president (23311, 23324).
+    // president hands the guild to a member made vice president (23311, 23324), who gets no sign-up button.
     [Fact]
     public void GuildWar()
     {
@@ -229,6 +229,11 @@ public class JobsE2Tests
         Tap(Manager + "memberPage/PopupDialog/btnTransfer");
         Tap("UI Root/anchor/UIConfirmPanel(Clone)/OnConfirm");
         GameRun.Until(() => SocietyManager.GetInstance().GetMySocietyDuty() == 1);
+        Tap(Manager + "btnGVGEnter");
+        GameRun.Until(() => Answered() && GameRun.Screen().Contains(gvg + "GVGInfoPanel(Clone)/nameLabel label=\"Black Flag\""));
+        Assert.Contains(gvg + "GVGInfoPanel(Clone)/noApplyObj", GameRun.Screen());
+        Assert.DoesNotContain(gvg + "GVGInfoPanel(Clone)/applyBtnObj", GameRun.Screen());
+        Tap(gvg + "closeObj");
         Tap(Guild + "btnScoietyClose");
     }
 
