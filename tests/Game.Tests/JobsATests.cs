@@ -102,6 +102,8 @@ public class JobsATests
         GameRun.Click("UI Root/anchor/GalroTraLoginPanel(Clone)/OnSignUp");
         GameRun.Run(1);
         const string signUp = "UI Root/anchor/GalroTraSignUpPanel(Clone)";
+        SignUp(signUp, "", "bonny1"); // no e-mail: the field's hint is no account
+        Shows("WeakTipPanel(Clone)/labelTrans label=\"" + Text("dialog_input_email_need_notify") + "\"");
         SignUp(signUp, "anne@example.com", "bonny1");
         UntilLoggedIn(signUp);
         Assert.Contains(Enter + "/playerNameTrans label=\"anne@example.com\"", GameRun.Screen());
