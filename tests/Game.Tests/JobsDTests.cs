@@ -23,6 +23,9 @@ public class JobsDTests
         Close("UI Root/anchor/BattleInfoCollectPanel(Clone)/OnBtnDown");
         GameRun.Click(User + "OnPropExplain");
         Shows("PropertyExplainPanel(Clone)/title label=\"Attributes\"");
+        // Every attribute of the helper's table has its row, not only the last.
+        Assert.Contains("The damage your ship takes before it sinks.", GameRun.Screen());
+        Assert.Contains("The damage each of your shots deals.", GameRun.Screen());
         Close("UI Root/anchor/PropertyExplainPanel(Clone)/OnBtnDown");
         // The "Knapsack info" link opens the knapsack.
         GameRun.Click(User + "packageTrans");
