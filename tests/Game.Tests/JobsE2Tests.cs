@@ -173,7 +173,9 @@ public class JobsE2Tests
         Tap(Manager + "btnNoticePage");
         GameRun.Until(() => GameRun.Screen().Contains(Manager + "noticeContent label=\"Gather at the bay at dawn.\""));
         Tap(Manager + "btnNoticeEdit");
+        Tap("UI Root/anchor/SocietyEditNoticePanel(Clone)/OnTouchInput");
         Assert.Null(TouchScreen.Type("UI Root/anchor/SocietyEditNoticePanel(Clone)/contentUIInput", "Raid at noon"));
+        Tap("UI Root/anchor/SocietyEditNoticePanel(Clone)/OnTouchInput"); // a second touch keeps the typed notice
         Tap("UI Root/anchor/SocietyEditNoticePanel(Clone)/OnSend");
         GameRun.Until(() => GameRun.Screen().Contains(Manager + "noticeContent label=\"Raid at noon\""));
         Quit();
