@@ -105,6 +105,11 @@ public class JobsGTests
         Assert.False(GuideManager.GetInstance().IsWorking());
         // The row's reward is its coins (the config's addCoin); the close ends the list.
         Assert.Contains(row + "rewardTrans label=\" [15506c]800[-]\"\n" + row + "contentTrans label=\"Clear Green Islands\"", GameRun.Screen());
+        // The top-task button claims the first row, the finished "Daily coin" (400 coins), not the second (500).
+        coin = PlayerInfo.GetInstance().GetCoin();
+        GameRun.Click(Anchor + "TaskPanel(Clone)/OnGetTopTask");
+        GameRun.Until(() => PlayerInfo.GetInstance().GetCoin() != coin);
+        Assert.Equal(coin + 400, PlayerInfo.GetInstance().GetCoin());
         GameRun.Click(Anchor + "TaskPanel(Clone)/OnClose");
         GameRun.Until(() => !GameRun.Screen().Contains(Anchor + "TaskPanel(Clone)"));
         // Job 79's first-pay gifts: this new player, who has paid nothing, is shown their HUD button (btnObjs_3).
