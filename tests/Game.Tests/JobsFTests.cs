@@ -354,6 +354,24 @@ public class JobsFTests
         Assert.Contains(logos + "container/preLogoItem/logoSprite sprite=2\n", GameRun.Screen());
         Assert.DoesNotContain(logos + "container/preLogoItem/lockObj", GameRun.Screen());
         GameRun.Click(Anchor + "NewSuitPanel(Clone)/closeObj");
+        // A friend's visit (22900, his own sailLogos) leaves them unlocked too.
+        string social = Anchor + "MySocialTabPanel(Clone)/";
+        GameRun.Ship();
+        GameRun.Click(Anchor + "BaseUIPanel/OnFriend");
+        GameRun.Run(2);
+        GameRun.Click(social + "tab_1");
+        GameRun.Until(() => Shows(social + "FriendPanel(Clone)/scroller/item_1/nameTrans"));
+        GameRun.Click(social + "FriendPanel(Clone)/scroller/item_1/OnCommunionClick");
+        GameRun.Click(social + "FriendPanel(Clone)/communionDialogObj/OnVisit");
+        GameRun.Until(() => Shows(Anchor + "FriendPeepUIPanel/OnReturn"));
+        GameRun.Run(2);
+        GameRun.Click(Anchor + "FriendPeepUIPanel/OnReturn");
+        GameRun.Until(() => Shows(social + "closeObj"));
+        Open("OnTailor", "NewSuitPanel");
+        GameRun.Click(Anchor + "NewSuitPanel(Clone)/tab_1");
+        GameRun.Run(2);
+        Assert.DoesNotContain(logos + "container/preLogoItem/lockObj", GameRun.Screen());
+        GameRun.Click(Anchor + "NewSuitPanel(Clone)/closeObj");
         // A new login keeps them (20004's sailLogos).
         GameRun.Login();
         Open("OnTailor", "NewSuitPanel");
