@@ -257,7 +257,7 @@ public class ChatManager : MonoBehaviour
 	
 	public void Pull()
 	{
-		SocketNetCommand pullCommand = new SocketNetCommand(23200, PullSuccess);
+		SocketNetCommand pullCommand = new SocketNetCommand(NetProtocol.ON_CHAT_LOAD, PullSuccess);
 		pullCommand.SetIsBlock(false);
 		pullCommand.SetDoGlobalHandle(false);
 		SocketManager.GetInstance().Send(pullCommand);

@@ -63,7 +63,7 @@ public class ChatterListItemController : MonoBehaviour
 	
 	public void OnAddFriend()
 	{
-		SocketNetCommand addFriendCommand =  new SocketNetCommand(this, 22003, AddFriendSuccess, AddFriendFail);
+		SocketNetCommand addFriendCommand =  new SocketNetCommand(this, NetProtocol.ON_ADD_FRIEND, AddFriendSuccess, AddFriendFail);
 		addFriendCommand.AddField("fGpId", chatter_.GetGpId());
 		SocketManager.GetInstance().Send(addFriendCommand);
 	}

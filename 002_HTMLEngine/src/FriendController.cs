@@ -322,7 +322,7 @@ public class FriendController : MonoBehaviour
 						return;
 				}
 
-				SocketNetCommand command = new SocketNetCommand (this, 22003, AddFriendSuccess, AddFriendFail);
+				SocketNetCommand command = new SocketNetCommand (this, NetProtocol.ON_ADD_FRIEND, AddFriendSuccess, AddFriendFail);
 				command.AddField ("fGpId", gpId);
 				SocketManager.GetInstance ().Send (command);
 		}

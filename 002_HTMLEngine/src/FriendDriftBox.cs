@@ -49,7 +49,7 @@ public class FriendDriftBox : UIComponent {
 
 		public void RequestTribute ()
 		{
-				SocketNetCommand command = new SocketNetCommand (this, 22906, RequestTributeSuccess);
+				SocketNetCommand command = new SocketNetCommand (this, NetProtocol.ON_FRIEND_SOCIAL_TRIBUTE, RequestTributeSuccess);
 				if (isFriend_) {
 						command.AddField ("fGpId", friendInfo_.GetGpID ());
 				}

@@ -28,7 +28,7 @@ public class FriendFetchHelper
 		private SocketNetCommand Load (MonoBehaviour mono, EventCallback callback)
 		{
 				fetchInfoCallback_ = callback;
-				SocketNetCommand command = new SocketNetCommand (mono, 22001, LoadFriendsSuccess, LoadFriendsFail);
+				SocketNetCommand command = new SocketNetCommand (mono, NetProtocol.ON_LOAD_FRIENDS, LoadFriendsSuccess, LoadFriendsFail);
 				command.AddField ("sign", FriendManager.GetInstance().GetSign ());
 				SocketManager.GetInstance ().Send (command);
 				return command;

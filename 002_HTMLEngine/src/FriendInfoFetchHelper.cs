@@ -18,7 +18,7 @@ public class FriendInfoFetchHelper
 
     public void FetchFriendData()
     {
-        SocketNetCommand netCommand = new SocketNetCommand(22900, SyncAllDataSuccess, FailGetFriend);
+        SocketNetCommand netCommand = new SocketNetCommand(NetProtocol.ON_FRIEND_SOCIAL_PEEP, SyncAllDataSuccess, FailGetFriend);
         netCommand.AddField("fGpId", friendId_);
         SocketManager.GetInstance().Send(netCommand);
     }

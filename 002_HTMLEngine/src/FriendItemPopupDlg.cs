@@ -201,7 +201,7 @@ public class FriendItemPopupDlg : MonoBehaviour
             return;
         }
 
-		SocketNetCommand cmd = new SocketNetCommand(this, 22909, SendPPSuccess, SendPPFail);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_SEND_FRIEND_PP, SendPPSuccess, SendPPFail);
         cmd.AddField("fGpId", friendInfo_.GetGpID());
         SocketManager.GetInstance().Send(cmd);
     }
@@ -281,7 +281,7 @@ public class FriendItemPopupDlg : MonoBehaviour
         }
 
         isLockFight_ = true;
-        SocketNetCommand cmd = new SocketNetCommand(this, 22009, FightSuccess, FightFail);
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_FRIEND_FIGHT, FightSuccess, FightFail);
         cmd.AddField("fGpId", friendInfo_.GetGpID());
         SocketManager.GetInstance().Send(cmd);
         InActive();
@@ -383,7 +383,7 @@ public class FriendItemPopupDlg : MonoBehaviour
     /// <param name="target"></param>
     public void OnDeleteConfirm(GameObject target)
     {
-        SocketNetCommand cmd = new SocketNetCommand(this, 22006, DeleteFriendSuccess, DeleteFriendFail);
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_FRIEND_DELETE, DeleteFriendSuccess, DeleteFriendFail);
         cmd.AddField("id", friendInfo_.GetGpID());
         SocketManager.GetInstance().Send(cmd);
     }

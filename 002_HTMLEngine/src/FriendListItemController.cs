@@ -141,7 +141,7 @@ public class FriendListItemController : MonoBehaviour
     /// </summary>
     private void GetGiftPpCallback()
     {
-        SocketNetCommand cmd = new SocketNetCommand(this, 22008, GetGiftPpSuccess, GetGiftPpFail);
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_FRIEND_GET_PP, GetGiftPpSuccess, GetGiftPpFail);
         cmd.AddField("id", data_.GetID());
         SocketManager.GetInstance().Send(cmd);
     }
@@ -185,7 +185,7 @@ public class FriendListItemController : MonoBehaviour
     /// </summary>
     private void SendPp()
     {
-        SocketNetCommand cmd = new SocketNetCommand(this, 22007, SendPpSuccess, SendPpFail);
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_FRIEND_SEND_PP, SendPpSuccess, SendPpFail);
         cmd.AddField("id", data_.GetID());
         SocketManager.GetInstance().Send(cmd);
     }

@@ -133,7 +133,7 @@ public class FriendMsgListItemController : MonoBehaviour {
   
   public void OnDeleteConfirm(GameObject target) {
     SocketNetCommand command = new SocketNetCommand(this,
-                                                    22102,
+                                                    NetProtocol.ON_FRIEND_DELETE_MSG,
                                                     DeleteMsgSuccess,
                                                     DeleteMsgFail);
     command.AddField("id", data_.GetID());
@@ -177,7 +177,7 @@ public class FriendMsgListItemController : MonoBehaviour {
   
   private void OnAcceptRequest(GameObject go) {
     SocketNetCommand command = new SocketNetCommand(this,
-                                                    22907,
+                                                    NetProtocol.ON_FRIEND_SOCIAL_HELP_TA,
                                                     AcceptSuccess,
                                                     AcceptFail);
     string gpID = data_.GetGpID();

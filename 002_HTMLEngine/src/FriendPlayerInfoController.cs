@@ -199,7 +199,7 @@ public class FriendPlayerInfoController : MonoBehaviour {
 
   public void OnAdd() {
     SocketNetCommand command = new SocketNetCommand(this,
-                                                    22003,
+                                                    NetProtocol.ON_ADD_FRIEND,
                                                     AddFriendSuccess,
                                                     AddFriendFail);
     command.AddField("fGpId", FriendManager.GetInstance().GetFriendSocialId());
@@ -301,7 +301,7 @@ public class FriendPlayerInfoController : MonoBehaviour {
     // friend can go to the social platform instead.
     if (!friendPlayerInfo.IsLiked() && friendPlayerInfo.GetUserId() != GlobalConfigManager.SystemFriendGpId.ToString()) {
       SocketNetCommand command = new SocketNetCommand(this,
-                                                      22903,
+                                                      NetProtocol.ON_FRIEND_SOCIAL_LIKE,
                                                       OnLikeSuccess,
                                                       OnLikeFail);
       command.AddField("fGpId", friendPlayerInfo.GetUserId());

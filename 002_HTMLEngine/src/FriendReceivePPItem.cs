@@ -53,7 +53,7 @@ public class FriendReceivePPItem : MonoBehaviour
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_not_receive_count"));
 			return;
 		}
-		SocketNetCommand command = new SocketNetCommand(22911,ReceiveOnePPSuccess,ReceiveOnePPFail);
+		SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_RECEIVE_FRIEND_PP_ONE,ReceiveOnePPSuccess,ReceiveOnePPFail);
 		command.AddField("id", receiveInfo_.GetID());
 		SocketManager.GetInstance().Send(command);
 	}

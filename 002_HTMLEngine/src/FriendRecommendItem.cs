@@ -95,7 +95,7 @@ public class FriendRecommendItem  : MonoBehaviour {
 	}
 	public void OnAddBtn()
 	{
-		SocketNetCommand command = new SocketNetCommand(this,22003,AddFriendSuccess,AddFriendFail);
+		SocketNetCommand command = new SocketNetCommand(this,NetProtocol.ON_ADD_FRIEND,AddFriendSuccess,AddFriendFail);
 
 		command.AddField("fGpId", fGpId_);
 		

@@ -71,7 +71,7 @@ public class FriendRecommendPanel : UIRootComponent {
 	
 	private void RequestPersonData()
 	{
-		SocketNetCommand command = new SocketNetCommand(this,22010,RequestFriendSuccess, OnRequestFail);
+		SocketNetCommand command = new SocketNetCommand(this,NetProtocol.ON_FRIEND_RECOMMEND,RequestFriendSuccess, OnRequestFail);
 		command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 		SocketManager.GetInstance().Send(command);
 	}
@@ -115,7 +115,7 @@ public class FriendRecommendPanel : UIRootComponent {
 		{
 			preGpIds.Add(item.GetUserId());
 		}
-		SocketNetCommand command = new SocketNetCommand(this,22010,OnRequestSuccess, OnRequestFail);
+		SocketNetCommand command = new SocketNetCommand(this,NetProtocol.ON_FRIEND_RECOMMEND,OnRequestSuccess, OnRequestFail);
 		command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 		command.AddField("preGpIds", preGpIds);
 		

@@ -121,7 +121,7 @@ public class FriendRequestListItemController : MonoBehaviour
 	
 	public void OnEnter()
 	{
-		SocketNetCommand command = new SocketNetCommand(this,22004,RequestAgreeSuccess,RequestFail);
+		SocketNetCommand command = new SocketNetCommand(this,NetProtocol.ON_FRIEND_AGREE,RequestAgreeSuccess,RequestFail);
 		command.AddField("id", data_.GetID());
 		SocketManager.GetInstance().Send(command);
 	}
@@ -140,7 +140,7 @@ public class FriendRequestListItemController : MonoBehaviour
 	public void OnDelete()
 	{
 
-		SocketNetCommand command = new SocketNetCommand(this,22005,RequestRejectSuccess,RequestFail);
+		SocketNetCommand command = new SocketNetCommand(this,NetProtocol.ON_FRIEND_REJECT,RequestRejectSuccess,RequestFail);
 		command.AddField("id", data_.GetID());
 		SocketManager.GetInstance().Send(command);
 	}

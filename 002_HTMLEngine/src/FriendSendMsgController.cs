@@ -95,7 +95,7 @@ public class FriendSendMsgController : UIMaskComponent
 		}
 
 
-		SocketNetCommand command = new SocketNetCommand(this,22101,SendMsgSuccess,SendMsgFail);
+		SocketNetCommand command = new SocketNetCommand(this,NetProtocol.ON_FRIEND_SEND_MSG,SendMsgSuccess,SendMsgFail);
 		command.AddField("toGpId", friend_.GetGpID());
 		command.AddField("toName", friend_.GetName());
 		// The input's value is sent. It is escaped so quotes and backslashes survive inside the

@@ -104,7 +104,7 @@ public class FriendShipStore : UIRootComponent
 		// Switching out of Timing first stops Update from sending its own store request while this
 		// one is pending.
 		UpdateState(State.Refresh);
-		SocketNetCommand command = new SocketNetCommand(this, 22505, OnRefreshSuccess, OnRefreshFail);
+		SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_FRIENDSHIP_STORE_REFRESH, OnRefreshSuccess, OnRefreshFail);
 		SocketManager.GetInstance().Send(command);
 	}
 	
@@ -184,7 +184,7 @@ public class FriendShipStore : UIRootComponent
 	void RequestStore()
 	{
 		UpdateState(State.Refresh);
-		SocketNetCommand command = new SocketNetCommand(this, 22503, RequestStoreSuccess, RequestStoreFail);
+		SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_FRIENDSHIP_STORE_LOAD, RequestStoreSuccess, RequestStoreFail);
         command.UseSign();
 		SocketManager.GetInstance().Send(command);
 		

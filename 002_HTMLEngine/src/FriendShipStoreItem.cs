@@ -117,7 +117,7 @@ public class FriendShipStoreItem : ListItemController
 		
 		// The command is kept so End can mark it destroyed, which keeps a reply from reaching a
 		// row that no longer exists.
-		loadCommand_ = new SocketNetCommand(this, 22504, this.BuySuccess, this.BuyFail);
+		loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_FRIENDSHIP_STORE_BUY, this.BuySuccess, this.BuyFail);
 		loadCommand_.AddField("id", item_.GetID());
 		loadCommand_.AddField("type", item_.GetItem().GetID());
 		loadCommand_.AddField("data", item_.GetItem().GetData());

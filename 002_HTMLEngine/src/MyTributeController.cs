@@ -54,7 +54,7 @@ public class MyTributeController : MonoBehaviour
 
 	public void RequestTribute () {
 		FriendPlayerInfo info = FriendManager.GetInstance ().GetFriendPlayerInfo ();
-		SocketNetCommand net = new SocketNetCommand (this, 22906, RequestTributeSuccess);
+		SocketNetCommand net = new SocketNetCommand (this, NetProtocol.ON_FRIEND_SOCIAL_TRIBUTE, RequestTributeSuccess);
 		string lastTime = FriendManager.GetInstance ().GetSocialLastTime().ToString();
 		// For a friend's view the request names that friend and asks for logs newer than the
 		// current time, not newer than the last log already held.
@@ -379,7 +379,7 @@ public class MyTributeItem : ListItemController
 			return;
 		}
 
-		SocketNetCommand net = new SocketNetCommand (this, 22907, OnHelpSuccess, OnHelpFail);
+		SocketNetCommand net = new SocketNetCommand (this, NetProtocol.ON_FRIEND_SOCIAL_HELP_TA, OnHelpSuccess, OnHelpFail);
 		net.AddField ("fGpId", FriendManager.GetInstance ().GetFriendSocialId ());
 		net.AddField ("productId", item_.GetID ());
 		SocketManager.GetInstance ().Send (net);
@@ -415,7 +415,7 @@ public class MyTributeItem : ListItemController
 			UIConfirmController.CreateWithText(RequestReward, null, LanguageManager.GetInstance ().GetText ("dialog_get_physical_power_reward_notify"));
 			return;
 		}
-		SocketNetCommand net = new SocketNetCommand (this, 22908, OnFetchSuccess);
+		SocketNetCommand net = new SocketNetCommand (this, NetProtocol.ON_FRIEND_SOCIAL_FETCH_TRIBUTE, OnFetchSuccess);
 		net.AddField ("productId", item_.GetID());
 		SocketManager.GetInstance ().Send (net);
 	}
@@ -431,13 +431,13 @@ public class MyTributeItem : ListItemController
 	}
 
 	public void RequestReward (GameObject go) {
-		SocketNetCommand net = new SocketNetCommand (this, 22908, OnFetchSuccess);
+		SocketNetCommand net = new SocketNetCommand (this, NetProtocol.ON_FRIEND_SOCIAL_FETCH_TRIBUTE, OnFetchSuccess);
 		net.AddField ("productId", item_.GetID());
 		SocketManager.GetInstance ().Send (net);
 	}
 
 	public void OnRequestHelp () {
-		SocketNetCommand net = new SocketNetCommand (this, 22001, LoadFriendsSuccess, LoadFriendsFail);
+		SocketNetCommand net = new SocketNetCommand (this, NetProtocol.ON_LOAD_FRIENDS, LoadFriendsSuccess, LoadFriendsFail);
 		net.AddField ("sign", FriendManager.GetInstance().GetSign());
 		SocketManager.GetInstance ().Send (net);
 	}

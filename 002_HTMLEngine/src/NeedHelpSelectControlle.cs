@@ -121,7 +121,7 @@ public class NeedHelpSelectControlle : UIComponent
 			End();
 			return;
 		}
-		SocketNetCommand net = new SocketNetCommand (this, 22913, ConfirmSuccess, ConfirmFail);
+		SocketNetCommand net = new SocketNetCommand (this, NetProtocol.ON_INVITE_FIREND_HELP, ConfirmSuccess, ConfirmFail);
 		net.AddField ("productId", id_);
 		net.AddField ("fGpIds" , GetInviteJson ());
 		SocketManager.GetInstance ().Send (net);

@@ -26,7 +26,7 @@ public class ReceivePPController : MonoBehaviour {
 		descLabel1.text = LanguageManager.GetInstance ().GetText ("dialog_label_no_reward");
 		descLabel2.text = LanguageManager.GetInstance ().GetText ("dialog_label_go_for_help_friend");
 		NGUIUtility.SetLabelText (LanguageManager.GetInstance ().GetText ("dialog_receive_all_and_send"), receiveAllTrans);
-		SocketNetCommand net = new SocketNetCommand (22910, LoadReceiveALLSuccess, LoadReceiveALLFail);
+		SocketNetCommand net = new SocketNetCommand (NetProtocol.ON_LOAD_RECEIVE_PP, LoadReceiveALLSuccess, LoadReceiveALLFail);
 		SocketManager.GetInstance ().Send (net);
 	}
 
@@ -70,7 +70,7 @@ public class ReceivePPController : MonoBehaviour {
 			WeakTipController.Create (LanguageManager.GetInstance().GetText("dialog_not_receive_count"));
 			return;
 		}
-		SocketNetCommand net = new SocketNetCommand (22912 , ReceiveAllPPSuccess , ReceiveAllPPFail);
+		SocketNetCommand net = new SocketNetCommand (NetProtocol.ON_RECEIVE_FRIEND_PP_ALL , ReceiveAllPPSuccess , ReceiveAllPPFail);
 		SocketManager.GetInstance ().Send (net);
 	}
 

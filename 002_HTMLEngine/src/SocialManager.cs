@@ -187,7 +187,7 @@ public class SocialManager {
     private void AddFbFriendInGame(MiniJson.JsonValue json)
     {
         Debug.Log("AddFbFriendInGame:fbid－－" + MiniJson.JsonUtility.ToString(json));
-        SocketNetCommand command = new SocketNetCommand((short)22011, new SystemDelegate.NetDelegate(RequestRequestSuccess));
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_ADD_FB_FRIEND, new SystemDelegate.NetDelegate(RequestRequestSuccess));
         command.AddField("accountType", AccountType.Facebook);
         command.AddField("accounts", json);
         // Sent without blocking and without global handling, so failures get no shared handling.
@@ -258,7 +258,7 @@ public class SocialManager {
 
     public void RequestShareToFB()
     {
-        SocketNetCommand command = new SocketNetCommand((short)22602, new SystemDelegate.NetDelegate(RequestShareToFBSuccess));
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_SHARE_TO_FB, new SystemDelegate.NetDelegate(RequestShareToFBSuccess));
         SocketManager.GetInstance().Send(command);
     }
 
@@ -315,7 +315,7 @@ public class SocialManager {
 
     public void RequestFBInviteTask()
     {
-        SocketNetCommand command = new SocketNetCommand((short)22601, new SystemDelegate.NetDelegate(RequestFBInviteTaskSuccess));
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_INVITE_FB_FRIEND, new SystemDelegate.NetDelegate(RequestFBInviteTaskSuccess));
         SocketManager.GetInstance().Send(command);
     }
 
