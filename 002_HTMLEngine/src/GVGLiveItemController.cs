@@ -139,7 +139,7 @@ public class GVGLiveItemController : MonoBehaviour {
 	public void OnView(GameObject go)
 	{
 		if (GVGManager.GetInstance ().LoadGVGLog (logId_.ToString()) == null) {
-			SocketNetCommand netCommand = new SocketNetCommand (this, 25004, new CSharpCallbackFun (OnRequestSuccess), new CSharpCallbackFun (OnRequestFail));
+			SocketNetCommand netCommand = new SocketNetCommand (this, NetProtocol.ON_GVG_MY_SOCIETY_LOG, new CSharpCallbackFun (OnRequestSuccess), new CSharpCallbackFun (OnRequestFail));
 			netCommand.AddField ("logId", logId_);
 			SocketManager.GetInstance ().Send (netCommand);
 
@@ -258,7 +258,7 @@ public class GVGLiveItemController : MonoBehaviour {
 	/// </summary>
 	void OnConfirmAttack (GameObject go)
 	{
-		SocketNetCommand netCommand = new SocketNetCommand (this, 25002, new CSharpCallbackFun (AttackBetSuccess), new CSharpCallbackFun (BetRequestFailed));
+		SocketNetCommand netCommand = new SocketNetCommand (this, NetProtocol.ON_GVG_BET, new CSharpCallbackFun (AttackBetSuccess), new CSharpCallbackFun (BetRequestFailed));
 		netCommand.AddField ("gpId", PlayerInfo.GetInstance ().GetUserId ());
 		netCommand.AddField ("worldGvgCount", stage_);
 		netCommand.AddField ("betSocietyId", attackId_);
@@ -304,7 +304,7 @@ public class GVGLiveItemController : MonoBehaviour {
 
 	private void OnConfirmDefend (GameObject go)
 	{
-		SocketNetCommand netCommand = new SocketNetCommand (this, 25002, new CSharpCallbackFun (DefendBetSuccess), new CSharpCallbackFun (BetRequestFailed));
+		SocketNetCommand netCommand = new SocketNetCommand (this, NetProtocol.ON_GVG_BET, new CSharpCallbackFun (DefendBetSuccess), new CSharpCallbackFun (BetRequestFailed));
 		netCommand.AddField ("gpId", PlayerInfo.GetInstance ().GetUserId ());
 		netCommand.AddField ("worldGvgCount", stage_);
 		netCommand.AddField ("betSocietyId", defendId_);

@@ -142,7 +142,7 @@ public class GVGMySocietyController : MonoBehaviour {
 			return;
 		}
 		IsRequest_ = !IsRequest_;
-		SocketNetCommand netCommand = new SocketNetCommand (this, 25003, new CSharpCallbackFun (OnRequestSucceess), new CSharpCallbackFun (OnRequestFail));
+		SocketNetCommand netCommand = new SocketNetCommand (this, NetProtocol.ON_GVG_MY_SOCIETY, new CSharpCallbackFun (OnRequestSucceess), new CSharpCallbackFun (OnRequestFail));
 		// Sends the time of the latest cached log, so the server can return only newer logs.
 		netCommand.AddField ("timestamp", logCache_.GetLastTime());
 		SocketManager.GetInstance().Send(netCommand);

@@ -167,7 +167,7 @@ public class GVGSocietyItem : MonoBehaviour
         MiniJson.JsonValue loadJson = GVGManager.GetInstance().LoadGVGLog(leftInfo_.LogId.ToString());
         if(loadJson == null)
         {
-            SocketNetCommand command = new SocketNetCommand(this, (short)25004, new CSharpCallbackFun(OnRequestSuccess), new CSharpCallbackFun(OnRequestFail));
+            SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_GVG_MY_SOCIETY_LOG, new CSharpCallbackFun(OnRequestSuccess), new CSharpCallbackFun(OnRequestFail));
             command.AddField("logId", leftInfo_.LogId);
             SocketManager.GetInstance().Send(command);
         }

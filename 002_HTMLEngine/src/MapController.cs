@@ -165,7 +165,7 @@ public class MapController : UIRootComponent{
 	private void RequestOccupyInfo() {
 		BJDebug.Log(".RequestOccupyInfo..");
 		// The request is non-blocking, so the map stays usable while guild ownership loads.
-		SocketNetCommand command = new SocketNetCommand(this, 21513, new CSharpCallbackFun(RequestOccupyInfoSuccess));
+		SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_INFO_IN_MAP, new CSharpCallbackFun(RequestOccupyInfoSuccess));
 		command.SetIsBlock (false);
 
 		SocketManager.GetInstance().Send(command);

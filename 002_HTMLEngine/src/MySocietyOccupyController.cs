@@ -27,7 +27,7 @@ public class MySocietyOccupyController : UIComponent
     {
         // Sent from NextFrame rather than Init, so the request goes out only after the panel has
         // been created.
-        SocketNetCommand mySocietyCommand = new SocketNetCommand(this, (short)21519, new SystemDelegate.NetDelegate(LoadSuccess), new SystemDelegate.NetDelegate(LoadFail));
+        SocketNetCommand mySocietyCommand = new SocketNetCommand(this, NetProtocol.STORY_OCCUPY_MY_SOCIETY, new SystemDelegate.NetDelegate(LoadSuccess), new SystemDelegate.NetDelegate(LoadFail));
         SocketManager.GetInstance().Send(mySocietyCommand);
     }
 

@@ -34,7 +34,7 @@ public class OccupyLogPanel : MonoBehaviour
     void RequestLogs()
     {
         int chapterId = SocietyManager.GetInstance().GetOccupyChapterId();
-        SocketNetCommand netCmd = new SocketNetCommand(this, 21507, new CSharpCallbackFun(OnRequestSuccess));
+        SocketNetCommand netCmd = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_OCCUPY_LOG_FETCH, new CSharpCallbackFun(OnRequestSuccess));
         netCmd.AddField("chapterId", chapterId);
         netCmd.AddField("count", GlobalConfigManager.LimitOccupyTime);
         // Passing the last fetch time lets the server send only logs newer than those already
@@ -91,7 +91,7 @@ public class OccupyLogPanel : MonoBehaviour
         selectLogInfo_ = item;
         if (!item.HasLog())
         {
-            SocketNetCommand cmd = new SocketNetCommand(this, 21508, new CSharpCallbackFun(OnFetchLogSuccess));
+            SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_OCCUPY_BATTLE_LOG, new CSharpCallbackFun(OnFetchLogSuccess));
             cmd.AddField("id", item.GetId());
             SocketManager.GetInstance().Send(cmd);
         }

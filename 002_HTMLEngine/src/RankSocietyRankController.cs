@@ -25,7 +25,7 @@ public class RankSocietyRankController : MonoBehaviour
 
     void Init()
     {
-		SocketNetCommand cmd = new SocketNetCommand(this,23301,OnFameRank);
+		SocketNetCommand cmd = new SocketNetCommand(this,NetProtocol.ON_SOCIETY_RANK,OnFameRank);
         cmd.AddField("num",GlobalConfigManager.RankNumCount);
 		SocketManager.GetInstance().Send(cmd);
     }

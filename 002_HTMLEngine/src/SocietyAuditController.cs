@@ -30,7 +30,7 @@ public class SocietyAuditController : TabItemController
 
     public void OnRequset()
     {
-        SocketNetCommand cmd = new SocketNetCommand(this, 23314, OnRequsetSuccess);
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_AUDIT, OnRequsetSuccess);
         // Sends the player's user id as the request parameter.
         cmd.AddField("gpld", PlayerInfo.GetInstance().GetUserId());
         SocketManager.GetInstance().Send(cmd);

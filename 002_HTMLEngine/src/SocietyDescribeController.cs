@@ -102,7 +102,7 @@ public class SocietyDescribeController : TabItemController
         // After one successful fetch, later NextFrame calls send nothing.
         if (isRequest_) { return; }
 
-        SocketNetCommand command = new SocketNetCommand(this, 23316, OnRequestSuccess);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_DESC_PULL, OnRequestSuccess);
         command.AddField("gpld", PlayerInfo.GetInstance().GetUserId());
         command.AddField("societyId", SocietyManager.GetInstance().GetMySocietyId());
         command.UseSign();
@@ -135,7 +135,7 @@ public class SocietyDescribeController : TabItemController
 
     public void OnUpdateSocietyDesc()
     {
-        SocketNetCommand command = new SocketNetCommand(23317, OnUpdateSocietyDescSuccess, OnUpdateSocietyDescFail);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_SOCIETY_DESC_UPDATE, OnUpdateSocietyDescSuccess, OnUpdateSocietyDescFail);
         command.AddField("gpld", PlayerInfo.GetInstance().GetUserId());
         // Sends whatever the label holds at the moment, including the default text if it is
         // showing.

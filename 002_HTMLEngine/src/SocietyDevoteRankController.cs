@@ -43,7 +43,7 @@ public class SocietyDevoteRankController : UIRootComponent
             RankListContainer.Create(preRankListContainer, rankListParent, RankType.devote);
 
         SocketNetCommand command =
-            new SocketNetCommand(this, 20016, OnFetchRanks);
+            new SocketNetCommand(this, NetProtocol.ON_DEVOTE_RANK, OnFetchRanks);
 
         command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         // GlobalConfigManager.RankNumCount sets how many entries are requested.

@@ -104,7 +104,7 @@ public class SocietyJoinItemListController : MonoBehaviour
     {
         // Approve and refuse share one success handler: either way the request is settled, the row
         // is removed and the guild info and red dot are refreshed.
-        SocketNetCommand cmd = new SocketNetCommand(this, (short)23305, OnRequsetSuccess, OnRequsetAgreeFail);
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_AGREE, OnRequsetSuccess, OnRequsetAgreeFail);
         cmd.AddField("gpld", PlayerInfo.GetInstance().GetUserId());
         cmd.AddField("societyId", SocietyManager.GetInstance().GetMySocietyId());
         cmd.AddField("applyGpId", data_.GetGpId());
@@ -155,7 +155,7 @@ public class SocietyJoinItemListController : MonoBehaviour
     {
         // This passes the approve failure handler, so a refusal that fails with 3003 also removes
         // the row.
-        SocketNetCommand cmd = new SocketNetCommand(this, (short)23306, OnRequsetSuccess, OnRequsetAgreeFail);
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_REFUSE, OnRequsetSuccess, OnRequsetAgreeFail);
         cmd.AddField("gpld", PlayerInfo.GetInstance().GetUserId());
         cmd.AddField("societyId", SocietyManager.GetInstance().GetMySocietyId());
         cmd.AddField("applyGpId", data_.GetGpId());

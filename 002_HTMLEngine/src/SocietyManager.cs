@@ -98,7 +98,7 @@ public class SocietyManager : MonoBehaviour
 	public void LoginPostInit()
 	{
 		ResetState();
-		Send(NewCommand(23303, OnPullMySocietyInfo), false);
+		Send(NewCommand(NetProtocol.ON_SOCIETY_OPEN, OnPullMySocietyInfo), false);
 	}
 
 	private void ResetState()
@@ -329,19 +329,19 @@ public class SocietyManager : MonoBehaviour
 
 	public void PullMySocietyInfo()
 	{
-		Send(NewCommand(23303, OnPullMySocietyInfo));
+		Send(NewCommand(NetProtocol.ON_SOCIETY_OPEN, OnPullMySocietyInfo));
 	}
 
 	public void PullOtherSocietyInfo(string societyId)
 	{
-		SocketNetCommand command = NewCommand(23303, OnPullOtherSocietyInfo);
+		SocketNetCommand command = NewCommand(NetProtocol.ON_SOCIETY_OPEN, OnPullOtherSocietyInfo);
 		command.AddField("societyId", societyId);
 		Send(command);
 	}
 
 	public void PullSocietyCreateInfo(int logo, string name, string desc)
 	{
-		SocketNetCommand command = new SocketNetCommand(23300, OnCreateSociety, OnCreateSocietyFail);
+		SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_SOCIETY_CREATE, OnCreateSociety, OnCreateSocietyFail);
 		command.AddField("logo", logo);
 		command.AddField("name", name);
 		command.AddField("des", desc);
@@ -350,35 +350,35 @@ public class SocietyManager : MonoBehaviour
 
 	public void PullSocietyRankInfo(int num)
 	{
-		SocketNetCommand command = NewCommand(23301, OnPullRank);
+		SocketNetCommand command = NewCommand(NetProtocol.ON_SOCIETY_RANK, OnPullRank);
 		command.AddField("num", num);
 		Send(command);
 	}
 
 	public void PullSocietySearchInfo(string name)
 	{
-		SocketNetCommand command = NewCommand(23302, OnPullSearch);
+		SocketNetCommand command = NewCommand(NetProtocol.ON_SOCIETY_SEARCH, OnPullSearch);
 		command.AddField("name", name);
 		Send(command);
 	}
 
 	public void PullSocietyJoinInfo(string societyId)
 	{
-		SocketNetCommand command = new SocketNetCommand(23304, OnJoinSociety, OnJoinSocietyFail);
+		SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_SOCIETY_JOIN, OnJoinSociety, OnJoinSocietyFail);
 		command.AddField("societyId", societyId);
 		Send(command);
 	}
 
 	public void PullSocietyFecthLog(string societyId)
 	{
-		SocketNetCommand command = NewCommand(23307, OnFetchNotice);
+		SocketNetCommand command = NewCommand(NetProtocol.ON_SOCIETY_FETCHNOTICE, OnFetchNotice);
 		command.AddField("societyId", societyId);
 		Send(command);
 	}
 
 	public void PullSocietyUpdateLog(string notice)
 	{
-		SocketNetCommand command = NewCommand(23308, json => OnUpdateNotice(notice));
+		SocketNetCommand command = NewCommand(NetProtocol.ON_SOCIETY_UPDATENOTICE, json => OnUpdateNotice(notice));
 		command.AddField("societyId", GetMySocietyId());
 		command.AddField("notice", notice);
 		Send(command);
@@ -386,27 +386,27 @@ public class SocietyManager : MonoBehaviour
 
 	public void PullSocietyQuit()
 	{
-		Send(NewCommand(23309, OnQuitSociety));
+		Send(NewCommand(NetProtocol.ON_SOCIETY_QUIT, OnQuitSociety));
 	}
 
 	public void pullSocietyKick(string gpId)
 	{
-		SendMemberCommand(23310, gpId, OnKickMember);
+		SendMemberCommand(NetProtocol.ON_SOCIETY_KICK, gpId, OnKickMember);
 	}
 
 	public void PullSocietyUpgrade(string gpId)
 	{
-		SendMemberCommand(23311, gpId, OnUpgradeMember);
+		SendMemberCommand(NetProtocol.ON_SOCIETY_UPGRADE, gpId, OnUpgradeMember);
 	}
 
 	public void PullSocietyDemotion(string gpId)
 	{
-		SendMemberCommand(23312, gpId, OnDemotionMember);
+		SendMemberCommand(NetProtocol.ON_SOCIETY_DEMOTION, gpId, OnDemotionMember);
 	}
 
 	public void PullSocietyTransfer(string gpId)
 	{
-		SendMemberCommand(23324, gpId, OnTransferOwner);
+		SendMemberCommand(NetProtocol.ON_SOCIETY_OWNER_TRANSFER, gpId, OnTransferOwner);
 	}
 
 	/// <summary>
@@ -424,7 +424,7 @@ public class SocietyManager : MonoBehaviour
 
 	public void PullSocietyLog(long lastTime, int num)
 	{
-		SocketNetCommand command = NewCommand(23313, OnPullLog);
+		SocketNetCommand command = NewCommand(NetProtocol.ON_SOCIETY_LOG, OnPullLog);
 		command.AddField("societyId", GetMySocietyId());
 		command.AddField("time", lastTime);
 		command.AddField("num", num);
@@ -433,14 +433,14 @@ public class SocietyManager : MonoBehaviour
 
 	public void PullSocietyLogo()
 	{
-		SocketNetCommand command = NewCommand(23321, OnPullLogo);
+		SocketNetCommand command = NewCommand(NetProtocol.ON_SOCIETY_GET_LOGO, OnPullLogo);
 		command.AddField("societyId", GetMySocietyId());
 		Send(command);
 	}
 
 	public void PullSocietyBuyLogo(int logoId)
 	{
-		SocketNetCommand command = NewCommand(23322, json => OnBuyLogo(logoId));
+		SocketNetCommand command = NewCommand(NetProtocol.ON_SOCIETY_LOGO_BUY, json => OnBuyLogo(logoId));
 		command.AddField("societyId", GetMySocietyId());
 		command.AddField("logo", logoId);
 		Send(command);
@@ -448,7 +448,7 @@ public class SocietyManager : MonoBehaviour
 
 	public void PullSocietyApplyLogo(int logoId)
 	{
-		SocketNetCommand command = NewCommand(23323, json => OnApplyLogo(logoId));
+		SocketNetCommand command = NewCommand(NetProtocol.ON_SOCIETY_LOGO_APPLY, json => OnApplyLogo(logoId));
 		command.AddField("societyId", GetMySocietyId());
 		command.AddField("logo", logoId);
 		Send(command);
@@ -456,7 +456,7 @@ public class SocietyManager : MonoBehaviour
 
 	public void PullGVGStatue()
 	{
-		Send(NewCommand(25009, OnPullGVGStatus));
+		Send(NewCommand(NetProtocol.ON_GVG_STATUS, OnPullGVGStatus));
 	}
 	#endregion
 

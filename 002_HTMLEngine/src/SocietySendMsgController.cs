@@ -86,7 +86,7 @@ public class SocietySendMsgController : UIMaskComponent
             return;
         }
 
-        SocketNetCommand sender = new SocketNetCommand(this, 22103,
+        SocketNetCommand sender = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_SEND_MSG,
             SendMsgSuccess,
             SendMsgFail
             );

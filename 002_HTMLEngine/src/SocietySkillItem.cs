@@ -136,7 +136,7 @@ public class SocietySkillItem : MonoBehaviour {
 			}
 		}
 
-		SocketNetCommand command = new SocketNetCommand(this, 23326, new CSharpCallbackFun(OnLoadSuccess), new CSharpCallbackFun(OnLoadFail));
+		SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_SKILL_UPGRADE, new CSharpCallbackFun(OnLoadSuccess), new CSharpCallbackFun(OnLoadFail));
 		command.AddField ("buffId", info_.ID);
 		SocketManager.GetInstance().Send(command);
 	}

@@ -57,7 +57,7 @@ public class SocietyStoryOccupyNode : BaseSocietyOccupyNode
     private void RequestOccupyInfo()
     {
 		BJDebug.Log (".RequestOccupyInfo..");
-        SocketNetCommand socketNetCommand = new SocketNetCommand(this, 21503, new CSharpCallbackFun(this.RequestOccupyInfoSuccess));
+        SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_OCCUPY_INFO, new CSharpCallbackFun(this.RequestOccupyInfoSuccess));
         socketNetCommand.AddField("chapterId", this.chapterId_);
         // A non-blocking request, so the periodic refresh does not lock the UI.
         socketNetCommand.SetIsBlock(false);

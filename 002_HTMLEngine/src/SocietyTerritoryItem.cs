@@ -154,7 +154,7 @@ public class SocietyTerritoryItem : MonoBehaviour
 
     private void RequestFetchReward(GameObject go)
     {
-        SocketNetCommand socketNetCommand = new SocketNetCommand(this, 23319, new CSharpCallbackFun(this.OnFetchRewardSuccess), new CSharpCallbackFun(this.OnFetchRewardFail));
+        SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_GET_TERRITORY_REWARD, new CSharpCallbackFun(this.OnFetchRewardSuccess), new CSharpCallbackFun(this.OnFetchRewardFail));
         socketNetCommand.AddField("chapterId", this.territoryInfo_.GetChapterId());
         SocketManager.GetInstance().Send(socketNetCommand);
     }

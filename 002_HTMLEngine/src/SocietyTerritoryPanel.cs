@@ -150,7 +150,7 @@ public class SocietyTerritoryPanel : BaseSocietyTerritoryPage
 	/// </summary>
 	private void RequestRefresh()
 	{
-		SocketNetCommand socketNetCommand = new SocketNetCommand(this, 23318,
+		SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_TERRITORY_INFO,
 			new CSharpCallbackFun(RequestRefreshSuccess), new CSharpCallbackFun(RequestRefreshFail));
 
 		isRequesting_ = true;
@@ -443,7 +443,7 @@ public class SocietyTerritoryPanel : BaseSocietyTerritoryPage
 			return;
 		}
 
-		SocketNetCommand socketNetCommand = new SocketNetCommand(this, 23320,
+		SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.ON_SOCIETY_OCCUPY_SPEED_UP,
 			new CSharpCallbackFun(OnSpeedupSuccess));
 
 		SocketManager.GetInstance().Send(socketNetCommand);

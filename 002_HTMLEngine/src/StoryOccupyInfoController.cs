@@ -88,7 +88,7 @@ public class StoryOccupyInfoController : UIComponent
 		int endChapterId = GlobalConfigManager.GetOccupyStorys(index) * 100;
 
 		
-		SocketNetCommand socketNetCommand = new SocketNetCommand(this, 21518,
+		SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.STORY_OCCUPY_PART_CHAPTER,
 			new SystemDelegate.NetDelegate(LoadSuccess), new SystemDelegate.NetDelegate(LoadFail));
 
 		socketNetCommand.AddField("beginChapterId", beginChapterId);
