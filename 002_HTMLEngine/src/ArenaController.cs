@@ -277,7 +277,7 @@ public class ArenaController : UIRootComponent
 	public void BuyCountCallback(GameObject go)
 	{
 		SocketNetCommand socketNetCommand = new SocketNetCommand(this,
-			21305, BuyCountSuccess);
+			NetProtocol.ON_BUY_ARENA_COUNT, BuyCountSuccess);
 
 		SocketManager.GetInstance().Send(socketNetCommand);
 	}
@@ -300,7 +300,7 @@ public class ArenaController : UIRootComponent
 	public void SendFetchEnemiesRequest(bool isHandFresh = false)
     {
 		SocketNetCommand socketNetCommand = new SocketNetCommand(
-				this, 21300, OnReceiveEnemies);
+				this, NetProtocol.ON_FETCH_ENEMIES, OnReceiveEnemies);
 		socketNetCommand.AddField("lastLogTime", ArenaManager.GetInstance().GetLastFetchEnemyTime());
 		// A manual refresh sends isFree 1, the automatic fetch 0.
 		int isFree = isHandFresh?1:0;
@@ -631,7 +631,7 @@ public class ArenaController : UIRootComponent
 		}
 
 		SocketNetCommand socketNetCommand = new SocketNetCommand(
-				this, 21304, OnReward, OnRewardFail);
+				this, NetProtocol.ON_GET_REWARD, OnReward, OnRewardFail);
 		socketNetCommand.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 		SocketManager.GetInstance().Send(socketNetCommand);
 	}
@@ -718,7 +718,7 @@ public class ArenaController : UIRootComponent
 	void RecoverCoolCallback(GameObject go)
 	{
 		SocketNetCommand socketNetCommand = new SocketNetCommand(this,
-			21306, OnRecoverSuccess, OnRecoverFail);
+			NetProtocol.ON_RECOVER_COOL, OnRecoverSuccess, OnRecoverFail);
 
 		SocketManager.GetInstance().Send(socketNetCommand);
 	}

@@ -42,7 +42,7 @@ public class BattleChapterController : BattleSceneResultController
 		}
 
 		// The recorded battle log goes to the server, which decides the result and rewards.
-		SocketNetCommand socketCommand = new SocketNetCommand (this, (short)29101, OnFightSuccess, OnFightFail);
+		SocketNetCommand socketCommand = new SocketNetCommand (this, NetProtocol.ON_BATTLE_FINISH, OnFightSuccess, OnFightFail);
 		MiniJson.JsonValue gpUIds = MiniJson.JsonValue.Array();
 		gpUIds.Add(PlayerInfo.GetInstance().GetUserId());
 		socketCommand.AddField("gpIds", gpUIds);

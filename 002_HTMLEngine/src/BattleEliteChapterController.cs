@@ -42,7 +42,7 @@ public class BattleEliteChapterController : BattleSceneResultController
 		}
 		else
 		{
-			SocketNetCommand socketNetCommand = new SocketNetCommand(this, 29101, new SystemDelegate.NetDelegate(this.OnFightSuccess), new SystemDelegate.NetDelegate(this.OnFightFail));
+			SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.ON_BATTLE_FINISH, new SystemDelegate.NetDelegate(this.OnFightSuccess), new SystemDelegate.NetDelegate(this.OnFightFail));
 			JsonValue jsonValue = JsonValue.Array();
 			jsonValue.Add(PlayerInfo.GetInstance().GetUserId());
 			socketNetCommand.AddField("gpIds", jsonValue);

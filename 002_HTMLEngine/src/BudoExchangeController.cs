@@ -90,7 +90,7 @@ public class BudoExchangeController : MonoBehaviour
     private void RefreshInfo()
     {
         // A failed request still redraws the trade list from whatever the manager already holds.
-        SocketNetCommand netCommand = new SocketNetCommand(this, (short)24016, new CSharpCallbackFun(RequestInfoSuccess), new CSharpCallbackFun(RequestInfoFail));
+        SocketNetCommand netCommand = new SocketNetCommand(this, NetProtocol.ON_BUDO_EXCHANGE_INFO, new CSharpCallbackFun(RequestInfoSuccess), new CSharpCallbackFun(RequestInfoFail));
         netCommand.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         SocketManager.GetInstance().Send(netCommand);
     }

@@ -134,7 +134,7 @@ public class BudoExchangeItem : MonoBehaviour {
             return;
         }
 
-        loadCommand_ = new SocketNetCommand(this, (short)24015, new CSharpCallbackFun(OnExchangeSuccess), new CSharpCallbackFun(OnExchangeFail));
+        loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_BUDO_EXCHANGE, new CSharpCallbackFun(OnExchangeSuccess), new CSharpCallbackFun(OnExchangeFail));
         loadCommand_.AddField<string>("gpId", PlayerInfo.GetInstance().GetUserId());
         loadCommand_.AddField<int>("knapsackType", (int)budoExchangeConfig_.item.GetItemType());
         loadCommand_.AddField<string>("data", budoExchangeConfig_.item.GetData());

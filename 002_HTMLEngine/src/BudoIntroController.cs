@@ -101,7 +101,7 @@ public class BudoIntroController : MonoBehaviour {
         nullRulesTxt.Refresh(); nullApplyTxt.Refresh(); nullGetAttrTxt.Refresh();
 
 
-        SocketNetCommand netCommand = new SocketNetCommand(this, (short)24002, new CSharpCallbackFun(OnInfoSuccess), new CSharpCallbackFun(OnInfoFailed));
+        SocketNetCommand netCommand = new SocketNetCommand(this, NetProtocol.ON_BUDO_INFO, new CSharpCallbackFun(OnInfoSuccess), new CSharpCallbackFun(OnInfoFailed));
         netCommand.AddField<string>("gpId", PlayerInfo.GetInstance().GetUserId());
         SocketManager.GetInstance().Send(netCommand);
     }
@@ -240,7 +240,7 @@ public class BudoIntroController : MonoBehaviour {
     private void OnViewSuccess(GameObject go)
     {
         isView_ = true;
-        SocketNetCommand loadCommand = new SocketNetCommand(this, (short)22900, new CSharpCallbackFun(GetFriendsSuccess), new CSharpCallbackFun(FailGetFriend));
+        SocketNetCommand loadCommand = new SocketNetCommand(this, NetProtocol.ON_FRIEND_SOCIAL_PEEP, new CSharpCallbackFun(GetFriendsSuccess), new CSharpCallbackFun(FailGetFriend));
         loadCommand.AddField<string>("fGpId", kingId_);
         SocketManager.GetInstance().Send(loadCommand);
     }
@@ -263,7 +263,7 @@ public class BudoIntroController : MonoBehaviour {
             BJDebug.Log("isLike = false");
             // This request has no failure callback, so if it fails isView_ stays set until the tab
             // is activated again.
-            SocketNetCommand likeRequest = new SocketNetCommand(this, (short)22903, new CSharpCallbackFun(OnLikeSuccess));
+            SocketNetCommand likeRequest = new SocketNetCommand(this, NetProtocol.ON_FRIEND_SOCIAL_LIKE, new CSharpCallbackFun(OnLikeSuccess));
             likeRequest.AddField<string>("fGpId", kingId_);
             SocketManager.GetInstance().Send(likeRequest);
         }
@@ -336,7 +336,7 @@ public class BudoIntroController : MonoBehaviour {
             return;
         }
 
-        SocketNetCommand netCommand = new SocketNetCommand(this, (short)24000, new CSharpCallbackFun(OnApplySuccess), new CSharpCallbackFun(OnApplyFailed));
+        SocketNetCommand netCommand = new SocketNetCommand(this, NetProtocol.ON_BUDO_APPLY, new CSharpCallbackFun(OnApplySuccess), new CSharpCallbackFun(OnApplyFailed));
         netCommand.AddField<string>("gpId", PlayerInfo.GetInstance().GetUserId());
         SocketManager.GetInstance().Send(netCommand);
     }
@@ -395,7 +395,7 @@ public class BudoIntroController : MonoBehaviour {
 
     public void OnGetAttr(GameObject go)
     {
-        SocketNetCommand netCommand = new SocketNetCommand(this, (short)24001, new CSharpCallbackFun(OnGetSuccess), new CSharpCallbackFun(OnGetFailed));
+        SocketNetCommand netCommand = new SocketNetCommand(this, NetProtocol.ON_GET_ATTR, new CSharpCallbackFun(OnGetSuccess), new CSharpCallbackFun(OnGetFailed));
         netCommand.AddField<string>("gpId", PlayerInfo.GetInstance().GetUserId());
         SocketManager.GetInstance().Send(netCommand);
     }

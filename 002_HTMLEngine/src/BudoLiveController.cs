@@ -60,7 +60,7 @@ public class BudoLiveController : MonoBehaviour {
 	}
 
 	private void LiveRequest(){
-		SocketNetCommand command = new SocketNetCommand(this, (short)24012, new CSharpCallbackFun(RequestSuccess));
+		SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_BUDO_LIVE, new CSharpCallbackFun(RequestSuccess));
 		command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 		SocketManager.GetInstance().Send(command);
 	}

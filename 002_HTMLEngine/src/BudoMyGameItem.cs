@@ -135,7 +135,7 @@ public class BudoMyGameItem : MonoBehaviour
 		// A replay uses the locally cached log when it is present; otherwise the log is fetched,
 		// saved, then played.
 		if (BudoManager.GetInstance().LoadBudoLog(leftInfo_.LogId.ToString()) == null) {
-			SocketNetCommand command = new SocketNetCommand(this, (short)24009, new CSharpCallbackFun(OnRequestSuccess),new CSharpCallbackFun(OnRequestFail));
+			SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_BUDO_MYGAME_WATCH_LOG, new CSharpCallbackFun(OnRequestSuccess),new CSharpCallbackFun(OnRequestFail));
 			command.AddField("logId", leftInfo_.LogId);
 			SocketManager.GetInstance().Send(command);
 		}else{

@@ -128,7 +128,7 @@ public class BudoMyGamePanel : MonoBehaviour {
 				}
 
 		IsRequest_ = !IsRequest_;
-		SocketNetCommand command = new SocketNetCommand(this, (short)24008, new CSharpCallbackFun(OnRequestSucceess), new CSharpCallbackFun(OnRequestFail));
+		SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_BUDO_MYGAME_INFO_GET, new CSharpCallbackFun(OnRequestSucceess), new CSharpCallbackFun(OnRequestFail));
 		// The newest cached time is sent so the server can return only newer logs.
 		command.AddField("timestamp", logCache_.GetLastTime());
 		SocketManager.GetInstance().Send(command);

@@ -41,7 +41,7 @@ public class DivineController : UIRootComponent {
 	public override void NextFrame() { 
 		SocketNetCommand cmd = new SocketNetCommand(
 			this,
-			(short)23802, 
+			NetProtocol.ON_STAR_LOAD, 
 			ReqInitSucess, 
 			ReqInitFail);
 		cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());

@@ -225,7 +225,7 @@ public class EliteSelectItemController :MonoBehaviour
 	{
 		
 		SocketNetCommand command = new SocketNetCommand(this, 
-		                                      (short)21514, 
+		                                      NetProtocol.ON_ELITE_STORY_SWEEP, 
 		                                      QuickBattleSuccess, 
 		                                      OnStoryFail);
 		command.AddField("chapterId", this.eliteStory_.GetChapterId());

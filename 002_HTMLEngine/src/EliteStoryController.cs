@@ -256,7 +256,7 @@ public class EliteStoryController : UIRootComponent
 	/// </summary>
 	private void RequireMembers()
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, 22300, OnRequireMembersSuccess);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ELITESTORY_MEMBER, OnRequireMembersSuccess);
 		cmd.AddField("chapterId", eliteStory_.GetChapterId());
 		SocketManager.GetInstance().Send(cmd);
 	}
@@ -415,7 +415,7 @@ public class EliteStoryController : UIRootComponent
 	
 	public void OnRequestFight(GameObject go)
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, 29100, OnFightSuccess);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_BATTLE_START, OnFightSuccess);
 		cmd.AddField(SELECTED_MEMBERS_KEY, BuildMembersJson());
 		cmd.AddField("battleInfo", BattleSceneResultController.WrapBattleInfo(BattleFightId.eliteStory, "enemyId", eliteStory_.GetChapterId(), 0));
 		SocketManager.GetInstance().Send(cmd);

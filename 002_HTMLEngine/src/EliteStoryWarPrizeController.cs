@@ -107,7 +107,7 @@ public class EliteStoryWarPrizeController : WarPrizeBaseController{
 	{ 
 		// Retry resends the start-fight request for the stored checkpoint, with the player's own
 		// user id as the only entry in gpIds.
-		SocketNetCommand command = new SocketNetCommand(this, 29100, OnStroyStartFight, OnStoryFail);
+		SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_BATTLE_START, OnStroyStartFight, OnStoryFail);
 		JsonValue json = JsonValue.Array();
 		json.Add(PlayerInfo.GetInstance().GetUserId());
 		command.AddField("gpIds", json);

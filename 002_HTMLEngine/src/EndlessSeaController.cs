@@ -198,7 +198,7 @@ public class EndlessSeaController : UIComponent
 	public override void NextFrame() 
 	{
 		UIManager.GetInstance().HideMaskLayer ();
-		SocketNetCommand cmd = new SocketNetCommand(this, 29000, OnInitReqSuccess, OnInitReqFail);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ENDLESS_SEA_INIT, OnInitReqSuccess, OnInitReqFail);
 		cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 		SocketManager.GetInstance().Send(cmd);
 	}
@@ -591,7 +591,7 @@ public class EndlessSeaController : UIComponent
 
 	private void OnBattleRequest()
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, 29100, OnReqSuccess, OnReqFail);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_BATTLE_START, OnReqSuccess, OnReqFail);
 		MiniJson.JsonValue arrayValue = MiniJson.JsonValue.Array();
 		arrayValue.Add(PlayerInfo.GetInstance().GetUserId());
 		cmd.AddField("gpIds", arrayValue);
@@ -753,7 +753,7 @@ public class EndlessSeaController : UIComponent
 
 	private void OnResetReq(GameObject go)
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, 29003, OnResetReqSuccess, OnResetReqFail);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ENDLESS_SEA_RESET, OnResetReqSuccess, OnResetReqFail);
 		cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 		SocketManager.GetInstance().Send(cmd);
 	}
@@ -762,7 +762,7 @@ public class EndlessSeaController : UIComponent
 	{
 		ConfirmDlg dlg = ConfirmDlg.CreateHtmlConfirm(delegate(GameObject sender) { 
 			//购买清除复活
-			SocketNetCommand cmd = new SocketNetCommand(this, 29001, OnBuyReqSuccess, OnBuyReqFail);
+			SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ENDLESS_SEA_BUY, OnBuyReqSuccess, OnBuyReqFail);
 			cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 			SocketManager.GetInstance().Send(cmd);
 			return;
@@ -879,7 +879,7 @@ public class EndlessSeaController : UIComponent
 			ConfirmDlg dlg = ConfirmDlg.CreateHtmlConfirm(delegate(GameObject sender) { 
 
 				//鼓舞请求
-				SocketNetCommand cmd = new SocketNetCommand(this, 29005, OnSpriteSuccess, OnSpriteFail);
+				SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ENDLESS_SPRITE, OnSpriteSuccess, OnSpriteFail);
 				cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 				SocketManager.GetInstance().Send(cmd);
 				return;
@@ -941,7 +941,7 @@ public class EndlessSeaController : UIComponent
 		}
 		
 		ConfirmDlg dlg = ConfirmDlg.CreateHtmlConfirm(delegate(GameObject go) {
-			SocketNetCommand cmd = new SocketNetCommand(this, 29011, OnSweepOverSuccess, OnSweepOverFail);
+			SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ENDLESS_SWEEP_OVER, OnSweepOverSuccess, OnSweepOverFail);
 			cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 			SocketManager.GetInstance().Send(cmd);
 		}
@@ -1010,7 +1010,7 @@ public class EndlessSeaController : UIComponent
 
 
 		//主动扫荡请求
-		SocketNetCommand cmd = new SocketNetCommand(this, 29009, OnStartSweepSuccess, OnStartSweepFail);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ENDLESS_AUTO_SWEEP, OnStartSweepSuccess, OnStartSweepFail);
 		cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 		cmd.AddField("seaId", EndlessSeaManager.GetInstance().GetCurFloor());
 		SocketManager.GetInstance().Send(cmd);
@@ -1021,7 +1021,7 @@ public class EndlessSeaController : UIComponent
 		canReqNext_ = true;
 		isFirstSweep_ = false;
 		//主动扫荡请求
-		SocketNetCommand cmd = new SocketNetCommand(this, 29009, OnStartSweepSuccess, OnStartSweepFail);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ENDLESS_AUTO_SWEEP, OnStartSweepSuccess, OnStartSweepFail);
 		cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 		// Asks for the floor after the current one. OnStartSweep instead asks for the current
 		// floor.
@@ -1069,7 +1069,7 @@ public class EndlessSeaController : UIComponent
 
 	private void OnCancleSweep()
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, 29010, OnCancleSweepSuccess, OnCancleSweepFail);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ENDLESS_STOP_SWEEP, OnCancleSweepSuccess, OnCancleSweepFail);
 		cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 		cmd.AddField("seaId", EndlessSeaManager.GetInstance().GetCurFloor());
 		SocketManager.GetInstance().Send(cmd);
@@ -1200,7 +1200,7 @@ public class EndlessSeaController : UIComponent
 
 	private void EndOfPanel()
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, 20001, OnPauseLoginOver);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_SYNC_TIME, OnPauseLoginOver);
 		SocketManager.GetInstance().Send(cmd);
 	}
 

@@ -40,7 +40,7 @@ using MiniJson;
             rankListContainer_ = RankListContainer.Create(preRankListContainer, rankListParent, RankType.endSea);
             preRankListContainer.SetActive(false);
 
-            SocketNetCommand command = new SocketNetCommand(this, 29007, OnFetchRanks);
+            SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_ENDLESS_RANK, OnFetchRanks);
             command.AddField("start", 0);
             command.AddField("num", REQUEST_RANK_COUNT);
 

@@ -62,7 +62,7 @@ using MiniJson;
 
         public void OnGetReward()
         {
-            SocketNetCommand command = new SocketNetCommand(this, 29004, OnGetRewardSuccess, OnGetRewardFail);
+            SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_ENDLESS_GET_REWARD, OnGetRewardSuccess, OnGetRewardFail);
             command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 
             SocketManager.GetInstance().Send(command);

@@ -175,7 +175,7 @@ using MiniJson;
                 return;
             }
 
-            SocketNetCommand command = new SocketNetCommand(this, 29100, OnStroyStartFight, OnStoryFail);
+            SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_BATTLE_START, OnStroyStartFight, OnStoryFail);
             // 以后保留的，传出去
             JsonValue uids = JsonValue.Array();
             uids.Add(PlayerInfo.GetInstance().GetUserId());

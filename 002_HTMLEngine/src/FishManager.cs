@@ -536,7 +536,7 @@ public class FishManager : MonoBehaviour
     //鱼的材料
     void FetchMaterial(int fishId)
     {
-        var command = new SocketNetCommand((short)22206, ResMaterialSuccess, ResMaterialFail);
+        var command = new SocketNetCommand(NetProtocol.ON_FISH_GET_MATERIAL, ResMaterialSuccess, ResMaterialFail);
         command.AddField("id", fishId);
         command.AddField("sceneId", sceneId_);
         SocketManager.GetInstance().Send(command);
@@ -560,7 +560,7 @@ public class FishManager : MonoBehaviour
 
     void FetchTreasure(long treasureId)
     {
-        var command = new SocketNetCommand((short)22204, OnResponseTreasure, OnResponseTreasureFail);
+        var command = new SocketNetCommand(NetProtocol.ON_FISH_OPEN_TREASURES, OnResponseTreasure, OnResponseTreasureFail);
         command.AddField("id", treasureId);
         // Sent as non-blocking and without global handling, so a failure here shows the player
         // nothing.

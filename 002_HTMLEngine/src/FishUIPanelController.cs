@@ -53,7 +53,7 @@ public class FishUIPanelController : UIRootComponent {
 	}
 
 	public override void NextFrame(){
-		SocketNetCommand command = new SocketNetCommand(this, 22200,new SystemDelegate.NetDelegate(ResponseRanks));
+		SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_FISH_RANK,new SystemDelegate.NetDelegate(ResponseRanks));
 		SocketManager.GetInstance().Send(command);
 	}
 	
@@ -74,7 +74,7 @@ public class FishUIPanelController : UIRootComponent {
 	public void Update(){
 		if (isStart_) {
 			if (FishRankManager.GetInstance ().IsRequireRefresh ()) {
-				SocketNetCommand command = new SocketNetCommand(this, 22200,new SystemDelegate.NetDelegate(ResponseRanks));
+				SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_FISH_RANK,new SystemDelegate.NetDelegate(ResponseRanks));
 				SocketManager.GetInstance().Send(command);
 			}
 		}
@@ -154,7 +154,7 @@ public class FishUIPanelController : UIRootComponent {
 	
 	public void OnRequest(FishSceneItemController itemController)
 	{
-		SocketNetCommand command = new SocketNetCommand(this, 22201,
+		SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_FISH_START,
 		                                                new SystemDelegate.NetDelegate(OnStartFish),
 		                                                new SystemDelegate.NetDelegate(StartFishFail));
 		command.AddField("sceneId",curSceneItemController_.GetSceneId());

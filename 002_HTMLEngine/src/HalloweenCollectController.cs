@@ -83,7 +83,7 @@ public class HalloweenCollectController : UIRootComponent
             return;
         }
 
-        var net = new SocketNetCommand(this, 29202, OnChangeSuccess, OnChangeFail);
+        var net = new SocketNetCommand(this, NetProtocol.ON_GET_KEDAO, OnChangeSuccess, OnChangeFail);
         net.AddField("eventType", halloweenConfig_.GetStoryId());
         SocketManager.GetInstance().Send(net);
     }

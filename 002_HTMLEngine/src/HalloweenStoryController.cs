@@ -121,7 +121,7 @@ public class HalloweenStoryController : UIComponent {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageHalloween.dialog_no_fight_times.ToString()));
             return;
         }
-        SocketNetCommand socketNetCommand = new SocketNetCommand(this, 29100, OnFightSuccess, OnFightFail);
+        SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.ON_BATTLE_START, OnFightSuccess, OnFightFail);
         MiniJson.JsonValue jsonValue = MiniJson.JsonValue.Array();
         // The group id list holds only the current player's id.
         jsonValue.Add(PlayerInfo.GetInstance().GetUserId());
@@ -162,7 +162,7 @@ public class HalloweenStoryController : UIComponent {
     }
 
     private void EndOfPanel() {
-        SocketNetCommand socketNetCommand = new SocketNetCommand(this, 20001, OnPauseLoginOver);
+        SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.ON_SYNC_TIME, OnPauseLoginOver);
         SocketManager.GetInstance().Send(socketNetCommand);
     }
 

@@ -126,7 +126,7 @@ public class LiveListItemController : MonoBehaviour
 
         if (jsonD == null)
         {
-            SocketNetCommand cmd = new SocketNetCommand(this, 24009, new CSharpCallbackFun(OnRequestSuccess), new CSharpCallbackFun(OnRequestFail));
+            SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_BUDO_MYGAME_WATCH_LOG, new CSharpCallbackFun(OnRequestSuccess), new CSharpCallbackFun(OnRequestFail));
             // The request is sent with the viewer's own id, not either fighter's.
             cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
             cmd.AddField("logId", logId_);
@@ -272,7 +272,7 @@ public class LiveListItemController : MonoBehaviour
     private void OnConfirmAttack(GameObject go)
     {
         // Same request code as the defend bet; only betGpId tells the two sides apart.
-        SocketNetCommand cmd = new SocketNetCommand(this, 24013, new CSharpCallbackFun(AttackBetSuccess), new CSharpCallbackFun(BetRequestFailed));
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_BUDO_LIVE_BET, new CSharpCallbackFun(AttackBetSuccess), new CSharpCallbackFun(BetRequestFailed));
         cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         cmd.AddField("budoCount", stage_);
         cmd.AddField("betGpId", attackId_);
@@ -336,7 +336,7 @@ public class LiveListItemController : MonoBehaviour
     
     private void OnConfirmDefend(GameObject go)
     {
-        SocketNetCommand cmd = new SocketNetCommand(this, 24013, new CSharpCallbackFun(DefendBetSuccess), new CSharpCallbackFun(BetRequestFailed));
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_BUDO_LIVE_BET, new CSharpCallbackFun(DefendBetSuccess), new CSharpCallbackFun(BetRequestFailed));
         cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         cmd.AddField("budoCount", stage_);
         cmd.AddField("betGpId", defendId_);

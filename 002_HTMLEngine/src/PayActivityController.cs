@@ -105,7 +105,7 @@ public class PayActivityController : MonoBehaviour
 
 	private void SendGVGStatus()
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, 25009, this.OnStatusSuccess);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_GVG_STATUS, this.OnStatusSuccess);
 		SocketManager.GetInstance().Send(cmd);
 	}
 
@@ -287,7 +287,7 @@ public class PayActivityController : MonoBehaviour
 
 	private void UpdateGVGStatus()
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, 25009, this.OnUpdateStatusSuccess);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_GVG_STATUS, this.OnUpdateStatusSuccess);
 		SocketManager.GetInstance().Send(cmd);
 	}
 	private void OnUpdateStatusSuccess(JsonValue jsonData)
@@ -380,7 +380,7 @@ public class PayActivityController : MonoBehaviour
 
 	private void RequestEvent()
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, 23002,
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_LOAD_EVENTS,
 		                                            this.OnLoadSuccess, this.OnLoadFail);
 		SocketManager.GetInstance().Send(cmd);
 	}

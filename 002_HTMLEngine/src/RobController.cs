@@ -408,7 +408,7 @@ public class RobController : TabItemController
             WeakTipController.Create(LanguageManager.GetInstance().GetText("basic_no_coin"));
             return;
         }
-        SocketNetCommand cmd = new SocketNetCommand(this, 21901, new SystemDelegate.NetDelegate(OnRequestQueryEnemy), new SystemDelegate.NetDelegate(OnFailQueryEnemy));
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_QUERY_ROB_ENEMY, new SystemDelegate.NetDelegate(OnRequestQueryEnemy), new SystemDelegate.NetDelegate(OnFailQueryEnemy));
         cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         // Past opponents are sent along with the search, which the server may use to keep from
         // offering them again.
@@ -504,7 +504,7 @@ public class RobController : TabItemController
         {
             return;
         }
-        SocketNetCommand cmd = new SocketNetCommand(this, 21902, new SystemDelegate.NetDelegate(OnRobSuccess), new SystemDelegate.NetDelegate(OnRobFail));
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ROB, new SystemDelegate.NetDelegate(OnRobSuccess), new SystemDelegate.NetDelegate(OnRobFail));
         cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         cmd.AddField("targetGpId", enemyRobPlayerInfo_.GetUserId());
         cmd.AddField("targetAreaId", enemyRobPlayerInfo_.GetAreaId());
@@ -611,7 +611,7 @@ public class RobController : TabItemController
     public void OnRequestSpeedupRob(GameObject go)
     {
         BJDebug.Log("request spped up");
-        SocketNetCommand cmd = new SocketNetCommand(this, 21906, new SystemDelegate.NetDelegate(OnSpeedupRobSuccess), new SystemDelegate.NetDelegate(OnSpeedupRobFail));
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ROB_SPEEDUP, new SystemDelegate.NetDelegate(OnSpeedupRobSuccess), new SystemDelegate.NetDelegate(OnSpeedupRobFail));
         cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         SocketManager.GetInstance().Send(cmd);
     }

@@ -62,7 +62,7 @@ public class RobLocalRankController : UIRootComponent
  
         // Command 21903 answers through OnFetchRanks, so the labels stay as set here until the
         // server replies.
-        SocketNetCommand socketNetCmd_airBattleStageInfo = new SocketNetCommand(this, 21903, this.OnFetchRanks);
+        SocketNetCommand socketNetCmd_airBattleStageInfo = new SocketNetCommand(this, NetProtocol.ON_ROB_RANK, this.OnFetchRanks);
         socketNetCmd_airBattleStageInfo.AddField("start", 0);
         socketNetCmd_airBattleStageInfo.AddField("num", REQUEST_RANK_COUNT);
         SocketManager.GetInstance().Send(socketNetCmd_airBattleStageInfo);

@@ -522,7 +522,7 @@ public class RobManager : RootManager
             this.fetchInfoCallback_ = successCallback;
             this.fetchInfoMono_ = mono;
         }
-        SocketNetCommand command = new SocketNetCommand(mono, 21904, this.FetchInfoSuccess);
+        SocketNetCommand command = new SocketNetCommand(mono, NetProtocol.ON_FETCH_ROB_INFO, this.FetchInfoSuccess);
         command.AddField("lastLogTime", GetInstance().GetLastFetchTime());
         SocketManager.GetInstance().Send(command);
     }

@@ -50,7 +50,7 @@ public class RobRankListController : UIRootComponent
 
         localRankListController_ = LocalRankListController.CreateRobRankList(localRankListController, rankListParent, RankType.rob);
         AddTab(localRankListController_);
-        SocketNetCommand netCommand = new SocketNetCommand(this, 21903, OnFetchRanks);
+        SocketNetCommand netCommand = new SocketNetCommand(this, NetProtocol.ON_ROB_RANK, OnFetchRanks);
         netCommand.AddField("start", 0);
         netCommand.AddField("num", REQUEST_RANK_COUNT);
         SocketManager.GetInstance().Send(netCommand);
@@ -137,7 +137,7 @@ public class RobRankListController : UIRootComponent
 
     private void LocalCommand()
     {
-        SocketNetCommand netCommand = new SocketNetCommand(this, 21903, OnFetchRanks);
+        SocketNetCommand netCommand = new SocketNetCommand(this, NetProtocol.ON_ROB_RANK, OnFetchRanks);
         netCommand.AddField("start", 0);
         netCommand.AddField("num", REQUEST_RANK_COUNT);
         SocketManager.GetInstance().Send(netCommand);
@@ -145,7 +145,7 @@ public class RobRankListController : UIRootComponent
 
     private void WorldCommand()
     {
-		SocketNetCommand netCommand = new SocketNetCommand(this, 21907, OnWorldRanks);
+		SocketNetCommand netCommand = new SocketNetCommand(this, NetProtocol.ON_QUERY_CONVOY, OnWorldRanks);
 		netCommand.AddField("start", 0);
 		netCommand.AddField("num", REQUEST_RANK_COUNT);
 		SocketManager.GetInstance().Send(netCommand);

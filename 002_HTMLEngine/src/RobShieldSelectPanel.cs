@@ -182,7 +182,7 @@ public class RobShieldSelectPanel : MonoBehaviour
             return;
         }
 
-        SocketNetCommand rs = new SocketNetCommand(this, 21912,
+        SocketNetCommand rs = new SocketNetCommand(this, NetProtocol.ON_USE_ROB_SHIELD,
             new CSharpCallbackFun(OnUseRobShieldSuccess),
             new CSharpCallbackFun(OnUseRobShieldFail));
         rs.AddField("type", curSelectItem_.item.GetID());

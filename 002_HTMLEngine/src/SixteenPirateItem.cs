@@ -62,7 +62,7 @@ public class SixteenPirateItem : MonoBehaviour {
 
     private void OnChallenge()
     {
-        SocketNetCommand cmd = new SocketNetCommand(this, 24005, new CSharpCallbackFun(OnRequestSuccess), new CSharpCallbackFun(OnRequestFail));
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_SIXTEEN_PIRATE_CHALLENGE, new CSharpCallbackFun(OnRequestSuccess), new CSharpCallbackFun(OnRequestFail));
         cmd.AddField("budoId", info_.Gpld);
         BJDebug.Log("budoId" + info_.Gpld);
         SocketManager.GetInstance().Send(cmd);

@@ -40,7 +40,7 @@ public class StarChepterController : BattleSceneResultController
 		{
 			// A live battle uploads its logs and waits for the server's verdict before any reward
 			// is shown.
-			SocketNetCommand router = new SocketNetCommand(this, 29101, OnFightSuccess, OnFightFail);
+			SocketNetCommand router = new SocketNetCommand(this, NetProtocol.ON_BATTLE_FINISH, OnFightSuccess, OnFightFail);
 			MiniJson.JsonValue userIdIds = MiniJson.JsonValue.Array();
 			userIdIds.Add(PlayerInfo.GetInstance().GetUserId());
 			router.AddField("gpIds", userIdIds); 

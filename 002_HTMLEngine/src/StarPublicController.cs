@@ -156,7 +156,7 @@ public class StarPublicController : UIMaskComponent
 		}
 
 		// Command 29100 starts the fight; the player's own id is the only entry in gpIds.
-		SocketNetCommand _cmd = new SocketNetCommand(this, 29100, this.OnStarSuccess);
+		SocketNetCommand _cmd = new SocketNetCommand(this, NetProtocol.ON_BATTLE_START, this.OnStarSuccess);
 		JsonValue gpIds = JsonValue.Array();
 		gpIds.Add(PlayerInfo.GetInstance().GetUserId());
 		_cmd.AddField("gpIds", gpIds);
@@ -234,7 +234,7 @@ public class StarPublicController : UIMaskComponent
 
 	protected void OnSweepReq(GameObject go)
 	{
-		SocketNetCommand _cmd = new SocketNetCommand(this, 23804, SweepSucess, SweepFail);
+		SocketNetCommand _cmd = new SocketNetCommand(this, NetProtocol.ON_STAR_SWEEP, SweepSucess, SweepFail);
 		_cmd.AddField("starId", star_.GetStarId());
 
 		// Type 2406 asks the server to spend a sweep card; without it the sweep is charged in
@@ -332,7 +332,7 @@ public class StarPublicController : UIMaskComponent
 
 		ConfirmDlg dlg = ConfirmDlg.CreateHtmlConfirm((GameObject sender) =>
 		{
-			SocketNetCommand _cmd = new SocketNetCommand(this, 23803, ResetSucess, ResetFail);
+			SocketNetCommand _cmd = new SocketNetCommand(this, NetProtocol.ON_STAR_RESET, ResetSucess, ResetFail);
 			_cmd.AddField("starId", star_.GetStarId());
 			SocketManager.GetInstance().Send(_cmd);
 		}, null, string.Format(LanguageManager.GetInstance().GetText(LanguageDivineKey.divine_html_reset_one.ToString()), GlobalConfigManager.GetStarResetMoney(starInfo_.GetHasBuyCount())), true);

@@ -152,7 +152,7 @@ public class StarWarPrizeController : WarPrizeBaseController
 
 		ConfirmDlg.CreateConfirm((GameObject sender) =>
 		{
-			SocketNetCommand _cmd = new SocketNetCommand(this, 23801, new CSharpCallbackFun(OnInspireSuccess), new CSharpCallbackFun(OnInspireFalied));
+			SocketNetCommand _cmd = new SocketNetCommand(this, NetProtocol.ON_STAR_INSPIRE, new CSharpCallbackFun(OnInspireSuccess), new CSharpCallbackFun(OnInspireFalied));
 			_cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 			// Sends the star id of the stage that was fought.
 			_cmd.AddField("starId", checkId_);
@@ -274,7 +274,7 @@ public class StarWarPrizeController : WarPrizeBaseController
 	/// </summary>
 	private void OnBattle()
 	{
-		SocketNetCommand _cmd = new SocketNetCommand(this, 29100, this.OnStarSuccess);
+		SocketNetCommand _cmd = new SocketNetCommand(this, NetProtocol.ON_BATTLE_START, this.OnStarSuccess);
 		JsonValue gpIds = JsonValue.Array();
 		gpIds.Add(PlayerInfo.GetInstance().GetUserId());
 		_cmd.AddField("gpIds", gpIds);

@@ -316,7 +316,7 @@ public class StoryController:UIMaskComponent
 	
 	private void StartQuickBattle()
 	{
-		SocketNetCommand sc = new SocketNetCommand(this, (short)21502, QuickBattleSuccess, OnStoryFail);
+		SocketNetCommand sc = new SocketNetCommand(this, NetProtocol.ON_QUICK_BATTLE, QuickBattleSuccess, OnStoryFail);
 		sc.AddField("storyId", story_.GetStoryId());
 		// The "type" field is added only when cards cover all runs; without it the sweep is sent
 		// as a currency payment.
@@ -365,7 +365,7 @@ public class StoryController:UIMaskComponent
 			callback_();
 		}
 
-		SocketNetCommand sc = new SocketNetCommand(this, (short)29100, OnStroyStartFight, OnStoryFail);
+		SocketNetCommand sc = new SocketNetCommand(this, NetProtocol.ON_BATTLE_START, OnStroyStartFight, OnStoryFail);
 		JsonValue gpIds = JsonValue.Array();
 		gpIds.Add(PlayerInfo.GetInstance().GetUserId());
 		sc.AddField("gpIds",gpIds);

@@ -78,7 +78,7 @@ public class StoryTreasureRewardItem : MonoBehaviour
     {
         // Server command 21516 claims the reward for this chapter and rank.
         SocketNetCommand com = new SocketNetCommand (this,
-                (short)21516,
+                NetProtocol.STORY_TREASURE_REWARD_INFO,
                 new SystemDelegate.NetDelegate (LoadRewardSuccess),
                 new SystemDelegate.NetDelegate (LoadRewardFail));
         com.AddField ("gpId", PlayerInfo.GetInstance ().GetUserId ());
