@@ -115,7 +115,7 @@ public class ApplicationManager {
   {
     // Fire-and-forget: the call neither blocks nor gets a global handler, and the success callback
     // is empty.
-    SocketNetCommand command = new SocketNetCommand(306, SendErrorLogSuccess);
+    SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_LOG, SendErrorLogSuccess);
     command.SetIsBlock(false);//这里不需要阻塞
     command.SetDoGlobalHandle(false);//无回应
     // Sent to the SLB host rather than the game area server.

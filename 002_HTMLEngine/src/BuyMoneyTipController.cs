@@ -65,7 +65,7 @@ public class BuyMoneyTipController : UIRootComponent
 	{
 		// Asks the server for the player's basic data again so the purchased balance is loaded
 		// before the money tips are added.
-		SocketNetCommand cmd = new SocketNetCommand(20004, SyncBasicOver);
+		SocketNetCommand cmd = new SocketNetCommand(NetProtocol.ON_LOGIN, SyncBasicOver);
 		SocketManager.GetInstance().Send( cmd );
 	}
 

@@ -166,7 +166,7 @@ public class CheatController : UIMaskComponent
 	/// </summary>
 	private void Request(string command)
 	{
-		loadCommand_ = new SocketNetCommand(40, OnRequestSuccess);
+		loadCommand_ = new SocketNetCommand(NetProtocol.ON_CHEAT, OnRequestSuccess);
 		loadCommand_.AddField(COMMAND, command);
 		if (COMMAND_UNLOCK_STORY.Equals(command))
 		{
@@ -222,7 +222,7 @@ public class CheatController : UIMaskComponent
 	
 	private void SyncBasicData()
 	{
-		SocketNetCommand syncBasicDataCommand =  new SocketNetCommand(this, 20004, SyncBasicOver);
+		SocketNetCommand syncBasicDataCommand =  new SocketNetCommand(this, NetProtocol.ON_LOGIN, SyncBasicOver);
 		syncBasicDataCommand.SetIsBlock(false);
 		SocketManager.GetInstance().Send(syncBasicDataCommand);
 	}

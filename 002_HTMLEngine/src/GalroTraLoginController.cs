@@ -60,7 +60,7 @@ public class GalroTraLoginController : UIRootComponent{
     }
     public void GalroTraLogin(string account, string password){
         BJDebug.Log("host: "+GamePlatform.GetInstance().GetSlbProp().host);
-        SocketNetCommand command = new SocketNetCommand((short)461, GalroTraLoginSuccess, GalroTraLoginFail);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_NEW_GALROTRA_LOGIN, GalroTraLoginSuccess, GalroTraLoginFail);
         command.UnAddGID();
         command.SetHost(GamePlatform.GetInstance().GetSlbProp().host);
         command.SetPort(GamePlatform.GetInstance().GetSlbProp().port);

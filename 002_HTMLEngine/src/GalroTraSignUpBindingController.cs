@@ -65,7 +65,7 @@ public class GalroTraSignUpBindingController : UIRootComponent{
     }
 
     public void GalroTraSignUp(string account, string password){
-        SocketNetCommand command = new SocketNetCommand((short)462, GalroTraSignUpSuccess, GalrotraSignUpFail);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_NEW_GALROTRA_BINDING, GalroTraSignUpSuccess, GalrotraSignUpFail);
         command.UnAddGID();
         command.SetHost(GamePlatform.GetInstance().GetSlbProp().host);
         command.SetPort(GamePlatform.GetInstance().GetSlbProp().port);

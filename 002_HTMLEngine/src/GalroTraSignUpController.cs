@@ -78,7 +78,7 @@ public class GalroTraSignUpController : UIRootComponent {
 
 	public void GalroTraSignUp(string account, string password, string rePassword) {
 		SocketNetCommand command = new SocketNetCommand(
-			460,
+			NetProtocol.ON_NEW_GALROTRA_SIGN_UP,
 			GalroTraSignUpSuccess,
 			GalroTraSignUpFail
 		);

@@ -69,7 +69,7 @@ public class GalrotraLoginManager {
 		BJDebug.Log("host:" + GamePlatform.GetInstance().GetSlbProp().host);
 		
 		SocketNetCommand command = new SocketNetCommand(
-			450,
+			NetProtocol.ON_GALROTRA_LOGIN,
 			LoginGalrotraAccountSuccess,
 			LoginGalrotraAccountFail
 		);
@@ -100,7 +100,7 @@ public class GalrotraLoginManager {
 
 		if (GetAccountType() == AccountType.Facebook) {
 			SocketNetCommand socketCommand = new SocketNetCommand(
-				27002,
+				NetProtocol.ON_BIND_FB,
 				BindFBSuccess
 			);
 			socketCommand.SetIsBlock(false);
@@ -129,7 +129,7 @@ public class GalrotraLoginManager {
 		SetAccount(account);
 		
 		SocketNetCommand command = new SocketNetCommand(
-			451,
+			NetProtocol.ON_GALROTRA_ACCOUNT_BINDING,
 			BindingGalrotraAccountSuccess,
 			BindingGalrotraAccountFail
 		);
@@ -153,7 +153,7 @@ public class GalrotraLoginManager {
 
 		if (GetAccountType() == AccountType.Facebook) {
 			SocketNetCommand command = new SocketNetCommand(
-				27002,
+				NetProtocol.ON_BIND_FB,
 				BindFBSuccess
 			);
 			command.SetIsBlock(false);

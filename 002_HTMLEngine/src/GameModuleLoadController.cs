@@ -100,7 +100,7 @@ public class GameModuleLoadController : UIMaskComponent
 
 	private void RequestAllConfig()
 	{
-		loadCommand_ = new SocketNetCommand( (short)20017, new SystemDelegate.NetDelegate(OnLoadSuccess), new SystemDelegate.NetDelegate(OnLoadFail));
+		loadCommand_ = new SocketNetCommand( NetProtocol.ON_LOAD_SERVER_CONFIG, new SystemDelegate.NetDelegate(OnLoadSuccess), new SystemDelegate.NetDelegate(OnLoadFail));
 		SocketManager.GetInstance().Send( loadCommand_ );
 	}
 	
@@ -178,7 +178,7 @@ public class GameModuleLoadController : UIMaskComponent
 		}
 		else
 		{
-			loadCommand_ = new SocketNetCommand( (short)20000, new SystemDelegate.NetDelegate(OnSyncConfig), new SystemDelegate.NetDelegate(OnSyncConfigFail));
+			loadCommand_ = new SocketNetCommand( NetProtocol.ON_SYNC_CONFIG, new SystemDelegate.NetDelegate(OnSyncConfig), new SystemDelegate.NetDelegate(OnSyncConfigFail));
 			loadCommand_.UnAddGID();
 			loadCommand_.SetField(json);
 			loadCommand_.SetIsConfigRequest(true);

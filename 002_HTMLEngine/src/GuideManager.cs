@@ -801,7 +801,7 @@ public class GuideManager : MonoBehaviour
     /// </summary>
     private void GetRewardHandler(GuideItem item) 
     {
-        SocketNetCommand comm = new SocketNetCommand((short)21400, new SystemDelegate.NetDelegate(GetRewardHandlerSuccess), new SystemDelegate.NetDelegate(GetRewardHandlerFail));
+        SocketNetCommand comm = new SocketNetCommand(NetProtocol.ON_RECEIVE_REWARD, new SystemDelegate.NetDelegate(GetRewardHandlerSuccess), new SystemDelegate.NetDelegate(GetRewardHandlerFail));
         if (item.IsGetRewardForTranscriptAction()) 
         {
             comm.SetIsBlock(false);
@@ -846,7 +846,7 @@ public class GuideManager : MonoBehaviour
 
     public void SkipAllGuide() 
     {
-        SocketNetCommand comm = new SocketNetCommand((short)20010, new SystemDelegate.NetDelegate(SkipAllGuideSuccess));
+        SocketNetCommand comm = new SocketNetCommand(NetProtocol.ON_SKIP_GUIDE, new SystemDelegate.NetDelegate(SkipAllGuideSuccess));
         comm.AddField("guideId", currentItem_.GetID());
         comm.AddField("storeId", GamePlatform.GetInstance().GetStoreId());
         SocketManager.GetInstance().Send(comm);
@@ -872,7 +872,7 @@ public class GuideManager : MonoBehaviour
 
     private void SyncBasicData() 
     {
-        SocketNetCommand comm = new SocketNetCommand((short)20004, new SystemDelegate.NetDelegate(SyncBasicOver));
+        SocketNetCommand comm = new SocketNetCommand(NetProtocol.ON_LOGIN, new SystemDelegate.NetDelegate(SyncBasicOver));
         comm.SetIsBlock(false);
         SocketManager.GetInstance().Send(comm); 
     }
@@ -889,7 +889,7 @@ public class GuideManager : MonoBehaviour
 
     private void LoadCabin() 
     {
-        SocketNetCommand comm = new SocketNetCommand((short)21100, new SystemDelegate.NetDelegate(LoadCabinSuccess));
+        SocketNetCommand comm = new SocketNetCommand(NetProtocol.ON_LOADCABINS, new SystemDelegate.NetDelegate(LoadCabinSuccess));
         comm.SetIsBlock(false);
         SocketManager.GetInstance().Send(comm);
     }

@@ -286,7 +286,7 @@ public class HTSceneManager  : MonoBehaviour {
                 }
                 // Command 20001 is answered in OnPauseLoginOver, which then sends 20004 to sync
                 // basic data.
-                SocketNetCommand command = new SocketNetCommand(20001, OnPauseLoginOver);
+                SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_SYNC_TIME, OnPauseLoginOver);
                 command.SetIsBlock(false);
                 SocketManager.GetInstance().Send(command);
             }
@@ -308,7 +308,7 @@ public class HTSceneManager  : MonoBehaviour {
 
     public void SyncBasicData()
     {
-        SocketNetCommand command = new SocketNetCommand(20004, SyncBasicOver);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_LOGIN, SyncBasicOver);
         command.SetIsBlock(false);
         SocketManager.GetInstance().Send(command);
     }

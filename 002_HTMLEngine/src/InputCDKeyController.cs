@@ -66,7 +66,7 @@ public class InputCDKeyController : UIComponent {
 		}
 		else
 		{
-			SocketNetCommand cmd = new SocketNetCommand( (short)21803, new SystemDelegate.NetDelegate(RequestSuccess), new SystemDelegate.NetDelegate(ResetNameFail));
+			SocketNetCommand cmd = new SocketNetCommand( NetProtocol.ON_CD_KEY, new SystemDelegate.NetDelegate(RequestSuccess), new SystemDelegate.NetDelegate(ResetNameFail));
 			// The escaped text is sent, not the raw label.
 			cmd.AddField("code", GetEscapeName(nameUIInput.label.text));
 			SocketManager.GetInstance().Send( cmd );

@@ -102,7 +102,7 @@ public class LoginManager : MonoBehaviour {
 
 	public void LoadNotice(int areaId) {
 		SocketNetCommand command = new SocketNetCommand(
-			300,
+			NetProtocol.ON_GET_SERVERS,
 			LoadPublishNoticeSuccess
 		);
 		command.SetHost(GamePlatform.GetInstance().GetSlbProp().host);

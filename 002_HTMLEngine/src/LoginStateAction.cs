@@ -18,7 +18,7 @@ public class LoadServerStateAction : StateAction
         }
     }
     private void GetServerList(){
-        SocketNetCommand command = new SocketNetCommand((short)300, GetServerSuccess, GetServerFail);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_GET_SERVERS, GetServerSuccess, GetServerFail);
         command.SetHost(GamePlatform.GetInstance().GetSlbProp().host);
         command.SetPort(GamePlatform.GetInstance().GetSlbProp().port);
         command.UnAddGID();
@@ -100,7 +100,7 @@ public class PlayerLoginStateAction : StateAction
 
     public override void OnEnter(){
         BJDebug.Log("[State] PlayerLogin");
-        SocketNetCommand command = new SocketNetCommand((short)20004, LoginOver, LoginFail);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_LOGIN, LoginOver, LoginFail);
         command.UnAddGID();
         command.AddField("accountType", GamePlatform.GetInstance().GetAccountType());
         command.AddField("loginId", SessionManager.GetInstance().GetLoginId());
@@ -141,7 +141,7 @@ public class PlayerLoginStateAction : StateAction
         string pushToken = MobileSDK.GetPushToken();
         BJDebug.Log("[PlayerLoginStateAction] Push Token:"+pushToken);
 
-        SocketNetCommand command = new SocketNetCommand((short)308, SendTokenSuccess);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_UPDATE_PUSH_TOKEN, SendTokenSuccess);
         command.SetIsBlock(false);
         command.SetDoGlobalHandle(false);
         command.SetHost(GamePlatform.GetInstance().GetSlbProp().host);
@@ -256,7 +256,7 @@ public class VersionCheckStateAction : StateAction
     }
     private void GetVersion(){
         BJDebug.Log("host: "+GamePlatform.GetInstance().GetSlbProp().host);
-        SocketNetCommand command = new SocketNetCommand((short)304, GetVersionSuccess, GetVersionFail);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_GET_VERSION, GetVersionSuccess, GetVersionFail);
         command.SetHost(GamePlatform.GetInstance().GetSlbProp().host);
         command.SetPort(GamePlatform.GetInstance().GetSlbProp().port);
         command.UnAddGID();

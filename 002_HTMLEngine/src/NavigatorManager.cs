@@ -854,7 +854,7 @@ public class NavigatorManager : RootManager
 	{
 		// 20006 is the server command id for logout. The reply handler does nothing with the
 		// response.
-		SocketNetCommand cmd = new SocketNetCommand((short)20006, new SystemDelegate.NetDelegate(RequestSuccess));
+		SocketNetCommand cmd = new SocketNetCommand(NetProtocol.ON_LOGIN_OUT, new SystemDelegate.NetDelegate(RequestSuccess));
 		cmd.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 		SocketManager.GetInstance().Send(cmd);
 	}

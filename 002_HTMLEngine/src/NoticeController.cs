@@ -74,7 +74,7 @@ public class NoticeController : MonoBehaviour {
     #region Net
     void GetServerList() {
         // The request goes to the load-balancer host and port, without a GID.
-        loadCommand_ = new SocketNetCommand(this, 300, new SystemDelegate.NetDelegate(GetServerSuccess), new SystemDelegate.NetDelegate(GetServerFail));
+        loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_GET_SERVERS, new SystemDelegate.NetDelegate(GetServerSuccess), new SystemDelegate.NetDelegate(GetServerFail));
         loadCommand_.SetHost(GamePlatform.GetInstance().GetSlbProp().host);
         loadCommand_.SetPort(GamePlatform.GetInstance().GetSlbProp().port);
         loadCommand_.UnAddGID();

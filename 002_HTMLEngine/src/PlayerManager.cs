@@ -229,7 +229,7 @@ public class PlayerManager : MonoBehaviour
 		// The request is sent only when the VIP level rose above the earlier one.
 		if (player.GetVipLevel() > player.GetBeforeVipLevel())
 		{
-			SocketNetCommand cmd = new SocketNetCommand((short)21800, OnRequestSuccess);
+			SocketNetCommand cmd = new SocketNetCommand(NetProtocol.ON_QUERY_GIFT, OnRequestSuccess);
 			cmd.AddField("gpId", player.GetUserId());
 			SocketManager.GetInstance().Send(cmd);
 		}
@@ -436,7 +436,7 @@ public class PlayerManager : MonoBehaviour
 
 		TaskManager.GetInstance().ProcessLevelTask();
 
-		SocketNetCommand cmd = new SocketNetCommand(this, (short)20004, OnSyncBasicData);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_LOGIN, OnSyncBasicData);
 		
 		// The Transcript path sends without blocking.
 		if (calExpType_ == CalExpType.Transcript)
@@ -599,7 +599,7 @@ public class PlayerManager : MonoBehaviour
 			//如果在船舱，那么刷新
 			if (HTSceneManager.GetInstance().IsShipInside())
 			{
-				SocketNetCommand cmd = new SocketNetCommand(this, (short)21100, OnUpgradeGroups);
+				SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_LOADCABINS, OnUpgradeGroups);
 				cmd.SetIsBlock(false);
 				SocketManager.GetInstance().Send(cmd);
 			}

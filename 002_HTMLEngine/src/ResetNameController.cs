@@ -21,7 +21,7 @@ public class ResetNameController : UIMaskComponent
 	public class ResetNameData {
 		public SystemDelegate.StringDelegate OnResetName = null;
 		public string name;
-		public short protocol = 20012;
+		public short protocol = NetProtocol.ON_RESET_NAME;
 		public KnapsackType card = KnapsackType.NameResetCard;
 		public int money = GlobalConfigManager.RefreshPlayerNameMoneyNum;
 	}
@@ -46,7 +46,7 @@ public class ResetNameController : UIMaskComponent
 	public static ResetNameController CreateForSociety() {
 		GameObject prefab = (GameObject)Instantiate (Resources.Load(GUI_PATH));
 		ResetNameController controller = prefab.GetComponent<ResetNameController> ();
-		controller.data_.protocol = 23327;
+		controller.data_.protocol = NetProtocol.ON_SOCIETY_RESET_NAME;
 		// Set to -1 for a guild rename, but the cost checks in Init and OnConfirm read the global
 		// rename cost, not this field.
 		controller.data_.money = -1;

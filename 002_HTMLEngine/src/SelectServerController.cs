@@ -127,7 +127,7 @@ public class SelectServerController : UIRootComponent{
     
 	private void GetServerList() {
         // Sent to the host and port from GetSlbProp rather than to a game server.
-        SocketNetCommand cmd = new SocketNetCommand(this, (short)300, GetServerSuccess);
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_GET_SERVERS, GetServerSuccess);
         cmd.SetHost(GamePlatform.GetInstance().GetSlbProp().host);
         cmd.SetPort(GamePlatform.GetInstance().GetSlbProp().port);
         cmd.UnAddGID();

@@ -22,14 +22,14 @@ public class SocketManager : MonoBehaviour
     /// Codes whose responses arrive compressed; a code missing here is read as a plain response.
     /// </summary>
     public static HashSet<short> ZIP_RESPONSE_COMMAND = new HashSet<short>(new short[] { ZIP_SIGN_COMMAND,
-																						21500,
-																						21301,
-                                                                                        21902,
-                                                                                        22009,
-																						21905,
-                                                                                        21302,
-                                                                                        20004,
-																						22900});
+																						NetProtocol.ON_FINISH_STORY,
+																						NetProtocol.ON_BATTLE,
+                                                                                        NetProtocol.ON_ROB,
+                                                                                        NetProtocol.ON_FRIEND_FIGHT,
+																						NetProtocol.ON_FETCH_ROB_LOG,
+                                                                                        NetProtocol.ON_ARENA_INFO,
+                                                                                        NetProtocol.ON_LOGIN,
+																						NetProtocol.ON_FRIEND_SOCIAL_PEEP});
 	public const short ZIP_SIGN_COMMAND = 20000;
 	public const int ASSIST_COLLECT_COIN = 100;
 	
@@ -251,7 +251,7 @@ public class SocketManager : MonoBehaviour
             if(PlayerInfo.GetInstance().GetUserId() == null || PlayerInfo.GetInstance().GetUserId() == string.Empty) {
                 return;
             }
-            SocketNetCommand command = new SocketNetCommand(20004, SyncBasicOver);
+            SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_LOGIN, SyncBasicOver);
             command.SetIsBlock(false);
             command.SetDoGlobalHandle(false);
             command.SetIsSyncDayData(false);
@@ -304,7 +304,7 @@ public class SocketManager : MonoBehaviour
     
     private void SyncBasicData(JsonValue json) {
 		BJDebug.Log(" is server break!");
-        SocketNetCommand command = new SocketNetCommand(20004, SyncBasicOver);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_LOGIN, SyncBasicOver);
         GetInstance().Send(command);
     }
     

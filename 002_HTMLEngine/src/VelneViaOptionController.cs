@@ -128,7 +128,7 @@ public class VelneViaOptionController : UIRootComponent {
     }
 
     public override void NextFrame() {
-        SocketNetCommand command = new SocketNetCommand(this, 20001, OnRefreshTime);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_SYNC_TIME, OnRefreshTime);
 
         SocketManager.GetInstance().Send(command);
     }
@@ -320,7 +320,7 @@ public class VelneViaOptionController : UIRootComponent {
     }
 
     private void RequestAppLike() {
-        SocketNetCommand command = new SocketNetCommand(22801, RequestAppLikeSuccess);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_APP_LIKE, RequestAppLikeSuccess);
 
         SocketManager.GetInstance().Send(command);
     }
