@@ -354,7 +354,7 @@ public class BarBuyController : UIRootComponent {
 		// The old rewards are cleared before the request goes out, so a failed request leaves an
 		// empty panel.
 		Reset();
-		SocketNetCommand request = new SocketNetCommand(this,21450,ReqBuyOneSuccess,ReqBuyOneFail);
+		SocketNetCommand request = new SocketNetCommand(this,NetProtocol.ON_BAR_BUY,ReqBuyOneSuccess,ReqBuyOneFail);
 		request.AddField("gpId",PlayerInfo.GetInstance().GetUserId());
 		request.AddField("type",(int)BarManager.GetInstance().GetBuyBookType());
 		request.AddField("num",BarManager.GetInstance().GetBuyCount());

@@ -38,7 +38,7 @@ public class BuildMilitaryStrategy : BuildStrategy
         {
             return;
         }
-        SocketNetCommand socketNetCommand = new SocketNetCommand(21101, OnBuildCabin);
+        SocketNetCommand socketNetCommand = new SocketNetCommand(NetProtocol.ON_BUILD_CABIN, OnBuildCabin);
         socketNetCommand.AddField("index", cabinInfo_.GetIndex());
         socketNetCommand.AddField("cabinNameId", cabinSelectConfig.id_);
         SocketManager.GetInstance().Send(socketNetCommand);

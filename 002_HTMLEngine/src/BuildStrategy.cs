@@ -63,7 +63,7 @@ public class BuildStrategy
         {
             return;
         }
-        SocketNetCommand socketNetCommand = new SocketNetCommand(21101, OnBuildCabin);
+        SocketNetCommand socketNetCommand = new SocketNetCommand(NetProtocol.ON_BUILD_CABIN, OnBuildCabin);
         socketNetCommand.AddField("index", cabinInfo_.GetIndex());
         SocketManager.GetInstance().Send(socketNetCommand);
     }
@@ -86,7 +86,7 @@ public class BuildStrategy
         if (modelObjectName == "Smithy")
         {
             // Building the smithy syncs armaments from the server's game profile.
-            SocketNetCommand socketNetCommand = new SocketNetCommand(20004, SyncArmament);
+            SocketNetCommand socketNetCommand = new SocketNetCommand(NetProtocol.ON_LOGIN, SyncArmament);
             SocketManager.GetInstance().Send(socketNetCommand);
         }
         if (modelObjectName == "Arena")

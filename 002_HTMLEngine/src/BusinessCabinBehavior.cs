@@ -155,7 +155,7 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
 
     private void FriendSelectImpl()
     {
-        SocketNetCommand socketNetCommand = new SocketNetCommand(this, 22905, FetchTributeSuccess, FetchTributeFailed);
+        SocketNetCommand socketNetCommand = new SocketNetCommand(this, NetProtocol.ON_FRIEND_SOCIAL_STEAL, FetchTributeSuccess, FetchTributeFailed);
         socketNetCommand.AddField("cabinIndex", cabinInfo_.GetIndex());
         socketNetCommand.AddField("fGpId", FriendManager.GetInstance().GetFriendSocialId());
         SocketManager.GetInstance().Send(socketNetCommand);
@@ -249,7 +249,7 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
     public void CollectCoin()
     {
         BJDebug.Log("collect coin ");
-        SocketNetCommand socketNetCommand = new SocketNetCommand(21106, OnCollectCoin);
+        SocketNetCommand socketNetCommand = new SocketNetCommand(NetProtocol.ON_COLLECT_CABIN, OnCollectCoin);
         socketNetCommand.AddField("index", cabinInfo_.GetIndex());
         SocketManager.GetInstance().Send(socketNetCommand);
     }

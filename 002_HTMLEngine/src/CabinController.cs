@@ -126,7 +126,7 @@ public class CabinController: UIRootComponent
 	{
 		isResponseLock_ = true;
 
-		SocketNetCommand cmd = new SocketNetCommand(this, 21107, OnceFinishSuccess, OnNetUpgradeFail);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_ONCE_FINISH_CABIN, OnceFinishSuccess, OnNetUpgradeFail);
 		cmd.AddField("index", cabinInfo_.GetIndex());
 		SocketManager.GetInstance().Send(cmd);
 	}
@@ -188,7 +188,7 @@ public class CabinController: UIRootComponent
 		}
 
 		isResponseLock_ = true;
-		short command = 21104;
+		short command = NetProtocol.ON_UPGRADE_CABIN;
 		SocketNetCommand cmd = new SocketNetCommand(this, command, OnNetUpgrade, OnNetUpgradeFail);
 		cmd.AddField("index", cabinInfo_.GetIndex());
 		SocketManager.GetInstance().Send(cmd);

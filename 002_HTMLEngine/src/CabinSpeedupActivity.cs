@@ -105,7 +105,7 @@ public class CabinSpeedupActivity
 
     private void OnRequest()
     {
-        SocketNetCommand command = new SocketNetCommand(21105, OnBuildingSpeedUpSuccess);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_SPEEDUP_CABIN, OnBuildingSpeedUpSuccess);
         command.AddField("index", cabinInfo_.GetIndex());
         SocketManager.GetInstance().Send(command);
     }

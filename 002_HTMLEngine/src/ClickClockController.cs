@@ -56,7 +56,7 @@ public class ClickClockController : MonoBehaviour {
 
     public void OnClick(GameObject go) {
 		AudioManager.GetInstance().PlaySound(AudioManager.SoundType.Ring);
-        SocketNetCommand command = new SocketNetCommand(this, 20013, new CSharpCallbackFun(OnLoadSuccess), new CSharpCallbackFun(OnLoadFail));
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_SHIP_HEAD_ROLL_TICK, new CSharpCallbackFun(OnLoadSuccess), new CSharpCallbackFun(OnLoadFail));
         SocketManager.GetInstance().Send(command);
     }
 

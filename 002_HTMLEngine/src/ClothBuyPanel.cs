@@ -49,7 +49,7 @@ public class ClothBuyPanel : RequireBuyPanel {
 	/// </summary>
 	public void OnBuy()
 	{
-        SocketNetCommand command = new SocketNetCommand(this, 23601, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnBuySuccess)));
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_BUY_CLOTH, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnBuySuccess)));
         command.AddField("cloth", requireConfig_.id_);
         command.AddField("useMoney", isUseMoney_ ? 1 : 0);
 

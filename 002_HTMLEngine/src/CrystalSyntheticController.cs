@@ -225,7 +225,7 @@ public class CrystalSyntheticController : TabItemController
 
         // 21110 is the merge request id. The reply calls either OnSyntheticSuccess or
         // OnSyntheticFail.
-        SocketNetCommand protocol = new SocketNetCommand(this, 21110,
+        SocketNetCommand protocol = new SocketNetCommand(this, NetProtocol.ON_CABIN_SYNTHETIC_CRYSTAL,
             new SystemDelegate.NetDelegate(OnSyntheticSuccess), new SystemDelegate.NetDelegate(OnSyntheticFail));
         protocol.AddField("crystal", item.GetID());
         SocketManager.GetInstance().Send(protocol);

@@ -92,7 +92,7 @@ public class DeckManager:MonoBehaviour
             Destroy(controller_.GetGuideShip().gameObject);
         }
         // Request 21708 is sent whether or not a guide ship existed to destroy.
-        SocketNetCommand command = new SocketNetCommand(21708,SendSuccess);
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_SEND_PLAYER_SUIT,SendSuccess);
         SocketManager.GetInstance().Send(command);
     }
     //设置战船返回事件

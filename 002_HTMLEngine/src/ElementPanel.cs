@@ -364,7 +364,7 @@ public class ElementPanel : MonoBehaviour {
 			return;
 		}
 		
-		SocketNetCommand cmd = new SocketNetCommand(this, 23701, 
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_METALL_ELEMENT, 
 			new CSharpCallbackFun(OnRequestSucceess), 
 			new CSharpCallbackFun(OnRequestFail));
 		

@@ -282,7 +282,7 @@ public class EmploySailorController : UIRootComponent
 	/// </summary>
 	public void OnEmployRequest()
 	{
-		SocketNetCommand command = new SocketNetCommand (this, (short)21205, OnEmploy);
+		SocketNetCommand command = new SocketNetCommand (this, NetProtocol.ON_EMPLOY_SAILOR, OnEmploy);
 		command.AddField("id", nowSelect_.GetSailorInfo().GetID());
 		command.AddField("workCabinId", cabin_.GetIndex());
 		SocketManager.GetInstance ().Send (command);
@@ -323,7 +323,7 @@ public class EmploySailorController : UIRootComponent
 
 	private void OnFireSailor()
 	{
-		SocketNetCommand command = new SocketNetCommand (this, (short)21206, OnFireSuccess);
+		SocketNetCommand command = new SocketNetCommand (this, NetProtocol.ON_FIRE_SAILOR, OnFireSuccess);
 		command.AddField("id", nowSelect_.GetSailorInfo().GetID());
 		SocketManager.GetInstance ().Send (command);
 	}

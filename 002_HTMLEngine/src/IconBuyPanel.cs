@@ -26,7 +26,7 @@ public class IconBuyPanel : RequireBuyPanel {
             return;
         }
 
-        SocketNetCommand command = new SocketNetCommand(this, 21703, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnBuySuccess)));
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_BUY_ICON, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnBuySuccess)));
         command.AddField("icon", requireConfig_.id_);
         SocketManager.GetInstance().Send(command);
     }

@@ -155,7 +155,7 @@ public class IconSelectItemController : MonoBehaviour
     /// </summary>
     public void OnRequireSelect()
     {   
-        SocketNetCommand command = new SocketNetCommand(this, 21704, OnUseIcon);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_USE_ICON, OnUseIcon);
         command.AddField("icon", iconConfig_.id_);
         SocketManager.GetInstance().Send(command);
     }

@@ -412,7 +412,7 @@ public class MetallCompPanel : MonoBehaviour {
 			return ;
 		}
 		
-		SocketNetCommand command = new SocketNetCommand(this,(short)23702,new CSharpCallbackFun(OnRequestSucceess),new CSharpCallbackFun(OnRequestFail));
+		SocketNetCommand command = new SocketNetCommand(this,NetProtocol.ON_METALL_COMP,new CSharpCallbackFun(OnRequestSucceess),new CSharpCallbackFun(OnRequestFail));
 		
 		command.AddField("bagType", targetItemCopyData_.GetID());
 		string targetData = string.IsNullOrEmpty(targetItemCopyData_.GetData()) == true? string.Empty : targetItemCopyData_.GetData();

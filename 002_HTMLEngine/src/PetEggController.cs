@@ -121,7 +121,7 @@ public class PetEggController : MonoBehaviour
 
     private void RequestHatch(KnapsackType knapsackType)
     {
-        SocketNetCommand command = new SocketNetCommand(this, (short)23400, RequestHatchSuccess, RequestHatchFailed);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_HATCH_PET, RequestHatchSuccess, RequestHatchFailed);
         command.AddField("eggType", ((int)knapsackType));
         SocketManager.GetInstance().Send(command);
     }

@@ -152,7 +152,7 @@ public class PetInfoPageController : PetBasicPage
             return;
         }
 
-        SocketNetCommand cmd = new SocketNetCommand(this, 23405, RequestSetFightSuccess, RequestSetFightFailed);
+        SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_SET_PET_ISFIGHT, RequestSetFightSuccess, RequestSetFightFailed);
         cmd.AddField("id", petInfo_.GetID());
         SocketManager.GetInstance().Send(cmd);
     }

@@ -341,7 +341,7 @@ public class PetTrainController : UIComponent
 			break;
 		}
 
-		SocketNetCommand socket = new SocketNetCommand(this, 23402, OnTrainSuccess);
+		SocketNetCommand socket = new SocketNetCommand(this, NetProtocol.ON_AUTO_TRAIN_PET, OnTrainSuccess);
 		JsonValue array = JsonValue.Array();
 		// Only selected stats are sent, in the dictionary's enumeration order.
 		foreach(var item in propMap_)

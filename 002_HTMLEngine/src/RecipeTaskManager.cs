@@ -19,7 +19,7 @@ public class RecipeTaskManager : MonoBehaviour {
 
     public void OnRequest() {
         // Non-blocking request, so no wait layer is shown.
-        SocketNetCommand c = new SocketNetCommand(this, (short)23703,
+        SocketNetCommand c = new SocketNetCommand(this, NetProtocol.ON_METALL_GET,
                 new CSharpCallbackFun(OnRequestSucceess),
                 new CSharpCallbackFun(OnRequestFail));
         c.SetIsBlock(false);

@@ -35,7 +35,7 @@ public class SailLogoItemBuyPanel : RequireBuyPanel {
             WeakTipController weakTipController = WeakTipController.Create(MoneyTypeHelper.GetMoneyTypeNoEnough(requireConfig_.moneyType_));
             return;
         }
-        SocketNetCommand command = new SocketNetCommand(this, 21705, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnBuySuccess)));
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_BUY_SUIT_SAIL, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnBuySuccess)));
         command.AddField("sailLogo", requireConfig_.id_);
         SocketManager.GetInstance().Send(command);
     }

@@ -190,7 +190,7 @@ public class SailorIllustratedController : UIRootComponent
     /// </summary>
     public override void NextFrame ()
 	{
-		SocketNetCommand cmd = new SocketNetCommand (this, 21217, RequestRanksSuccess);
+		SocketNetCommand cmd = new SocketNetCommand (this, NetProtocol.ON_REQUEST_SAILOR_RANK, RequestRanksSuccess);
 		SocketManager.GetInstance ().Send (cmd);
 	}
 

@@ -192,7 +192,7 @@ public class SailorTokenController : MonoBehaviour {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("cabin_has_sailor"));
 			return;
 		}
-		SocketNetCommand cmd = new SocketNetCommand(this, (short)21210, OnReceiveRewardSuccess);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_EXCHANGE_SAILOR_TOKEN, OnReceiveRewardSuccess);
 		cmd.AddField("id", currentItem_.GetItem().GetID());
 		SocketManager.GetInstance().Send(cmd);
 	}

@@ -248,7 +248,7 @@ public class SailorTokenSwitchController : UIRootComponent
         }
         // The server request sends the source token ID as sId and the target token ID as tId.
         // SwitchSuccess runs only on a success reply.
-        SocketNetCommand command = new SocketNetCommand(this, 21213, SwitchSuccess);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_SAILOR_TOKEN_SWITCH, SwitchSuccess);
         command.AddField("sId", data_.GetID());
         command.AddField("tId", currentItem_.GetData().GetID());
         SocketManager.GetInstance().Send(command);

@@ -182,7 +182,7 @@ public class SailorTrainController : TabItemController
     private void TrainRequest()
     {
         this.trainSailor_ = this.sailorInfo_;
-        SocketNetCommand command = new SocketNetCommand(this, 21214, TrainRequestSuccess, TrainRequestFail);
+        SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_SAILOR_TRAIN, TrainRequestSuccess, TrainRequestFail);
         command.AddField("sailorId", this.sailorInfo_.GetID());
         SocketManager.GetInstance().Send(command);
     }

@@ -232,7 +232,7 @@ public class SailorUpgradeController : TabItemController
 	private void MoneyUpgrade(GameObject go)
 	{
 		// This request has no failure handler, unlike Upgrade.
-		loadCommand_ = new SocketNetCommand(this, (short)21203, OnUpgradeSuccess);
+		loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_UPGRADE_SAILOR, OnUpgradeSuccess);
 		
 		MiniJson.JsonValue jsonValue = new MiniJson.JsonValue();
 
@@ -248,7 +248,7 @@ public class SailorUpgradeController : TabItemController
 
 	private void Upgrade()
 	{
-		loadCommand_ = new SocketNetCommand(this, (short)21203, OnUpgradeSuccess, OnUpgradeFailed);
+		loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_UPGRADE_SAILOR, OnUpgradeSuccess, OnUpgradeFailed);
 		
 		MiniJson.JsonValue jsonValue = new MiniJson.JsonValue();
 		

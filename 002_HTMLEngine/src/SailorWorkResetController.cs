@@ -128,7 +128,7 @@ public class SailorWorkResetController : TabItemController
 	
 	private void ResetWorkRequest()
 	{
-		loadCommand_ = new SocketNetCommand(this, (short)21218, ResetWorkSuccess, ResetWorkFail);
+		loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_WORK_RESET, ResetWorkSuccess, ResetWorkFail);
 		loadCommand_.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 		loadCommand_.AddField(JSON_SAILOR_ID, sailorInfo_.GetID());
 		// Card presence is checked again just before sending; the card field is added only when a
@@ -173,7 +173,7 @@ public class SailorWorkResetController : TabItemController
 
 	private void EnterResetWorkRequest()
 	{
-		loadCommand_ = new SocketNetCommand(this, (short)21219, EnterResetWorkSuccess, EnterResetWorkFail);
+		loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_SAVE_WORK_RESET, EnterResetWorkSuccess, EnterResetWorkFail);
 		loadCommand_.AddField(JSON_SAILOR_ID, sailorInfo_.GetID());
 		loadCommand_.AddField(JSON_DREAM_WORK_ID, currentWorkId_);
 		SocketManager.GetInstance().Send(loadCommand_);

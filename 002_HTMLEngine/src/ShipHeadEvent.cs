@@ -60,7 +60,7 @@ public class ShipHeadEvent : MonoBehaviour
         }
         else
         {
-            SocketNetCommand command = new SocketNetCommand(this, 20013, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnLoadSuccess)), new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnLoadFail)));
+            SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_SHIP_HEAD_ROLL_TICK, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnLoadSuccess)), new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnLoadFail)));
             SocketManager.GetInstance().Send(command);
         }
     }

@@ -75,7 +75,7 @@ public class SuitBuyPanel : RequireBuyPanel
     public void BuyDirect()
     {
         //发送购买物品
-        SocketNetCommand netCommand = new SocketNetCommand(this, 21701, new CSharpCallbackFun(AnthorBuySuccess));
+        SocketNetCommand netCommand = new SocketNetCommand(this, NetProtocol.ON_BUY_SUIT, new CSharpCallbackFun(AnthorBuySuccess));
         netCommand.AddField("suit", shipId_);
         netCommand.AddField("useMoney", isUseMoney_ ? 1 : 0);
         SocketManager.GetInstance().Send(netCommand);

@@ -47,7 +47,7 @@ public class TreasureBoxBeh : MonoBehaviour {
 
         // Runs without blocking, so the reply may come before or after the open animation; both
         // delayed checks below cover either case.
-        command_ = new SocketNetCommand(this, (short)20011, OnResponseTreasure, OnResponseTreasureFail);
+        command_ = new SocketNetCommand(this, NetProtocol.ON_OPEN_TREASURE, OnResponseTreasure, OnResponseTreasureFail);
         command_.AddField("id", id_);
         command_.SetIsBlock(false);
         command_.SetDoGlobalHandle(false);

@@ -726,7 +726,7 @@ public class WarShipController : MonoBehaviour
 		// Command 21701 buys the suit with fragments. Local ownership only changes in OnBuySuccess
 		// after the server answers.
 		SocketNetCommand netCommand = new SocketNetCommand(this,
-			21701,
+			NetProtocol.ON_BUY_SUIT,
 			new CSharpCallbackFun(OnBuySuccess));
 
 		netCommand.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
@@ -738,7 +738,7 @@ public class WarShipController : MonoBehaviour
 	private void OnUseWarship(GameObject go)
 	{
 		SocketNetCommand netCommand = new SocketNetCommand(this,
-		                                                   21702,
+		                                                   NetProtocol.ON_EQUIP_SUIT,
 		                                                   new CSharpCallbackFun(OnUseSuccess));
 
 		netCommand.AddField("suit", curShipInfo_.GetId());

@@ -253,7 +253,7 @@ public class WarShipDisassemblyController : WarShipBasicTab {
     {
         // Message 23501 sends the player id and the ship's level config id; success or failure
         // comes back through the two callbacks.
-        SocketNetCommand socketCommand = new SocketNetCommand(this, 23501, new CSharpCallbackFun(InheritSuccess), new CSharpCallbackFun(InheritFail));
+        SocketNetCommand socketCommand = new SocketNetCommand(this, NetProtocol.ON_SHIP_INHERIT, new CSharpCallbackFun(InheritSuccess), new CSharpCallbackFun(InheritFail));
         socketCommand.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
         socketCommand.AddField("shipId", curLevelConfig_.GetId());
         SocketManager.GetInstance().Send(socketCommand);

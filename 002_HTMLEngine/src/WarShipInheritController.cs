@@ -317,7 +317,7 @@ public class WarShipInheritController : MonoBehaviour {
     private void SureInheritRequest(GameObject go) {
         // 23501 is the inherit command; success and failure both come back through the socket
         // handler.
-        SocketNetCommand netCommand = new SocketNetCommand(this, (short)23501, new CSharpCallbackFun(InheritSuccess), new CSharpCallbackFun(InheritFail));
+        SocketNetCommand netCommand = new SocketNetCommand(this, NetProtocol.ON_SHIP_INHERIT, new CSharpCallbackFun(InheritSuccess), new CSharpCallbackFun(InheritFail));
         netCommand.AddField ("gpId", PlayerInfo.GetInstance ().GetUserId ());
         netCommand.AddField("shipId", leftLevelConfig_.GetId());
         SocketManager.GetInstance().Send(netCommand);

@@ -375,7 +375,7 @@ public class WarshipBuildController1 : WarShipBasicTab {
 	{
 		SocketNetCommand cmd = new SocketNetCommand(
 			this,
-			23500,
+			NetProtocol.ON_SHIP_STEP,
 			new CSharpCallbackFun(RequestSuccess),
 			new CSharpCallbackFun(RequestFail));
 

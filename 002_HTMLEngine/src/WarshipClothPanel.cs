@@ -338,7 +338,7 @@ public class WarshipClothPanel : MonoBehaviour {
 
 	private void OnTakeOff(GameObject go)
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, 23603, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnTakeOffSuccess)));
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_TAKEOFF_CLOTH, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnTakeOffSuccess)));
 		// A skin id of 0 asks the server to remove the equipped skin.
 		cmd.AddField("cloth", 0);
 		SocketManager.GetInstance().Send(cmd);
@@ -346,7 +346,7 @@ public class WarshipClothPanel : MonoBehaviour {
 
 	private void OnUse(GameObject go)
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, 23602, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnUseSuccess)));
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_EQUIP_CLOTH, new CSharpCallbackFun(new SystemDelegate.NetDelegate(OnUseSuccess)));
 		cmd.AddField("cloth", curCloth_.GetId());
 		SocketManager.GetInstance().Send(cmd);
 	}

@@ -483,7 +483,7 @@ public class WarshipController : WarShipBasicTab
 
 		SocketNetCommand cmd = new SocketNetCommand(
 			this,
-			21702,
+			NetProtocol.ON_EQUIP_SUIT,
 			OnUseSuccess);
 
 		cmd.AddField("suit", curShipInfo_.GetId());

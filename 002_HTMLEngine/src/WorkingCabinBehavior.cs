@@ -24,7 +24,7 @@ public class WorkingCabinBehavior : CabinBehavior {
     public override void ResetCabin() {
         // Asks the server to reset this cabin; local state changes only when the reply arrives in
         // OnResetCabin.
-        var command = new SocketNetCommand(2304, OnResetCabin);
+        var command = new SocketNetCommand(NetProtocol.ON_REMOVE_CABIN, OnResetCabin);
         command.AddField("index", GetInformationSource().GetIndex());
         SocketManager.GetInstance().Send(command);
     }
