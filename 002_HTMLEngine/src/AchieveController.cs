@@ -55,7 +55,7 @@ public class AchieveController : MonoBehaviour
     /// </summary>
     public void ReadAchieveInfo()
     {
-        loadCommand_ = new SocketNetCommand(this, 27000, OnReadAchieveSuccess, OnReadAchieveFail);
+        loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_READ_ACHIEVE, OnReadAchieveSuccess, OnReadAchieveFail);
         SocketManager.GetInstance().Send(loadCommand_);
     }
 
@@ -140,7 +140,7 @@ public class AchieveController : MonoBehaviour
 
     public void RequestReward(GameObject go)
     {
-        loadCommand_ = new SocketNetCommand(this, 27001, OnReceiveRewardSuccess, OnReceiveRewardFail);
+        loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_REWARD_ACHIEVE, OnReceiveRewardSuccess, OnReceiveRewardFail);
         loadCommand_.AddField("id", currentItem_.GetAchieve().GetID());
         SocketManager.GetInstance().Send(loadCommand_);
     }

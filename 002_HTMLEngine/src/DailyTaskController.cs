@@ -77,7 +77,7 @@ public class DailyTaskController : UIComponent
 	public void LoadTask()
 	{
 		// Request 22600 fetches the task list; the panel is only filled once the reply arrives.
-		SocketNetCommand command = new SocketNetCommand(this, 22600, LoadTaskSuccess, LoadTaskFail);
+		SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_DAILY_TASK_LOAD, LoadTaskSuccess, LoadTaskFail);
 		command.AddField("gpId",PlayerInfo.GetInstance().GetUserId());
 		SocketManager.GetInstance().Send( command );
 	}

@@ -193,7 +193,7 @@ public class DailyTaskItem : MonoBehaviour
 	private void GetReward()
 	{
 		// Request 22603 claims this task's reward.
-		SocketNetCommand command = new SocketNetCommand(this, 22603, GetRewardSuccess, GetRewardFail);
+		SocketNetCommand command = new SocketNetCommand(this, NetProtocol.ON_DAILY_TASK_GET_REWARD, GetRewardSuccess, GetRewardFail);
 		command.AddField("gpId",PlayerInfo.GetInstance().GetUserId());
 		command.AddField("taskId",config_.GetID());
 		SocketManager.GetInstance().Send( command );

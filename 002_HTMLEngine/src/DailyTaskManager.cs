@@ -80,7 +80,7 @@ public class DailyTaskManager : MonoBehaviour
 
     public void AcceptTask()
     {
-        SocketNetCommand command = new SocketNetCommand((short)22600, new NetDelegate(LoadTaskSuccess));
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_DAILY_TASK_LOAD, new NetDelegate(LoadTaskSuccess));
         command.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 
         SocketManager.GetInstance().Send(command);

@@ -29,7 +29,7 @@ public class FameRankListController : MonoBehaviour {
 	{
         // Asks the server for the fame ranking from position 0, up to
         // GlobalConfigManager.RankNumCount entries; OnFameRank runs when the reply arrives.
-        SocketNetCommand netCmd = new SocketNetCommand(this, 20014, OnFameRank);
+        SocketNetCommand netCmd = new SocketNetCommand(this, NetProtocol.ON_FAME_RANK, OnFameRank);
         netCmd.AddField("start", 0);
         netCmd.AddField("num", GlobalConfigManager.RankNumCount);
         SocketManager.GetInstance().Send(netCmd);

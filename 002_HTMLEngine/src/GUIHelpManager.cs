@@ -163,7 +163,7 @@ public class GUIHelpManager : MonoBehaviour
     {
         // Claims the daily stamina task by its id; the result comes back through the success or
         // fail callback.
-        SocketNetCommand command = new SocketNetCommand(21400
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_RECEIVE_REWARD
                                                             , GetPhysicalPowerTaskSuccess, GetPhysicalPowerTaskFail);
 
         // task id
@@ -210,7 +210,7 @@ public class GUIHelpManager : MonoBehaviour
         }
 
         // The command carries no fields; the server works out the purchase from the session.
-        SocketNetCommand command = new SocketNetCommand(20008
+        SocketNetCommand command = new SocketNetCommand(NetProtocol.ON_BUY_PHYSICAL_POWER
                                                             , BuyPhysicalPowerSuccess, BuyPhysicalPowerFail);
         SocketManager.GetInstance().Send(command);
     }

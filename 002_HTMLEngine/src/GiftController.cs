@@ -46,7 +46,7 @@ public class GiftController : UIRootComponent
     {
 		// Command 21800 fetches the gift list; it is sent non-blocking, so the UI stays usable
 		// while it waits.
-		SocketNetCommand com =  new SocketNetCommand(this, 21800, RequsetSuccess);
+		SocketNetCommand com =  new SocketNetCommand(this, NetProtocol.ON_QUERY_GIFT, RequsetSuccess);
 		com.SetIsBlock(false);
         SocketManager.GetInstance().Send(com);
     }
@@ -208,7 +208,7 @@ public class GiftController : UIRootComponent
     public void EnterCallback(GameObject target)
     {
         // Command 21801 claims the gift stored in currentGiftItem_.
-        loadCommand_ = new SocketNetCommand(this, 21801, GetGiftSuccess);
+        loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_GET_GIFT, GetGiftSuccess);
 		loadCommand_.AddField("giftId", currentGiftItem_.GetGiftInfo().GetGiftID());
         SocketManager.GetInstance().Send(loadCommand_);
     }

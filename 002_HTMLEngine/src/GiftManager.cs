@@ -177,7 +177,7 @@ public class GiftManager
 	public void Pull(){
 		// Same command as the panel's request, but not tied to a panel; the panel refreshes only
 		// if it has registered itself.
-		SocketNetCommand com =  new SocketNetCommand(21800, PullSuccess);
+		SocketNetCommand com =  new SocketNetCommand(NetProtocol.ON_QUERY_GIFT, PullSuccess);
 		com.SetIsBlock(false);
         SocketManager.GetInstance().Send(com);
 	}

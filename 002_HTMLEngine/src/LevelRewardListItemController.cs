@@ -79,7 +79,7 @@ public class LevelRewardListItemController : MonoBehaviour
     private void RequestReward(GameObject go)
     {
         // Asks the server to grant the level gift; the request carries only the level number.
-        SocketNetCommand request = new SocketNetCommand(this, 28001, OnReceiveRewardSuccess, OnReceiveRewardFail);
+        SocketNetCommand request = new SocketNetCommand(this, NetProtocol.ON_RECIEVE_LEVEL_REWARD, OnReceiveRewardSuccess, OnReceiveRewardFail);
         request.AddField("level", reward_.GetLevel());
 
         SocketManager.GetInstance().Send(request);

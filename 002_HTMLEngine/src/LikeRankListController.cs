@@ -23,7 +23,7 @@ public class LikeRankListController : MonoBehaviour
 	public void Init()
 	{
 		// Requests the top 50 like rankings from position 0 under command 20015.
-		SocketNetCommand net = new SocketNetCommand(this,20015,OnLikeRank);
+		SocketNetCommand net = new SocketNetCommand(this,NetProtocol.ON_LIKE_RANK,OnLikeRank);
 		net.AddField("start", 0);	// 开始排名
 		net.AddField("num", 50);
 		

@@ -21,7 +21,7 @@ public class LuxuryFoodController : MonoBehaviour
         Init();
         // The status request goes out right after the static text is set; the buttons keep their
         // prefab state until LoadSuccess arrives.
-        SocketNetCommand request = new SocketNetCommand(22600, LoadSuccess);
+        SocketNetCommand request = new SocketNetCommand(NetProtocol.ON_DAILY_TASK_LOAD, LoadSuccess);
         SocketManager.GetInstance().Send(request);
     }
 
@@ -150,7 +150,7 @@ public class LuxuryFoodController : MonoBehaviour
     public void OnEat()
     {
         // The server decides which meal is current; the request sends only the user id.
-        SocketNetCommand request = new SocketNetCommand(this, 20018, GetFoodSuccess, GetFoodFail);
+        SocketNetCommand request = new SocketNetCommand(this, NetProtocol.ON_GET_FOOD, GetFoodSuccess, GetFoodFail);
         request.AddField("gpId", PlayerInfo.GetInstance().GetUserId());
 
         SocketManager.GetInstance().Send(request);

@@ -381,7 +381,7 @@ public class MessageManager : MonoBehaviour
 	{		
 		// Reports the rating to the server; on success and failure the queue goes on, and only
 		// success marks it rated and opens the store rating.
-		SocketNetCommand cmd = new SocketNetCommand(this, (short)22800, AppRateSuccess, AppRateFail);
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_APP_RATE, AppRateSuccess, AppRateFail);
 		cmd.AddField("storeId", GamePlatform.GetInstance().GetStoreId());
 		SocketManager.GetInstance().Send(cmd);
 	}

@@ -96,7 +96,7 @@ public class MoneyToCoinController : UIRootComponent
 	
 	private void RequestReward(GameObject go)
 	{
-		SocketNetCommand cmd = new SocketNetCommand(this, (short)20009, new SystemDelegate.NetDelegate(BuyCoinSuccess));
+		SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_BUY_COIN, new SystemDelegate.NetDelegate(BuyCoinSuccess));
 		SocketManager.GetInstance().Send( cmd );
 	}
 

@@ -125,7 +125,7 @@ public class NewbieTaskListItemController : MonoBehaviour
 
     private void RequestReward(GameObject go)
     {
-        SocketNetCommand request = new SocketNetCommand(this, 21400, OnReceiveRewardSuccess,OnReceiveRewardFail);
+        SocketNetCommand request = new SocketNetCommand(this, NetProtocol.ON_RECEIVE_REWARD, OnReceiveRewardSuccess,OnReceiveRewardFail);
         request.AddField("taskId", task_.GetID());
         SocketManager.GetInstance().Send(request);
     }

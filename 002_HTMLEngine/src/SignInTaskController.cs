@@ -215,7 +215,7 @@ public class SignInTaskController : MonoBehaviour
 
     private void RequestReward(GameObject go)
     {
-        SocketNetCommand request = new SocketNetCommand(this, 21400, OnReceiveRewardSuccess, OnReceiveRewardFail);
+        SocketNetCommand request = new SocketNetCommand(this, NetProtocol.ON_RECEIVE_REWARD, OnReceiveRewardSuccess, OnReceiveRewardFail);
         request.AddField("taskId", currentTask_.GetID());
         SocketManager.GetInstance().Send(request);
     }

@@ -162,7 +162,7 @@ public class SpecialDailyTaskItem : MonoBehaviour
 
 	private void GetFood ()
 	{
-		SocketNetCommand cmd = new SocketNetCommand (this, (short)20018, new NetDelegate (GetFoodSuccess), new NetDelegate (GetFoodFail));
+		SocketNetCommand cmd = new SocketNetCommand (this, NetProtocol.ON_GET_FOOD, new NetDelegate (GetFoodSuccess), new NetDelegate (GetFoodFail));
 		cmd.AddField ("gpId", PlayerInfo.GetInstance ().GetUserId ());
 		SocketManager.GetInstance ().Send (cmd);
 	}
@@ -206,7 +206,7 @@ public class SpecialDailyTaskItem : MonoBehaviour
 	private void GetBellEng ()
 	{
 		// Unlike the food request, this one sends no gpId field.
-		SocketNetCommand cmd = new SocketNetCommand (this, (short)20013,
+		SocketNetCommand cmd = new SocketNetCommand (this, NetProtocol.ON_SHIP_HEAD_ROLL_TICK,
 			(CallbackFun)new CSharpCallbackFun (new NetDelegate (GetBellEngSuccess)), (CallbackFun)new CSharpCallbackFun (new NetDelegate (GetBellEngFail)));
 		SocketManager.GetInstance ().Send (cmd);
 	}

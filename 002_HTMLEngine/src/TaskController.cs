@@ -139,7 +139,7 @@ public class TaskController : MonoBehaviour
 	public void RequestReward(GameObject go)
 	{
 		// Each claim replaces loadCommand_; currentItem_ must still be set when the reply arrives.
-		loadCommand_ = new SocketNetCommand(this, 21400, OnReceiveRewardSuccess, OnReceiveRewardFail);
+		loadCommand_ = new SocketNetCommand(this, NetProtocol.ON_RECEIVE_REWARD, OnReceiveRewardSuccess, OnReceiveRewardFail);
 		loadCommand_.AddField("taskId", currentItem_.GetTask().GetID());
 		SocketManager.GetInstance().Send(loadCommand_);
 	}
