@@ -316,12 +316,12 @@ public class BaseUIPanelController : UIComponent
     public override void NextFrame()
     {
         NavigatorManager.GetInstance().AddPos(200, navTrans.position);
-        NavigatorManager.GetInstance().AddPos(10000, userInfoTrans.position);
-        NavigatorManager.GetInstance().AddPos(30000, taskTrans.position);
-        NavigatorManager.GetInstance().AddPos(410000, skillTrans.position);
-        NavigatorManager.GetInstance().AddPos(50000, arenaTrans.position);
-        NavigatorManager.GetInstance().AddPos(60000, transcriptTrans.position);
-        NavigatorManager.GetInstance().AddPos(22000, sailorTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.PAGE_USER_INFO, userInfoTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.PAGE_TASK, taskTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.SKILL_TAB, skillTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.PAGE_ARENA, arenaTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.PAGE_TRANSCRIPT, transcriptTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.PAGE_SAILOR, sailorTrans.position);
         NavigatorManager.GetInstance().AddPos(100, nullTrans.position);
         NavigatorManager.GetInstance().AddPos(326, nullTrans.position);
         NavigatorManager.GetInstance().AddPos(325, mainTaskTrans.position);
@@ -761,7 +761,7 @@ public class BaseUIPanelController : UIComponent
         {
             return;
         }
-        NavigatorManager.GetInstance().OpenPage(420000);
+        NavigatorManager.GetInstance().OpenPage(NavigatorManager.HELP_TAB);
         AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageTask);
     }
 
@@ -780,7 +780,7 @@ public class BaseUIPanelController : UIComponent
         {
             return;
         }
-        NavigatorManager.GetInstance().OpenPage(410000);
+        NavigatorManager.GetInstance().OpenPage(NavigatorManager.SKILL_TAB);
         AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
     }
     /// <summary>

@@ -345,55 +345,55 @@ public class GameManager
                 GUIHelpManager.GetInstance().LazyOpenSteps(SessionManager.GetInstance().GetCustomStepsPage());
                 break;
             case SessionManager.Page.Arena:
-                NavigatorManager.GetInstance().OpenPage(50000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_ARENA);
                 break;
             case SessionManager.Page.Rob:
-                NavigatorManager.GetInstance().OpenPage(90000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_ROB);
                 break;
             case SessionManager.Page.Friend:
-                NavigatorManager.GetInstance().OpenPage(110000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_FRIEND);
                 break;
             case SessionManager.Page.Fish:
-                NavigatorManager.GetInstance().OpenPage(100000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_FISH);
                 break;
             case SessionManager.Page.Fame:
-                NavigatorManager.GetInstance().OpenPage(10000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_USER_INFO);
                 break;
             case SessionManager.Page.Like:
-                NavigatorManager.GetInstance().OpenPage(10000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_USER_INFO);
                 break;
             case SessionManager.Page.Occupy:
                 GUIHelpManager.GetInstance().LazyOpenOccupy();
                 break;
             case SessionManager.Page.Budo:
-                NavigatorManager.GetInstance().OpenPage(320000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_BUDO);
                 break;
             case SessionManager.Page.EndSea:
-                NavigatorManager.GetInstance().OpenPage(31000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_ENDLESSSEA);
                 break;
             case SessionManager.Page.Bar:
-                NavigatorManager.GetInstance().OpenPage(21000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_BAR);
                 break;
             case SessionManager.Page.FirstMilitary:
-                NavigatorManager.GetInstance().OpenPage(90001);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.COMMAND_CABIN_FIRST_MILITARY_BACK);
                 break;
             case SessionManager.Page.SkillPage:
-                NavigatorManager.GetInstance().OpenPage(410000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.SKILL_TAB);
                 break;
             case SessionManager.Page.Blacksmith:
-                NavigatorManager.GetInstance().OpenPage(120000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_ARMAMENT);
                 break;
             case SessionManager.Page.CarpenterRoom:
-                NavigatorManager.GetInstance().OpenPage(150000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_CARPENT);
                 break;
             case SessionManager.Page.Library:
                 GUIHelpManager.GetInstance().LazyOpenLibraryStory();
                 break;
             case SessionManager.Page.SailorTrainningPage:
-                NavigatorManager.GetInstance().OpenPage(22000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_SAILOR);
                 break;
             case SessionManager.Page.Halloween:
-                NavigatorManager.GetInstance().OpenPage(430000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_HALLOWEEN);
                 break;
             case SessionManager.Page.HalloweenCollect:
                 GUIHelpManager.GetInstance().LazyOpenHalloween(SessionManager.Page.HalloweenCollect);

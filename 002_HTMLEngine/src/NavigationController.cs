@@ -168,7 +168,7 @@ public class NavigationController : UIComponent
     {
         // The panel is closed before the page opens.
         End();
-        NavigatorManager.GetInstance().OpenPage(410000);
+        NavigatorManager.GetInstance().OpenPage(NavigatorManager.SKILL_TAB);
         AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
     }
     #endregion
@@ -316,7 +316,7 @@ public class NavigationController : UIComponent
             {
                 return;
             }
-            pageID = 21000;
+            pageID = NavigatorManager.PAGE_BAR;
 
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageBar);
         }
@@ -326,7 +326,7 @@ public class NavigationController : UIComponent
             {
                 return;
             }
-            pageID = 50000;
+            pageID = NavigatorManager.PAGE_ARENA;
 
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
@@ -336,7 +336,7 @@ public class NavigationController : UIComponent
             {
                 return;
             }
-            pageID = 80000;
+            pageID = NavigatorManager.PAGE_SUIT;
 
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageTailor);
         }
@@ -346,7 +346,7 @@ public class NavigationController : UIComponent
             {
                 return;
             }
-            pageID = 23000;
+            pageID = NavigatorManager.PAGE_SAILOR_TOKEN;
 
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
@@ -356,7 +356,7 @@ public class NavigationController : UIComponent
             {
                 return;
             }
-            pageID = 24000;
+            pageID = NavigatorManager.PAGE_SAILOR_ILLUSTRATED;
 
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
@@ -366,7 +366,7 @@ public class NavigationController : UIComponent
             {
                 return;
             }
-            pageID = 100000;
+            pageID = NavigatorManager.PAGE_FISH;
 
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
@@ -376,7 +376,7 @@ public class NavigationController : UIComponent
             {
                 return;
             }
-            pageID = 120000;
+            pageID = NavigatorManager.PAGE_ARMAMENT;
 
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageEquip);
         }
@@ -386,7 +386,7 @@ public class NavigationController : UIComponent
             {
                 return;
             }
-            pageID = 130000;
+            pageID = NavigatorManager.PAGE_STORE;
 
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
@@ -396,7 +396,7 @@ public class NavigationController : UIComponent
             {
                 return;
             }
-            pageID = 140000;
+            pageID = NavigatorManager.PAGE_SLOT;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
         else if (cabinId == "Convoy")
@@ -405,7 +405,7 @@ public class NavigationController : UIComponent
             {
                 return;
             }
-            pageID = 150000;
+            pageID = NavigatorManager.PAGE_CARPENT;
 
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
@@ -425,7 +425,7 @@ public class NavigationController : UIComponent
                     WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageMazeKey.maze_empty_sailor.ToString()));
                     return;
                 }
-                pageID = 180000;
+                pageID = NavigatorManager.PAGE_MAZE;
             }
             else
             {
@@ -441,7 +441,7 @@ public class NavigationController : UIComponent
             }
             if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_25)
             {
-                pageID = 170000;
+                pageID = NavigatorManager.PAGE_DIVINE;
             }
             else
             {
@@ -457,7 +457,7 @@ public class NavigationController : UIComponent
             }
             if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_21)
             {
-                pageID = 190000;
+                pageID = NavigatorManager.PAGE_METALLURGY;
             }
             else
             {
@@ -473,7 +473,7 @@ public class NavigationController : UIComponent
             }
             if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_21)
             {
-                pageID = 320000;
+                pageID = NavigatorManager.PAGE_BUDO;
             }
             else
             {
@@ -489,7 +489,7 @@ public class NavigationController : UIComponent
             }
             if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_23)
             {
-                pageID = 330000;
+                pageID = NavigatorManager.PAGE_ARTIFACT;
             }
             else
             {
@@ -505,7 +505,7 @@ public class NavigationController : UIComponent
             }
             if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_25)
             {
-                pageID = 31000;
+                pageID = NavigatorManager.PAGE_ENDLESSSEA;
             }
             else
             {

@@ -217,7 +217,7 @@ public class PetEggController : MonoBehaviour
                 {
                     return;
                 }
-                NavigatorManager.GetInstance().OpenPage(130000);
+                NavigatorManager.GetInstance().OpenPage(NavigatorManager.PAGE_STORE);
                 return;
             default:
                 break;
