@@ -269,57 +269,57 @@ public class BigBusinessCabinController : WorkCabinController
         BJDebug.Log("cabinId: " + modelObjectName);
         if (modelObjectName == "Bar")
         {
-            num = 21000;
+            num = NavigatorManager.PAGE_BAR;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageBar);
         }
         else if (modelObjectName == "Jail")
         {
-            num = 20000;
+            num = NavigatorManager.PAGE_PRISON;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PagePrison);
         }
         else if (modelObjectName == "Arena")
         {
-            num = 50000;
+            num = NavigatorManager.PAGE_ARENA;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
         else if (modelObjectName == "Tailor")
         {
-            num = 80000;
+            num = NavigatorManager.PAGE_SUIT;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageTailor);
         }
         else if (modelObjectName == "Club")
         {
-            num = 23000;
+            num = NavigatorManager.PAGE_SAILOR_TOKEN;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
         else if (modelObjectName == "Library")
         {
-            num = 24000;
+            num = NavigatorManager.PAGE_SAILOR_ILLUSTRATED;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
         else if (modelObjectName == "Fish")
         {
-            num = 100000;
+            num = NavigatorManager.PAGE_FISH;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
         else if (modelObjectName == "Smithy")
         {
-            num = 120000;
+            num = NavigatorManager.PAGE_ARMAMENT;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageEquip);
         }
         else if (modelObjectName == "Cheese")
         {
-            num = 130000;
+            num = NavigatorManager.PAGE_STORE;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
         else if (modelObjectName == "Casino")
         {
-            num = 140000;
+            num = NavigatorManager.PAGE_SLOT;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
         else if (modelObjectName == "Convoy")
         {
-            num = 150000;
+            num = NavigatorManager.PAGE_CARPENT;
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
         }
         else if (modelObjectName == "Maze")
@@ -333,7 +333,7 @@ public class BigBusinessCabinController : WorkCabinController
                     WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageMazeKey.maze_empty_sailor.ToString()));
                     return;
                 }
-                num = 180000;
+                num = NavigatorManager.PAGE_MAZE;
             }
             else
             {
@@ -345,7 +345,7 @@ public class BigBusinessCabinController : WorkCabinController
         {
             if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_25)
             {
-                num = 170000;
+                num = NavigatorManager.PAGE_DIVINE;
             }
             else
             {
@@ -357,7 +357,7 @@ public class BigBusinessCabinController : WorkCabinController
         {
             if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_21)
             {
-                num = 190000;
+                num = NavigatorManager.PAGE_METALLURGY;
             }
             else
             {
@@ -369,7 +369,7 @@ public class BigBusinessCabinController : WorkCabinController
         {
             if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_21)
             {
-                num = 320000;
+                num = NavigatorManager.PAGE_BUDO;
             }
             else
             {
@@ -382,7 +382,7 @@ public class BigBusinessCabinController : WorkCabinController
             if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_23)
             {
                 BJDebug.Log("cabinState:" + cabinInfo_.GetState());
-                num = 330000;
+                num = NavigatorManager.PAGE_ARTIFACT;
             }
             else
             {
@@ -394,7 +394,7 @@ public class BigBusinessCabinController : WorkCabinController
         {
             if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_25)
             {
-                num = 31000;
+                num = NavigatorManager.PAGE_ENDLESSSEA;
             }
             else
             {

@@ -271,7 +271,7 @@ public class BusinessCabinController : WorkCabinController
 					WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageMazeKey.maze_empty_sailor.ToString()));
 					return;
 				}
-				instanceId = 180000;
+				instanceId = NavigatorManager.PAGE_MAZE;
 			} 
 			else 
 			{
@@ -284,7 +284,7 @@ public class BusinessCabinController : WorkCabinController
 		{
 			if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_25) 
 			{
-				instanceId = 170000;
+				instanceId = NavigatorManager.PAGE_DIVINE;
 			} 
 			else 
 			{
@@ -296,7 +296,7 @@ public class BusinessCabinController : WorkCabinController
 		{
 			if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_21) 
 			{
-				instanceId = 190000;
+				instanceId = NavigatorManager.PAGE_METALLURGY;
 			} 
 			else 
 			{
@@ -308,7 +308,7 @@ public class BusinessCabinController : WorkCabinController
 		{
 			if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_21) 
 			{				
-				instanceId = 320000;
+				instanceId = NavigatorManager.PAGE_BUDO;
 			} 
 			else 
 			{
@@ -322,7 +322,7 @@ public class BusinessCabinController : WorkCabinController
 			{				
 				BJDebug.Log("cabinState:" + cabinInfo_.GetState());
 				
-				instanceId = 330000;
+				instanceId = NavigatorManager.PAGE_ARTIFACT;
 			} 
 			else 
 			{
@@ -334,7 +334,7 @@ public class BusinessCabinController : WorkCabinController
 		{
 			if (SessionManager.GetInstance().GetCutVersion() >= GlobalConfig.VERSION_CODE_25) 
 			{				
-				instanceId = 31000;
+				instanceId = NavigatorManager.PAGE_ENDLESSSEA;
 			} 
 			else 
 			{
@@ -347,57 +347,57 @@ public class BusinessCabinController : WorkCabinController
 			if (cabinId == "Bar") 
 			{
 				AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageBar);
-				instanceId = 21000;
+				instanceId = NavigatorManager.PAGE_BAR;
 			}
 			else if (cabinId == "Jail") 
 			{
 				AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PagePrison);
-				instanceId = 20000;
+				instanceId = NavigatorManager.PAGE_PRISON;
 			}
 			else if (cabinId == "Arena") 
 			{
 				AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
-				instanceId = 50000;
+				instanceId = NavigatorManager.PAGE_ARENA;
 			}
 			else if (cabinId == "Tailor") 
 			{
 				AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageTailor);
-				instanceId = 80000;
+				instanceId = NavigatorManager.PAGE_SUIT;
 			}
 			else if (cabinId == "Club") 
 			{
 				AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
-				instanceId = 23000;
+				instanceId = NavigatorManager.PAGE_SAILOR_TOKEN;
 			}
 			else if (cabinId == "Library") 
 			{
 				AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
-				instanceId = 24000;
+				instanceId = NavigatorManager.PAGE_SAILOR_ILLUSTRATED;
 			}
 			else if (cabinId == "Fish") 
 			{
 				AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
-				instanceId = 100000;
+				instanceId = NavigatorManager.PAGE_FISH;
 			}
 			else if (cabinId == "Smithy") // 铁匠铺
 			{
 				AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageEquip);
-				instanceId = 120000;
+				instanceId = NavigatorManager.PAGE_ARMAMENT;
 			}
 			else if (cabinId == "Cheese") // 奶酪屋
 			{
 				AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
-				instanceId = 130000;
+				instanceId = NavigatorManager.PAGE_STORE;
 			}
 			else if (cabinId == "Casino")
 			{
 				AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
-				instanceId = 140000;
+				instanceId = NavigatorManager.PAGE_SLOT;
 			}
 			else if (cabinId == "Convoy")
 			{
 				AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSkill);
-				instanceId = 150000;
+				instanceId = NavigatorManager.PAGE_CARPENT;
 			}
 		}
 
