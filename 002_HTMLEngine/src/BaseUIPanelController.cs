@@ -315,25 +315,25 @@ public class BaseUIPanelController : UIComponent
     /// </summary>
     public override void NextFrame()
     {
-        NavigatorManager.GetInstance().AddPos(200, navTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.BASE_COMMAND_EXTEND, navTrans.position);
         NavigatorManager.GetInstance().AddPos(NavigatorManager.PAGE_USER_INFO, userInfoTrans.position);
         NavigatorManager.GetInstance().AddPos(NavigatorManager.PAGE_TASK, taskTrans.position);
         NavigatorManager.GetInstance().AddPos(NavigatorManager.SKILL_TAB, skillTrans.position);
         NavigatorManager.GetInstance().AddPos(NavigatorManager.PAGE_ARENA, arenaTrans.position);
         NavigatorManager.GetInstance().AddPos(NavigatorManager.PAGE_TRANSCRIPT, transcriptTrans.position);
         NavigatorManager.GetInstance().AddPos(NavigatorManager.PAGE_SAILOR, sailorTrans.position);
-        NavigatorManager.GetInstance().AddPos(100, nullTrans.position);
-        NavigatorManager.GetInstance().AddPos(326, nullTrans.position);
-        NavigatorManager.GetInstance().AddPos(325, mainTaskTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.DIALOG_COMMAND_CLOSE, nullTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.BASE_COMMAND_CLOSE_MAIN_TASK, nullTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.BASE_COMMAND_OPEN_MAIN_TASK, mainTaskTrans.position);
 
 
-        NavigatorManager.GetInstance().AddPos(22021, guidePosObj.updateTrans.position);
-        NavigatorManager.GetInstance().AddPos(22023, guidePosObj.useBoosTrans.position);
-        NavigatorManager.GetInstance().AddPos(22027, guidePosObj.trainTrans.position);
-        NavigatorManager.GetInstance().AddPos(22028, guidePosObj.trainBtnTrans.position);
-        NavigatorManager.GetInstance().AddPos(70029, guidePosObj.createBtnTrans.position);
-        NavigatorManager.GetInstance().AddPos(72005, guidePosObj.stepTabTrans.position);
-        NavigatorManager.GetInstance().AddPos(21002, guidePosObj.barMoneyBuyTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_SAILOR_TAB_UPGRADE, guidePosObj.updateTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_SAILOR_TAB_UPGRADE_SMALL_BOOK, guidePosObj.useBoosTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_SAILOR_TAB_TRAIN, guidePosObj.trainTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_SAILOR_TAB_TRAIN_SAILOR, guidePosObj.trainBtnTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_CABIN_FIRST_MILITARY_BUILD_FIRST, guidePosObj.createBtnTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_CABIN_ARMAMENT_ADVANCED_TAB, guidePosObj.stepTabTrans.position);
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_BAR_BUY_FIRST_SAILOR, guidePosObj.barMoneyBuyTrans.position);
 
         btnTitle.divine.text = LanguageManager.GetInstance().GetText(LanguageTitlesKey.dialog_divine_title.ToString());
         btnTitle.endless.text = LanguageManager.GetInstance().GetText("endless_sea_title");
@@ -398,19 +398,19 @@ public class BaseUIPanelController : UIComponent
         // Cabin positions are in world space and are converted to NGUI coordinates before being
         // stored, as the other entries are.
         Vector3 vt = CabinManager.GetInstance().GetCabinPosition(GlobalConfig.GetNewCabinIndex(0, 0));
-        NavigatorManager.GetInstance().AddPos(70011, UIManager.GetInstance().ToNGUIPoint(vt));
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_CABIN_FIRST_CASUAL_SELECT, UIManager.GetInstance().ToNGUIPoint(vt));
 
         vt = CabinManager.GetInstance().GetCabinPosition(GlobalConfig.GetNewCabinIndex(1, 0));
-        NavigatorManager.GetInstance().AddPos(70031, UIManager.GetInstance().ToNGUIPoint(vt));
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_CABIN_FIRST_BUSINESS_SELECT, UIManager.GetInstance().ToNGUIPoint(vt));
 
         vt = CabinManager.GetInstance().GetCabinPosition(GlobalConfig.GetNewCabinIndex(1, 1));
-        NavigatorManager.GetInstance().AddPos(70032, UIManager.GetInstance().ToNGUIPoint(vt));
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_CABIN_SECOND_BUSINESS_SELECT, UIManager.GetInstance().ToNGUIPoint(vt));
 
         vt = CabinManager.GetInstance().GetCabinPosition(GlobalConfig.GetNewCabinIndex(1, 2));
-        NavigatorManager.GetInstance().AddPos(70033, UIManager.GetInstance().ToNGUIPoint(vt));
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_CABIN_THIRD_BUSINESS_SELECT, UIManager.GetInstance().ToNGUIPoint(vt));
 
         vt = CabinManager.GetInstance().GetCabinPosition(GlobalConfig.GetNewCabinIndex(2, 0));
-        NavigatorManager.GetInstance().AddPos(70021, UIManager.GetInstance().ToNGUIPoint(vt));
+        NavigatorManager.GetInstance().AddPos(NavigatorManager.COMMAND_CABIN_FIRST_MILITARY_SELECT, UIManager.GetInstance().ToNGUIPoint(vt));
 
     }
 

@@ -91,7 +91,7 @@ public class BuildStrategy
         }
         if (modelObjectName == "Arena")
         {
-            NavigatorManager.GetInstance().RunCommand(71001);
+            NavigatorManager.GetInstance().RunCommand(NavigatorManager.COMMAND_SHOW_ARENA_OBJ);
         }
         // Each group unlock reports its achievement only on this platform and only when the
         // matching metadata entry is non-empty. The checks run independently, so more than one may

@@ -199,7 +199,7 @@ public class DailyTaskInfo{
 					if( !HTSceneManager.GetInstance().IsShipInside() )
 					{
 						// Command 201 moves the view inside the ship first when it is outside.
-						NavigatorManager.GetInstance().RunCommand(201);
+						NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_ENTERSHIP);
 					}
 					
 					CabinInfo info = PlayerInfo.GetInstance().GetCabinData( 200 );

@@ -294,13 +294,13 @@ public class DailyTaskManager : MonoBehaviour
         }
         // Command 401 is always run first, and 400 follows only when at least one queued task is
         // still unclaimed. Queued ids that have no current entry are skipped.
-        NavigatorManager.GetInstance().RunCommand(401);
+        NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_HIDE_DAILY_TASK_N);
 
         for (int i = 0; i < receivedTask_.Count; i++)
         {
             if (curDailyTaskInfo_.ContainsKey(receivedTask_[i]) && curDailyTaskInfo_[receivedTask_[i]].GetState() == false)
             {
-                NavigatorManager.GetInstance().RunCommand(400);
+                NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_DISPLAY_DAILY_TASK_N);
                 return;
             }
         }

@@ -296,7 +296,7 @@ public class GameManager
         // is not shown.
         if (!GuideManager.GetInstance().IsWorking())
         {
-            NavigatorManager.GetInstance().RunCommand(500);
+            NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_SHOW_DISCOUNT_PROMOTION);
         } else
         {
             SessionManager.GetInstance().SetIsShowDiscountPackage(false);

@@ -75,15 +75,15 @@ public class GiftManager
 		
 		// Command 301 is always run first, then again or replaced by 302, depending on whether any
 		// gift is left.
-		NavigatorManager.GetInstance().RunCommand(301);
+		NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_DISPLAY_GIFT);
 		
 		if(HasGift())
 		{
-			NavigatorManager.GetInstance().RunCommand(301);	
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_DISPLAY_GIFT);	
 		}
 		else
 		{
-			NavigatorManager.GetInstance().RunCommand(302);	
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_NOT_DISPLAY_GIFT);	
 		}
     }
     #endregion
@@ -130,7 +130,7 @@ public class GiftManager
         allGifts_.Remove(gift);
 		
 		if(false == HasGift()) {
-			NavigatorManager.GetInstance().RunCommand(302);
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_NOT_DISPLAY_GIFT);
 			return;
 		}
     }

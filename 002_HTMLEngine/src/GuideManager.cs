@@ -401,7 +401,7 @@ public class GuideManager : MonoBehaviour
             {
                 if (!HTSceneManager.GetInstance().IsShipInside()) 
                 {
-                    NavigatorManager.GetInstance().RunCommand(201);
+                    NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_ENTERSHIP);
                     // The step is held back until the scene load calls ClearWaite.
                     isWaite_ = true;
                 }
@@ -410,7 +410,7 @@ public class GuideManager : MonoBehaviour
             {
                 if (HTSceneManager.GetInstance().IsShipInside()) 
                 {
-                    NavigatorManager.GetInstance().RunCommand(202);
+                    NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_ENTERDECK);
                 }
             }
         }
@@ -419,7 +419,7 @@ public class GuideManager : MonoBehaviour
         {
             if (HTSceneManager.GetInstance().IsShipInside())
             {
-                NavigatorManager.GetInstance().RunCommand(202);
+                NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_ENTERDECK);
             }
         }
 

@@ -48,11 +48,11 @@ public class LevelRewardController : MonoBehaviour {
     public void OnClose() {
         if (TaskManager.GetInstance().HaseLevelReward()) {
         } else {
-            NavigatorManager.GetInstance().RunCommand(71009);
+            NavigatorManager.GetInstance().RunCommand(NavigatorManager.COMMAND_HIDE_LEVEL_REWARD_TIP);
         }
 
         if (TaskManager.GetInstance().EndLevelReward()) {
-            NavigatorManager.GetInstance().RunCommand(71010);
+            NavigatorManager.GetInstance().RunCommand(NavigatorManager.COMMAND_HIDE_LEVEL_REWARD);
         }
     }
 

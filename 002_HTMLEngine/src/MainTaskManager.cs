@@ -118,17 +118,17 @@ public class MainTaskManager : MonoBehaviour {
 		if (HasTask()) {
 			// 318 is always sent before 321 or 322 while a task exists; with no task only 321 is
 			// sent.
-			NavigatorManager.GetInstance().RunCommand(318);
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_DISPLAY_MAIN_TASK);
 			switch(GetMainTaskState()) {
 			case MainTaskState.Start:
-				NavigatorManager.GetInstance().RunCommand(321);
+				NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_DISPLAY_MAIN_TASK_START_STATE);
 				break;
 			case MainTaskState.Finish:
-				NavigatorManager.GetInstance().RunCommand(322);
+				NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_DISPLAY_MAIN_TASK_FINISH_STATE);
 				break;
 			}
 		} else {
-			NavigatorManager.GetInstance().RunCommand(321);
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_DISPLAY_MAIN_TASK_START_STATE);
 		}
 	}
 

@@ -322,7 +322,7 @@ public class MessageManager : MonoBehaviour
 			if(level == GlobalConfigManager.BaseLevelOfPillage
                 && HTSceneManager.GetInstance().GetCurrentScene().GetName() == "ShipInside")
 			{
-				NavigatorManager.GetInstance().RunCommand(71004);
+				NavigatorManager.GetInstance().RunCommand(NavigatorManager.COMMAND_SHOW_ROB_OBJ);
 			}
 			
 			if(!PlayerInfo.GetInstance().WasLevelUp(level))
@@ -360,7 +360,7 @@ public class MessageManager : MonoBehaviour
 			{
 				if(!HTSceneManager.GetInstance().IsShipInside())
 				{
-					NavigatorManager.GetInstance().RunCommand(201);
+					NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_ENTERSHIP);
 				}
 				UIManager.GetInstance().CloseAllUI();
 				GuideManager.GetInstance().PreparePreArenaGuide();				

@@ -1166,11 +1166,11 @@ public class SessionManager
 	{
 		if(isShopDoubleMoney_)
 		{
-			NavigatorManager.GetInstance().RunCommand(323);
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_SHOW_SHOP_EFFECT);
 		}
 		else
 		{
-			NavigatorManager.GetInstance().RunCommand(324);
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_HIDE_SHOP_EFFECT);
 		}
 	}
 

@@ -206,7 +206,7 @@ public class TaskManager : RootManager
 		}
 		if (GetInstance().HaseLevelReward())
 		{
-			NavigatorManager.GetInstance().RunCommand(71008);
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.COMMAND_SHOW_LEVEL_REWARD_TIP);
 		}
 	}
 
@@ -774,7 +774,7 @@ public class TaskManager : RootManager
 				task.SetStartState();
 			}
 		}
-		NavigatorManager.GetInstance().RunCommand(71006);
+		NavigatorManager.GetInstance().RunCommand(NavigatorManager.COMMAND_SHOW_NEWBIE_OBJ);
 	}
 
 
@@ -793,7 +793,7 @@ public class TaskManager : RootManager
 			{
 				isShowTotalSignInReward_ = true;
 				task.SetFinishState();
-				NavigatorManager.GetInstance().RunCommand(71007);
+				NavigatorManager.GetInstance().RunCommand(NavigatorManager.COMMAND_SHOW_SIGN_IN_OBJ);
 			}
 			else
 			{
@@ -836,7 +836,7 @@ public class TaskManager : RootManager
 				{
 					isShowSignInReward_ = true;
 					taskList[i].SetFinishState();
-					NavigatorManager.GetInstance().RunCommand(71007);
+					NavigatorManager.GetInstance().RunCommand(NavigatorManager.COMMAND_SHOW_SIGN_IN_OBJ);
 				}
 			}
 			else
@@ -854,22 +854,22 @@ public class TaskManager : RootManager
 		{
 			// Command 308 is also run in the sign-in branch below, so it can be sent twice in one
 			// call.
-			NavigatorManager.GetInstance().RunCommand(305);
-			NavigatorManager.GetInstance().RunCommand(308);
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_DISPLAY_NEWBIE_TASK);
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_NOT_DISPLAY_SIGN_IN_TASK);
 		}
 		else
 		{
-			NavigatorManager.GetInstance().RunCommand(306);
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_NOT_DISPLAY_NEWBIE_TASK);
 		}
 
 		//日常签到, 累计签到显示的图标
 		if (GetInstance().IsShowSignInReward() || GetInstance().IsShowTotalSignInReward())
 		{
-			NavigatorManager.GetInstance().RunCommand(307);
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_DISPLAY_SIGN_IN_TASK);
 		}
 		else
 		{
-			NavigatorManager.GetInstance().RunCommand(308);
+			NavigatorManager.GetInstance().RunCommand(NavigatorManager.BASE_COMMAND_NOT_DISPLAY_SIGN_IN_TASK);
 		}
 	}
 

@@ -197,7 +197,7 @@ public class TranscriptManager : RootManager
             {
                 if(IsReceiveStoryTreasure(storyTreasure.GetChapterId()))
                 {
-                    NavigatorManager.GetInstance ().RunCommand (60040);
+                    NavigatorManager.GetInstance ().RunCommand (NavigatorManager.BASE_COMMAND_DIAPLAY_STORY);
                     isSign = true;
                     break;
                 }
@@ -206,7 +206,7 @@ public class TranscriptManager : RootManager
         }
         if(!isSign)
         {
-            NavigatorManager.GetInstance ().RunCommand (60041);
+            NavigatorManager.GetInstance ().RunCommand (NavigatorManager.BASE_COMMAND_HIDE_STORY);
         }
     }
 
