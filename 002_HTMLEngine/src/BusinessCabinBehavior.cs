@@ -199,7 +199,7 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
     {
         int statusCode = NetUtility.GetStatusCode(json);
         // Status 8301 is the only failure that gets a tip; all other failures are silent.
-        if (statusCode == 8301)
+        if (statusCode == NetStatusCode.FRIEND_COIN_MAX)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_tip_friend_coin_max"));
         }

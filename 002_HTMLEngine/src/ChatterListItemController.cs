@@ -77,19 +77,19 @@ public class ChatterListItemController : MonoBehaviour
 	{	
 		int statusCode = NetUtility.GetStatusCode(jsonData);
 		// Status 2001 is shown the same way as a success. Codes not listed here show nothing.
-		if (statusCode == 2001)
+		if (statusCode == NetStatusCode.HAS_SEND_FRIEND_REQUEST)
 		{
 			AddFriendSuccess(jsonData);
 		}
-		else if (statusCode == 2000)
+		else if (statusCode == NetStatusCode.HAS_BEEN_FRIEND)
 		{
 			WeakTipController dialog = WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText("dialog_friend_add_has_been_friend_notify"), chatter_.GetGpId()));
 		}
-		else if (statusCode == 2002)
+		else if (statusCode == NetStatusCode.PLAYER_ISNT_EXIST)
 		{
 			WeakTipController dialog = WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText("dialog_friend_cant_find_notify"), chatter_.GetGpId()));
 		}
-		else if (statusCode == 2004)
+		else if (statusCode == NetStatusCode.FRIEND_COUNT_LIMIT)
 		{
 			WeakTipController dialog = WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_friend_full_notify"));
 		}

@@ -339,13 +339,13 @@ public class FriendController : MonoBehaviour
 		{
 				int errorCode = NetUtility.GetStatusCode (jsonData);
 				// Code 2001 is handled exactly like success. Unlisted codes show nothing.
-				if (errorCode == 2001) {
+				if (errorCode == NetStatusCode.HAS_SEND_FRIEND_REQUEST) {
 					AddFriendSuccess(jsonData);
-				} else if (errorCode == 2000) {
+				} else if (errorCode == NetStatusCode.HAS_BEEN_FRIEND) {
 						WeakTipController.Create (string.Format (LanguageManager.GetInstance ().GetText ("dialog_friend_add_has_been_friend_notify"), gpIdUIInput.label.text));
-				} else if (errorCode == 2002) {
+				} else if (errorCode == NetStatusCode.PLAYER_ISNT_EXIST) {
 						WeakTipController.Create (string.Format (LanguageManager.GetInstance ().GetText ("dialog_friend_cant_find_notify"), gpIdUIInput.label.text));
-				} else if (errorCode == 2004) {
+				} else if (errorCode == NetStatusCode.FRIEND_COUNT_LIMIT) {
 						WeakTipController.Create (LanguageManager.GetInstance ().GetText ("dialog_friend_full_notify"));
 				}
 		}

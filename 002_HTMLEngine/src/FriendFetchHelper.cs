@@ -48,7 +48,7 @@ public class FriendFetchHelper
 				int errorCode = NetUtility.GetStatusCode (jsonData);
 				// On 1003, the manager rebuilds its data without a new server payload and the
 				// callback still runs. Any other failure never calls back.
-				if (errorCode == 1003) {
+				if (errorCode == NetStatusCode.DATA_IS_NEW) {
 						FriendManager.GetInstance().SetData();
 						if (fetchInfoCallback_ != null) {
 								fetchInfoCallback_.Call ();

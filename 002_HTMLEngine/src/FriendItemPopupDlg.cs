@@ -406,7 +406,7 @@ public class FriendItemPopupDlg : MonoBehaviour
     {
         int statusCode = NetUtility.GetStatusCode(jsonData);
         // 2010 is treated like a success: the caller is told to drop the friend entry.
-        if (statusCode == 2010)
+        if (statusCode == NetStatusCode.NO_EXISTED_FRIEND)
         {
             finalCallback_(friendInfo_);
             InActive();

@@ -165,14 +165,14 @@ public class FriendListItemController : MonoBehaviour
         data_.ResetGiftPp();
 
         int statusCode = NetUtility.GetStatusCode(jsonData);
-        if (statusCode == 2005)
+        if (statusCode == NetStatusCode.FRIEND_RECEIVE_PP_COUNT_LIMIT)
         {
             // The shown limit is the maximum friend count divided by FriendReceivePpMul, by
             // integer division; for example 50 / 2 gives 25.
             WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText("dialog_friend_receive_pp_count_limit_notify"), 
                                                    PlayerInfo.GetInstance().GetMaxFriendCount() / GlobalConfigManager.FriendReceivePpMul));
         }
-        else if (statusCode == 2010)
+        else if (statusCode == NetStatusCode.NO_EXISTED_FRIEND)
         {
             // 2010 tells the owner through finalCallback_ to handle this entry; the same code is
             // used in SendPpFail.
@@ -205,12 +205,12 @@ public class FriendListItemController : MonoBehaviour
     private void SendPpFail(JsonValue jsonData)
     {
         int statusCode = NetUtility.GetStatusCode(jsonData);
-        if (statusCode == 2006)
+        if (statusCode == NetStatusCode.FRIEND_SEND_PP_COUNT_LIMIT)
         {
             WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText("dialog_friend_send_pp_count_limit_notify"), 
                                                    data_.GetName(), GlobalConfigManager.SendFriendPpMaxCount));
         }
-        else if (statusCode == 2010)
+        else if (statusCode == NetStatusCode.NO_EXISTED_FRIEND)
         {
             finalCallback_(this);
         }

@@ -211,11 +211,11 @@ public class FriendMsgListItemController : MonoBehaviour {
   private void AcceptFail(JsonValue jsonData) {
     int status = NetUtility.GetStatusCode(jsonData);
 
-    if (status == 2701) {//2701：今日助力次数已满
+    if (status == NetStatusCode.FRIEND_TRIBUTE_NO_ENOUGH_TIME_FAIL) {//2701：今日助力次数已满
       WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageFriendSocialKey.friend_social_no_help_ta_count.ToString()));
     }
 
-    if (status == 2702) {//2702：该助力请求已被处理
+    if (status == NetStatusCode.FRIEND_TRIBUTE_HELP_STATE_FAIL) {//2702：该助力请求已被处理
       WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageFriendSocialKey.friend_social_tribute_help_state_fail.ToString()));
       finalCallback_(this);
     }

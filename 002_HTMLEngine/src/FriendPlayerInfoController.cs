@@ -214,15 +214,15 @@ public class FriendPlayerInfoController : MonoBehaviour {
   private void AddFriendFail(JsonValue jsonData) {
     int status = NetUtility.GetStatusCode(jsonData);
     // A 2001 status is handled as a successful add.
-    if (status == 2001) {
+    if (status == NetStatusCode.HAS_SEND_FRIEND_REQUEST) {
       AddFriendSuccess(jsonData);
-    } else if (status == 2000) {
+    } else if (status == NetStatusCode.HAS_BEEN_FRIEND) {
       WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText("dialog_friend_add_has_been_friend_notify"),
                                               FriendManager.GetInstance().GetFriendPlayerInfo().GetUserName()));
-    } else if (status == 2002) {
+    } else if (status == NetStatusCode.PLAYER_ISNT_EXIST) {
       WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText("dialog_friend_cant_find_notify"),
                                              FriendManager.GetInstance().GetFriendPlayerInfo().GetUserName()));
-    } else if (status == 2004) {
+    } else if (status == NetStatusCode.FRIEND_COUNT_LIMIT) {
       WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_friend_full_notify"));
     }
   }

@@ -116,22 +116,22 @@ public class FriendRecommendItem  : MonoBehaviour {
 		
 		// Status 2001 is handled exactly like success: the tip is shown and the add button is
 		// hidden.
-		if(statusCode == 2001)
+		if(statusCode == NetStatusCode.HAS_SEND_FRIEND_REQUEST)
 		{
 			AddFriendSuccess(jsonData);
 		}
-		else if (statusCode == 2000)
+		else if (statusCode == NetStatusCode.HAS_BEEN_FRIEND)
 		{
             WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText("dialog_friend_add_has_been_friend_notify"),
 			                                       abilityInfo_.GetName()));
 
 		}
-		else if(statusCode == 2002)
+		else if(statusCode == NetStatusCode.PLAYER_ISNT_EXIST)
 		{
 			WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText("dialog_friend_cant_find_notify"),
 			                                       abilityInfo_.GetName()));
 		}
-		else if(statusCode == 2004)
+		else if(statusCode == NetStatusCode.FRIEND_COUNT_LIMIT)
 		{
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_friend_full_notify"));
 		}	

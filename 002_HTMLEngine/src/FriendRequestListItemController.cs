@@ -179,22 +179,22 @@ public class FriendRequestListItemController : MonoBehaviour
 		
 		// The known statuses 2000, 2002, 2004 and 2012 keep the row and show a tip. Any other
 		// failure calls the callback, so the owner treats the request as settled.
-		if(statusCode == 2000)
+		if(statusCode == NetStatusCode.HAS_BEEN_FRIEND)
 		{
 		
 			WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText("dialog_friend_add_has_been_friend_notify"),
 			                                       data_.GetName()));
 		}
-		else if(statusCode == 2002)
+		else if(statusCode == NetStatusCode.PLAYER_ISNT_EXIST)
 		{
 			WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText("dialog_friend_cant_find_notify"),
 			                                       data_.GetName()));
 		}
-		else if(statusCode == 2004)
+		else if(statusCode == NetStatusCode.FRIEND_COUNT_LIMIT)
 		{
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_friend_full_notify"));
 		}
-		else if(statusCode == 2012)
+		else if(statusCode == NetStatusCode.YOUR_FRIEND_COUNT_LIMIT)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_your_friend_count_limit"));
 		}

@@ -125,7 +125,7 @@ public class FriendSendMsgController : UIMaskComponent
 		int statusCode = NetUtility.GetStatusCode(jsonData);
 
 		
-		if(statusCode == 2003)
+		if(statusCode == NetStatusCode.MSG_CONTAIN_SENSITIVE)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_friend_send_msg_sensitive_notify"));
 

@@ -132,7 +132,7 @@ public class FriendShipStore : UIRootComponent
 	void OnRefreshFail( MiniJson.JsonValue jsonData)
 	{
 		int errorCode = NetUtility.GetStatusCode(jsonData);
-		if(errorCode == 8300)
+		if(errorCode == NetStatusCode.FRIENDSHIP_POINT_NOT_ENOUGH)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageErrorMessageKey.dialog_friendship_point_not_enough.ToString()));
 		}

@@ -143,15 +143,15 @@ public class FriendShipStoreItem : ListItemController
 	void BuyFail( MiniJson.JsonValue jsonData)
 	{
 		int statusCode = NetUtility.GetStatusCode(jsonData);
-		if(statusCode == 1048)
+		if(statusCode == NetStatusCode.STORE_REFRESH_BUY_FAIL)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageJewelryDialogKey.dialog_store_refresh_buy_fail_notify.ToString()));
 		}
-		else if(statusCode == 2600)
+		else if(statusCode == NetStatusCode.ALREADY_BUY)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageJewelryDialogKey.dialog_store_already_buy_notify.ToString()));
 		}
-		if(statusCode == 8300)
+		if(statusCode == NetStatusCode.FRIENDSHIP_POINT_NOT_ENOUGH)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageErrorMessageKey.dialog_friendship_point_not_enough.ToString()));
 		}

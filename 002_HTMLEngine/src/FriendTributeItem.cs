@@ -275,11 +275,11 @@ public class FriendTributeItem : ListItemController
     {
         int status = NetUtility.GetStatusCode(json);
 
-        if (status == 2701)
+        if (status == NetStatusCode.FRIEND_TRIBUTE_NO_ENOUGH_TIME_FAIL)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageFriendSocialKey.friend_social_no_help_ta_count.ToString()));
         }
-        if (status == 2702)
+        if (status == NetStatusCode.FRIEND_TRIBUTE_HELP_STATE_FAIL)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageFriendSocialKey.friend_social_tribute_help_state_fail.ToString()));
         }

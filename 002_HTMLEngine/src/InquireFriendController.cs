@@ -98,18 +98,18 @@ public class InquireFriendController : UIComponent
         int status = NetUtility.GetStatusCode(jsonData);
 
         // 2001 shows no tip but still closes the popup.
-        if (status == 2001)
+        if (status == NetStatusCode.HAS_SEND_FRIEND_REQUEST)
         {
         }
-        else if (status == 2000)
+        else if (status == NetStatusCode.HAS_BEEN_FRIEND)
         {
             WeakTipController.Create(String.Format(LanguageManager.GetInstance().GetText("dialog_friend_add_has_been_friend_notify"), abilityInfo_.GetName()));
         }
-        else if (status == 2002)
+        else if (status == NetStatusCode.PLAYER_ISNT_EXIST)
         {
             WeakTipController.Create(String.Format(LanguageManager.GetInstance().GetText("dialog_friend_cant_find_notify"), abilityInfo_.GetName()));
         }
-        else if (status == 2004)
+        else if (status == NetStatusCode.FRIEND_COUNT_LIMIT)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_friend_full_notify"));
         }

@@ -398,10 +398,10 @@ public class MyTributeItem : ListItemController
 
 	public void OnHelpFail (MiniJson.JsonValue json) {
 		int statusCode = NetUtility.GetStatusCode (json);
-		if (statusCode == 2701) {
+		if (statusCode == NetStatusCode.FRIEND_TRIBUTE_NO_ENOUGH_TIME_FAIL) {
 			WeakTipController.Create (LanguageManager.GetInstance().GetText (LanguageFriendSocialKey.friend_social_no_help_ta_count.ToString()));
 		}
-		if (statusCode == 2702) {
+		if (statusCode == NetStatusCode.FRIEND_TRIBUTE_HELP_STATE_FAIL) {
 			WeakTipController.Create (LanguageManager.GetInstance().GetText (LanguageFriendSocialKey.friend_social_tribute_help_state_fail.ToString()));
 		}
 		// Redraws after a failure so the row shows its unchanged state again.
@@ -452,7 +452,7 @@ public class MyTributeItem : ListItemController
 		int statusCode = NetUtility.GetStatusCode (jsonData);
 		// On status 1003 the friend list is rebuilt from data already held instead of the reply,
 		// and the check continues.
-		if (statusCode == 1003) {
+		if (statusCode == NetStatusCode.DATA_IS_NEW) {
 			FriendManager.GetInstance().SetData();
 			CheckFriends();
 		}

@@ -146,7 +146,7 @@ public class NeedHelpSelectControlle : UIComponent
 
 	public void ConfirmFail (MiniJson.JsonValue jsonData) {
 		int statusCode = NetUtility.GetStatusCode (jsonData);
-		if (statusCode == 2702) {
+		if (statusCode == NetStatusCode.FRIEND_TRIBUTE_HELP_STATE_FAIL) {
 			WeakTipController.Create (LanguageManager.GetInstance().GetText ("dialog_no_right_state_restart"));
 		}
 		End ();
