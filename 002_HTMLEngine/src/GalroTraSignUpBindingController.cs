@@ -91,17 +91,17 @@ public class GalroTraSignUpBindingController : UIRootComponent{
     private void GalrotraSignUpFail(JsonValue jsonData){
         int code = NetUtility.GetStatusCode(jsonData);
 
-        if(code == 1060){
+        if(code == NetStatusCode.GALROTRA_SIGN_UP_FAIL_1){
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_1_notify"));
-        }else if(code == 1061){
+        }else if(code == NetStatusCode.GALROTRA_SIGN_UP_FAIL_2){
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_2_notify"));
-        }else if(code == 1062){
+        }else if(code == NetStatusCode.GALROTRA_SIGN_UP_FAIL_3){
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_3_notify"));
-        }else if(code == 1063){
+        }else if(code == NetStatusCode.GALROTRA_SIGN_UP_FAIL_4){
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_4_notify"));
-        }else if(code == 1064){
+        }else if(code == NetStatusCode.GALROTRA_SIGN_UP_FAIL_5){
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_5_notify"));
-        }else if(code == 1065){
+        }else if(code == NetStatusCode.GALROTRA_SIGN_UP_FAIL_6){
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_6_notify"));
         }
     }

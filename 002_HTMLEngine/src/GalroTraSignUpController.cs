@@ -112,17 +112,17 @@ public class GalroTraSignUpController : UIRootComponent {
 
 	private void GalroTraSignUpFail(JsonValue jsonData) {
 		int statusCode = NetUtility.GetStatusCode(jsonData);
-		if (statusCode == 1060) {
+		if (statusCode == NetStatusCode.GALROTRA_SIGN_UP_FAIL_1) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_1_notify"));
-		} else if (statusCode == 1061) {
+		} else if (statusCode == NetStatusCode.GALROTRA_SIGN_UP_FAIL_2) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_2_notify"));
-		} else if (statusCode == 1062) {
+		} else if (statusCode == NetStatusCode.GALROTRA_SIGN_UP_FAIL_3) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_3_notify"));
-		} else if (statusCode == 1063) {
+		} else if (statusCode == NetStatusCode.GALROTRA_SIGN_UP_FAIL_4) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_4_notify"));
-		} else if (statusCode == 1064) {
+		} else if (statusCode == NetStatusCode.GALROTRA_SIGN_UP_FAIL_5) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_5_notify"));
-		} else if (statusCode == 1065) {
+		} else if (statusCode == NetStatusCode.GALROTRA_SIGN_UP_FAIL_6) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_galrotra_sign_up_fail_6_notify"));
 		}
 	}

@@ -114,9 +114,9 @@ public class GalrotraLoginManager {
 
 	private void LoginGalrotraAccountFail(JsonValue jsonData) {
 		int statusCode = NetUtility.GetStatusCode(jsonData);
-		if (statusCode == 10001) {
+		if (statusCode == NetStatusCode.VELNEVIA_SIGN_UP_FAIL_1) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_sign_up_fail_1_notify"));
-		} else if (statusCode == 10002) {
+		} else if (statusCode == NetStatusCode.VELNEVIA_SIGN_UP_FAIL_2) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_sign_up_fail_2_notify"));
 		}
 
@@ -167,7 +167,7 @@ public class GalrotraLoginManager {
 
 	private void BindingGalrotraAccountFail(JsonValue jsonData) {
 		int statusCode = NetUtility.GetStatusCode(jsonData);
-		if (statusCode == 1050) {
+		if (statusCode == NetStatusCode.LOGIN_ID_HAD_EXISTED) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_login_id_had_existed_notify"));
 		}
 

@@ -83,11 +83,11 @@ public class InputCDKeyController : UIComponent {
 	{
 		// Status codes other than these three show no message.
 		int code = NetUtility.GetStatusCode(jsonData);
-		if(code == 8501) {
+		if(code == NetStatusCode.CD_KEY_INVALID) {
 			WeakTipController.Create( LanguageManager.GetInstance().GetText("dialog_cd_key_invalid") );
-		} else if(code == 8502) {
+		} else if(code == NetStatusCode.CD_KEY_USED) {
 			WeakTipController.Create( LanguageManager.GetInstance().GetText("dialong_cd_key_used") );
-		} else if(code == 8503) {
+		} else if(code == NetStatusCode.CD_KEY_LIMIT) {
 			WeakTipController.Create( LanguageManager.GetInstance().GetText("dialog_cd_key_limit") );
 		}
 	}

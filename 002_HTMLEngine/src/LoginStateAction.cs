@@ -182,7 +182,7 @@ public class PlayerLoginStateAction : StateAction
     private void LoginFail(JsonValue jsonData){
         int code = NetUtility.GetStatusCode(jsonData);
 
-        if(code == -9){
+        if(code == NetStatusCode.ACCOUNT_IS_BAN){
             WeakTipController.Create(LanguageManager.GetInstance().GetText("account_is_ban"));
         }
         LoginManager.GetInstance().UpdateState(LoginState.Idle);
