@@ -164,11 +164,11 @@ public class AchieveController : MonoBehaviour
     public void OnReceiveRewardFail(MiniJson.JsonValue jsonData)
     {
         int sc = NetUtility.GetStatusCode(jsonData);
-        if (sc == 6000)
+        if (sc == NetStatusCode.ACHIEVE_GOT)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_achieve_got".ToString()));
         }
-        else if (sc == 6001)
+        else if (sc == NetStatusCode.ACHIEVE_NOT_REACH)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_achieve_not_reach".ToString()));
         }

@@ -656,7 +656,7 @@ public class ArenaController : UIRootComponent
 		int code = NetUtility.GetStatusCode(json);
 		// Code 10000 means no reward is left, so the reward UI is cleared as on success; 1044 only
 		// shows a notice and keeps the reward.
-		if (code == 10000)
+		if (code == NetStatusCode.NO_ARENA_REWARD)
         {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_arena_no_reward_info"));
 
@@ -669,7 +669,7 @@ public class ArenaController : UIRootComponent
 
 			ArenaManager.GetInstance().SetRewardJson(null);
 		}
-		else if (code == 1044)
+		else if (code == NetStatusCode.ARENA_STAT_RUNNING)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_arena_stat_running"));
 		}

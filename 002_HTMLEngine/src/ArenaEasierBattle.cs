@@ -71,12 +71,12 @@ public class ArenaEasierBattle
 	private void OnStartReplayFail(JsonValue json)
 	{
 	    int type = json.Get("sc").GetInt();
-	    if (type == 1044)
+	    if (type == NetStatusCode.ARENA_STAT_RUNNING)
 	    {
 	        WeakTipController.Create(LanguageManager.GetInstance().GetText(LocalKeyConsts.dialog_arena_stat_running));
 	    }
 	    
-	    if (type == 4500)
+	    if (type == NetStatusCode.ARENA_NOT_RECOVER_COOL)
 	    {
 	        WeakTipController.Create(LanguageManager.GetInstance().GetText("arena_not_recover_cool"));
 	    }

@@ -87,7 +87,7 @@ public class BattleChapterController : BattleSceneResultController
 	private void OnFightFail(MiniJson.JsonValue json) {
 		int statusCode = NetUtility.GetStatusCode(json);
 		// Only status 8100 gets a dialog, and its confirm and cancel both call TimeOut.
-		if (statusCode == 8100) {
+		if (statusCode == NetStatusCode.BATTLE_TIME_OUT) {
 			UIConfirmController.CreateRootText(TimeOut, TimeOut, LanguageManager.GetInstance().GetText("dialog_battle_time_out"));
 		}
 	}

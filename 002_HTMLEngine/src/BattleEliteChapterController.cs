@@ -87,7 +87,7 @@ public class BattleEliteChapterController : BattleSceneResultController
 		int statusCode = NetUtility.GetStatusCode(json);
 		// Only status 8100 gets a dialog, and both of its buttons run TimeOut; other failure codes
 		// show nothing here.
-		if (statusCode == 8100)
+		if (statusCode == NetStatusCode.BATTLE_TIME_OUT)
 		{
 			UIConfirmController.CreateRootText(new SystemDelegate.GoDelegate(this.TimeOut), new SystemDelegate.GoDelegate(this.TimeOut), LanguageManager.GetInstance().GetText("dialog_battle_time_out"));
 		}

@@ -78,7 +78,7 @@ public class BattleEndlessController : BattleSceneResultController
 	private void OnFightFail(JsonValue json)
 	{
 		int statusCode = NetUtility.GetStatusCode(json);
-		if (statusCode == 8100)
+		if (statusCode == NetStatusCode.BATTLE_TIME_OUT)
 		{
 			UIConfirmController.CreateRootText(new SystemDelegate.GoDelegate(this.TimeOut), new SystemDelegate.GoDelegate(this.TimeOut), LanguageManager.GetInstance().GetText("dialog_battle_time_out"));
 		}

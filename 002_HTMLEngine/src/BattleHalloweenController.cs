@@ -69,7 +69,7 @@ public class BattleHalloweenController : BattleSceneResultController
 	{
 		int statusCode = NetUtility.GetStatusCode(json);
 		// Only status 8100 gets a timeout dialog; other failures show nothing.
-		if (statusCode == 8100)
+		if (statusCode == NetStatusCode.BATTLE_TIME_OUT)
 		{
 			UIConfirmController.CreateRootText(new SystemDelegate.GoDelegate(this.TimeOut), new SystemDelegate.GoDelegate(this.TimeOut), LanguageManager.GetInstance().GetText("dialog_battle_time_out"));
 		}

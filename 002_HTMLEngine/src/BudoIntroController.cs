@@ -208,7 +208,7 @@ public class BudoIntroController : MonoBehaviour {
         detailObj.SetActive(false);
         headIcon.gameObject.SetActive(false);
 
-        if (status == 3703)
+        if (status == NetStatusCode.NO_INFORMATION_TEMP)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.budo_not_info.ToString()));
         }    
@@ -372,12 +372,12 @@ public class BudoIntroController : MonoBehaviour {
     {
         // Each known status shows its own tip; any other status shows nothing.
         int status = NetUtility.GetStatusCode(json);
-        if (status == 1005)
+        if (status == NetStatusCode.NOT_ENOUGH_PLAYER_LEVEL)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.player_not_enough_level.ToString()));
         }
 
-        if (status == 3700)
+        if (status == NetStatusCode.BUDO_APPLY_STOP)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.budo_apply_stop.ToString()));
         }
@@ -387,7 +387,7 @@ public class BudoIntroController : MonoBehaviour {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.budo_not_apply.ToString()));
         }
 
-        if (status == 3707)
+        if (status == NetStatusCode.BUDO_STOP)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.budo_stop.ToString()));
         }
@@ -411,7 +411,7 @@ public class BudoIntroController : MonoBehaviour {
     private void OnGetFailed(MiniJson.JsonValue json)
     {
         int status = NetUtility.GetStatusCode(json);
-        if (status == 3702)
+        if (status == NetStatusCode.BUDO_NOT_APPLY)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.budo_not_apply.ToString()));
         }

@@ -263,7 +263,7 @@ public class EliteSelectItemController :MonoBehaviour
 		int code = NetUtility.GetStatusCode(json);
 		
 		// Only status 1010 gets a message; every other failure is silent.
-		if (code == 1010)
+		if (code == NetStatusCode.FULL_OF_JAIL)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("full_of_prison"));
 		}

@@ -623,7 +623,7 @@ public class EndlessSeaController : UIComponent
 	private void OnReqFail(MiniJson.JsonValue jsonData) 
 	{
 		int errStatus = NetUtility.GetStatusCode(jsonData);
-		if (errStatus == 5005) 
+		if (errStatus == NetStatusCode.ENDLESS_SEA_NOT_HAVE_RELIVE_COUNT) 
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("endless_sea_not_have_relive_count"));
 		}
@@ -821,15 +821,15 @@ public class EndlessSeaController : UIComponent
 	private void OnResetReqFail(MiniJson.JsonValue jsonData)
 	{
 		int errStatus = NetUtility.GetStatusCode(jsonData);
-		if (errStatus == 5002)
+		if (errStatus == NetStatusCode.ENDLESS_SEA_HAD_RESET)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("endless_sea_had_reset"));
 		}
-		if (errStatus == 5003)
+		if (errStatus == NetStatusCode.ENDLESS_SEA_NOT_RESET_COUNT)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("endless_sea_not_reset_count"));
 		}
-		if (errStatus == 5010)
+		if (errStatus == NetStatusCode.ENDLESS_SEA_IN_SWEEP_NOT_RESET)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("endless_sea_in_sweep_not_reset"));
 		}
@@ -847,11 +847,11 @@ public class EndlessSeaController : UIComponent
 	private void OnBuyReqFail(MiniJson.JsonValue jsonData)
 	{
 		int errStatus = NetUtility.GetStatusCode(jsonData);
-		if (errStatus == 5000)
+		if (errStatus == NetStatusCode.ENDLESS_SEA_ISHAD_RESET_COUNT)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("endless_sea_ishad_reset_count"));
 		}
-		if (errStatus == 5001)
+		if (errStatus == NetStatusCode.ENDLESS_SEA_NOT_BUY_COUNT)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("endless_sea_not_buy_count"));
 		}
@@ -910,7 +910,7 @@ public class EndlessSeaController : UIComponent
 	private void OnSpriteFail(MiniJson.JsonValue jsonData)
 	{
 		int errStatus = NetUtility.GetStatusCode(jsonData);
-		if (errStatus == 5004)
+		if (errStatus == NetStatusCode.ENDLESS_SEA_HAD_SPRITE)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("endless_sea_had_sprite"));
 		}
@@ -973,7 +973,7 @@ public class EndlessSeaController : UIComponent
 	private void OnSweepOverFail(MiniJson.JsonValue jsonData)
 	{
 		int errStatus = NetUtility.GetStatusCode(jsonData);
-		if (errStatus == 5011)
+		if (errStatus == NetStatusCode.ENDLESS_SEA_NOT_IN_SWEEP)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("endless_sea_not_in_sweep"));
 		}
@@ -1057,7 +1057,7 @@ public class EndlessSeaController : UIComponent
 	private void OnStartSweepFail(MiniJson.JsonValue jsonData)
 	{
 		int errStatus = NetUtility.GetStatusCode(jsonData);
-		if (errStatus == 5005)
+		if (errStatus == NetStatusCode.ENDLESS_SEA_NOT_HAVE_RELIVE_COUNT)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("endless_sea_not_have_relive_count"));
 		}
@@ -1101,7 +1101,7 @@ public class EndlessSeaController : UIComponent
 	private void OnCancleSweepFail(MiniJson.JsonValue jsonData)
 	{
 		int errStatus = NetUtility.GetStatusCode(jsonData);
-		if (errStatus == 5011)
+		if (errStatus == NetStatusCode.ENDLESS_SEA_NOT_IN_SWEEP)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("endless_sea_not_in_sweep"));
 		}

@@ -412,8 +412,8 @@ public class FishSceneItemController : MonoBehaviour {
 	/// </summary>
 	public void OnRewardFail(JsonValue json){
 		int errorCode = NetUtility.GetStatusCode (json);
-		if( errorCode==10000||
-			errorCode== 2200){
+		if( errorCode==NetStatusCode.NO_ARENA_REWARD||
+			errorCode== NetStatusCode.FISH_REWARD_ALREADY_GET){
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_arena_no_reward_info"));
 			StartCoroutine (rightSide.rewardBtnAnim.PlayRevertAnimation ());
 			lastWeekRank_.isReceived_ = true;

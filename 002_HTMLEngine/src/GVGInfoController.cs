@@ -290,23 +290,23 @@ public class GVGInfoController : MonoBehaviour
     {
         int code = NetUtility.GetStatusCode(json);
         // Known server codes map to localized tips; any other code is ignored silently.
-        if (code == 3900)
+        if (code == NetStatusCode.GVG_PAUSE)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageGVGKey.gvg_pause.ToString()));
         }
-        if (code == 3901)
+        if (code == NetStatusCode.GVG_APPLY_OVERDUE)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageGVGKey.gvg_apply_overdue.ToString()));
         }
-        if (code == 3902)
+        if (code == NetStatusCode.GVG_HAS_APPLY)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageGVGKey.gvg_has_apply.ToString()));
         }
-        if (code == 3904)
+        if (code == NetStatusCode.GVG_NO_SOCIETY)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageGVGKey.gvg_no_society.ToString()));
         }
-        if (code == 3905)
+        if (code == NetStatusCode.GVG_NO_PERMISSION)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageGVGKey.gvg_no_permission.ToString()));
         }

@@ -111,7 +111,7 @@ public class GVGLiveController : MonoBehaviour
     private void RequestFailed(MiniJson.JsonValue json)
     {
         int code = NetUtility.GetStatusCode(json);
-        if (code == 3904)
+        if (code == NetStatusCode.GVG_NO_SOCIETY)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageGVGKey.gvg_no_society.ToString()));
         }

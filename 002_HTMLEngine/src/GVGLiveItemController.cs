@@ -348,19 +348,19 @@ public class GVGLiveItemController : MonoBehaviour {
 	void BetRequestFailed(JsonValue jsonData)
 	{
 		int statusCode = NetUtility.GetStatusCode (jsonData);
-		if (statusCode == 3906) {			//排名不够不能下注
+		if (statusCode == NetStatusCode.GVG_NO_RANK_NOT_BET) {			//排名不够不能下注
 			WeakTipController.Create (LanguageManager.GetInstance ().GetText (LanguageGVGKey.gvg_no_rank_not_bet.ToString ()));
 		}
-		if (statusCode == 3907) {			//已不在下注有效时间内不能下注
+		if (statusCode == NetStatusCode.GVG_NO_TIME_NOT_BET) {			//已不在下注有效时间内不能下注
 			WeakTipController.Create (LanguageManager.GetInstance ().GetText (LanguageGVGKey.gvg_no_time_not_bet.ToString()));
 		}
-		if (statusCode == 3908) {			//本场比赛的攻方（下注方）选手未入围本世界-公会对抗赛区域赛（激励赛）
+		if (statusCode == NetStatusCode.GVG_NO_IN_RANK_NOT_BET) {			//本场比赛的攻方（下注方）选手未入围本世界-公会对抗赛区域赛（激励赛）
 			WeakTipController.Create (LanguageManager.GetInstance ().GetText (LanguageGVGKey.gvg_no_in_rank_not_bet.ToString()));
 		}
-		if (statusCode == 3708) {
+		if (statusCode == NetStatusCode.BUDO_NO_ENOUGH_PIRATE_COIN) {
 			WeakTipController.Create (LanguageManager.GetInstance ().GetText (LanguageGVGKey.gvg_no_enough_pirate_coin.ToString()));
 		}
-		if (statusCode == 3909) {
+		if (statusCode == NetStatusCode.GVG_HAS_BET) {
 			WeakTipController.Create (LanguageManager.GetInstance ().GetText (LanguageGVGKey.gvg_has_bet.ToString()));
 		}
 	}

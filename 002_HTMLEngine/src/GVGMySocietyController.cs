@@ -175,7 +175,7 @@ public class GVGMySocietyController : MonoBehaviour {
 	{
 		IsRequest_ = false;
 		int code = NetUtility.GetStatusCode (json);
-		if (code == 3904) {
+		if (code == NetStatusCode.GVG_NO_SOCIETY) {
 			WeakTipController.Create (LanguageManager.GetInstance ().GetText (LanguageGVGKey.gvg_no_society.ToString()));
 		}
 	}

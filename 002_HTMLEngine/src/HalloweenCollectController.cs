@@ -144,11 +144,11 @@ public class HalloweenCollectController : UIRootComponent
     {
         // 8604 and 8605 each show a tip; other codes show nothing.
         int sc = json.Get("sc").GetInt();
-        if (sc == 8604)
+        if (sc == NetStatusCode.HALLOWEEN_HAD_KNIFE)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageHalloween.halloween_dialog_had_knife.ToString()));
         }
-        if (sc == 8605)
+        if (sc == NetStatusCode.HALLOWEEN_NOT_IN_TIME)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageHalloween.halloween_dialog_not_in_time.ToString()));
         }

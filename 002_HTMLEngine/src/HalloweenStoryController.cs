@@ -149,10 +149,10 @@ public class HalloweenStoryController : UIComponent {
     /// </summary>
     public void OnFightFail(MiniJson.JsonValue json) {
         int statusCode = json.Get("sc").GetInt();
-        if (statusCode == 8605) {
+        if (statusCode == NetStatusCode.HALLOWEEN_NOT_IN_TIME) {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageHalloween.halloween_dialog_not_in_time.ToString()));
         }
-        if (statusCode == 8600) {
+        if (statusCode == NetStatusCode.HALLOWEEN_NO_FIGHT_TIMES) {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageHalloween.dialog_no_fight_times.ToString()));
         }
     }

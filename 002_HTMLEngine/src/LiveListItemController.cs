@@ -380,23 +380,23 @@ public class LiveListItemController : MonoBehaviour
         // Only these status codes show a tip; others fail without one.
         int sc = NetUtility.GetStatusCode(jsonData);
 
-        if (sc == 3709)
+        if (sc == NetStatusCode.BUDO_NOT_BET_TIME)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.budo_not_bet_time.ToString()));            
         }
-        if (sc == 3713)
+        if (sc == NetStatusCode.BUDO_NOT_BET_RANK)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.budo_not_bet_rank.ToString()));            
         }
-        if (sc == 3714)
+        if (sc == NetStatusCode.BUDO_NOT_BET_PLAYER)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.budo_not_bet_player.ToString()));            
         }
-        if (sc == 3708)
+        if (sc == NetStatusCode.BUDO_NO_ENOUGH_PIRATE_COIN)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.budo_no_enough_pirate_coin.ToString()));            
         }
-        if (sc == 3710)
+        if (sc == NetStatusCode.BUDO_HAS_BET)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.budo_has_bet.ToString()));
         }

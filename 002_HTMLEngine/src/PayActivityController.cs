@@ -395,15 +395,15 @@ public class PayActivityController : MonoBehaviour
 	private void OnLoadFail(JsonValue jsonData)
 	{
 		int code = NetUtility.GetStatusCode(jsonData);
-		if (code == 2800) {
+		if (code == NetStatusCode.EVENT_NO_EXISTED) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_pay_event_no_existed_notify"));
-		} else if (code == 2801) {
+		} else if (code == NetStatusCode.EVENT_FETCHED_ERROR) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_pay_event_fetched_error_notify"));
 		}
 		
 		// Any non-zero code also shows the server's own message, so codes 2800 and 2801 give two
 		// tips.
-		if (code != 0) {
+		if (code != NetStatusCode.SUCCESS) {
 			WeakTipController.Create(jsonData.Get("statusMsg").GetString());
 		}
 	}

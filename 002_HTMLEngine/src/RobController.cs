@@ -441,7 +441,7 @@ public class RobController : TabItemController
     void OnFailQueryEnemy(JsonValue json)
     {
         int statusCode = NetUtility.GetStatusCode(json);
-        if (statusCode == 1031)
+        if (statusCode == NetStatusCode.UNFOUND_PILLAGE_ENEMY)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_rob_no_found_enemy"));
         }
@@ -451,7 +451,7 @@ public class RobController : TabItemController
     }
     public void OnNetNoPermitRob(int statusCode)
     {
-        if (statusCode == 1040)
+        if (statusCode == NetStatusCode.NO_ENOUGH_AVAILABLE_ROB_COUNT)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_rob_no_enough_count"));
             
@@ -553,7 +553,7 @@ public class RobController : TabItemController
     void OnRobFail(JsonValue json)
     {
         int statusCode = NetUtility.GetStatusCode(json);
-        if (statusCode == 1032)
+        if (statusCode == NetStatusCode.SHIELD_OF_PILLAGE)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_rob_in_shield"));
         }

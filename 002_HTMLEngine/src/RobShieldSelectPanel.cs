@@ -205,7 +205,7 @@ public class RobShieldSelectPanel : MonoBehaviour
         int status = NetUtility.GetStatusCode(json);
         // Status 3800 is the only failure that shows a tip; any other failure fails silently and
         // the panel stays open.
-        if (status == 3800)
+        if (status == NetStatusCode.SHIELD_PASS_TIME)
         {
             // 还有保护罩时间
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBasicKey.rob_shiled_pass_time.ToString()));

@@ -89,7 +89,7 @@ public class SixteenPirateItem : MonoBehaviour {
     {
         int sc = json.Get("sc").GetInt();
         // Only the out-of-challenges code shows a tip.
-        if (sc == 3704)
+        if (sc == NetStatusCode.NO_CHALLENGE_COUNT)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageBudoKey.budo_no_enough_challenge_count.ToString()));
         }

@@ -121,7 +121,7 @@ public class SocietyDescribeController : TabItemController
     void OnRequsetFail(JsonValue jsondata)
     {
         int statusCode = NetUtility.GetStatusCode(jsondata);
-        if (statusCode == 1003)
+        if (statusCode == NetStatusCode.DATA_IS_NEW)
         {
             BJDebug.Log("描述是最新的!");
         }
@@ -151,7 +151,7 @@ public class SocietyDescribeController : TabItemController
     void OnUpdateSocietyDescFail(JsonValue jsondata)
     {        
         int statusCode = NetUtility.GetStatusCode(jsondata);
-        if (statusCode == 3005)
+        if (statusCode == NetStatusCode.NOT_ENOUGH_PERMISSION)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_society_not_enough_permission"));
         }
@@ -159,7 +159,7 @@ public class SocietyDescribeController : TabItemController
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_society_describe_long"));
         }
-        else if (statusCode == 3002)
+        else if (statusCode == NetStatusCode.SOCIETY_DESC_SENSITIVE)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_society_describe_sensitive"));
         }

@@ -132,7 +132,7 @@ public class SocietyJoinItemListController : MonoBehaviour
         int statusCode = NetUtility.GetStatusCode(jsonData);
         // 3003 means the applicant has already joined, so the request is treated as settled and
         // the row is removed like a success. 3004 and 3005 only show a tip and keep the row.
-        if (statusCode == 3003)
+        if (statusCode == NetStatusCode.SOCIETY_HAS_JOINED)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_society_player_has_join"));
             data_.SetIsDisposed(true);
@@ -141,11 +141,11 @@ public class SocietyJoinItemListController : MonoBehaviour
             if (refreshFunc_ != null)
                 refreshFunc_();
         }
-        else if (statusCode == 3004)
+        else if (statusCode == NetStatusCode.SOCIETY_MAX_NUM)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_society_members_full"));
         }
-        else if (statusCode == 3005)
+        else if (statusCode == NetStatusCode.NOT_ENOUGH_PERMISSION)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_society_not_enough_permission"));
         }
@@ -173,7 +173,7 @@ public class SocietyJoinItemListController : MonoBehaviour
     void OnRequsetRefuseFail(JsonValue jsonData)
     {
         int statusCode = NetUtility.GetStatusCode(jsonData);
-        if (statusCode == 3005)
+        if (statusCode == NetStatusCode.NOT_ENOUGH_PERMISSION)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_society_not_enough_permission"));
         }

@@ -114,7 +114,7 @@ public class SocietySendMsgController : UIMaskComponent
         int resultCode = NetUtility.GetStatusCode(jsonData);
 
         // Only status 2003 gets its own tip; other failures show nothing here.
-        if (resultCode == 2003)
+        if (resultCode == NetStatusCode.MSG_CONTAIN_SENSITIVE)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_friend_send_msg_sensitive_notify"));
         }        

@@ -37,7 +37,7 @@ public class SocietySkillController : MonoBehaviour {
 	void OnLoadFail(GameObject go) {
 		int sc = SocietySkillManager.GetInstance().GetReqFailedSc();
 		// Only status 1052 shows a tip; any other failure code is ignored here.
-		if (sc != 0) {
+		if (sc != NetStatusCode.SUCCESS) {
 			
 			switch (sc) {
 				case 1052:

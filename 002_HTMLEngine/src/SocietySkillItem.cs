@@ -158,14 +158,14 @@ public class SocietySkillItem : MonoBehaviour {
 	
 	private void OnLoadFail(JsonValue json) {
 		int sc = json.Get("sc").GetInt();
-		if (sc != 0) {
+		if (sc != NetStatusCode.SUCCESS) {
 			switch (sc) {
 			case 1052:
 				{
 					WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_shiphead_roll_rick_timecd"));
 					break;
 				}
-			case 3027:
+			case NetStatusCode.SOCIETY_SKILL_HAD_OVER:
 				{
 					WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_society_skill_had_over"));
 					break;

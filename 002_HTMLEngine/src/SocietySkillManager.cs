@@ -185,7 +185,7 @@ public class SocietySkillManager : MonoBehaviour {
 	private void OnLoadFail(JsonValue json) {
 		
 		int sc = json.Get("sc").GetInt();
-		if (sc != 0) {
+		if (sc != NetStatusCode.SUCCESS) {
 			// A zero code leaves the previous failure code in place, so listeners may read an
 			// outdated value.
 			reqFailedSc_ = sc;

@@ -173,7 +173,7 @@ public class SocietyTerritoryItem : MonoBehaviour
     private void OnFetchRewardFail(JsonValue json)
     {
         int statusCode = NetUtility.GetStatusCode(json);
-        if (statusCode == 3010)
+        if (statusCode == NetStatusCode.SOCIETY_REWARD_OVER_MAX)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageSocietyKey.society_territory_no_avail_fetch_count.ToString()));
         }
@@ -181,7 +181,7 @@ public class SocietyTerritoryItem : MonoBehaviour
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageSocietyKey.get_territory_reward_no_enough_contribution.ToString()));
         }
-        else if (statusCode == 3011)
+        else if (statusCode == NetStatusCode.SOCIETY_REWARD_HAS_GOT)
         {
             // Server says the reward was already claimed, so the local state is updated to match.
             this.territoryInfo_.SetReceived(true);
@@ -189,7 +189,7 @@ public class SocietyTerritoryItem : MonoBehaviour
             this.rewardBtnObj.SetActive(false);
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageSocietyKey.society_territory_has_got_reward.ToString()));
         }
-        else if (statusCode == 3012)
+        else if (statusCode == NetStatusCode.SOCIETY_REWARD_NOT_FETCH_TIME)
         {
             // Outside the claim window, the whole claim area is hidden.
             this.permitRewardSide.SetActive(false);

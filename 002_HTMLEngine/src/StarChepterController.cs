@@ -107,7 +107,7 @@ public class StarChepterController : BattleSceneResultController
 	{
 		int statusCode = NetUtility.GetStatusCode(json);
 		// 超时
-		if(statusCode == 8100)
+		if(statusCode == NetStatusCode.BATTLE_TIME_OUT)
 		{
 			UIConfirmController.CreateRootText(TimeOut, TimeOut, LanguageManager.GetInstance().GetText("dialog_battle_time_out"));
 			return;

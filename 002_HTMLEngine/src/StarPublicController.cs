@@ -353,7 +353,7 @@ public class StarPublicController : UIMaskComponent
 		int statusCode = NetUtility.GetStatusCode(json);
 
 		// Status 1058 means the server found no resets left; other failures show nothing.
-		if (statusCode == 1058)
+		if (statusCode == NetStatusCode.DIVINE_HAVE_NO_RESET_TIMES)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageDivineKey.divine_no_enough_reset_count.ToString()));
 			return;
@@ -375,7 +375,7 @@ public class StarPublicController : UIMaskComponent
 	{
 		int statusCode = NetUtility.GetStatusCode(json);
 
-		if (statusCode == 1010)
+		if (statusCode == NetStatusCode.FULL_OF_JAIL)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("full_of_prison"));
 		}

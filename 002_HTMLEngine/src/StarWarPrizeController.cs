@@ -181,7 +181,7 @@ public class StarWarPrizeController : WarPrizeBaseController
 		int statusCode = NetUtility.GetStatusCode(json);
 
 		// Status 3600 means this battle has already been inspired.
-		if (statusCode == 3600)
+		if (statusCode == NetStatusCode.NOT_AGAIN_INSPIRE)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageDivineKey.not_again_inspire.ToString()));
 		}
