@@ -207,7 +207,7 @@ public class ArmamentLevelController : TabItemController
     {
         NetUtility.ProcessCurrency(jsonData, true);
         int code = NetUtility.GetStatusCode(jsonData);
-        if (code == 2300)
+        if (code == NetStatusCode.ARMAMENT_REINFORCE_FAIL)
         {
             StartCoroutine(armamentAnim.PlayFailAnimation());
             StartCoroutine(DelayShowFail());

@@ -388,7 +388,7 @@ public class BarBuyController : UIRootComponent {
 	private void ReqBuyOneFail(MiniJson.JsonValue jsonData) {
 		int code = NetUtility.GetStatusCode(jsonData);
 		// Status 8000 gets the cooldown tip; any other failure code shows nothing.
-		if (code == 8000) {
+		if (code == NetStatusCode.BAR_COOL_NOT_DONE) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("bar_cool_not_done"));
 		}
 	}

@@ -211,7 +211,7 @@ public class CabinController: UIRootComponent
 	{
 		int statusCode = NetUtility.GetStatusCode(json);
 		// 1100 gets its own tip; every other failure just releases the lock.
-		if (statusCode == 1100)
+		if (statusCode == NetStatusCode.NOT_ENOUGH_LEVEL_FOR_ADVANCE_UPGRADE)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("not_enough_level_for_advance_upgrade"));
 		}

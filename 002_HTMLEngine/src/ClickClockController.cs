@@ -76,8 +76,8 @@ public class ClickClockController : MonoBehaviour {
         int scCode = json.Get("sc").GetInt();
         // Code 1052 is a cooldown answer: it shows a tip and restarts the countdown; other codes
         // are ignored.
-        if (scCode == 0) {
-        } else if (scCode == 1052) {
+        if (scCode == NetStatusCode.SUCCESS) {
+        } else if (scCode == NetStatusCode.SHIP_HEAD_ROLL_TICK_CD) {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_shiphead_roll_rick_timecd"));
             ChgBell(true);
         }

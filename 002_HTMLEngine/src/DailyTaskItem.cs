@@ -223,7 +223,7 @@ public class DailyTaskItem : MonoBehaviour
 	{	
 		int status = NetUtility.GetStatusCode(jsonData);
 		// Status 1023 gets a tip that the reward was already claimed; other failures show nothing.
-		if(status == 1023)
+		if(status == NetStatusCode.REWARD_TASK_HAD_RECEIVED)
 		{
 			WeakTipController.Create( LanguageManager.GetInstance ().GetText("level_reward_has_received")); 
 		}

@@ -188,7 +188,7 @@ public class GUIHelpManager : MonoBehaviour
     {
         // Status 1023 is handled like a success: the task is marked done locally so the claim is
         // not offered again.
-        if (NetUtility.GetStatusCode(jsonData) == 1023)
+        if (NetUtility.GetStatusCode(jsonData) == NetStatusCode.REWARD_TASK_HAD_RECEIVED)
         {
             // 懒标记，已完成
             PlayerInfo.GetInstance().SetGetDailyPpTask(true);
@@ -231,7 +231,7 @@ public class GUIHelpManager : MonoBehaviour
         int code = NetUtility.GetStatusCode(jsonData);
 
         // 体力已满
-        if (code == 1028)
+        if (code == NetStatusCode.DIALOG_BUY_PP_THAN_MAX)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_buy_pp_than_max"));
         }

@@ -829,7 +829,7 @@ public class GuideManager : MonoBehaviour
     {
         // Status 1023 counts as success and the step goes on; any other failure asks the player to
         // retry through a dialog.
-        if (NetUtility.GetStatusCode(jsonData) == 1023) 
+        if (NetUtility.GetStatusCode(jsonData) == NetStatusCode.REWARD_TASK_HAD_RECEIVED) 
         {
             EndAction();
         }

@@ -102,7 +102,7 @@ public class LevelRewardListItemController : MonoBehaviour
 
         // Status 8400 means the gift was already taken; it only shows a tip, and the local state
         // stays as it is.
-        if (statusCode == 8400)
+        if (statusCode == NetStatusCode.LEVEL_REWARD_HAS_RECEIVED)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("level_reward_has_received"));
         }

@@ -180,7 +180,7 @@ public class LuxuryFoodController : MonoBehaviour
 
         // 8200 means it is outside meal time; 8201 shows the tip for energy that could not be
         // received.
-        if (statusCode == 8200)
+        if (statusCode == NetStatusCode.NOT_IN_OPEN_TIME)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_not_open_time"));
         }

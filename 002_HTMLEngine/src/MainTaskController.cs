@@ -222,7 +222,7 @@ public class MainTaskController : UIRootComponent {
 	{
 		int statusCode = NetUtility.GetStatusCode(jsonData);
 		// Status 7000 shows the "not reached" tip; every other failure code is ignored here.
-		if (statusCode == 7000) {
+		if (statusCode == NetStatusCode.MAINTASK_NOT_REACH) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_maintask_not_reach".ToString()));
 		}
 	}

@@ -166,7 +166,7 @@ public class NewbieTaskListItemController : MonoBehaviour
 
         // 1023 is handled exactly as a success, so the claim is recorded locally and the item
         // moves on.
-        if (statusCode == 1023)
+        if (statusCode == NetStatusCode.REWARD_TASK_HAD_RECEIVED)
         {
             OnReceiveRewardSuccess(jsonData);
         }

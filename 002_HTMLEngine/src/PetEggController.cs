@@ -165,7 +165,7 @@ public class PetEggController : MonoBehaviour
     public void RequestHatchFailed(JsonValue json)
     {
         int statusCode = NetUtility.GetStatusCode(json);
-        if (statusCode == 8706)
+        if (statusCode == NetStatusCode.PET_NUM_BIGGER_MAX)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_pet_num_bigger_max"));
         }

@@ -238,11 +238,11 @@ public class SailorTrainController : TabItemController
         int statusCode = NetUtility.GetStatusCode(jsonData);
         // Status 2100 means the train limit was reached, and 2101 means not enough tokens. Other
         // failures release the lock without showing a tip.
-        if (statusCode == 2100)
+        if (statusCode == NetStatusCode.SAILOR_TRAIN_NO_ENOUGH_COUNT)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_sailor_train_no_enough_count_notify"));
         }
-        else if (statusCode == 2101)
+        else if (statusCode == NetStatusCode.SAILOR_TRAIN_NO_ENOUGH_TOKEN)
         {            
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_sailor_train_no_enough_token_notify"));
         }

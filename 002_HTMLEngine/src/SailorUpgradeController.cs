@@ -289,7 +289,7 @@ public class SailorUpgradeController : TabItemController
 		int code = NetUtility.GetStatusCode(jsonData);
 		
 		// Only status 1099 gets a tip; other failures are silent.
-		if (code == 1099) {
+		if (code == NetStatusCode.SAILOR_LEVEL_NOT_EQUAL_PLAYER) {
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("basic_no_enough_player_level"));
 			return;
 		}

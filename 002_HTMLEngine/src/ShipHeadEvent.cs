@@ -81,7 +81,7 @@ public class ShipHeadEvent : MonoBehaviour
         {
             // Code 1052 means the bell is still searching for treasure, so the countdown is shown
             // again.
-            case 1052: // 铜钟正在寻宝，不可以滚铜钟
+            case NetStatusCode.SHIP_HEAD_ROLL_TICK_CD: // 铜钟正在寻宝，不可以滚铜钟
                 WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_shiphead_roll_rick_timecd"));
                 ChgBell(true);
                 break;

@@ -243,7 +243,7 @@ public class SignInTaskController : MonoBehaviour
         int statusCode = NetUtility.GetStatusCode(jsonData);
 
         // 1023 is handled exactly as a success.
-        if (statusCode == 1023)
+        if (statusCode == NetStatusCode.REWARD_TASK_HAD_RECEIVED)
         {
             OnReceiveRewardSuccess(jsonData);
         }

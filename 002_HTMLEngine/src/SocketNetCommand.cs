@@ -335,7 +335,7 @@ public class SocketNetCommand : NetCommand
     /// </summary>
     private void GuideTimeOutHandler(JsonValue json) {
 		if (GuideManager.GetInstance().IsGetRewardAction()) {
-			if(GetStatusCode(json) == 1023) {
+			if(GetStatusCode(json) == NetStatusCode.REWARD_TASK_HAD_RECEIVED) {
 				GuideManager.GetInstance().EndAction();
 			} else {
 				

@@ -193,7 +193,7 @@ public class SpecialDailyTaskItem : MonoBehaviour
 		int statusCode = NetUtility.GetStatusCode (jsonData);
 		// 8200 means it is not meal time and 8201 means the meal was already taken. Any other
 		// failure code shows no tip.
-		if (statusCode == 8200) {
+		if (statusCode == NetStatusCode.NOT_IN_OPEN_TIME) {
 			//没在吃饭时间
 			WeakTipController.Create (LanguageManager.GetInstance ().GetText ("dialog_not_open_time"));
 		}
@@ -231,7 +231,7 @@ public class SpecialDailyTaskItem : MonoBehaviour
 	private void GetBellEngFail (JsonValue jsonData)
 	{
 		int statusCode = jsonData.Get ("sc").GetInt ();
-		if (statusCode == 1052) {
+		if (statusCode == NetStatusCode.SHIP_HEAD_ROLL_TICK_CD) {
 			//舰长钟日常时间没到
 			WeakTipController.Create (LanguageManager.GetInstance ().GetText ("dialog_shiphead_roll_rick_timecd"));
 		}

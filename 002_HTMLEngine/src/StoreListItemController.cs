@@ -175,11 +175,11 @@ public class StoreListItemController : ListItemController
     void BuyFail(MiniJson.JsonValue jsonData)
     {
         int statusCode = NetUtility.GetStatusCode(jsonData);
-        if (statusCode == 1048)
+        if (statusCode == NetStatusCode.STORE_REFRESH_BUY_FAIL)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_store_refresh_buy_fail_notify"));
         }
-        if (statusCode == 2600)
+        if (statusCode == NetStatusCode.ALREADY_BUY)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText("dialog_store_already_buy_notify"));
         }

@@ -169,7 +169,7 @@ public class TaskController : MonoBehaviour
 	{
 		// Status 1023 gets the same local bookkeeping as a success, but without applying any
 		// currency. Other failures leave currentItem_ set.
-		if (NetUtility.GetStatusCode(jsonData) == 1023)
+		if (NetUtility.GetStatusCode(jsonData) == NetStatusCode.REWARD_TASK_HAD_RECEIVED)
 		{
 			TaskInfo task = currentItem_.GetTask();
 			if (task.IsDailyTask())

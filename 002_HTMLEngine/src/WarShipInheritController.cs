@@ -343,19 +343,19 @@ public class WarShipInheritController : MonoBehaviour {
     /// </summary>
     private void InheritFail(MiniJson.JsonValue jsonData) {
         int errorCode = NetUtility.GetStatusCode(jsonData);
-        if (errorCode == 3203)
+        if (errorCode == NetStatusCode.NOT_FIND_RECEIVE_SHIP)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageWarshipKey.no_find_receive_ship.ToString()));
         }
-        else if (errorCode == 3202)
+        else if (errorCode == NetStatusCode.HAS_HIGHEST_LEVEL_INHERIT)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageWarshipKey.has_highest_level.ToString()));
         }
-        else if (errorCode == 3205)
+        else if (errorCode == NetStatusCode.NOT_ENOUGH_WARSHIP_EXP)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageWarshipKey.not_enough_exp.ToString()));
         }
-        else if (errorCode == 1053 )
+        else if (errorCode == NetStatusCode.NOT_ENOUGH_NOBILITY )
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageWarshipKey.not_enough_nobility.ToString()));
         }

@@ -427,19 +427,19 @@ public class WarshipBuildController1 : WarShipBasicTab {
 	void RequestFail(JsonValue jsonData)
 	{
 		int statusCode = NetUtility.GetStatusCode(jsonData);
-		if(statusCode == 3200)
+		if(statusCode == NetStatusCode.NOT_FIND_WARSHIP)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageWarshipKey.no_find_ship.ToString()));
 		}
-		else if(statusCode == 3201)
+		else if(statusCode == NetStatusCode.NOT_ENOUGH_MATERIAL)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageWarshipKey.no_enough_material.ToString()));
 		}
-		else if(statusCode == 3204)
+		else if(statusCode == NetStatusCode.HAS_HIGHEST_LEVEL_STEP)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageWarshipKey.has_highest_level_step.ToString()));
 		}
-		else if (statusCode == 1053)
+		else if (statusCode == NetStatusCode.NOT_ENOUGH_NOBILITY)
 		{
 			WeakTipController.Create(LanguageManager.GetInstance().GetText("no_enough_nobility"));
 		}
