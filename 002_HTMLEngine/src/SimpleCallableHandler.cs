@@ -18,7 +18,7 @@ public class SimpleCallableHandler : NetCallableHandler
 		if(command_.GetCommandCode() == response.Code){
 			command_.Response(response.Body);
 			command_.SpanTime = response.SpanTime;
-		}else if(response.Code == -1){
+		}else if(response.Code == NetProtocol.ON_MAINTAIN){
 			Error("server_maintain");
 		}
 	}

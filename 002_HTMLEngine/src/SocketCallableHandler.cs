@@ -16,7 +16,7 @@ public class SocketCallableHandler : NetCallableHandler{
         } else {
             // A code of -1 means maintenance; any other mismatched code is dropped without a
             // response to the command.
-            if (response.Code == -1) {
+            if (response.Code == NetProtocol.ON_MAINTAIN) {
                 Error("server_maintain");
             }
         }
