@@ -226,9 +226,9 @@ public class ArtifactBallController : MonoBehaviour
         // Upgrade effects are removed after a second waitTime, so the whole level-up sequence
         // lasts about twice waitTime.
         yield return new WaitForSeconds(waitTime);
-        foreach (GameObject affe in affects_)
+        foreach (GameObject upAffectObj in affects_)
         {
-            Destroy(affe);
+            Destroy(upAffectObj);
             sparks.SetActive(false);
         }
     }

@@ -8,7 +8,7 @@ public class BudoItemInfo
 {
     private long timeStamp_;
     private long logId_;
-    private string gpld_;
+    private string gpId_;
     private string name_;
     private int lv_;
     private int iconID_;
@@ -22,7 +22,7 @@ public class BudoItemInfo
     private bool isReceive_;
     public void LoadPerson(MiniJson.JsonValue json)
     {
-        gpld_ = json.Get("gpId").GetString();
+        gpId_ = json.Get("gpId").GetString();
         name_ = json.Get("name").GetString();
         // Level is read from "level", falling back to "lv" when "level" is 0 or absent.
         lv_ = json.Get("level").GetInt() == 0 ? json.Get("lv").GetInt() : json.Get("level").GetInt();
@@ -48,7 +48,7 @@ public class BudoItemInfo
     }
     public long TimeStamp { get { return timeStamp_; } set { timeStamp_ = value; } }
     public long LogId { get { return logId_; } set { logId_ = value; } }
-    public string Gpld { get { return gpld_; } set { gpld_ = value; } }
+    public string GpId { get { return gpId_; } set { gpId_ = value; } }
     public string Name { get { return name_; } set { name_ = value; } }
     public int Level { get { return lv_; } set { lv_ = value; } }
     public int IconID { get { return iconID_; } set { iconID_ = value; } }

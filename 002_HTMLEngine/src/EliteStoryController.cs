@@ -180,8 +180,8 @@ public class EliteStoryController : UIRootComponent
 		int enemyIndex = 0;
 		foreach(StoryEnemy item in enemies)
 		{
-			ElitePlayerItem eioi = ElitePlayerItem.Create(preEnemiesObj, this, enemyGrid_.transform, enemyIndex, item);
-			eliteEnemies_.Add(eioi);
+			ElitePlayerItem enemyItem = ElitePlayerItem.Create(preEnemiesObj, this, enemyGrid_.transform, enemyIndex, item);
+			eliteEnemies_.Add(enemyItem);
 			enemyIndex++;
 		}
 		

@@ -924,8 +924,8 @@ public class EndlessSeaController : UIComponent
 	private int CalculationSpendMoney()
 	{
 		int ZXFD = EndlessSeaManager.GetInstance().GetCurFloor();
-		int HWJL = EndlessSeaManager.GetInstance().GetMyRecordNum();
-		long num = (HWJL - curFloor) * GlobalConfigManager.SweepTimeOfEndlessSea;
+		int recordFloor = EndlessSeaManager.GetInstance().GetMyRecordNum();
+		long num = (recordFloor - curFloor) * GlobalConfigManager.SweepTimeOfEndlessSea;
 		int result = (int)Mathf.Ceil(num * GlobalConfigManager.RatioOfEndlessSeaSweep / GlobalConfigManager.BaseTimeOfEndlessSeaSweep);
 		Debug.Log("num:" + result);
 		return result;

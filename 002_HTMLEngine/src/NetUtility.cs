@@ -218,12 +218,12 @@ public class NetUtility
 						{
 							continue;
 						}
-						MiniJson.JsonValue isnj = new MiniJson.JsonValue();
-						isnj.Add("type", 10002);
+						MiniJson.JsonValue msgJson = new MiniJson.JsonValue();
+						msgJson.Add("type", 10002);
 						string tstr = LanguageManager.GetInstance().GetText("top_tip_recipe_fetch");
 						tstr = string.Format(tstr, KnapsackManager.GetInstance().GetItemName((KnapsackType)item.GetID()));
-						isnj.Add("msg", tstr);
-						MessageManager.GetInstance().AddMsg(isnj);
+						msgJson.Add("msg", tstr);
+						MessageManager.GetInstance().AddMsg(msgJson);
 					}
 				}
 				else

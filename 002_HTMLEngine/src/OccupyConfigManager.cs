@@ -52,25 +52,25 @@ public class OccupyConfigManager
         }
 
         //尝试读取之前存储过的数据
-        JsonValue xjb = null;
+        JsonValue savedLog = null;
         // A missing or unreadable save file leaves the cache empty instead of failing login.
         try
         {
-            xjb = HTUtility.ReadJsonFromFile(String.Format(SAVE_FILE_FORMAT,
+            savedLog = HTUtility.ReadJsonFromFile(String.Format(SAVE_FILE_FORMAT,
                 PlayerInfo.GetInstance().GetUserId()));
         }
         catch (Exception)
         {
    
         }
-        if (xjb == null)
+        if (savedLog == null)
         {
             return;
         }
 
         occupyLogCache_.Clear();
         lastLogTimeMap_.Clear();
-        JsonValue logList = xjb.Get("root");
+        JsonValue logList = savedLog.Get("root");
         for (int i = 0; i < logList.GetLength(); ++i)
         {
             JsonValue logStr = logList.Get(i);

@@ -154,8 +154,8 @@ public class PackageInfoController : UIRootComponent
 	
 	private void AddItem(KnapsackItem item)
 	{
-		KnapsackInfoItemController kifc = KnapsackInfoItemController.Create(preInfoObj,uiTable.gameObject,item);
-		itemObjs_.Add(kifc.gameObject);
+		KnapsackInfoItemController infoItem = KnapsackInfoItemController.Create(preInfoObj,uiTable.gameObject,item);
+		itemObjs_.Add(infoItem.gameObject);
 	}
 	
 	public void OnClose()

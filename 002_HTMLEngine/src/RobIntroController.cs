@@ -292,31 +292,31 @@ public class RobIntroController : MonoBehaviour
         long refreshTime = json.Get( "refreshTime").GetLong();
         long curTime =  GameManager.GetInstance().GetCurrentTime() - refreshTime;
         System.TimeSpan ts = System.TimeSpan.FromSeconds( curTime);
-        string sss = string.Empty;
+        string refreshText = string.Empty;
         // More than 100 days is treated as no refresh having happened.
         if (ts.Days > 100){
-            sss =  LanguageManager.GetInstance().GetText( "rank_rob_no_times");
+            refreshText =  LanguageManager.GetInstance().GetText( "rank_rob_no_times");
         } else if ( ts.Days > 0)
         {
-            sss = LanguageManager.GetInstance().GetText( "dialog_rob_day_refresh");
-            sss = string.Format( sss, ts.Days.ToString());
+            refreshText = LanguageManager.GetInstance().GetText( "dialog_rob_day_refresh");
+            refreshText = string.Format( refreshText, ts.Days.ToString());
         } 
         else if ( ts.Hours > 0)
         {
-            sss = LanguageManager.GetInstance().GetText( "dialog_rob_hour_refresh");
-            sss = string.Format( sss, ts.Hours.ToString());
+            refreshText = LanguageManager.GetInstance().GetText( "dialog_rob_hour_refresh");
+            refreshText = string.Format( refreshText, ts.Hours.ToString());
         }
         else
         {
-            sss = LanguageManager.GetInstance().GetText( "dialog_rob_time_refresh");
-            sss = string.Format( sss,  ts.Minutes.ToString());
+            refreshText = LanguageManager.GetInstance().GetText( "dialog_rob_time_refresh");
+            refreshText = string.Format( refreshText,  ts.Minutes.ToString());
         }
 
         // The computed countdown is shown only when round_ is not 0; otherwise a fixed text is
         // shown, weekly for world ranks.
         if ( round_ != 0)
         {
-            NGUIUtility.SetLabelText( sss, refreshTimeText.transform);
+            NGUIUtility.SetLabelText( refreshText, refreshTimeText.transform);
         }
         else if ( isWorldRank)
         {

@@ -63,8 +63,8 @@ public class SixteenPirateItem : MonoBehaviour {
     private void OnChallenge()
     {
         SocketNetCommand cmd = new SocketNetCommand(this, NetProtocol.ON_SIXTEEN_PIRATE_CHALLENGE, new CSharpCallbackFun(OnRequestSuccess), new CSharpCallbackFun(OnRequestFail));
-        cmd.AddField("budoId", info_.Gpld);
-        BJDebug.Log("budoId" + info_.Gpld);
+        cmd.AddField("budoId", info_.GpId);
+        BJDebug.Log("budoId" + info_.GpId);
         SocketManager.GetInstance().Send(cmd);
     }
     

@@ -85,13 +85,13 @@ public class SocietyLordInfo : AbilityInfo,IComparable
 			return 0;
 		}
 
-		SocietyLordInfo todo = (SocietyLordInfo)other;
+		SocietyLordInfo otherLord = (SocietyLordInfo)other;
 		
-		if (todo.GetOrder ()> order_)
+		if (otherLord.GetOrder ()> order_)
 		{
 			return -1;
 		}
 		
-		return todo.GetOrder () < order_ ? 1 : 0;
+		return otherLord.GetOrder () < order_ ? 1 : 0;
 	}
 }

@@ -306,8 +306,8 @@ public class WarPrizeBaseController : UIRootComponent
         // The template is switched on only while cloning it, so the copy starts active and the
         // template stays hidden in the grid.
         NGUITools.SetActive(storyItem.gameObject, true);
-        StoryRewardController CSRC = StoryRewardController.CreateByPrefab(storyItem, k, false);        
-        NGUIUtility.SetParent(CSRC.gameObject, uiGrid.gameObject);
+        StoryRewardController rewardItem = StoryRewardController.CreateByPrefab(storyItem, k, false);        
+        NGUIUtility.SetParent(rewardItem.gameObject, uiGrid.gameObject);
         NGUITools.SetActive(storyItem.gameObject, false);
     }
 

@@ -66,12 +66,12 @@ public class WarShipTypeConfig : System.IComparable{
 			return 0;
 		}
 
-		WarShipTypeConfig otricbj = (WarShipTypeConfig)other;
-		if(order_ < otricbj.GetOrder())
+		WarShipTypeConfig otherConfig = (WarShipTypeConfig)other;
+		if(order_ < otherConfig.GetOrder())
 		{
 			return -1;
 		}
-		else if(order_ == otricbj.GetOrder())
+		else if(order_ == otherConfig.GetOrder())
 		{
 			return 0;
 		}
