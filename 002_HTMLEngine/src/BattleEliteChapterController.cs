@@ -58,7 +58,7 @@ public class BattleEliteChapterController : BattleSceneResultController
 	{
 		base.OnFightSuccess(json);
 		PlayerInfo.GetInstance().SetPhysicalPower(json.Get("pp").GetInt());
-		bool flag = json.Get("isWin").GetInt() > 0;
+		bool isWin = json.Get("isWin").GetInt() > 0;
 		EliteStoryPage page = new EliteStoryPage();
 		// The return page is left alone while the tutorial guide is running.
 		if (!GuideManager.GetInstance().IsWorking())
@@ -69,7 +69,7 @@ public class BattleEliteChapterController : BattleSceneResultController
 		Story story = TranscriptManager.GetInstance().GetStory(this.storyId_);
 		// The next elite story opens only on a win; the available count below is taken from the
 		// server on a win or a loss.
-		if (flag)
+		if (isWin)
 		{
 			EliteStoryManager.GetInstance().OpenNextEliteStory(eliteStory.GetChapterId());
 		}
@@ -79,7 +79,7 @@ public class BattleEliteChapterController : BattleSceneResultController
 		// The server reply is stored as the reward so a later replay of this battle can show the
 		// same prize.
 		TBBattleContext.GetInstance().SetReward(json);
-		EliteStoryWarPrizeController.Create(flag, rewardInfo, this.storyId_);
+		EliteStoryWarPrizeController.Create(isWin, rewardInfo, this.storyId_);
 	}
 
 	private void OnFightFail(JsonValue json)

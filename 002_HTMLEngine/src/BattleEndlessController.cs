@@ -53,8 +53,8 @@ public class BattleEndlessController : BattleSceneResultController
 	private void OnFightSuccess(JsonValue json)
 	{
 		base.OnFightSuccess(json);
-		bool flag = json.Get("isWin").GetInt() > 0;
-		if (flag)
+		bool isWin = json.Get("isWin").GetInt() > 0;
+		if (isWin)
 		{
 			// On a win the pass flag is set from IsEndId, so it is true only when the cleared id
 			// is the last one.
@@ -72,7 +72,7 @@ public class BattleEndlessController : BattleSceneResultController
 		// The next floor comes from the server reply whether the battle was won or lost.
 		int nextSeaFloor = json.Get("seaId").GetInt();
 		EndlessSeaManager.GetInstance().SetNextSeaFloor(nextSeaFloor);
-		EndlessWarPrizeController.Create(flag, reward);
+		EndlessWarPrizeController.Create(isWin, reward);
 	}
 
 	private void OnFightFail(JsonValue json)

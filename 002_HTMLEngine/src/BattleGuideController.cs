@@ -57,21 +57,21 @@ public class BattleGuideController : MonoBehaviour
 	/// </summary>
 	private void UISetting(int depth)
 	{
-		bool flag = this.item_.touchType == GuideTouchType.Drag;
-		bool flag2 = this.item_.touchType == GuideTouchType.Click;
+		bool isDrag = this.item_.touchType == GuideTouchType.Drag;
+		bool isClick = this.item_.touchType == GuideTouchType.Click;
 		this.panel.depth = depth;
 		this.touchObj.position = this.item_.handler.transform.position;
-		NGUITools.SetActive(this.dragSprite, flag);
-		NGUITools.SetActive(this.touchSprite, flag2);
+		NGUITools.SetActive(this.dragSprite, isDrag);
+		NGUITools.SetActive(this.touchSprite, isClick);
 		// The touch collider copies the handler's box size, so taps outside the target area are
 		// not caught.
 		BoxCollider boxCollider = this.touchObj.gameObject.AddComponent<BoxCollider>();
 		boxCollider.size = this.item_.handler.GetBoxSize();
-		if (flag)
+		if (isDrag)
 		{
 			NGUIUtility.SetParent(this.dialogOffset, this.dragDialogNode);
 		}
-		else if (flag2)
+		else if (isClick)
 		{
 			NGUIUtility.SetParent(this.dialogOffset, this.touchDialogNode);
 		}

@@ -53,8 +53,8 @@ public class BattleHalloweenController : BattleSceneResultController
 	protected override void OnFightSuccess(JsonValue json)
 	{
 		base.OnFightSuccess(json);
-		bool flag = json.Get("isWin").GetInt() > 0;
-		if (flag)
+		bool isWin = json.Get("isWin").GetInt() > 0;
+		if (isWin)
 		{
 			// The available count drops only on a win; a loss leaves it unchanged.
 			PlayerInfo.GetInstance().DecHalloweenAvailableCount();
@@ -62,7 +62,7 @@ public class BattleHalloweenController : BattleSceneResultController
 		RewardInfo reward = NetUtility.ProcessCurrency(json);
 		PlayerInfo.GetInstance().ReceiveRewardForTranscript(reward);
 		TBBattleContext.GetInstance().SetReward(json);
-		PublicWarPrizeColtroller.Create(flag, reward);
+		PublicWarPrizeColtroller.Create(isWin, reward);
 	}
 
 	private void OnFightFail(JsonValue json)

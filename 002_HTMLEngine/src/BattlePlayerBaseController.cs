@@ -69,11 +69,11 @@ public class BattlePlayerBaseController : MonoBehaviour
 		BattleFightId battleFightId = TBBattleContext.GetInstance().GetBattleFightId();
 		if (!string.IsNullOrEmpty(this.viewInfo_.GetServerName()) && !string.IsNullOrEmpty(this.viewInfo_.GetSocietyName()))
 		{
-			bool flag = battleFightId == BattleFightId.rob || battleFightId == BattleFightId.gvg;
+			bool showServerName = battleFightId == BattleFightId.rob || battleFightId == BattleFightId.gvg;
 			// Rob and GVG add the server name before the society name; the label is filled only
 			// when both names exist.
-			string text = (!flag) ? this.viewInfo_.GetSocietyName() : string.Format("{0} {1}", this.viewInfo_.GetServerName(), this.viewInfo_.GetSocietyName());
-			NGUIUtility.SafeSetLabelText(this.societyWithArea, text);
+			string societyText = (!showServerName) ? this.viewInfo_.GetSocietyName() : string.Format("{0} {1}", this.viewInfo_.GetServerName(), this.viewInfo_.GetSocietyName());
+			NGUIUtility.SafeSetLabelText(this.societyWithArea, societyText);
 		}
 		else
 		{
@@ -140,19 +140,19 @@ public class BattlePlayerBaseController : MonoBehaviour
 	public string GetName()
 	{
 		BattleFightId battleFightId = TBBattleContext.GetInstance().GetBattleFightId();
-		string text = this.viewInfo_.GetName();
-		bool flag = this.viewInfo_.GetShipJson().Get("isSailor").GetInt() > 0;
+		string playerName = this.viewInfo_.GetName();
+		bool isSailor = this.viewInfo_.GetShipJson().Get("isSailor").GetInt() > 0;
 		// Story, elite, star, treasure and sailor names are language keys; the text before the
 		// first "#" is looked up.
-		if (battleFightId == BattleFightId.story || battleFightId == BattleFightId.eliteStory || battleFightId == BattleFightId.star || flag || battleFightId == BattleFightId.treasure)
+		if (battleFightId == BattleFightId.story || battleFightId == BattleFightId.eliteStory || battleFightId == BattleFightId.star || isSailor || battleFightId == BattleFightId.treasure)
 		{
-			string[] array = text.Split(new char[]
+			string[] nameParts = playerName.Split(new char[]
 			{
 				"#"[0]
 			});
-			text = LanguageManager.GetInstance().GetText(array[0]);
+			playerName = LanguageManager.GetInstance().GetText(nameParts[0]);
 		}
-		return text;
+		return playerName;
 	}
 
 	private void Awake()

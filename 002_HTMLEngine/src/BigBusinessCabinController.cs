@@ -236,26 +236,26 @@ public class BigBusinessCabinController : WorkCabinController
         }
         int cabinNameId = cabinInfo.GetCabinNameId();
         BJDebug.Log("cabinLevelModels[0].modelPath    id" + cabinNameId);
-        GameObject gameObject = CabinFactory.GetInstance().GetModelObject(cabinNameId);
-        if (gameObject == null)
+        GameObject modelObj = CabinFactory.GetInstance().GetModelObject(cabinNameId);
+        if (modelObj == null)
         {
             CabinStateObject stateModels = CabinFactory.GetInstance().GetStateModels(cabinInfo.GetCabinType());
             // Fallback when the cabin name id has no model object of its own.
-            gameObject = (GameObject)Resources.Load(stateModels.default_.modelPath);
+            modelObj = (GameObject)Resources.Load(stateModels.default_.modelPath);
         }
-        string text = gameObject.name;
-        UISprite component = ((Component)parent).GetComponent<UISprite>();
-        UIAtlas atlas = component.atlas;
-        UISpriteData sprite = atlas.GetSprite(text);
+        string spriteName = modelObj.name;
+        UISprite uiSprite = ((Component)parent).GetComponent<UISprite>();
+        UIAtlas atlas = uiSprite.atlas;
+        UISpriteData sprite = atlas.GetSprite(spriteName);
         if (sprite == null)
         {
-            text = "default";
-            sprite = atlas.GetSprite(text);
+            spriteName = "default";
+            sprite = atlas.GetSprite(spriteName);
         }
-        component.spriteName = text;
-        component.GetAtlasSprite();
-        component.MakePixelPerfect();
-        return component;
+        uiSprite.spriteName = spriteName;
+        uiSprite.GetAtlasSprite();
+        uiSprite.MakePixelPerfect();
+        return uiSprite;
     }
 
     /// <summary>

@@ -75,9 +75,9 @@ public class BuildStrategy
     protected virtual void OnBuildCabin(MiniJson.JsonValue json)
     {
         BJDebug.LogCG("virtual OnBuildCabin");
-        int num = json.Get("cabinNameId").GetInt();
-        int num2 = json.Get("buildEndTime").GetInt();
-        CabinManager.GetInstance().BuildCabin(cabinInfo_, num, num2);
+        int cabinNameId = json.Get("cabinNameId").GetInt();
+        int buildEndTime = json.Get("buildEndTime").GetInt();
+        CabinManager.GetInstance().BuildCabin(cabinInfo_, cabinNameId, buildEndTime);
         NetUtility.ProcessCurrency(json, true);
         AudioManager.GetInstance().PlaySound(AudioManager.SoundType.Build);
         // The name id is read after BuildCabin, so it is the id of the cabin just built.

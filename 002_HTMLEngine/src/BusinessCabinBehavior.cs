@@ -96,8 +96,8 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
             BJDebug.LogError("cabin info is ");
             return false;
         }
-        long num = GameManager.GetInstance().GetCurrentTime() - cabinInfo_.GetBusinessStartTime();
-        if ((float)num > 600f)
+        long elapsed = GameManager.GetInstance().GetCurrentTime() - cabinInfo_.GetBusinessStartTime();
+        if ((float)elapsed > 600f)
         {
             return true;
         }
@@ -137,18 +137,18 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
         else
         {
             AudioManager.GetInstance().PlaySound(AudioManager.SoundType.PageSailor);
-            GameObject gameObject = null;
+            GameObject panelObj = null;
             if (cabinInfo_.GetCabinType() == CabinType.bigBusiness)
             {
-                gameObject = BigBusinessCabinController.Create(this).gameObject;
+                panelObj = BigBusinessCabinController.Create(this).gameObject;
             }
             else if (cabinInfo_.GetCabinType() == CabinType.business)
             {
-                gameObject = BusinessCabinController.Create(this).gameObject;
+                panelObj = BusinessCabinController.Create(this).gameObject;
             }
             if (GuideManager.GetInstance().IsWorking())
             {
-                NavigatorManager.GetInstance().PushUI(gameObject);
+                NavigatorManager.GetInstance().PushUI(panelObj);
             }
         }
     }
@@ -236,13 +236,13 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
         // bonus list throws.
         if (LanguageManager.GetInstance().IsChinese())
         {
-            GameObject gameObject = HTUtility.BuildPrefab(CabinFactory.GetInstance().GetPreCabinProp(cabinInfo_), base.transform);
-            ObjectContainer component = gameObject.GetComponent<ObjectContainer>();
+            GameObject propObj = HTUtility.BuildPrefab(CabinFactory.GetInstance().GetPreCabinProp(cabinInfo_), base.transform);
+            ObjectContainer container = propObj.GetComponent<ObjectContainer>();
             BattlePropInfo battlePropInfo = cabinInfo_.GetBonuses()[0];
-            string text = LanguageManager.GetInstance().GetText(GlobalConfig.GetBattlePropLocalShortName(battlePropInfo.GetPropType()));
-            NGUIUtility.SetLabelText(text, component.gameObjs[0].transform);
+            string propName = LanguageManager.GetInstance().GetText(GlobalConfig.GetBattlePropLocalShortName(battlePropInfo.GetPropType()));
+            NGUIUtility.SetLabelText(propName, container.gameObjs[0].transform);
             Color porpColor = CabinFactory.GetInstance().GetPorpColor(battlePropInfo.GetPropType());
-            NGUIUtility.SetWidgetColor(porpColor, component.gameObjs[0].transform);
+            NGUIUtility.SetWidgetColor(porpColor, container.gameObjs[0].transform);
         }
     }
 
@@ -256,11 +256,11 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
 
     private void OnCollectCoin(MiniJson.JsonValue collectJson)
     {
-        int num = collectJson.Get("addCoin").GetInt();
+        int addCoin = collectJson.Get("addCoin").GetInt();
         NetUtility.ProcessCurrency(collectJson);
         // Resets the earning timer to now, so the next collection is possible 600 seconds later.
         cabinInfo_.SetBusinessStartTime((int)GameManager.GetInstance().GetCurrentTime());
-        MoneyAnimation(num);
+        MoneyAnimation(addCoin);
     }
 
     private void MoneyAnimation(int coin)
@@ -274,20 +274,20 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
     private void DoShowRedTip(bool newState)
     {
         // Finds the tip by its instantiated clone name, so at most one red tip exists at a time.
-        Transform transform = base.transform.Find("RedTip(Clone)");
+        Transform redTip = base.transform.Find("RedTip(Clone)");
         if (newState)
         {
-            if (transform == null)
+            if (redTip == null)
             {
                 HTUtility.BuildPrefab(RED_TIP_PATH, base.transform);
             }
         }
-        else if (transform != null)
+        else if (redTip != null)
         {
             // Detaching first removes it from Find results at once, since Destroy takes effect
             // only at the end of the frame.
-            transform.parent = null;
-            UnityEngine.Object.Destroy(transform.gameObject);
+            redTip.parent = null;
+            UnityEngine.Object.Destroy(redTip.gameObject);
         }
     }
 }

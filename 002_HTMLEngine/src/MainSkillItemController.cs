@@ -130,8 +130,8 @@ public class MainSkillItemController : MonoBehaviour
         myAgent_ = agent;
         // Finds the agent's logic skill with the same id so cooldown turns can be read from it
         // later.
-        var array = myAgent_.GetMainSkills();
-        foreach ( var item in array )
+        var mainSkills = myAgent_.GetMainSkills();
+        foreach ( var item in mainSkills )
         {
             if ( item.GetId() == skillinfo_.GetID() )
             {

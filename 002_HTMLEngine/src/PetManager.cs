@@ -312,17 +312,17 @@ public class PetManager : MonoBehaviour {
 
     public bool IsHavePet(int id)
     {
-        bool flag = false;
+        bool hasPet = false;
 
         foreach (MyPetInfo item in myPets_.Values)
         {
             if (item.GetPetID() == id)
             {
-                flag = true;
+                hasPet = true;
             }
         }
 
-        return flag;
+        return hasPet;
     }
 
     public bool IsHavePet()

@@ -244,15 +244,15 @@ public class StoryRewardController : MonoBehaviour
                     int level = PlayerInfo.GetInstance().GetLevel();
                     // Ratio values scale with player level, e.g. 50 per level at level 30 shows
                     // 1500, while 500 at level 30 gives 15000 and is passed through CutDownNum.
-                    int num2 = num * level;
-                    if (num2 >= 10000)
+                    int scaledNum = num * level;
+                    if (scaledNum >= 10000)
                     {
-                        numStr = CurrencyUtility.CutDownNum(num2).ToString();
+                        numStr = CurrencyUtility.CutDownNum(scaledNum).ToString();
                         NGUIUtility.SetLabelText(numStr,numTrans);
                     }
                     else
                     {
-                        numStr = num2.ToString();
+                        numStr = scaledNum.ToString();
                         NGUIUtility.SetLabelText(numStr,numTrans);
                     }
                 }

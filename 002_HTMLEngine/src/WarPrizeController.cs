@@ -303,16 +303,16 @@ public class WarPrizeController : WarPrizeBaseController
             if (chapterId_ == story.GetStoryId())
             {
                 Dictionary<int, Chapter> chapters = TranscriptManager.GetInstance().GetChapters();
-                bool flag = false;
+                bool passedCurChapter = false;
                 foreach (KeyValuePair<int, Chapter> item in chapters)
                 {
-                    if (flag && chapters.ContainsKey(item.Key))
+                    if (passedCurChapter && chapters.ContainsKey(item.Key))
                     {
                         return TranscriptManager.GetInstance().GetStories(chapters[item.Key].GetChapterId())[0].GetStoryId();
                     }
                     if (item.Value.GetChapterId() == GlobalConfig.CalChapter(chapterId_) * 100)
                     {
-                        flag = true;
+                        passedCurChapter = true;
                     }
                 }
             }
