@@ -50,7 +50,7 @@ public class BattleGuideHandler : MonoBehaviour
 			if (this.target == null)
 			{
 				// With no target set, the message goes to this handler's own object.
-				this.target = base.gameObject;
+				this.target = gameObject;
 			}
 			this.target.SendMessage(this.functionName, SendMessageOptions.DontRequireReceiver);
 		}
@@ -61,7 +61,7 @@ public class BattleGuideHandler : MonoBehaviour
 
 	public Vector2 GetBoxSize()
 	{
-		BoxCollider component = base.gameObject.GetComponent<BoxCollider>();
+		BoxCollider component = gameObject.GetComponent<BoxCollider>();
 		return component.size;
 	}
 }

@@ -64,14 +64,14 @@ public class BattleMidInfoCreator : MonoBehaviour
 	private void Start()
 	{
 		// Registered as an unclosable panel, so closing all panels leaves the battle overlay up.
-		UIManager.GetInstance().AddUnClosePanel(base.gameObject, false);
+		UIManager.GetInstance().AddUnClosePanel(gameObject, false);
 	}
 
 	private void ShowScreenEffect(ScreenEffect screenEffect, float flickerInterval, float finishTime)
 	{
 		// The event center can call back after the object is destroyed; Unity's null check catches
 		// that case.
-		if (this == null || base.gameObject == null)
+		if (this == null || gameObject == null)
 		{
 			return;
 		}
@@ -85,7 +85,7 @@ public class BattleMidInfoCreator : MonoBehaviour
 			NGUIUtility.SafeSetSprite(uISprite, screenEffect.ToString());
 		}
 		this.screenPanel.alpha = 1f;
-		base.StartCoroutine(this.ExecuteEffect(flickerInterval, finishTime));
+		StartCoroutine(this.ExecuteEffect(flickerInterval, finishTime));
 	}
 
 	/// <summary>

@@ -112,8 +112,8 @@ public class BattlePlayerBaseController : MonoBehaviour
 		// leaves a gap to animate.
 		this.slowHpSlider.sliderValue = this.hpSlider.sliderValue;
 		this.hpSlider.sliderValue = (float)this.hp_ / (float)this.hpMax_;
-		base.StopCoroutine("FakeSliderMove");
-		base.StartCoroutine("FakeSliderMove");
+		StopCoroutine("FakeSliderMove");
+		StartCoroutine("FakeSliderMove");
 		NGUIUtility.SafeSetLabelText(this.hpText, string.Format("{0}/{1}", this.hp_.ToString(), this.hpMax_.ToString()));
 	}
 

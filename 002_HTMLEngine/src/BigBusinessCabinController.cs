@@ -76,7 +76,7 @@ public class BigBusinessCabinController : WorkCabinController
         CabinNamesConfig cabinNamesConfig = CabinConfigManager.GetInstance().GetCabinNamesConfig(cabinInfo_.GetCabinNameId());
         // DontRequireReceiver keeps this from logging an error when no component handles the
         // message.
-        base.gameObject.SendMessage(WIDGET_HELPER_FUNCTION, (object)cabinInfo_.GetCabinNameId(), SendMessageOptions.DontRequireReceiver);
+        gameObject.SendMessage(WIDGET_HELPER_FUNCTION, (object)cabinInfo_.GetCabinNameId(), SendMessageOptions.DontRequireReceiver);
         // cabinNamesConfig must be non-null here; a missing config for the cabin name id throws.
         if (PlayerInfo.GetInstance().GetLevel() < cabinNamesConfig.level_)
         {

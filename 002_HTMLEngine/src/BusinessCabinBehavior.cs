@@ -25,7 +25,7 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
     public override void Init(CabinInfo info)
     {
         base.Init(info);
-        tipCoin_ = HTUtility.BuildPrefab(tipObjPath, base.transform);
+        tipCoin_ = HTUtility.BuildPrefab(tipObjPath, transform);
         if (CheckCollectingAvailable())
         {
             tipCoin_.SetActive(true);
@@ -42,15 +42,15 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
         {
             if (cabinInfo_.GetIndex() == GlobalConfig.CABIN_BAR_TYPE)
             {
-                RedTipManager.GetInstance().AddCabinType(GlobalConfig.CABIN_BAR_TYPE, base.gameObject);
+                RedTipManager.GetInstance().AddCabinType(GlobalConfig.CABIN_BAR_TYPE, gameObject);
             }
             if (cabinInfo_.GetIndex() == GlobalConfig.CABIN_ARMAMENT_TYPE)
             {
-                RedTipManager.GetInstance().AddCabinType(GlobalConfig.CABIN_ARMAMENT_TYPE, base.gameObject);
+                RedTipManager.GetInstance().AddCabinType(GlobalConfig.CABIN_ARMAMENT_TYPE, gameObject);
             }
             if (cabinInfo_.GetIndex() == GlobalConfig.CABIN_SOCIETY_TYPE)
             {
-                RedTipManager.GetInstance().AddCabinType(GlobalConfig.CABIN_SOCIETY_TYPE, base.gameObject);
+                RedTipManager.GetInstance().AddCabinType(GlobalConfig.CABIN_SOCIETY_TYPE, gameObject);
             }
         }
     }
@@ -169,7 +169,7 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
         cabinInfo_.SetSteal(false);
         AudioManager.GetInstance().PlaySound(AudioManager.SoundType.CollectCoin);
         GameObject prefab = CabinFactory.GetInstance().GetMakeMoney();
-        HTUtility.BuildPrefab(prefab, base.transform);
+        HTUtility.BuildPrefab(prefab, transform);
         StartCoroutine(DelayStealTip(json));
     }
 
@@ -236,7 +236,7 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
         // bonus list throws.
         if (LanguageManager.GetInstance().IsChinese())
         {
-            GameObject propObj = HTUtility.BuildPrefab(CabinFactory.GetInstance().GetPreCabinProp(cabinInfo_), base.transform);
+            GameObject propObj = HTUtility.BuildPrefab(CabinFactory.GetInstance().GetPreCabinProp(cabinInfo_), transform);
             ObjectContainer container = propObj.GetComponent<ObjectContainer>();
             BattlePropInfo battlePropInfo = cabinInfo_.GetBonuses()[0];
             string propName = LanguageManager.GetInstance().GetText(GlobalConfig.GetBattlePropLocalShortName(battlePropInfo.GetPropType()));
@@ -266,20 +266,20 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
     private void MoneyAnimation(int coin)
     {
         AudioManager.GetInstance().PlaySound(AudioManager.SoundType.CollectCoin);
-        TipController.Create(COIN_TIP_PATH, base.gameObject, new Vector3(0f, 0f, 0f), coin.ToString(), 0f);
+        TipController.Create(COIN_TIP_PATH, gameObject, new Vector3(0f, 0f, 0f), coin.ToString(), 0f);
         GameObject prefab = CabinFactory.GetInstance().GetMakeMoney();
-        HTUtility.BuildPrefab(prefab, base.transform);
+        HTUtility.BuildPrefab(prefab, transform);
     }
 
     private void DoShowRedTip(bool newState)
     {
         // Finds the tip by its instantiated clone name, so at most one red tip exists at a time.
-        Transform redTip = base.transform.Find("RedTip(Clone)");
+        Transform redTip = transform.Find("RedTip(Clone)");
         if (newState)
         {
             if (redTip == null)
             {
-                HTUtility.BuildPrefab(RED_TIP_PATH, base.transform);
+                HTUtility.BuildPrefab(RED_TIP_PATH, transform);
             }
         }
         else if (redTip != null)

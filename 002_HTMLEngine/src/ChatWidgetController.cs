@@ -67,7 +67,7 @@ public class ChatWidgetController : MonoBehaviour
 	
 	public void OnChat()
 	{
-		UIPanel panel = base.gameObject.GetComponent<UIPanel>();
+		UIPanel panel = gameObject.GetComponent<UIPanel>();
 		ChatController dialog = ChatController.Create(false);
 	}
 	

@@ -246,7 +246,7 @@ public class LiveListItemController : MonoBehaviour
         {
             if (costPirateCoin == 0)
             {
-                OnConfirmAttack(base.gameObject);
+                OnConfirmAttack(gameObject);
                 return;
             }
             else
@@ -311,7 +311,7 @@ public class LiveListItemController : MonoBehaviour
         {
             if (costPirateCoin == 0)
             {
-                OnConfirmDefend(base.gameObject);
+                OnConfirmDefend(gameObject);
                 return;
             }
             else

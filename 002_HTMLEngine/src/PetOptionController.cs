@@ -78,8 +78,8 @@ public class PetOptionController : MonoBehaviour {
     /// are included so pages opened later also get the depth.
     /// </summary>
     public void RefreshDepth() {
-        UIPanel panel = base.gameObject.GetComponent<UIPanel>();
-        UIPanel[] panels = base.gameObject.GetComponentsInChildren<UIPanel>(true);
+        UIPanel panel = gameObject.GetComponent<UIPanel>();
+        UIPanel[] panels = gameObject.GetComponentsInChildren<UIPanel>(true);
         foreach (UIPanel childPanel in panels) {
             if (childPanel == panel) {
                 continue;

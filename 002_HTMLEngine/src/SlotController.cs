@@ -106,7 +106,7 @@ public class SlotController : UIRootComponent {
         }
         rewardsContainer.Reposition();
 
-        slotInfo_ = base.gameObject.GetComponent<SlotInfo>();
+        slotInfo_ = gameObject.GetComponent<SlotInfo>();
         slotInfo_.Init();
         for ( int i = 0; i < slotGroups.Length; i++ ) {
             slotGroups[i].InitGame( slotInfo_ );

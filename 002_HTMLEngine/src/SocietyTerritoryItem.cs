@@ -149,7 +149,7 @@ public class SocietyTerritoryItem : MonoBehaviour
             ConfirmDlg.CreateConfirm(new UIEventListener.VoidDelegate(this.RequestFetchReward), null, LanguageManager.GetInstance().GetText("dialog_coin_warning_nearfull"), true);
             return;
         }
-        this.RequestFetchReward(base.gameObject);
+        this.RequestFetchReward(gameObject);
     }
 
     private void RequestFetchReward(GameObject go)

@@ -222,7 +222,7 @@ public class StarPublicController : UIMaskComponent
 		//有扫荡卡，不提示费用
 		if (KnapsackManager.GetInstance().HasItem(KnapsackType.QuickBattleCard))
 		{
-			OnSweepReq(base.gameObject);
+			OnSweepReq(gameObject);
 		}
 		else
 		{

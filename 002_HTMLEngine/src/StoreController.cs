@@ -63,7 +63,7 @@ public class StoreController : TabItemController
     {
         // Reads the depth after any override from CreateWithPrefab, so the sub-panels always sit
         // exactly one level above this panel.
-        curDepth_ = base.gameObject.GetComponent<UIPanel>().depth;
+        curDepth_ = gameObject.GetComponent<UIPanel>().depth;
         leftObj.GetComponent<UIPanel>().depth = curDepth_ + 1;
         rightObj.GetComponent<UIPanel>().depth = curDepth_ + 1;
         fGpid_ = fgpId;

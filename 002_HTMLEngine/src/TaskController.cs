@@ -131,7 +131,7 @@ public class TaskController : MonoBehaviour
 			}
 			else
 			{
-				RequestReward(base.gameObject);
+				RequestReward(gameObject);
 			}
 		}
 	}

@@ -121,7 +121,7 @@ public class TaskItemController : MonoBehaviour
 			NGUITools.SetActive(finishObj, false);
 			NGUITools.SetActive(processingObj, true);
 			// Removing the collider keeps in-progress rows from being tapped.
-			NGUIUtility.RemoveBoxCollider(base.transform);
+			NGUIUtility.RemoveBoxCollider(transform);
 		}
 		else
 		{
@@ -163,7 +163,7 @@ public class TaskItemController : MonoBehaviour
 	/// </summary>
 	public void End()
 	{
-		base.transform.parent = null;
-		UnityEngine.Object.Destroy(base.gameObject);
+		transform.parent = null;
+		UnityEngine.Object.Destroy(gameObject);
 	}
 }

@@ -13,9 +13,9 @@ public class TextureAnimation : MonoBehaviour
 
 	private void Start()
 	{
-		mat_ = base.transform.renderer.material;
+		mat_ = transform.renderer.material;
 		mat_.mainTexture = textures[0];
-		base.transform.renderer.material = mat_;
+		transform.renderer.material = mat_;
 	}
 
 	private void Update()

@@ -139,7 +139,7 @@ public class WorldRankListController : TabItemController
 
 	public override void ActiveTab()
 	{
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		// Podium is hidden again on every activation; it reappears only when FetchRanks runs.
 		for (int i = 0; i < 3; i++)
 		{
@@ -151,7 +151,7 @@ public class WorldRankListController : TabItemController
 	public override void InActiveTab()
 	{
 		base.InActiveTab();
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		DestroySailorItem();
 	}
 
