@@ -60,7 +60,7 @@ public class BigBusinessCabinController : WorkCabinController
     public static BigBusinessCabinController Create(CabinBehavior activeCabin)
     {
         Debug.Log("BigBusinessCabinController---------------------");
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)(GameObject)Resources.Load(GUI_PATH));
+        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(GUI_PATH));
         BigBusinessCabinController component = gameObject.GetComponent<BigBusinessCabinController>();
         component.Init(activeCabin);
         return component;
@@ -76,7 +76,7 @@ public class BigBusinessCabinController : WorkCabinController
         CabinNamesConfig cabinNamesConfig = CabinConfigManager.GetInstance().GetCabinNamesConfig(cabinInfo_.GetCabinNameId());
         // DontRequireReceiver keeps this from logging an error when no component handles the
         // message.
-        gameObject.SendMessage(WIDGET_HELPER_FUNCTION, (object)cabinInfo_.GetCabinNameId(), SendMessageOptions.DontRequireReceiver);
+        gameObject.SendMessage(WIDGET_HELPER_FUNCTION, cabinInfo_.GetCabinNameId(), SendMessageOptions.DontRequireReceiver);
         // cabinNamesConfig must be non-null here; a missing config for the cabin name id throws.
         if (PlayerInfo.GetInstance().GetLevel() < cabinNamesConfig.level_)
         {
@@ -88,78 +88,78 @@ public class BigBusinessCabinController : WorkCabinController
             {
                 if (SessionManager.GetInstance().GetCutVersion() < GlobalConfig.VERSION_CODE_21)
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(false);
+                    noPermissionLabel_.gameObject.SetActive(false);
                 }
                 else
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(true);
+                    noPermissionLabel_.gameObject.SetActive(true);
                 }
             }
             else if (modelObjectName == "Metall")
             {
                 if (SessionManager.GetInstance().GetCutVersion() < GlobalConfig.VERSION_CODE_21)
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(false);
+                    noPermissionLabel_.gameObject.SetActive(false);
                 }
                 else
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(true);
+                    noPermissionLabel_.gameObject.SetActive(true);
                 }
             }
             else if (modelObjectName == "Budo")
             {
                 if (SessionManager.GetInstance().GetCutVersion() < GlobalConfig.VERSION_CODE_21)
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(false);
+                    noPermissionLabel_.gameObject.SetActive(false);
                 }
                 else
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(true);
+                    noPermissionLabel_.gameObject.SetActive(true);
                 }
             }
             else if (modelObjectName == "Artifact")
             {
                 if (SessionManager.GetInstance().GetCutVersion() < GlobalConfig.VERSION_CODE_23)
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(false);
+                    noPermissionLabel_.gameObject.SetActive(false);
                 }
                 else
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(true);
+                    noPermissionLabel_.gameObject.SetActive(true);
                 }
             }
             else if (modelObjectName == "Divine")
             {
                 if (SessionManager.GetInstance().GetCutVersion() < GlobalConfig.VERSION_CODE_25)
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(false);
+                    noPermissionLabel_.gameObject.SetActive(false);
                 }
                 else
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(true);
+                    noPermissionLabel_.gameObject.SetActive(true);
                 }
             }
             else if (modelObjectName == "EndlessSea")
             {
                 if (SessionManager.GetInstance().GetCutVersion() < GlobalConfig.VERSION_CODE_25)
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(false);
+                    noPermissionLabel_.gameObject.SetActive(false);
                 }
                 else
                 {
-                    ((Component)noPermissionLabel_).gameObject.SetActive(true);
+                    noPermissionLabel_.gameObject.SetActive(true);
                 }
             }
             else
             {
-                ((Component)noPermissionLabel_).gameObject.SetActive(true);
+                noPermissionLabel_.gameObject.SetActive(true);
             }
             NGUITools.SetActive(enterObj_.gameObject, false);
             NGUITools.SetActive(otherEnterObj_.gameObject, false);
         }
         else
         {
-            NGUITools.SetActive(((Component)noPermissionLabel_).gameObject, false);
+            NGUITools.SetActive(noPermissionLabel_.gameObject, false);
             // On this platform the alternate enter button and name text are used instead of the
             // standard enter button.
             if (GamePlatform.GetInstance().IsIxsaVikPlatform())
@@ -244,7 +244,7 @@ public class BigBusinessCabinController : WorkCabinController
             modelObj = (GameObject)Resources.Load(stateModels.default_.modelPath);
         }
         string spriteName = modelObj.name;
-        UISprite uiSprite = ((Component)parent).GetComponent<UISprite>();
+        UISprite uiSprite = parent.GetComponent<UISprite>();
         UIAtlas atlas = uiSprite.atlas;
         UISpriteData sprite = atlas.GetSprite(spriteName);
         if (sprite == null)

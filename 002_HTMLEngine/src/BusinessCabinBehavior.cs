@@ -97,7 +97,7 @@ public class BusinessCabinBehavior : WorkingCabinBehavior
             return false;
         }
         long elapsed = GameManager.GetInstance().GetCurrentTime() - cabinInfo_.GetBusinessStartTime();
-        if ((float)elapsed > 600f)
+        if (elapsed > 600)
         {
             return true;
         }

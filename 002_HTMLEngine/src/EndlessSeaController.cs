@@ -923,7 +923,6 @@ public class EndlessSeaController : UIComponent
 	/// </summary>
 	private int CalculationSpendMoney()
 	{
-		int ZXFD = EndlessSeaManager.GetInstance().GetCurFloor();
 		int recordFloor = EndlessSeaManager.GetInstance().GetMyRecordNum();
 		long num = (recordFloor - curFloor) * GlobalConfigManager.SweepTimeOfEndlessSea;
 		int result = (int)Mathf.Ceil(num * GlobalConfigManager.RatioOfEndlessSeaSweep / GlobalConfigManager.BaseTimeOfEndlessSeaSweep);

@@ -373,8 +373,7 @@ public class HTSceneManager  : MonoBehaviour {
 
     public bool IsDragonScene()
     {
-        var isDrageentBattle = curScene_.GetName().Contains("DragonBattleScene");
-        return isDrageentBattle;
+        return curScene_.GetName().Contains("DragonBattleScene");
     }
 
     public bool IsBattleScene(  )

@@ -31,9 +31,8 @@ public class NobilityInfo
         {
             KnapsackItem addDailyCoin = new KnapsackItem();
             int type = 100001;
-            int num = dailyCoin_;
             addDailyCoin.SetItemType((KnapsackType) type);
-            addDailyCoin.SetNum(num);
+            addDailyCoin.SetNum(dailyCoin_);
 
             rewardInfos_.Add(addDailyCoin);
         }

@@ -352,7 +352,7 @@ public class SessionManager
 		jsonData.Add("accountType", accountType_);
 		jsonData.Add("configVersion", configVersion_);
 		jsonData.Add("macAddr", macAddr_);
-		jsonData.Add("createTime", (long)createTime_);
+		jsonData.Add("createTime", createTime_);
 		jsonData.Add("isNoFixedLanguage", isFixedLanguage_ ? 0 : 1);
 		jsonData.Add("cutVersion", cutVersion_);
 		jsonData.Add("fightSession", fightSessionJson_);

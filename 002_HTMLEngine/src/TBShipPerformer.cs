@@ -254,7 +254,7 @@ public class TBShipPerformer : MonoBehaviour {
     public IEnumerator DoFallenEffect() {
 		float rate = TBBattleContext.GetInstance().GetSpeedRate();
         yield return new WaitForSeconds(waitForFallen / rate);
-        GameObject obj = (GameObject)NGUITools.AddChild(this.gameObject, preFallenWater);
+        GameObject obj = NGUITools.AddChild(this.gameObject, preFallenWater);
 		float speed = obj.GetComponent<Animator>().speed;
 		speed *= rate;
 		obj.GetComponent<Animator>().speed = speed;

@@ -94,7 +94,7 @@ public class TreasureBoxCreator : MonoBehaviour {
                 Transform point = points[UnityEngine.Random.Range(0, points.Count)];
                 allTeaPoints.Remove(points);
                 
-                GameObject box = (GameObject)NGUITools.AddChild(point.gameObject, preTreasure);
+                GameObject box = NGUITools.AddChild(point.gameObject, preTreasure);
 
                 box.GetComponent<TreasureBoxBeh>().SetId(type);
                 ++nCount;

@@ -158,7 +158,7 @@ public class VIPController : UIRootComponent {
 
 
 		Vector3 lastPos = panel.Move;
-		int page = (int)Mathf.RoundToInt(Mathf.Abs(lastPos.x) / ((float)pageItemWidths * pageItemCounts));
+		int page = Mathf.RoundToInt(Mathf.Abs(lastPos.x) / ((float)pageItemWidths * pageItemCounts));
 		page -= 1;
 		page = Mathf.Max(page, 0);
         descMove.MoveToIndex(page);
@@ -179,7 +179,7 @@ public class VIPController : UIRootComponent {
 		}
 
 		Vector3 lastPos = panel.Move;
-		int page = (int)Mathf.RoundToInt(Mathf.Abs(lastPos.x) / ((float)pageItemWidths * pageItemCounts));
+		int page = Mathf.RoundToInt(Mathf.Abs(lastPos.x) / ((float)pageItemWidths * pageItemCounts));
 		page += 1;
 		page = (int)Mathf.Min(page, PlayerManager.GetInstance().GetMaxVipLevel() - 1);
 
