@@ -10,7 +10,7 @@ public class DiscountPromotionItem : MonoBehaviour
 	private const string SELECT_POINT = "dis_ps";
 	private const string NORMAL_POINT = "dis_p";
 	private const int MAXITEM = 3;
-	public GameObject[] slotObjs = new GameObject[3];//slot number
+	public GameObject[] slotObjs = new GameObject[MAXITEM];//slot number
 	public Transform costTrans;
 	public Transform costBtnTrans;
 	public Transform goodSpr;	public Transform goodLabel;	public    GameObject diamondObj;	public    GameObject        goodObj;	public    GameObject        itemBg;	

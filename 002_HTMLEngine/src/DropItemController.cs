@@ -49,19 +49,19 @@ public class DropItemController : MonoBehaviour {
 		// Metal types 2201-2204 and coin 100001 map to explicit types with amount 0; the rest cast
 		// the raw number to KnapsackType.
 		switch (config_.KnapsackType) {
-		case 2201:
+		case (int)KnapsackType.MetallAir:
 			k = KnapsackItem.Create (KnapsackType.MetallAir, 0);
 			break;
-		case 2202:
+		case (int)KnapsackType.MetallWater:
 			k = KnapsackItem.Create (KnapsackType.MetallWater, 0);
 			break;
-		case 2203:
+		case (int)KnapsackType.MetallFire:
 			k = KnapsackItem.Create (KnapsackType.MetallFire, 0);
 			break;
-		case 2204:
+		case (int)KnapsackType.MetallSoil:
 			k = KnapsackItem.Create (KnapsackType.MetallSoil, 0);
 			break;
-		case 100001:
+		case (int)KnapsackType.Coin:
 			k = KnapsackItem.Create (KnapsackType.Coin, 0);
 			break;
 		default:

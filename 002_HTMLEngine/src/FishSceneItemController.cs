@@ -150,10 +150,10 @@ public class FishSceneItemController : MonoBehaviour {
 		// already shows.
 		switch (currentScene) {
 		case 1:
-			NGUIUtility.SetSprite (1007.ToString (), center.iconTicket.transform);
+			NGUIUtility.SetSprite (((int)KnapsackType.FishCoinTicket).ToString (), center.iconTicket.transform);
 			break;
 		case 2:
-			NGUIUtility.SetSprite (1008.ToString (), center.iconTicket.transform);
+			NGUIUtility.SetSprite (((int)KnapsackType.FishMaterialTicket).ToString (), center.iconTicket.transform);
 			break;
 		default:
 			break;

@@ -406,25 +406,25 @@ public class LiveListItemController : MonoBehaviour
     {
         // 100016 maps to MoneyType 5; any other type drops the knapsack offset.
         int coinType = (int)coinItem.GetItemType();
-        if (coinType != 100016)
+        if (coinType != (int)KnapsackType.PirateCoin)
         {
             coinType -= Dec_Knapsack_Num;
         }
         else
         {
-            coinType = 5;
+            coinType = (int)MoneyType.PirateCoin;
         }
 
         int coinNum = coinItem.GetNum();
 
         int pirateType = (int)pirateItem.GetItemType();
-        if (pirateType != 100016)
+        if (pirateType != (int)KnapsackType.PirateCoin)
         {
             pirateType -= Dec_Knapsack_Num;
         }
         else
         {
-            pirateType = 5;
+            pirateType = (int)MoneyType.PirateCoin;
         }
 
         int pirateNum = pirateItem.GetNum();
@@ -442,13 +442,13 @@ public class LiveListItemController : MonoBehaviour
     private string ShowCostBetStr(KnapsackItem item)
     {
         int type = (int)item.GetItemType();
-        if (type != 100016)
+        if (type != (int)KnapsackType.PirateCoin)
         {
             type -= Dec_Knapsack_Num;
         }
         else
         {
-            type = 5;
+            type = (int)MoneyType.PirateCoin;
         }
         
         int num = item.GetNum();

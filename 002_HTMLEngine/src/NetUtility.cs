@@ -219,7 +219,7 @@ public class NetUtility
 							continue;
 						}
 						MiniJson.JsonValue msgJson = new MiniJson.JsonValue();
-						msgJson.Add("type", 10002);
+						msgJson.Add("type", (int)MsgInfo.MsgType.Recipe);
 						string tstr = LanguageManager.GetInstance().GetText("top_tip_recipe_fetch");
 						tstr = string.Format(tstr, KnapsackManager.GetInstance().GetItemName((KnapsackType)item.GetID()));
 						msgJson.Add("msg", tstr);

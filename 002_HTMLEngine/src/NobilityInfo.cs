@@ -30,8 +30,7 @@ public class NobilityInfo
         if (dailyCoin_ != 0)
         {
             KnapsackItem addDailyCoin = new KnapsackItem();
-            int type = 100001;
-            addDailyCoin.SetItemType((KnapsackType) type);
+            addDailyCoin.SetItemType(KnapsackType.Coin);
             addDailyCoin.SetNum(dailyCoin_);
 
             rewardInfos_.Add(addDailyCoin);

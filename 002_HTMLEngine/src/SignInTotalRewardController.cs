@@ -45,9 +45,8 @@ public class SignInTotalRewardController : UIRootComponent
 		int num = 1;
 		foreach (TaskInfo totalSignInTask in totalSignInTasks_)
 		{
-			// The first task gets day 5, the second day 10, the third day 15; the literal 5
-			// matches DAY_INTERNAL.
-			SignInTaskListItemController item = SignInTaskListItemController.Create(num * 5, totalSignInTask, uiGrid.gameObject);
+			// The first task gets day 5, the second day 10, the third day 15.
+			SignInTaskListItemController item = SignInTaskListItemController.Create(num * DAY_INTERNAL, totalSignInTask, uiGrid.gameObject);
 			signInItems.Add(item);
 			num++;
 		}

@@ -31,7 +31,7 @@ public class SocietyTerritoryItem : MonoBehaviour
 
     public UILabel societyAdd;
 
-    public GameObject[] rewardObjs = new GameObject[4];
+    public GameObject[] rewardObjs = new GameObject[MAX_SIZE];
 
     public OccupyLogItem.MemberSide[] members;
 

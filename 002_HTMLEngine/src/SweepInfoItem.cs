@@ -22,13 +22,13 @@ public class SweepInfoItem : MonoBehaviour
 
 	public Transform ContentObj;
 
-	public Transform[] contentObjs = new Transform[4];
+	public Transform[] contentObjs = new Transform[MAX_LABEL];
 
-	public Vector2[] contentVts = new Vector2[4];
+	public Vector2[] contentVts = new Vector2[MAX_LABEL];
 
 	public Vector3 contentMovePosition;
 
-	public GameObject[] slotObjs = new GameObject[6];
+	public GameObject[] slotObjs = new GameObject[MAX_SLOT];
 
 	public GameObject rewardObj;
 
@@ -100,7 +100,7 @@ public class SweepInfoItem : MonoBehaviour
 	private void AddLabel(string label, int val, Color color)
 	{
 		// Extra labels beyond the four content slots are silently skipped.
-		if (currentLabelIndex_ >= 4)
+		if (currentLabelIndex_ >= MAX_LABEL)
 		{
 			return;
 		}
