@@ -1,4 +1,4 @@
-// Own class: one entry of the config index (GameConfigConfigFile) and of the server's config list (20017).
+// One entry of the config index (GameConfigConfigFile) and of the server's config list (20017).
 using MiniJson;
 
 public class ConfigFileItem

@@ -1,4 +1,4 @@
-// Own class: the local config index (GameConfigConfigFile), the queue of 20000 sync requests built from the
+// The local config index (GameConfigConfigFile), the queue of 20000 sync requests built from the
 // server's config list (20017), the write of synced tables, and md5 records of local save files.
 using System.Collections.Generic;
 using MiniJson;
