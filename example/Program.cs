@@ -97,12 +97,12 @@ public static class Program
         return true;
     }
 
-    // The shipped assets (Resources, StreamingAssets) live in 002_HTMLEngine beside the code.
+    // The shipped assets (Resources, StreamingAssets) live in Assets.
     static string FindAssets()
     {
-        if (Directory.Exists(Path.Combine("002_HTMLEngine", "Resources"))) return Path.GetFullPath("002_HTMLEngine");
+        if (Directory.Exists(Path.Combine("Assets", "Resources"))) return Path.GetFullPath("Assets");
         for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-            if (Directory.Exists(Path.Combine(d.FullName, "002_HTMLEngine", "Resources"))) return Path.Combine(d.FullName, "002_HTMLEngine");
-        throw new DirectoryNotFoundException("002_HTMLEngine/Resources: run the start from the project's root");
+            if (Directory.Exists(Path.Combine(d.FullName, "Assets", "Resources"))) return Path.Combine(d.FullName, "Assets");
+        throw new DirectoryNotFoundException("Assets/Resources: run the start from the project's root");
     }
 }

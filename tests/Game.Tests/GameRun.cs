@@ -56,7 +56,7 @@ public static class GameRun
         server_ = new GameServer.Server(Path.Combine(Repo, "stubs", "GameServer", "data"), 0);
         server_.Start();
         Engine.SaveDirectory = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        Engine.AssetsDirectory = Path.Combine(Repo, "002_HTMLEngine");
+        Engine.AssetsDirectory = Path.Combine(Repo, "Assets");
         PlatformMetaData.Instance.testSlbProp[0].port = server_.Port;
         Scenes.Boot(Engine.AssetsDirectory);
     }
