@@ -48,7 +48,7 @@ public class ArmamentTabController : UIRootComponent
 	{
 		AddTab(levelObj, ArmamentLevelController.Create());
         // The step tab is created a few frames later; until AddTab runs, ActiveTab(stepObj) finds
-        // no entry and does nothing.
+        // no entry and does nothing, so a preselected step tab is opened once it is added.
         StartCoroutine(LoadStep());
     }
 
@@ -56,6 +56,10 @@ public class ArmamentTabController : UIRootComponent
     {
         yield return 5;
         AddTab(stepObj, ArmamentStepController.Create());
+        if (selectedObj == stepObj)
+        {
+            ActiveTab(stepObj);
+        }
     }
 
 	/// <summary>
@@ -150,13 +154,14 @@ public class ArmamentTabController : UIRootComponent
     }
 
 	/// <summary>
-	/// TryGetValue writes currentTab_ even when it fails, so an unknown tab object leaves
-	/// currentTab_ null.
+	/// A tab object that is not added yet leaves the current tab as it is.
 	/// </summary>
 	private void ActiveTab(GameObject tabObj)
 	{
-		if (tabs_.TryGetValue(tabObj, out currentTab_))
+		TabItemController tab;
+		if (tabs_.TryGetValue(tabObj, out tab))
 		{
+			currentTab_ = tab;
 			foreach (KeyValuePair<GameObject, TabItemController> item in tabs_)
 			{
 				if (item.Key != tabObj)

@@ -55,7 +55,8 @@ public class CrystalTabController : UIRootComponent
         {
             AddTab(firstObj, CrystalInlayController.Create(cabin_));
         }
-        // The merge tab is created a few frames later, inside LoadStep.
+        // The merge tab is created a few frames later, inside LoadStep, which opens it when it was
+        // preselected.
         StartCoroutine(LoadStep());
 
     }
@@ -66,6 +67,10 @@ public class CrystalTabController : UIRootComponent
         yield return 5;
 
         AddTab(secObj, CrystalSyntheticController.Create());
+        if (selectedObj == secObj)
+        {
+            ActiveTab(secObj);
+        }
     }
 
     public override void NextSecFrame()

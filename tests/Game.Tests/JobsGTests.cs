@@ -42,7 +42,11 @@ public class JobsGTests
         // "Go" on the story battle task opens the sea chart's story map.
         GameRun.Click(Anchor + "DailyTaskPanel(Clone)/uiGrid/Task_1/OnSkip");
         GameRun.Until(() => GameRun.Screen().Contains(Anchor + "MapController(Clone)\n"));
-        GameRun.ClosePanels();
+        // "Go" on the armament step-up task opens the smithy on its step tab, and the smithy closes.
+        Open("btnObjs_1", "DailyTaskPanel(Clone)");
+        GameRun.Click(Anchor + "DailyTaskPanel(Clone)/uiGrid/Task_4/OnSkip");
+        GameRun.Until(() => GameRun.Screen().Contains(Anchor + "ArmamentTabPanel(Clone)/ArmamentStepPanel(Clone)\n"));
+        Close(Anchor + "ArmamentTabPanel(Clone)/OnClose");
         // The meal tab: lunch is served and eating it fills the energy.
         Open("btnObjs_2", "AllRewardPackagePanel(Clone)");
         GameRun.Click(Anchor + "AllRewardPackagePanel(Clone)/foodButton");
