@@ -342,10 +342,10 @@ public class FriendPlayerInfoController : MonoBehaviour {
     }
 
     if (HTSceneManager.GetInstance().GetFriendSubScene() == SubScene.ShipDeck) {
-      EnterDeck();
+      EnterShip();
     }
     else {
-      EnterShip();
+      EnterDeck();
     }
   }
 

@@ -320,6 +320,13 @@ public class JobsDTests
         Shows("FriendSocialTabpanel(Clone)/FriendTributePanel(Clone)/uiTable/FriendTributeItem(Clone)/nameLabel label=\"Exp large book");
         Shows("FriendSocialTabpanel(Clone)/FriendTributePanel(Clone)/uiTable/FriendTributeItem(Clone)/fetchBtnObj/label label=\"Friend social btn help ta\"");
         Close("UI Root/anchor/FriendSocialTabpanel(Clone)/OnClose");
+        // The enter button goes to his deck, then back inside.
+        GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnEnter");
+        Shows("FriendPeepUIPanel/enterTrans label=\"Ship\"");
+        GameRun.Until(() => UnityEngine.GameObject.Find("_Deck(Clone)") != null);
+        GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnEnter");
+        Shows("FriendPeepUIPanel/enterTrans label=\"Deck\"");
+        GameRun.Until(() => UnityEngine.GameObject.Find("_ShipInside(Clone)") != null);
         GameRun.Run(1);
         GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnReturn");
         Shows(friends + "scroller/item_0/nameTrans");
