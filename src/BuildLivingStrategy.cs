@@ -13,13 +13,13 @@ public class BuildLivingStrategy : BuildStrategy
 
 
     /// <summary>
-    /// Only the currency and sound are applied here; the cabin name id and build end time from the
-    /// reply are read but not recorded.
+    /// Records the new cabin and its build end time, then applies the currency and sound.
     /// </summary>
     protected override void OnBuildCabin(MiniJson.JsonValue json)
     {
         int cabinNameId = json.Get("cabinNameId").GetInt();
         int buildEndTime = json.Get("buildEndTime").GetInt();
+        CabinManager.GetInstance().BuildCabin(cabinInfo_, cabinNameId, buildEndTime);
         NetUtility.ProcessCurrency(json, true);
         AudioManager.GetInstance().PlaySound(AudioManager.SoundType.Build);
     }
