@@ -150,11 +150,14 @@ public class GoodsInfo : IComparable
             return 0;
 
         GoodsInfo otherItem = (GoodsInfo)other;
-        // Only this side is checked: two month cards, or a month card on the other side, do not
-        // give a mirrored result.
+        // A month card sorts before every other goods item.
         if (this.GetType() == (int)ShopGoodsType.MonthCard)
         {
-            return -1;
+            return otherItem.GetType() == (int)ShopGoodsType.MonthCard ? 0 : -1;
+        }
+        if (otherItem.GetType() == (int)ShopGoodsType.MonthCard)
+        {
+            return 1;
         }
 
         if (this.GetMoney() > otherItem.GetMoney())
