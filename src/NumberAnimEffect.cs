@@ -131,12 +131,11 @@ public class NumberAnimEffect : MonoBehaviour {
 		// 变会原来的颜色
 		if (isTurnBackColor_)
 		{
-			// The callback runs only when the turn-back flag is set.
 			targetLabel.color = preColor_;
-			if (callback_ != null)
-			{
-				callback_();
-			}
+		}
+		if (callback_ != null)
+		{
+			callback_();
 		}
 	}
 
