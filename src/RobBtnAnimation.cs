@@ -74,8 +74,8 @@ public class RobBtnAnimation : MonoBehaviour {
 			StartImpl();
 		
 		isFinish_ = false;
-		this.transform.localPosition = sourcePos_;
 		OpenPanel();
+		this.transform.localPosition = sourcePos_;
 		foreach(UIWidget widget in btnWidgets)
 		{
 			widget.alpha = 0;
