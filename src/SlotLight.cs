@@ -30,10 +30,10 @@ public class SlotLight : MonoBehaviour
         nextOpenIndex_ = 0;
         curLights_ = blueLights;
         curCloseLights_ = yellowLights;
-        yield return new WaitForSeconds(delayTime);
-        // Snapshot of the run counter. The next StartAnim increments it, which ends this
-        // coroutine, so only the newest pattern runs.
+        // Snapshot of the run counter, taken before the delay. The next StartAnim increments it,
+        // which ends this coroutine, so only the newest pattern runs.
         int animCount = animCount_;
+        yield return new WaitForSeconds(delayTime);
         while (isAnim_ && animCount == animCount_)
         {
 
@@ -57,8 +57,8 @@ public class SlotLight : MonoBehaviour
     UIEventListener.VoidDelegate finishCallback_;
     IEnumerator DelayNextOpen()
     {
-        yield return new WaitForSeconds(delayTime);
         int animCount = animCount_;
+        yield return new WaitForSeconds(delayTime);
         while (isAnim_ && animCount == animCount_)
         {
             // Turns off the light openCount steps behind the head, so at most openCount stay lit.
