@@ -16,7 +16,7 @@ public class WarShipTabController : UIRootComponent
 
 	public UITabItem[] tabs;
 	/// <summary>
-	/// Static, so a value set by Create(path, index) reaches Start of the new panel; Create(path)
+	/// Static, so a value set by Create(path, index) reaches NextFrame of the new panel; Create(path)
 	/// and OnClose reset it.
 	/// </summary>
 	public static int index_ = -1;
@@ -49,8 +49,6 @@ public class WarShipTabController : UIRootComponent
 		if(closeObj != null)
 			UIEventListener.Get(closeObj).onClick = OnClose;
 
-		InitCurDefaultSelect();
-
 		if(titleTrans != null)
 				NGUIUtility.SetLabelText(LanguageManager.GetInstance().GetText("woodroom_title"),titleTrans);
 		base.Start();
@@ -75,8 +73,8 @@ public class WarShipTabController : UIRootComponent
 		}
 	}
 	/// <summary>
-	/// Tab controllers are built here, a frame after Start, so their default flags set in
-	/// InitCurDefaultSelect must already exist then.
+	/// Tab controllers are built here, a frame after Start; InitCurDefaultSelect then sets their
+	/// default flags from index_.
 	/// </summary>
 	public override void NextFrame()
 	{
@@ -100,6 +98,7 @@ public class WarShipTabController : UIRootComponent
 			tab.controller.SetComponent(this);
 			UIEventListener.Get(tab.collider).onClick = OnTab;
 		}
+		InitCurDefaultSelect();
 
 		for(int i = 0;i < tabs.Length;i++)
 		{			
