@@ -40,6 +40,7 @@ public class UIMazePanel : MonoBehaviour
 
     private Dictionary<long, SailorInfo> sailors;
     private UIMazePlayerIcon lastSelectedIcon;
+    private UIMazePlayerIcon.OnSelectedHandler onSelectedIcon_;
     private bool isLoaded;
     public bool isFromDoc = false;
     private bool isChange = false;
@@ -61,8 +62,8 @@ public class UIMazePanel : MonoBehaviour
         // resuming and starting fresh from Doc.IsEmpty.
         MazeManager.Instance.Doc = new MazeDoc();
         MazeManager.Instance.Doc.Load();
-        // These listeners are removed in OnDestroy; the static UIMazePlayerIcon.OnSelectedEvent
-        // subscription below is not removed there.
+        // These listeners, and the static UIMazePlayerIcon.OnSelectedEvent subscription below,
+        // are removed in OnDestroy.
         EventNotificationCenter.GetInstance().AddListener((NetProtocol.ON_START_MAZE_GAME).ToString(), OnStartNetEventHandler);
         EventNotificationCenter.GetInstance().AddListener((NetProtocol.ON_FETCH_MAZE_INFO).ToString(), OnFetchMazeInfoEventHandler);
 
@@ -146,7 +147,7 @@ public class UIMazePanel : MonoBehaviour
 
         // Static event: every icon's click reaches this handler. The previous highlight is turned
         // off first so only one icon shows as selected.
-        UIMazePlayerIcon.OnSelectedEvent += new UIMazePlayerIcon.OnSelectedHandler((UIMazePlayerIcon icon) =>
+        onSelectedIcon_ = new UIMazePlayerIcon.OnSelectedHandler((UIMazePlayerIcon icon) =>
         {
             if (null != lastSelectedIcon)
             {
@@ -163,6 +164,7 @@ public class UIMazePanel : MonoBehaviour
             // 记录选中的海贼
             MazeManager.Instance.CurSailorID = icon.SailorData.GetID();
         });
+        UIMazePlayerIcon.OnSelectedEvent += onSelectedIcon_;
 
         // Reposition is requested both before and after adding icons; NGUI applies it on the
         // grid's next update.
@@ -222,6 +224,10 @@ public class UIMazePanel : MonoBehaviour
         if (MazeManager.Instance.Doc.IsEmpty == 0)
         {
             WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageMazeKey.maze_over_game_then_sweep.ToString()));
+        }
+        else if (null == lastSelectedIcon)
+        {
+            WeakTipController.Create(LanguageManager.GetInstance().GetText(LanguageMazeKey.maze_not_selected_sailor.ToString()));
         }
         else if (lastSelectedIcon.SailorData.GetLevel() >= PlayerInfo.GetInstance().GetLevel())
         {
@@ -375,6 +381,7 @@ public class UIMazePanel : MonoBehaviour
     {
         EventNotificationCenter.GetInstance().RemoveListener((NetProtocol.ON_START_MAZE_GAME).ToString(), OnStartNetEventHandler);
         EventNotificationCenter.GetInstance().RemoveListener((NetProtocol.ON_FETCH_MAZE_INFO).ToString(), OnFetchMazeInfoEventHandler);
+        UIMazePlayerIcon.OnSelectedEvent -= onSelectedIcon_;
     }
 
     private void InitUI()
@@ -462,10 +469,13 @@ public class UIMazePanel : MonoBehaviour
 
         // 读取海贼信息
         sailors = MazeManager.Instance.LoadSailors();
-        // Indexing throws if CurSailorID is not among the reloaded sailors, for example when -1 is
-        // left over from a closed result panel and nothing is selected.
-        SailorInfo curInfo = sailors[MazeManager.Instance.CurSailorID];
-        this.lastSelectedIcon.SetContent(curInfo);
+        // CurSailorID may not be among the reloaded sailors, for example when -1 is left over from a
+        // closed result panel and nothing is selected.
+        SailorInfo curInfo;
+        if (sailors.TryGetValue(MazeManager.Instance.CurSailorID, out curInfo))
+        {
+            this.lastSelectedIcon.SetContent(curInfo);
+        }
 
 
 
