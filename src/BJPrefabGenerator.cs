@@ -38,9 +38,9 @@ public class BJPrefabGenerator : MonoBehaviour {
             return;
         }
 
-        // Random.Range with ints excludes the upper bound, so this gives 1 to genCount_ - 1, and 1
-        // when genCount_ is 1 or less.
-        int times = Random.Range(1, genCount_);
+        // Random.Range with ints excludes the upper bound, so this gives 1 to genCount_, and 1 when
+        // genCount_ is 1 or less.
+        int times = Random.Range(1, genCount_ + 1);
 
 		cd_ -= Time.deltaTime;
 		if(cd_ < 0)

@@ -7,17 +7,17 @@ public class BattleRobController : BattleSceneResultController
     private int storyId_;
 
     /// <summary>
-    /// Builds the launch payload for a story battle, storing the story id under StoryIdKey so
+    /// Builds the launch payload for a rob battle, storing the story id under StoryIdKey so
     /// InitBattle can read it back.
     /// </summary>
     public static MiniJson.JsonValue Wrap(MiniJson.JsonValue baseJson, int storyId)
     {
-        return Wrap(baseJson, BattleFightId.story, StoryIdKey, storyId);
+        return Wrap(baseJson, BattleFightId.rob, StoryIdKey, storyId);
     }
 
     public static MiniJson.JsonValue WrapBattleInfo(int storyId)
     {
-        return WrapBattleInfo(BattleFightId.story, StoryIdKey, storyId);
+        return WrapBattleInfo(BattleFightId.rob, StoryIdKey, storyId);
     }
 
     protected override void InitBattle()

@@ -37,8 +37,7 @@ public class TBBattleShipBuffItem : MonoBehaviour
 		string frameSpriteStr = isBuff ? "buff" : "debuff";
 		NGUIUtility.SafeSetSprite(buffFrame, frameSpriteStr);
         NGUIUtility.SafeSetSprite(buffIcon, GlobalConfig.GetSkillImageName(skillInfo_.GetID()));
-        // The level label shows the skill id, not the skill level.
-        NGUIUtility.SafeSetLabelText(level, skillInfo_.GetID().ToString());
+        NGUIUtility.SafeSetLabelText(level, skillInfo_.GetLevel().ToString());
     }
     
     public void Click()
