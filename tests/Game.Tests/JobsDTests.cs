@@ -323,10 +323,10 @@ public class JobsDTests
         // The enter button goes to his deck, then back inside.
         GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnEnter");
         Shows("FriendPeepUIPanel/enterTrans label=\"Ship\"");
-        GameRun.Until(() => UnityEngine.GameObject.Find("_Deck(Clone)") != null);
+        Shows("\n_Deck(Clone)\n");
         GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnEnter");
         Shows("FriendPeepUIPanel/enterTrans label=\"Deck\"");
-        GameRun.Until(() => UnityEngine.GameObject.Find("_ShipInside(Clone)") != null);
+        Shows("\n_ShipInside(Clone)\n");
         GameRun.Run(1);
         GameRun.Click("UI Root/anchor/FriendPeepUIPanel/OnReturn");
         Shows(friends + "scroller/item_0/nameTrans");
